@@ -1,0 +1,20 @@
+using System.Collections.Generic;
+using Obravel.ClientServerAPI.Operations.RequestAndResponse;
+
+namespace Common.Operations.RequestAndResponse
+{
+    /// <summary>
+    /// Carries no fields beyond what BaseResponse holds.
+    /// </summary>
+    public class ConnectResponse : BaseResponse
+    {
+        public ConnectResponse()
+        {
+        }
+
+        public ConnectResponse(Dictionary<byte, object> dictionary)
+            : base(dictionary)
+        {
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using System.Collections.Generic;
+using Obravel.ClientServerAPI.Operations.RequestAndResponse;
+
+namespace Common.Operations.RequestAndResponse
+{
+    /// <summary>
+    /// Carries no fields beyond what BaseResponse holds.
+    /// </summary>
+    public class ExtendItemResponse : BaseResponse
+    {
+        public ExtendItemResponse()
+        {
+        }
+
+        public ExtendItemResponse(Dictionary<byte, object> dictionary)
+            : base(dictionary)
+        {
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+using Obravel.ClientServerAPI.Operations.RequestAndResponse;
+
+namespace Common.Operations.RequestAndResponse
+{
+    /// <summary>
+    /// No fields of its own beyond those of BaseResponse.
+    /// </summary>
+    public class ReviveResponse : BaseResponse
+    {
+        public ReviveResponse() {}
+
+        public ReviveResponse(Dictionary<byte, object> dictionary) : base(dictionary) {}
+    }
+}

@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+using Obravel.ClientServerAPI.Operations.RequestAndResponse;
+
+namespace Common.Operations.RequestAndResponse
+{
+    /// <summary>
+    /// No fields of its own beyond those of BaseResponse.
+    /// </summary>
+    public class SocialShareResponse : BaseResponse
+    {
+        public SocialShareResponse() {}
+
+        public SocialShareResponse(Dictionary<byte, object> dictionary)
+            : base(dictionary)
+        {
+        }
+    }
+}

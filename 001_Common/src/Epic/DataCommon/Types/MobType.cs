@@ -1,0 +1,60 @@
+namespace Epic.DataCommon.Types
+{
+	public enum MobType : byte
+	{
+		Bat = 0,
+		Boar = 2,
+		Bear = 3,
+		Nazgul = 4,
+		Ogre = 5,
+		RhinoBoss = 6,
+		Skeleton = 7,
+		ZombiePurple = 8,
+		ZombieGreen = 9,
+		ZombieMummy = 10,
+		ZombieDesert = 11,
+		Wolf = 12,
+		Spider = 13,
+		OgreKiller = 14,
+		OgreBoss = 15,
+		DragonBoss = 16,
+		ScorpionBoss = 17,
+		Scorpion = 18,
+		Pilon = 19,
+		OgreMongolBoss = 20,
+		Golem = 21,
+		ArmoredSkeleton = 22,
+		TreeWalker = 23,
+		KillFlower = 24,
+		AcultistAxe = 25,
+		ZombieSwamp1 = 26,
+		ZombieSwamp2 = 27,
+		BoarZombie = 28,
+		WolfZombie = 29,
+		AcultistSword = 30,
+		AcultistSpear = 31,
+		ArchmageBoss = 32,
+		Rhino = 33,
+		InteractionTrap = 34,
+		StaticTrap = 35,
+		DynamicTrap = 36,
+		ZombieWinter1 = 37,
+		ZombieWinter2 = 38,
+		BearWinter = 39,
+		WolfWinter = 40,
+		Harpy = 41,
+		Worgen = 42,
+		MammothBoss = 43,
+		AcultistAxeWinter = 44,
+		AcultistSwordWinter = 45,
+		AcultistSpearWinter = 46,
+		GolemWinter = 47,
+		LichMob = 48,
+		DemonBoss = 49,
+		/// <summary>
+		/// BatSpit fills the gap at 1 between Bat and Boar. Every value is explicit, so the order
+		/// of names carries no meaning. 49 is the highest value used.
+		/// </summary>
+		BatSpit = 1
+	}
+}

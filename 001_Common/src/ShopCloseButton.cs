@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ShopCloseButton : MonoBehaviour
+{
+    void OnClick()
+    {
+        UIManager.Instance.HideScreen();
+    }
+}
