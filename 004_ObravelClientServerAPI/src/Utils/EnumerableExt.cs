@@ -2,6 +2,8 @@ namespace Obravel.ClientServerAPI.Utils {
     using System.Collections.Generic;
     using System.Linq;
 
+    using Epic.DataCommon.Helpers;
+
     public static class EnumerableExt {
         public static T RandomElement<T>(this IList<T> enumerable) {
             var index = Util.RandomRange(0, enumerable.Count);

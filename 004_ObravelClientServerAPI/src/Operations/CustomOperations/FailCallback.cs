@@ -1,0 +1,3 @@
+namespace Obravel.ClientServerAPI.Operations.CustomOperations {
+    public delegate void FailCallback(short errorCode);
+}

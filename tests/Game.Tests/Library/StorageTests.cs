@@ -1,0 +1,96 @@
+using System;
+using System.Collections.Generic;
+using Obravel.ClientServerAPI.Models.Storage;
+using Obravel.ClientServerAPI.Utils.Parser;
+using Xunit;
+
+namespace Game.Tests.Library
+{
+    public class StorageTests
+    {
+        /// <summary>
+        /// The persistence and the instance cache that the library's caller hands in.
+        /// </summary>
+        private class Memory : IStoragePersistence, IStorageInstanceCache
+        {
+            public readonly Dictionary<string, byte[]> Saved = new Dictionary<string, byte[]>();
+            public readonly Dictionary<string, BaseStorageItem> Cached = new Dictionary<string, BaseStorageItem>();
+
+            public byte[] LoadKey(StorageKey key, int version)
+            {
+                byte[] bytes;
+                return Saved.TryGetValue(key.Key + "/" + version, out bytes) ? bytes : null;
+            }
+
+            public void SaveKey(StorageKey key, int version, byte[] bytes) { Saved[key.Key + "/" + version] = bytes; }
+
+            public void Remove(StorageKey key) { Saved.Remove(key.Key + "/" + Storage.Version); }
+
+            public bool TryGetInstance(StorageKey key, int version, out BaseStorageItem item)
+            {
+                return Cached.TryGetValue(key.Key + "/" + version, out item);
+            }
+
+            public T Add<T>(StorageKey key, int version, T item) where T : BaseStorageItem
+            {
+                Cached[key.Key + "/" + version] = item;
+                return item;
+            }
+
+            public void TryRemove(StorageKey key) { Cached.Remove(key.Key + "/" + Storage.Version); }
+        }
+
+        private readonly Memory _memory = new Memory();
+        private readonly MemoryLog _log = MemoryLog.Install();
+
+        public StorageTests()
+        {
+            Storage.Persistence = _memory;
+            Storage.InstanceCache = _memory;
+            Storage.Version = 4;
+        }
+
+        private static byte[] Encode(int gold)
+        {
+            var item = new PriceItem();
+            item.Init(new object[] { gold, "Axe", new int[0] });
+            return ByteParser.ToByteArray(item.BaseDataTypes, item.Data);
+        }
+
+        [Fact]
+        public void SetGetAndRemoveKeepOneVersionedCopy()
+        {
+            Storage.Set(new Dictionary<long, object> { { 513L, Encode(120) } });
+
+            var item = Storage.Get<PriceItem>(new StorageKey(513));
+            Assert.Equal(120, item.Gold);
+            Assert.Same(item, Storage.Get<PriceItem>(new StorageKey(513)));
+            Assert.True(_memory.Saved.ContainsKey("513/4"));
+
+            Storage.Remove(new[] { 513L });
+            Assert.Empty(_memory.Saved);
+            Assert.Empty(_memory.Cached);
+        }
+
+        [Fact]
+        public void MissingKeyGivesAnUncachedDefault()
+        {
+            var item = Storage.Get<PriceItem>(new StorageKey(7));
+
+            Assert.Equal(0, item.Gold);
+            Assert.Equal(string.Empty, item.Name);
+            Assert.Empty(_memory.Cached);
+            Assert.Contains(_log.Lines, l => l.StartsWith("E Storage can't instantiate: Key = 7, bytes=[7]"));
+        }
+
+        [Fact]
+        public void KeysAreLittleEndianBytesAndUnsetPartsThrow()
+        {
+            Assert.Equal("Key = 513, bytes=[1, 2]", new StorageKey(513).ToStringFull());
+            Assert.Equal(new StorageKey(513), new StorageKey(513));
+
+            Storage.Persistence = null;
+            Assert.Equal("Storage: Persistence not set.", Assert.Throws<Exception>(() => Storage.Set(new StorageKey(1), new byte[0])).Message);
+        }
+    }
+}
