@@ -6,7 +6,7 @@ namespace Common.Operations.CustomOperations
     /// <summary>
     /// Hero-profile request; a failed call reports HeroProfileFailed.
     /// </summary>
-    public class HeroProfileOperation : CustomBaseOperation<HeroProfileRequest, HeroProfileResponse>
+    public class HeroProfileOperation : CustomBaseOperation<HeroProfileRequest, RequestAndResponse.HeroProfileResponse>
     {
         protected override CustomOperationCode CodeType
         {

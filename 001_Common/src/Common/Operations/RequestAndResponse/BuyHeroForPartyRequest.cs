@@ -2,6 +2,7 @@ using Obravel.ClientServerAPI.Operations.RequestAndResponse;
 using DataMember = Obravel.ClientServerAPI.Operations.DataMemberAttribute;
 
 using Common.Types;
+using Epic.DataCommon.Types;
 
 namespace Common.Operations.RequestAndResponse
 {

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
 using Common.Types;
 using Obravel.ClientServerAPI.Operations;
 using Obravel.ClientServerAPI.Operations.RequestAndResponse;

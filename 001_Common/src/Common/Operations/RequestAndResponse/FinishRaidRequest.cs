@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Common.Types;
+using Epic.DataCommon.Types;
 using Obravel.ClientServerAPI.Operations;
 using Obravel.ClientServerAPI.Operations.RequestAndResponse;
 

@@ -1,4 +1,5 @@
 using Common.Types;
+using Epic.DataCommon.Types;
 using System.Collections.Generic;
 using Obravel.ClientServerAPI.Operations;
 using Obravel.ClientServerAPI.Operations.RequestAndResponse;

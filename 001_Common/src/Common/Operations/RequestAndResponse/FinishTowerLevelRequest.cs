@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations;
 using Common.Types;
 using Obravel.ClientServerAPI.Operations;
 using Obravel.ClientServerAPI.Operations.RequestAndResponse;

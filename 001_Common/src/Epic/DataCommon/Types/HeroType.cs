@@ -9,6 +9,8 @@ namespace Epic.DataCommon.Types
 		Pandaren = 5,
 		Duelist = 6,
 		Engineer = 7,
+		WhiteMage = 8,
+		Druid = 9,
 		/// <summary>
 		/// Any takes 4, so the hero values run 0 to 3, then 5 to 7.
 		/// </summary>

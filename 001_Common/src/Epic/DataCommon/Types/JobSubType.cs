@@ -12,6 +12,8 @@ namespace Epic.DataCommon.Types
 		Tower = 4,
 		DayOfflineBonus = 5,
 		WeekOfflineBonus = 6,
-		RegularOfflineBonus = 7
+		RegularOfflineBonus = 7,
+		RaidBoss = 8,
+		DarkTower = 9
 	}
 }

@@ -8,6 +8,7 @@ namespace Epic.DataCommon.Types
 		IOs = 0,
 		Android = 1,
 		GamevilFree = 2,
-		Free = 3
+		Free = 3,
+		WindowsPhone = 4
 	}
 }

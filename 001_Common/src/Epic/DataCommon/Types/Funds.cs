@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Obravel.ClientServerAPI.Helpers;
 
-namespace Common.Types
+namespace Epic.DataCommon.Types
 {
     public class Funds
     {
