@@ -20,7 +20,7 @@ public class PhotonPeerListener
     public void UpdateChangedProperties(ChangePropertiesDTO changes)
     {
         if (changes.ChangeGold != null || changes.ChangeCrystal != null || changes.ChangeTeeth != null || changes.ChangeReputation != null)
-            Log.i("Updating stats gold = {0} crystal = {1} teeth = {2} reputation = {3}",
+            Obravel.ClientServerAPI.Utils.Log.i("Updating stats gold = {0} crystal = {1} teeth = {2} reputation = {3}",
                 changes.ChangeGold, changes.ChangeCrystal, changes.ChangeTeeth, changes.ChangeReputation);
     }
 }
