@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): the math value types (Vector2, Vector3, Quaternion,
-// Mathf, Color, Rect, Ray, Plane, Bounds), computed for real with Unity's conventions (left-handed,
+// Mathf, Color, Rect, Ray, Plane), computed for real with Unity's conventions (left-handed,
 // y up, Euler angles applied z, x, y).
 using System;
 
@@ -262,7 +262,6 @@ namespace UnityEngine
         public static Color black { get { return new Color(0, 0, 0, 1); } }
         public static Color red { get { return new Color(1, 0, 0, 1); } }
         public static Color cyan { get { return new Color(0, 1, 1, 1); } }
-        public static Color clear { get { return new Color(0, 0, 0, 0); } }
 
         public static Color Lerp(Color a, Color b, float t)
         {
@@ -330,21 +329,5 @@ namespace UnityEngine
             enter = -(Vector3.Dot(ray.origin, normal) + distance) / along;
             return enter > 0;
         }
-    }
-
-    public struct Bounds
-    {
-        public Vector3 center;
-        public Vector3 size;
-
-        public Bounds(Vector3 center, Vector3 size)
-        {
-            this.center = center;
-            this.size = size;
-        }
-
-        public Vector3 extents { get { return size * 0.5f; } }
-        public Vector3 min { get { return center - extents; } }
-        public Vector3 max { get { return center + extents; } }
     }
 }

@@ -8,15 +8,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum WrapMode
-    {
-        Default = 0,
-        Once = 1,
-        Loop = 2,
-        PingPong = 4,
-        ClampForever = 8
-    }
-
     public enum TextureFormat
     {
         ARGB32 = 5
@@ -251,14 +242,13 @@ namespace UnityEngine
 
     /// <summary>
     /// Clips are found by any name (missing art is a blank one-second clip); a played clip is playing until
-    /// its length has passed at its speed, or forever when it loops.
+    /// its length has passed at its speed.
     /// </summary>
     public class Animation : Behaviour, IEnumerable
     {
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 
         public AnimationClip clip;
-        public WrapMode wrapMode;
 
         public AnimationState this[string name]
         {
@@ -320,7 +310,7 @@ namespace UnityEngine
                 if (state.playing >= 0)
                 {
                     state.time += deltaTime * state.speed;
-                    if (wrapMode != WrapMode.Loop && state.time >= state.length)
+                    if (state.time >= state.length)
                     {
                         state.playing = -1;
                     }
