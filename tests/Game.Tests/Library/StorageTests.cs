@@ -8,39 +8,7 @@ namespace Game.Tests.Library
 {
     public class StorageTests
     {
-        /// <summary>
-        /// The persistence and the instance cache that the library's caller hands in.
-        /// </summary>
-        private class Memory : IStoragePersistence, IStorageInstanceCache
-        {
-            public readonly Dictionary<string, byte[]> Saved = new Dictionary<string, byte[]>();
-            public readonly Dictionary<string, BaseStorageItem> Cached = new Dictionary<string, BaseStorageItem>();
-
-            public byte[] LoadKey(StorageKey key, int version)
-            {
-                byte[] bytes;
-                return Saved.TryGetValue(key.Key + "/" + version, out bytes) ? bytes : null;
-            }
-
-            public void SaveKey(StorageKey key, int version, byte[] bytes) { Saved[key.Key + "/" + version] = bytes; }
-
-            public void Remove(StorageKey key) { Saved.Remove(key.Key + "/" + Storage.Version); }
-
-            public bool TryGetInstance(StorageKey key, int version, out BaseStorageItem item)
-            {
-                return Cached.TryGetValue(key.Key + "/" + version, out item);
-            }
-
-            public T Add<T>(StorageKey key, int version, T item) where T : BaseStorageItem
-            {
-                Cached[key.Key + "/" + version] = item;
-                return item;
-            }
-
-            public void TryRemove(StorageKey key) { Cached.Remove(key.Key + "/" + Storage.Version); }
-        }
-
-        private readonly Memory _memory = new Memory();
+        private readonly MemoryStorage _memory = new MemoryStorage();
         private readonly MemoryLog _log = MemoryLog.Install();
 
         public StorageTests()

@@ -1,7 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Common.Types;
-using Obravel.ClientServerAPI.Helpers;
+using Epic.DataCommon.Types;
+using Epic.DataCommon.Helpers;
 using Obravel.ClientServerAPI.Utils;
 
 namespace Common.Helpers

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Common.Models.StorageModels.GridStorageItems;
 using Common.Types;
+using Epic.DataCommon.Types;
 using Obravel.ClientServerAPI.Models.Storage;
 using Obravel.ClientServerAPI.Utils;
 
@@ -114,7 +115,7 @@ namespace Common.Helpers
         public static DarkTowerGSI DarkTower
         {
             // Reads the storage on every access, so loops call it again for each floor.
-            get { return Storage.Get<DarkTowerGSI>(new DarkTowerSK()); }
+            get { return Obravel.ClientServerAPI.Models.Storage.Storage.Get<DarkTowerGSI>(new DarkTowerSK()); }
         }
 
         public static DarkTowerGRSI GetFloor(byte floor)
@@ -132,7 +133,7 @@ namespace Common.Helpers
 
         public static DarkTowerMobsGSI DarkTowerMobs
         {
-            get { return Storage.Get<DarkTowerMobsGSI>(new DarkTowerMobsSK()); }
+            get { return Obravel.ClientServerAPI.Models.Storage.Storage.Get<DarkTowerMobsGSI>(new DarkTowerMobsSK()); }
         }
 
         public static DarkTowerMobsGRSI GetDarkTowerMobs(FloorMobType type)

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Common.Models.StorageModels;
 using Common.Models.StorageModels.GridStorageItems;
 using Common.Types;
+using Epic.DataCommon.Types;
 using Obravel.ClientServerAPI.Utils;
 using Obravel.ClientServerAPI.Models.Storage;
 using Obravel.ClientServerAPI.Utils.Parser;

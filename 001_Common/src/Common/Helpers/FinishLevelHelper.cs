@@ -4,7 +4,8 @@ using System.Linq;
 using Common.Models.StorageModels;
 using Common.Models.StorageModels.GridStorageItems;
 using Common.Types;
-using Obravel.ClientServerAPI.Helpers;
+using Epic.DataCommon.Types;
+using Epic.DataCommon.Helpers;
 using Obravel.ClientServerAPI.Models;
 using Obravel.ClientServerAPI.Models.Storage;
 using Obravel.ClientServerAPI.Utils;
@@ -144,7 +145,7 @@ namespace Common.Helpers
 
         public static LocationsGSI Locations
         {
-            get { return Storage.Get<LocationsGSI>(new LocationSK()); }
+            get { return Obravel.ClientServerAPI.Models.Storage.Storage.Get<LocationsGSI>(new LocationSK()); }
         }
 
         public static LocationsGRSI GetLocation(LevelProgressType levelProgressType)
@@ -162,7 +163,7 @@ namespace Common.Helpers
 
         public static LocationsMobsGSI LocationsMobs
         {
-            get { return Storage.Get<LocationsMobsGSI>(new LocationMobsSK()); }
+            get { return Obravel.ClientServerAPI.Models.Storage.Storage.Get<LocationsMobsGSI>(new LocationMobsSK()); }
         }
 
         public static LocationsMobsGRSI GetLocationMobs(LevelProgressMobType type)

@@ -1,4 +1,5 @@
 using System;
+using Epic.DataCommon.Types;
 
 namespace Common.Types
 {

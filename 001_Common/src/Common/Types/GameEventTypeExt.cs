@@ -1,3 +1,5 @@
+using Epic.DataCommon.Types;
+
 namespace Common.Types
 {
     public static class GameEventTypeExt

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Epic.DataCommon.Parser;
+using Obravel.ClientServerAPI.Utils;
+using Obravel.ClientServerAPI.Utils.Parser;
 using Epic.DataCommon.Types;
 
 namespace Epic.DataCommon
@@ -45,12 +46,12 @@ namespace Epic.DataCommon
         public static IDictionary<StorageKey, object[]> DefaultObjects = new Dictionary<StorageKey, object[]> {
             // chest - price, sale?
             // data size 2,2,2
-            { StorageKey.ChestShop, new object[] { 1, false } },
-			{ StorageKey.ChestLot, new object[] { 1, false } },
-			{ StorageKey.ChestGold, new object[] { 1, false } },
+            { StorageKey.GearChestRegularPrice, new object[] { 1, false } },
+			{ StorageKey.GearChestCrystalPrice, new object[] { 1, false } },
+			{ StorageKey.GemChestRegularPrice, new object[] { 1, false } },
 
-            { StorageKey.ChestCrystal, new object[] { 1, false } },
-            { StorageKey.ChestDiamond, new object[] { 1, false } },
+            { StorageKey.GemChestCrystalPrice, new object[] { 1, false } },
+            { StorageKey.GearChestLegendaryPrice, new object[] { 1, false } },
 
 
 		    // network settings
@@ -59,19 +60,19 @@ namespace Epic.DataCommon
 
             // resource shop - value, bonus, status
             // data size 12
-            {StorageKey.Shop1, new object[] {PackageValues[0], PackageBonuses[0], (byte) 0}},
-            {StorageKey.Shop2, new object[] {PackageValues[1], PackageBonuses[1], (byte) 0}},
-            {StorageKey.Shop3, new object[] {PackageValues[2], PackageBonuses[2], (byte) 0}},
-            {StorageKey.Shop4, new object[] {PackageValues[3], PackageBonuses[3], (byte) 0}},
-            {StorageKey.Shop5, new object[] {PackageValues[4], PackageBonuses[4], (byte) 0}},
+            {StorageKey.StackOfCrystalsPackage, new object[] {PackageValues[0], PackageBonuses[0], (byte) 0}},
+            {StorageKey.BagOfCrystalsPackage, new object[] {PackageValues[1], PackageBonuses[1], (byte) 0}},
+            {StorageKey.ChestOfCrystalsPackage, new object[] {PackageValues[2], PackageBonuses[2], (byte) 0}},
+            {StorageKey.CartOfCrystalsPackage, new object[] {PackageValues[3], PackageBonuses[3], (byte) 0}},
+            {StorageKey.ShipOfCrystalsPackage, new object[] {PackageValues[4], PackageBonuses[4], (byte) 0}},
 
-            {StorageKey.Shop6, new object[] {PackageValues[5], PackageBonuses[5], (byte) 0}},
-            {StorageKey.Shop7, new object[] {PackageValues[6], PackageBonuses[6], (byte) 0}},
-            {StorageKey.Shop8, new object[] {PackageValues[7], PackageBonuses[7], (byte) 0}},
-            {StorageKey.Shop9, new object[] {PackageValues[8], PackageBonuses[8], (byte) 0}},
-            {StorageKey.Shop10, new object[] {PackageValues[9], PackageBonuses[9], (byte) 0}},
-            {StorageKey.Shop11, new object[] {PackageValues[10], PackageBonuses[10], (byte) 0}},
-            {StorageKey.Shop12, new object[] {PackageValues[11], PackageBonuses[11], (byte) 0}},
+            {StorageKey.ZeppelinOfCrystalsPackage, new object[] {PackageValues[5], PackageBonuses[5], (byte) 0}},
+            {StorageKey.StackOfGoldPackage, new object[] {PackageValues[6], PackageBonuses[6], (byte) 0}},
+            {StorageKey.BagOfGoldPackage, new object[] {PackageValues[7], PackageBonuses[7], (byte) 0}},
+            {StorageKey.ChestOfGoldPackage, new object[] {PackageValues[8], PackageBonuses[8], (byte) 0}},
+            {StorageKey.CartOfGoldPackage, new object[] {PackageValues[9], PackageBonuses[9], (byte) 0}},
+            {StorageKey.ShipOfGoldPackage, new object[] {PackageValues[10], PackageBonuses[10], (byte) 0}},
+            {StorageKey.ZeppelinOfGoldPackage, new object[] {PackageValues[11], PackageBonuses[11], (byte) 0}},
 
             // pack - - value, bonus, bonusMin, bonusStep, timeHour, timeMinStart, timeMinFinish
             // data size 2,1,1,1,1,1,1

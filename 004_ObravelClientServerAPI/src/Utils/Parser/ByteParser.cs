@@ -6,6 +6,38 @@ namespace Obravel.ClientServerAPI.Utils.Parser {
   using System.Linq;
 
   public static class ByteParser {
+    public static List<DataType> Create(params DataType[] description) {
+      return new List<DataType>(description);
+    }
+
+    /// <summary>
+    /// A copy of the layout with one more column at its end; the given layout is left as it is.
+    /// </summary>
+    public static List<DataType> Add(IList<DataType> description, DataType dataType) {
+      return new List<DataType>(description) { dataType };
+    }
+
+    public static object[] ToObjects(IList<DataType> description, byte[] bytes) {
+      return ToObjects(ToBaseDataTypes(description), bytes);
+    }
+
+    public static byte[] ToByteArray(IList<DataType> description, object[] data) {
+      return ToByteArray(ToBaseDataTypes(description), data);
+    }
+
+    private static IList<BaseDataType> ToBaseDataTypes(IList<DataType> description) {
+      return description.Select(dataType => BaseDataTypes[dataType]).ToList();
+    }
+
+    private static readonly Dictionary<DataType, BaseDataType> BaseDataTypes = new Dictionary<DataType, BaseDataType> {
+      { DataType.Int, BaseLibrary.Int },
+      { DataType.Byte, BaseLibrary.Byte },
+      { DataType.Bool, BaseLibrary.Boolean },
+      { DataType.String, BaseLibrary.String },
+      { DataType.IntArray, BaseLibrary.IntArray },
+      { DataType.ByteArray, BaseLibrary.ByteArray },
+    };
+
     /// <summary>
     /// Преобразует массив байт в массив объектов, согласно описанию
     /// </summary>

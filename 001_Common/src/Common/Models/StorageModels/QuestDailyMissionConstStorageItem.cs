@@ -1,6 +1,7 @@
 namespace Common.Models.StorageModels {
     using System.Collections.Generic;
     using Common.Types;
+    using Epic.DataCommon.Types;
     using Obravel.ClientServerAPI.Models.Storage;
     using Obravel.ClientServerAPI.Utils.Parser.DataTypes;
 

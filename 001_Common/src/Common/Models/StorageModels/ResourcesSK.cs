@@ -1,4 +1,6 @@
 using Common.Types;
+using Epic.DataCommon.Types;
+using StorageKey = Obravel.ClientServerAPI.Models.Storage.StorageKey;
 using Obravel.ClientServerAPI.Models.Storage;
 
 namespace Common.Models.StorageModels

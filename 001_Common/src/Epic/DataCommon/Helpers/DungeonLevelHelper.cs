@@ -1,7 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Epic.DataCommon.Extensions;
+using Obravel.ClientServerAPI.Utils;
+using Parser = Obravel.ClientServerAPI.Utils.Parser;
 using Epic.DataCommon.Types;
 
 namespace Epic.DataCommon.Helpers

@@ -342,7 +342,7 @@ namespace Epic.DataCommon.Helpers
 			switch (levelProgress)
 			{
 				// In several stages a single mob type is capped at 1, such as Werewolf here and
-				// LichGoblin, DeadLock, DeadLord, PytonFox, Demon, Dragon and Crystalkeeper in the
+				// LichGoblin, DeadLock, DeadLord, PytonFox, DemonBoss, DragonBoss and Crystalkeeper in the
 				// stages below.
 				case LevelProgressType.Forest1:
 					return new Dictionary<MobType, int>
@@ -519,7 +519,7 @@ namespace Epic.DataCommon.Helpers
 				case LevelProgressType.Swamp4:
 					return new Dictionary<MobType, int>
 					{
-						{ MobType.Demon, 1 },
+						{ MobType.DemonBoss, 1 },
 						{ MobType.Assassin, 8 },
 						{ MobType.Crossbowman, 26 },
 						{ MobType.Hermit, 87 },
@@ -571,7 +571,7 @@ namespace Epic.DataCommon.Helpers
 				case LevelProgressType.Swamp9:
 					return new Dictionary<MobType, int>
 					{
-						{ MobType.Dragon, 1 },
+						{ MobType.DragonBoss, 1 },
 						{ MobType.Assassin, 34 },
 						{ MobType.Priest, 68 },
 						{ MobType.Wizard, 66 },
@@ -582,7 +582,7 @@ namespace Epic.DataCommon.Helpers
 					{
 						{ MobType.Hunter, 32 },
 						{ MobType.Yaksha, 28 },
-						{ MobType.Archmage, 21 },
+						{ MobType.ArchmageBoss, 21 },
 						{ MobType.Berseker, 25 },
 						{ MobType.Akuma, 20 },
 						{ MobType.Necromancer, 6 },
@@ -604,7 +604,7 @@ namespace Epic.DataCommon.Helpers
 				case LevelProgressType.Winter3:
 					return new Dictionary<MobType, int>
 					{
-						{ MobType.Archmage, 26 },
+						{ MobType.ArchmageBoss, 26 },
 						{ MobType.Berseker, 44 },
 						{ MobType.Haunted, 20 },
 						{ MobType.Akuma, 27 },

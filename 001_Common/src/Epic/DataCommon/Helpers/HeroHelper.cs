@@ -8,9 +8,9 @@ namespace Epic.DataCommon.Helpers
 	{
 		public static readonly IList<HeroType> DefaultTypes = new List<HeroType>
 			{
-				HeroType.Wizard,
+				HeroType.Mage,
 				HeroType.AxeMan,
-				HeroType.Warrior
+				HeroType.AxeMan
 			};
 
 		public static List<HeroType> LockedHeroes = new List<HeroType>
@@ -18,7 +18,7 @@ namespace Epic.DataCommon.Helpers
 			HeroType.Mage
 		};
 
-		public const HeroType DefaultActive = HeroType.Wizard;
+		public const HeroType DefaultActive = HeroType.Mage;
 
 		public const Int32 DefaultExperience = 0;
 		public const Int32 DefaultLevel = 1;

@@ -12,7 +12,7 @@ namespace Epic.DataCommon.Helpers
             new Dictionary<HeroType, Dictionary<EquippedSlotType, BaseItemType>>
             {
                 {
-                    HeroType.AxeMan,
+                    HeroType.SwordsMan,
                     new Dictionary<EquippedSlotType, BaseItemType>
                     {
                         {EquippedSlotType.Weapon, BaseItemType.SwordT0},
@@ -20,7 +20,7 @@ namespace Epic.DataCommon.Helpers
                     }
                 },
                 {
-                    HeroType.Warrior,
+                    HeroType.AxeMan,
                     new Dictionary<EquippedSlotType, BaseItemType>
                     {
                         {EquippedSlotType.Weapon, BaseItemType.AxeT0},
@@ -28,19 +28,11 @@ namespace Epic.DataCommon.Helpers
                     }
                 },
                 {
-                    HeroType.Wizard,
+                    HeroType.Mage,
                     new Dictionary<EquippedSlotType, BaseItemType>
                     {
                         {EquippedSlotType.Weapon, BaseItemType.StaffT0},
                         {EquippedSlotType.Armor, BaseItemType.RobeT1}
-                    }
-                },
-                {
-                    HeroType.Mage,
-                    new Dictionary<EquippedSlotType, BaseItemType>
-                    {
-                        {EquippedSlotType.Weapon, BaseItemType.StaffBrownT1},
-                        {EquippedSlotType.Armor, BaseItemType.StaffRedT1}
                     }
                 }
 

@@ -21,8 +21,6 @@ namespace Epic.DataCommon.Types
 		FabricT1 = 4,
 		LeatherT1 = 5,
 		RobeT1 = 6,
-		StaffBrownT1 = 7,
-		StaffRedT1 = 8,
 		// Potions; a stack of 5 or 10 takes an id computed from its potion (Inventory).
 		LifePotion = 22,
 		ManaPotion = 23,

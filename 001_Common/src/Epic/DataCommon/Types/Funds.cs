@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Obravel.ClientServerAPI.Helpers;
+using Epic.DataCommon.Helpers;
 
 namespace Epic.DataCommon.Types
 {

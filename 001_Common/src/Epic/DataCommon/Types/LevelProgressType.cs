@@ -43,6 +43,10 @@ namespace Epic.DataCommon.Types
 		Winter3,
 		Winter4,
 		Winter5,
-		InFuture
+		InFuture,
+		/// <summary>
+		/// The end of the regular levels.
+		/// </summary>
+		Max = InFuture
 	}
 }

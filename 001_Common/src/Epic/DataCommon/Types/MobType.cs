@@ -52,8 +52,47 @@ namespace Epic.DataCommon.Types
 		LichMob = 48,
 		DemonBoss = 49,
 		/// <summary>
+		/// The mobs of the stage tables in FinishLevelHelper.GetMaxMobTypeCount.
+		/// </summary>
+		Ace = 50,
+		Akuma = 51,
+		Archer = 52,
+		Assassin = 53,
+		Axeman = 54,
+		Barbarian = 55,
+		Berseker = 56,
+		Berserk = 57,
+		Crossbowman = 58,
+		Crystalkeeper = 59,
+		DeadArcher = 60,
+		DeadLock = 61,
+		DeadLord = 62,
+		DeadSnake = 63,
+		Fairy = 64,
+		Gargoyle = 65,
+		GargoylesShaman = 66,
+		Goblin = 67,
+		Haunted = 68,
+		Hermit = 69,
+		Hunter = 70,
+		LichGoblin = 71,
+		Lizardman = 72,
+		Monkey = 73,
+		Necromancer = 74,
+		Nun = 75,
+		Priest = 76,
+		PytonFox = 77,
+		Rascal = 78,
+		Slime = 79,
+		Vampire = 80,
+		Warlock = 81,
+		Werewolf = 82,
+		Wizard = 83,
+		Yaksha = 84,
+		Yeti = 85,
+		/// <summary>
 		/// BatSpit fills the gap at 1 between Bat and Boar. Every value is explicit, so the order
-		/// of names carries no meaning. 49 is the highest value used.
+		/// of names carries no meaning.
 		/// </summary>
 		BatSpit = 1
 	}

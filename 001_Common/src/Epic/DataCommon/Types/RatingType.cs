@@ -13,6 +13,8 @@ namespace Epic.DataCommon.Types
 		NazgulKillers = 4,
 		GoldMiners = 5,
 		CrystalMiners = 6,
-		Tower = 7
+		Tower = 7,
+		RaidBossKillers = 8,
+		DarkTowerRaid = 9
 	}
 }

@@ -19,6 +19,7 @@ namespace Epic.DataCommon.Types
 		CartOfGold,
 		ShipOfGold,
 		ZeppelinOfGold,
+		BigPackOfGolds,
 
 		EarthGear = 20,
 		FierySet,
@@ -40,6 +41,26 @@ namespace Epic.DataCommon.Types
 		WizardsPower,
 		WizardsMiracles,
 		MagePackage,
+		/// <summary>
+		/// Promotion packages in fours (1 to 4, 5 to 8, 9 to 12), then the one-time promotions up
+		/// to SaleZeroHealth and the daily ones up to SingleDiscountOnGetGoldEach4Hours; a
+		/// promotion's bit in the user's promotion flags is its distance from the first of its kind.
+		/// </summary>
+		PromoPkg1,
+		PromoPkg2,
+		PromoPkg3,
+		PromoPkg4,
+		PromoPkg5,
+		PromoPkg6,
+		PromoPkg7,
+		PromoPkg8,
+		PromoPkg9,
+		PromoPkg10,
+		PromoPkg11,
+		PromoPkg12,
+		Promotion5to15Health,
+		SaleZeroHealth,
+		SingleDiscountOnGetGoldEach4Hours,
 
 		GoldRush = 84,
 		GoldMountains,

@@ -32,5 +32,14 @@ namespace Epic.DataCommon.Types
 		DungeonDesertConst = 401,
 		DungeonSwampConst = 402,
 		CrystalShop = 500,
+		/// <summary>
+		/// Keys that only have default values (BaseStorageItem.DefaultObjects).
+		/// </summary>
+		NetworkSettings = 600,
+		Pack0 = 700,
+		Pack1 = 701,
+		Seeds = 800,
+		Boxes = 801,
+		Keys = 802,
 	}
 }

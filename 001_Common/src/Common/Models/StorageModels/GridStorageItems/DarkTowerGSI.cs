@@ -1,6 +1,7 @@
 namespace Common.Models.StorageModels.GridStorageItems {
     using System.Collections.Generic;
     using Common.Types;
+    using Epic.DataCommon.Types;
     using Common.Utils.Parser.DataTypes;
     using Obravel.ClientServerAPI.Utils.Parser.DataTypes;
 

@@ -2,6 +2,7 @@ namespace Common.Models.StorageModels.GridStorageItems {
     using System.Collections.Generic;
     using System.Linq;
     using Common.Types;
+    using Epic.DataCommon.Types;
     using Common.Utils.Parser.DataTypes;
     using Obravel.ClientServerAPI.Utils.Parser.DataTypes;
 

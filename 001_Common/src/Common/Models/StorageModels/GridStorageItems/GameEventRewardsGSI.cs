@@ -3,6 +3,8 @@ namespace Common.Models.StorageModels.GridStorageItems {
     using System.Linq;
     using Common.Helpers;
     using Common.Types;
+    using Epic.DataCommon.Types;
+    using Epic.DataCommon.Helpers.GameEventHelpers;
     using Common.Utils.Parser.DataTypes;
     using Obravel.ClientServerAPI.Utils;
     using Obravel.ClientServerAPI.Utils.Parser.DataTypes;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Common.Types;
+using Epic.DataCommon.Types;
 using Common.Types.Items;
 using Common.Utils.Parser.DataTypes;
 using Obravel.ClientServerAPI;

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Common.Helpers;
 using Common.Types;
+using Epic.DataCommon.Types;
 using Common.Utils.Parser.DataTypes;
 using Obravel.ClientServerAPI.Utils.Parser.DataTypes;
 

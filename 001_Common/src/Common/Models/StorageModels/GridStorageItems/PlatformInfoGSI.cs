@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Common.Types;
+using Epic.DataCommon.Types;
 using Obravel.ClientServerAPI.Utils.Parser.DataTypes;
 
 namespace Common.Models.StorageModels.GridStorageItems

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Common.Helpers;
 using Common.Types;
+using Epic.DataCommon.Types;
 using Obravel.ClientServerAPI.Utils.Parser.DataTypes;
 
 namespace Common.Models.StorageModels.GridStorageItems

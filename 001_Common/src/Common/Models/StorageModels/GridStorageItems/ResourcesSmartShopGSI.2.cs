@@ -1,10 +1,9 @@
 using System.Collections.Generic;
 using Common.Models.StorageModels;
 using Common.Types;
+using Epic.DataCommon.Types;
 using Obravel.ClientServerAPI.Models.Storage;
 using Obravel.ClientServerAPI.Utils.Parser.DataTypes;
-using Obravel.ClientServerAPI.Utils.Parser.ExpressionResults;
-using Obravel.ClientServerAPI.Utils.Parser.ExpressionResults.Numerical;
 using Obravel.ClientServerAPI.Utils;
 
 namespace Common.Models.StorageModels.GridStorageItems

@@ -2,10 +2,9 @@ using System.Collections.Generic;
 using System.Net.Mime;
 using Common.Models.StorageModels;
 using Common.Types;
+using Epic.DataCommon.Types;
 using Obravel.ClientServerAPI.Models.Storage;
 using Obravel.ClientServerAPI.Utils.Parser.DataTypes;
-using Obravel.ClientServerAPI.Utils.Parser.ExpressionResults;
-using Obravel.ClientServerAPI.Utils.Parser.ExpressionResults.Numerical;
 using Obravel.ClientServerAPI.Utils;
 
 namespace Common.Models.StorageModels.GridStorageItems
@@ -174,7 +173,7 @@ namespace Common.Models.StorageModels.GridStorageItems
         /// </summary>
         private  static readonly List<HeroType> Heroes = new List<HeroType>
         {
-            HeroType.Knight,
+            HeroType.SwordsMan,
             HeroType.Mage,
             HeroType.WhiteMage,
             HeroType.Druid,

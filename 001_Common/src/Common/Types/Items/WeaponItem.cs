@@ -1,0 +1,9 @@
+namespace Common.Types.Items
+{
+    /// <summary>
+    /// The item ids whose stats the Weapon stats grid holds; its key stores the id as a short.
+    /// </summary>
+    public enum WeaponItem : short
+    {
+    }
+}
