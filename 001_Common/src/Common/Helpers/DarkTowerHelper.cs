@@ -9,6 +9,8 @@ using Obravel.ClientServerAPI.Utils;
 
 namespace Common.Helpers
 {
+    using Log = Obravel.ClientServerAPI.Utils.Log;
+
     public static class DarkTowerHelper
     {
         /// <summary>

@@ -4,6 +4,8 @@ using Obravel.ClientServerAPI.Utils;
 
 namespace Common.Helpers
 {
+    using Log = Obravel.ClientServerAPI.Utils.Log;
+
     public class ExpRange
     {
         public int previous;

@@ -13,6 +13,8 @@ using Obravel.ClientServerAPI.Utils.Parser.DataTypes;
 
 namespace Common.Helpers
 {
+    using Log = Obravel.ClientServerAPI.Utils.Log;
+
     public class FinishLevelHelper
     {
         /// <summary>

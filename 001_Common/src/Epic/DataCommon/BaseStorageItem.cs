@@ -1,11 +1,12 @@
 using System;
 using System.Collections.Generic;
-using Obravel.ClientServerAPI.Utils;
 using Obravel.ClientServerAPI.Utils.Parser;
 using Epic.DataCommon.Types;
 
 namespace Epic.DataCommon
 {
+	using Log = Obravel.ClientServerAPI.Utils.Log;
+
 	/// <summary>
 	/// Base for server-driven records. Each field is read by index and checked against the declared
 	/// type list. A missing or mistyped field falls back to the entry for this key in
