@@ -1,4 +1,5 @@
 using Common.Types;
+using Epic.DataCommon.Types;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 /// <summary>

@@ -2,6 +2,10 @@ namespace Epic.DataCommon.Types
 {
 	public enum LevelProgressType 
 	{
+		/// <summary>
+		/// No level, such as the place of an NPC.
+		/// </summary>
+		InvalidProgress = -1000,
 		DungeonSwamp = -101,
 		DungeonDesert = -100,
 		Dragon = -6,

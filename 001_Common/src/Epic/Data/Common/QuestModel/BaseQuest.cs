@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Epic.Data.Common.Progress;
 using Epic.DataCommon;
-using Epic.DataCommon.Parser;
+using Obravel.ClientServerAPI.Utils.Parser;
 using Epic.DataCommon.Types;
 using Epic.DataCommon.Cache;
 using Epic.DataCommon.Helpers;

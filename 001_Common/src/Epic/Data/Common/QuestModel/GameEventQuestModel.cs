@@ -1,7 +1,7 @@
 using System;
 using Epic.Data.Common.QuestModel;
 using Epic.DataCommon;
-using Epic.DataCommon.Parser;
+using Obravel.ClientServerAPI.Utils.Parser;
 using Epic.DataCommon.Types;
 using Epic.DataCommon.Cache;
 using Epic.DataCommon.Helpers;

@@ -1,7 +1,7 @@
 using Epic.Data.Common.Progress;
 using Epic.Data.Common.QuestModel;
 using System.Collections.Generic;
-using Epic.DataCommon.Parser;
+using Obravel.ClientServerAPI.Utils.Parser;
 using Epic.DataCommon.Types;
 
 using UnityEngine;

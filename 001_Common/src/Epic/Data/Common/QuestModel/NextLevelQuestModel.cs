@@ -1,6 +1,6 @@
 using Epic.DataCommon;
 using Epic.DataCommon.Helpers;
-using Epic.DataCommon.Parser;
+using Obravel.ClientServerAPI.Utils.Parser;
 using Epic.DataCommon.Types;
 using System;
 using System.Collections.Generic;

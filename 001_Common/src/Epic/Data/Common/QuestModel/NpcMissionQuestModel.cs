@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Epic.DataCommon;
-using Epic.DataCommon.Parser;
+using Obravel.ClientServerAPI.Utils.Parser;
 using Epic.DataCommon.Types;
 
 namespace Epic.Data.Common.QuestModel {

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Epic.DataCommon.Parser;
+using Obravel.ClientServerAPI.Utils.Parser;
 using Epic.DataCommon.Types;
 using Epic.DataCommon;
 

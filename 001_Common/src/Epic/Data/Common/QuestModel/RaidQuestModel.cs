@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Epic.DataCommon;
 using Epic.DataCommon.Helpers;
-using Epic.DataCommon.Parser;
+using Obravel.ClientServerAPI.Utils.Parser;
 using Epic.DataCommon.Types;
 
 namespace Epic.Data.Common.QuestModel {

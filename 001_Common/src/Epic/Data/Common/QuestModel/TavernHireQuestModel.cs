@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Epic.DataCommon.Types;
-using Epic.DataCommon.Parser;
+using Obravel.ClientServerAPI.Utils.Parser;
 using Epic.DataCommon;
 namespace Epic.Data.Common.QuestModel {
     /// <summary>
