@@ -5,8 +5,8 @@ using System.Text;
 namespace Epic.DataCommon.Types
 {
 	/// <summary>
-	/// Reads values out of text: prices as the stores show them and the fields of serialized
-	/// messages. Text that holds no such value gives the default.
+	/// Reads values out of text: prices as the stores show them, colours, and the fields of
+	/// serialized messages. Text that holds no such value gives the default.
 	/// </summary>
 	public static class StringHelper
 	{
@@ -40,6 +40,15 @@ namespace Epic.DataCommon.Types
 		{
 			byte result;
 			return byte.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out result) ? result : (byte)defaultValue;
+		}
+
+		/// <summary>
+		/// The colour of six hex digits "rrggbb", opaque.
+		/// </summary>
+		public static UnityEngine.Color HexToColor(string hex)
+		{
+			var rgb = int.Parse(hex, NumberStyles.HexNumber, CultureInfo.InvariantCulture);
+			return new UnityEngine.Color((rgb >> 16 & 0xFF) / 255f, (rgb >> 8 & 0xFF) / 255f, (rgb & 0xFF) / 255f, 1f);
 		}
 
 		/// <summary>
