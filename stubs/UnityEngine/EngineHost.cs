@@ -18,7 +18,8 @@
 //       one frame is frameTime seconds of game time: Start, FixedUpdate, Update, Invoke, coroutines,
 //       the engine's own work, LateUpdate, end-of-frame coroutines, then Destroy and a pending LoadLevel.
 //   EngineHost.Tap("LoadScene.OnClick")     sends OnClick to the GameObject of the first active LoadScene
-//       component, as a button sends its message; false when there is none.
+//       component, as a button sends its message (through tapHandler when a UI kit set one); false when
+//       there is none.
 //   EngineHost.Pause(bool), EngineHost.Quit()   OnApplicationPause, OnApplicationQuit (hasQuit is then true).
 // Debug.Log and its kin write to the console.
 using System;
@@ -34,6 +35,9 @@ namespace UnityEngine
         public static float frameTime = 1f / 30;
 
         public static bool hasQuit;
+
+        /// <summary>Takes a tap's OnClick when set: a UI kit's input (NGUI's UICamera) presses, releases and clicks.</summary>
+        public static Action<GameObject> tapHandler;
 
         public static void AddScene(string name, Action build)
         {
@@ -82,7 +86,14 @@ namespace UnityEngine
             {
                 if (go.activeInHierarchy && go.components.Exists(c => c.GetType().Name == componentName || c.GetType().FullName == componentName))
                 {
-                    go.SendMessage(target.Substring(dot + 1));
+                    if (target.Substring(dot + 1) == "OnClick" && tapHandler != null)
+                    {
+                        tapHandler(go);
+                    }
+                    else
+                    {
+                        go.SendMessage(target.Substring(dot + 1));
+                    }
                     return true;
                 }
             }
