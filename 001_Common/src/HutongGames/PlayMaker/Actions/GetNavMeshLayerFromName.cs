@@ -1,8 +1,4 @@
-using Epic.DataCommon.Models;
-using Epic.DataCommon.Models.Buildings;
 using Epic.DataCommon.Helpers;
-using Epic.DataCommon.Models.Level;
-using Epic.DataCommon.Utils.LevelUtils;
 using UnityEngine;
 
 namespace HutongGames.PlayMaker.Actions
