@@ -15,10 +15,29 @@ public static class Scenes
             new GameObject("FetchOBB").AddComponent<FetchOBB>();
         });
 
-        // The intro: the objects kept across scenes.
+        // The intro: the objects kept across scenes. The scene loader is a UI root with its UI camera and
+        // its loading screen's spinner of eight lines.
         EngineHost.AddScene("Intro", () =>
         {
-            new GameObject("SceneLoader").AddComponent<KeepLoadedObject>();
+            GameObject loader = new GameObject("SceneLoader");
+            loader.AddComponent<KeepLoadedObject>();
+            loader.AddComponent<UIStabilizer>().targetRoot = loader.AddComponent<UIRoot>();
+            GameObject uiCamera = Child(loader, "Camera");
+            uiCamera.AddComponent<Camera>();
+            uiCamera.AddComponent<UICamera>();
+            LoadingAnimator spinner = Child(Child(loader, "LoadingScreen"), "LoadingAnimation").AddComponent<LoadingAnimator>();
+            spinner.lines = new UISprite[8];
+            for (int i = 0; i < spinner.lines.Length; i++)
+            {
+                spinner.lines[i] = Child(spinner.gameObject, "Line" + i).AddComponent<UISprite>();
+            }
         });
+    }
+
+    static GameObject Child(GameObject parent, string name)
+    {
+        GameObject child = new GameObject(name);
+        child.transform.parent = parent.transform;
+        return child;
     }
 }
