@@ -125,17 +125,11 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>The player's screen; a host may set another size.</summary>
     public static class Screen
     {
-        public static int width
-        {
-            get { return 1280; }
-        }
-
-        public static int height
-        {
-            get { return 720; }
-        }
+        public static int width { get; set; } = 1280;
+        public static int height { get; set; } = 720;
     }
 
     /// <summary>No keyboard, mouse or touch reaches the game here; taps come through EngineHost.Tap.</summary>
