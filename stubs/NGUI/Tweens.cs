@@ -123,7 +123,7 @@ public class TweenAlpha : UITweener
     public float from = 1;
     public float to = 1;
 
-    public float alpha
+    float alpha
     {
         get
         {

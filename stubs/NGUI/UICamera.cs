@@ -34,7 +34,7 @@ public class UICamera : MonoBehaviour
     }
 
     /// <summary>A tap on the object: it is pressed, released and clicked.</summary>
-    public static void Tap(GameObject go)
+    static void Tap(GameObject go)
     {
         hoveredObject = go;
         go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);

@@ -10,7 +10,6 @@ public class UIFont : MonoBehaviour
 {
     public enum SymbolStyle
     {
-        None,
         Colored
     }
 

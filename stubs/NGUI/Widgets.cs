@@ -48,7 +48,6 @@ public class UIWidget : MonoBehaviour
 public class UILabel : UIWidget
 {
     public UIFont font;
-    public bool supportEncoding = true;
     public UIFont.SymbolStyle symbolStyle = UIFont.SymbolStyle.Colored;
 
     /// <summary>The second colour of the label's gradient (the game's addition to NGUI's label).</summary>
@@ -66,7 +65,7 @@ public class UILabel : UIWidget
     /// <summary>The printed size of the text in lines of the font's height (nothing without a font).</summary>
     public override Vector2 relativeSize
     {
-        get { return font != null ? font.CalculatePrintedSize(mText, supportEncoding, symbolStyle) : Vector2.zero; }
+        get { return font != null ? font.CalculatePrintedSize(mText, true, symbolStyle) : Vector2.zero; }
     }
 
     /// <summary>A label is as tall as its font's line on screen.</summary>
