@@ -32,6 +32,11 @@ namespace FiniteStateMachineList
             return this;
         }
 
+        public Transition WithCondition(ConditionDelegate condition)
+        {
+            return this.WithCondition(new DelegateCondition(condition));
+        }
+
         public Transition WithActions(params StateAction[] actions)
         {
             this.actionsList.AddRange(actions);

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks the one-shot effect objects (their PlayEffect starts them and destroys them when done).
+/// </summary>
+public interface IEffect
+{
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// What a picked-up crystal or bottle restores.
+/// </summary>
+public enum Lootable
+{
+    Health,
+    Mana
+}
