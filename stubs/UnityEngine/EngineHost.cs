@@ -299,7 +299,7 @@ namespace UnityEngine
                 }
                 c.destroyed = true;
             }
-            if (component != null)
+            if (!ReferenceEquals(component, null))
             {
                 component.gameObject.components.Remove(component);
             }
@@ -425,7 +425,7 @@ namespace UnityEngine
 
         static Object Placeholder(Type type, string name, GameObject owner, HashSet<Type> chain, Dictionary<GameObject, HashSet<Type>> chains)
         {
-            if (type.IsAbstract || type == typeof(Object) || chain.Contains(type))
+            if (type.IsAbstract || type == typeof(Object) || (chain.Contains(type) && type != typeof(Transform)))
             {
                 return null;
             }
@@ -850,9 +850,9 @@ namespace UnityEngine
 
         internal static Object LoadResource(string path)
         {
-            Object asset;
+            Object asset = null;
             Func<Object> make;
-            if (!resources.TryGetValue(path, out asset) && resourceMakers.TryGetValue(path, out make))
+            if (path != null && !resources.TryGetValue(path, out asset) && resourceMakers.TryGetValue(path, out make))
             {
                 Build(() => asset = make(), true, true);
                 resources[path] = asset;

@@ -128,7 +128,9 @@ namespace UnityEngine
                     }
                 }
             }
-            return found.ToArray();
+            Object[] result = (Object[])Array.CreateInstance(type, found.Count);
+            found.CopyTo(result);
+            return result;
         }
 
         #endregion
