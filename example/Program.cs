@@ -12,6 +12,8 @@ public static class Program
     public static void Main()
     {
         Log.Setup(true);
+        // The game server's stand-in, at the address of the PUN settings that the game connects with.
+        GameServer.Server.Start("PhotonServerSettings-Global");
         Scenes.Register();
         EngineHost.Start(Scenes.First);
         Step();

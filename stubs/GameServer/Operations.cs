@@ -1,0 +1,644 @@
+// Stand-in for the game's server (stubs/GameServer): the answers to the game's own operations, one for each
+// code that the client sends (OperationCode in ActorProperties.cs, and CustomOperationCode of the typed
+// operations). Each reads the request with the game's shared request class and builds its reply with the
+// shared response class, plus the keys that the client's older readers take instead (noted where they are).
+// What the server would decide by game rules (loot, prices, quests, events, the data tables of a storage
+// sync) it does not make up: those lists are empty and nothing is charged.
+using System;
+using System.Collections.Generic;
+using Common.Operations.RequestAndResponse;
+using Epic.DataCommon.Helpers;
+using Epic.DataCommon.Types;
+using ExitGames.Client.Photon;
+using Obravel.ClientServerAPI.Operations.RequestAndResponse;
+using Parser = Obravel.ClientServerAPI.Utils.Parser;
+
+namespace GameServer
+{
+    public partial class Server
+    {
+        /// <summary>The keys that AccountState.UpdateReceivedHeroes reads the heroes and the common items from.</summary>
+        const byte HeroesKey = 200;
+        const byte CommonItemsKey = 199;
+        /// <summary>The key of the one item that a purchase gives (WingsSlot reads it).</summary>
+        const byte BoughtItemKey = 198;
+        /// <summary>The key that ChooseLevelUI and EventDetails read their lists from.</summary>
+        const byte ListKey = 195;
+        /// <summary>The keys that AccountProgress reads the client data and its stored version from.</summary>
+        const byte ClientDataKey = 128;
+        const byte ClientDataVersionKey = 117;
+        /// <summary>A personal message's event: the author's name and id, the text, and the time in ticks (ChatMessage).</summary>
+        const byte AuthorNameKey = 215;
+        const byte AuthorIdKey = 225;
+        const byte TextKey = 177;
+        const byte TimeKey = 176;
+        const int MaxMessageLength = 1024;
+        /// <summary>The server holds no data tables, so the storage it syncs is empty, at version 0.</summary>
+        const int StorageVersion = 0;
+
+        void AnswerGameOperation(Session session, OperationRequest request, OperationResponse response)
+        {
+            Account account = session.Account;
+            Dictionary<byte, object> p = request.Parameters;
+            Dictionary<byte, object> item;
+            switch ((CustomOperationCode)request.OperationCode)
+            {
+                case CustomOperationCode.UserInfo:
+                    UserInfoRequest userInfo = Read<UserInfoRequest>(p);
+                    if (userInfo.Secret != session.Secret)
+                    {
+                        Fail(response, ErrorCode.AppAuthSecretExpired, "The secret is not this session's.");
+                        break;
+                    }
+                    account.Language = userInfo.Language;
+                    Put(response, new UserInfoResponse(account.UserRecord(), account.Quests, account.SocialRecords(), StorageVersion,
+                        account.FinishLevelCode, account.HeroRecords(), account.Items, false));
+                    PutHeroes(response, account);
+                    break;
+                case CustomOperationCode.ChangeName:
+                    string name = Read<ChangeNameRequest>(p).NewName;
+                    if (string.IsNullOrEmpty(name))
+                    {
+                        Fail(response, ErrorCode.UserNameNotCorrect, "No name.");
+                    }
+                    else if (new List<Account>(accounts.Values).Exists(other => other != account && other.PartyName == name))
+                    {
+                        Fail(response, ErrorCode.UserNameNotUnique, name + " is taken.");
+                    }
+                    else
+                    {
+                        account.PartyName = name;
+                    }
+                    break;
+                case CustomOperationCode.ChangeLanguage:
+                    account.Language = Read<ChangeLanguageRequest>(p).Language;
+                    break;
+                case CustomOperationCode.ChangeHero:
+                    long heroId = Read<ChangeHeroRequest>(p).HeroId;
+                    if (!account.Heroes.Exists(hero => hero.Id == heroId))
+                    {
+                        Fail(response, (short)CustomErrorCode.ChangeHeroFailed, "No hero " + heroId + ".");
+                        break;
+                    }
+                    account.HeroId = heroId;
+                    Put(response, new ChangeHeroResponse(account.HeroRecords(), account.Items));
+                    PutHeroes(response, account);
+                    break;
+                case CustomOperationCode.UnlockHero:
+                    HeroType heroType = (HeroType)Read<UnlockHeroRequest>(p).HeroType;
+                    if (account.Heroes.Exists(hero => hero.Type == heroType))
+                    {
+                        Fail(response, (short)CustomErrorCode.UnlockHeroFailed, heroType + " is unlocked already.");
+                        break;
+                    }
+                    AccountHero unlocked = new AccountHero();
+                    unlocked.Id = ++lastId;
+                    unlocked.Type = heroType;
+                    unlocked.Party = account.Heroes.GetRange(0, Math.Min(2, account.Heroes.Count)).ConvertAll(hero => hero.Id).ToArray();
+                    account.Heroes.Add(unlocked);
+                    Put(response, new UnlockHeroResponse(account.HeroRecords(), account.Items));
+                    PutHeroes(response, account);
+                    break;
+                case CustomOperationCode.BuyItem:
+                    item = Account.ItemRecord(++lastId, Read<BuyItemRequest>(p).TypeId, 0, 1);
+                    account.Items.Add(item);
+                    Put(response, new BuyItemResponse(new List<Dictionary<byte, object>> { item }));
+                    response.Parameters[BoughtItemKey] = item;
+                    break;
+                case CustomOperationCode.SellItem:
+                    long soldId = Read<SellItemRequest>(p).ItemId;
+                    List<Dictionary<byte, object>> owner = account.FindItem(soldId, out item);
+                    if (owner == null)
+                    {
+                        Fail(response, (short)CustomErrorCode.SellItemFailed, "No item " + soldId + ".");
+                        break;
+                    }
+                    owner.Remove(item);
+                    SellItemResponse sold = new SellItemResponse();
+                    sold.ItemId = soldId;
+                    Put(response, sold);
+                    break;
+                case CustomOperationCode.ExtendItem:
+                    ExtendItemRequest extend = Read<ExtendItemRequest>(p);
+                    Dictionary<byte, object> gem;
+                    List<Dictionary<byte, object>> gemOwner = account.FindItem(extend.ExtendItemId, out gem);
+                    if (account.FindItem(extend.ItemId, out item) == null || gemOwner == null)
+                    {
+                        Fail(response, (short)CustomErrorCode.ExtendItemFailed, "No item " + extend.ItemId + " or gem " + extend.ExtendItemId + ".");
+                        break;
+                    }
+                    gemOwner.Remove(gem);
+                    item[(byte)PX.Level] = (int)item[(byte)PX.Level] + 1;
+                    break;
+                case CustomOperationCode.UpdateInventory:
+                    UpdateInventoryRequest inventory = Read<UpdateInventoryRequest>(p);
+                    AccountHero holder = account.Heroes.Find(hero => hero.Type == (HeroType)inventory.HeroType);
+                    if (holder == null)
+                    {
+                        Fail(response, (short)CustomErrorCode.UpdateInventoryFailed, "No hero " + (HeroType)inventory.HeroType + ".");
+                        break;
+                    }
+                    holder.Inventory = new List<Dictionary<byte, object>>(Array.ConvertAll(inventory.Inventory, Record));
+                    break;
+                case CustomOperationCode.UseItem:
+                    long usedId = Read<UseItemRequest>(p).ItemId;
+                    if (!RemoveItem(account, usedId))
+                    {
+                        Fail(response, (short)CustomErrorCode.UseItemFailed, "No item " + usedId + ".");
+                    }
+                    break;
+                case CustomOperationCode.FinishLevel:
+                    FinishLevelRequest level = Read<FinishLevelRequest>(p);
+                    account.Gold += level.Gold;
+                    account.Crystal += level.Crystal;
+                    account.Ratings[(int)RatingType.GoldMiners] += level.Gold;
+                    account.Ratings[(int)RatingType.CrystalMiners] += level.Crystal;
+                    CountKills(account, level.MobsKill);
+                    Array.ForEach(level.UsedItemIds, used => RemoveItem(account, used));
+                    account.FinishLevelCode = level.FinishLevelCode;
+                    if (level.IsCompleted)
+                    {
+                        account.LevelProgress = Math.Max(account.LevelProgress, level.LevelId);
+                    }
+                    Put(response, new FinishLevelResponse(null, 0, level.FinishLevelCode));
+                    Finish(response, account, level.IsCompleted, true);
+                    break;
+                case CustomOperationCode.FinishRaid:
+                    FinishRaidRequest raid = Read<FinishRaidRequest>(p);
+                    CountKills(account, raid.MobsKill);
+                    if (raid.IsCompleted)
+                    {
+                        account.Ratings[(int)((RaidType)raid.RaidType == RaidType.Dragon ? RatingType.DragonKillers : RatingType.NazgulKillers)]++;
+                    }
+                    Put(response, new FinishRaidResponse(null, 0, raid.FinishLevelCode));
+                    Finish(response, account, raid.IsCompleted, false);
+                    break;
+                case CustomOperationCode.FinishTheDungeon:
+                    FinishTheDungeonRequest dungeon = Read<FinishTheDungeonRequest>(p);
+                    account.Gold += dungeon.Gold;
+                    account.Ratings[(int)RatingType.GoldMiners] += dungeon.Gold;
+                    CountKills(account, dungeon.MobsKill);
+                    if (dungeon.IsCompleted)
+                    {
+                        SetDungeon(account, (DungeonType)dungeon.DungeonType, 1);
+                    }
+                    Put(response, new FinishTheDungeonResponse(null, 0, account.DungeonInfo));
+                    Finish(response, account, dungeon.IsCompleted, true);
+                    break;
+                case CustomOperationCode.FinishTowerLevel:
+                    FinishTowerLevelRequest tower = Read<FinishTowerLevelRequest>(p);
+                    short floor;
+                    int score;
+                    FinishTowerLevelHelper.ParseTowerInfo(account.TowerInfo, out floor, out score);
+                    if (tower.IsCompleted && tower.TowerLevel > floor)
+                    {
+                        account.TowerInfo = score * 1000 + tower.TowerLevel;
+                        account.Ratings[(int)RatingType.Tower] = tower.TowerLevel;
+                    }
+                    Put(response, new FinishTowerLevelResponse(account.TowerInfo, 0));
+                    Finish(response, account, tower.IsCompleted, false);
+                    break;
+                case CustomOperationCode.Revive:
+                    Read<ReviveRequest>(p);
+                    break;
+                case CustomOperationCode.UpdateBaseItems:
+                    Read<UpdateBaseItemsRequest>(p);
+                    break;
+                case CustomOperationCode.QuestList:
+                    Put(response, new QuestListResponse(account.Quests));
+                    break;
+                case CustomOperationCode.CompleteQuest:
+                case CustomOperationCode.CancelQuest:
+                case CustomOperationCode.AcceptQuest:
+                    AnswerQuest(account, (CustomOperationCode)request.OperationCode, p, response);
+                    break;
+                case CustomOperationCode.ChangeLocalQuest:
+                    ChangeLocalQuestRequest localQuest = Read<ChangeLocalQuestRequest>(p);
+                    for (int status = (int)LocalQuestStatus.Accept; status < (int)LocalQuestStatus.Refuse; status++)
+                    {
+                        long bit = 1L << (status * 21 + localQuest.Id);
+                        account.LocalQuests = status == localQuest.Status ? account.LocalQuests | bit
+                            : localQuest.LocalQuestStatus == LocalQuestStatus.Refuse ? account.LocalQuests & ~bit : account.LocalQuests;
+                    }
+                    Put(response, new ChangeLocalQuestResponse(account.LocalQuests, null));
+                    break;
+                case CustomOperationCode.TalkNpc:
+                    Read<TalkNpcRequest>(p);
+                    Put(response, new TalkNpcResponse(new List<Dictionary<byte, object>>()));
+                    break;
+                case CustomOperationCode.BuyResources:
+                    Read<BuyResourcesRequest>(p);
+                    Fail(response, ErrorCode.BuyResourcesFailed, "No purchase is verified here.");
+                    break;
+                case CustomOperationCode.UpgradeSkill:
+                    int skill = Read<UpgradeSkillRequest>(p).SkillNumber;
+                    AccountHero leader = account.Leader;
+                    if (skill >= AbilityHelper.SkillCount || (leader.Skills >> skill * 8 & 0xFF) >= AbilityHelper.MaxAbilityLevel)
+                    {
+                        Fail(response, (short)CustomErrorCode.UpgradeSkillFailed, "Skill " + skill + " can't be raised.");
+                        break;
+                    }
+                    leader.Skills += 1L << skill * 8;
+                    break;
+                case CustomOperationCode.SendMessage:
+                    SendMessage(session, Read<SendMessageRequest>(p), response);
+                    break;
+                case CustomOperationCode.RelationList:
+                    List<Dictionary<byte, object>> relations = new List<Dictionary<byte, object>>();
+                    foreach (KeyValuePair<long, byte> relation in account.Relations)
+                    {
+                        Account other = accounts[relation.Key];
+                        RelationResponseData data = new RelationResponseData();
+                        data.UserId = other.Id;
+                        data.UserName = other.PartyName;
+                        data.RelationType = relation.Value;
+                        data.Online = IsOnline(other);
+                        string socialId;
+                        other.Logins.TryGetValue((byte)LoginInfoKind.Facebook, out socialId);
+                        data.SocialId = socialId;
+                        relations.Add(data.Serialize());
+                    }
+                    Put(response, new RelationListResponse(relations));
+                    break;
+                case CustomOperationCode.ChangeRelation:
+                    ChangeRelationRequest change = Read<ChangeRelationRequest>(p);
+                    if (!accounts.ContainsKey(change.UserId) || change.UserId == account.Id)
+                    {
+                        Fail(response, (short)CustomErrorCode.ChangeRelationFailed, "No user " + change.UserId + ".");
+                    }
+                    else if (change.RelationType == (byte)RelationType.None || change.RelationType == (byte)RelationType.Removed)
+                    {
+                        account.Relations.Remove(change.UserId);
+                    }
+                    else
+                    {
+                        account.Relations[change.UserId] = change.RelationType;
+                    }
+                    break;
+                case CustomOperationCode.OnlineFriends:
+                    Put(response, new FriendOnlineResponse(Friends(account).FindAll(IsOnline).ConvertAll(friend => friend.Id)));
+                    break;
+                case CustomOperationCode.RatingList:
+                    RatingListRequest rating = Read<RatingListRequest>(p);
+                    List<Dictionary<byte, object>> ratings = new List<Dictionary<byte, object>>();
+                    List<Account> rated = Rated(rating.RatingType);
+                    foreach (Account ratedAccount in rated.GetRange(Math.Min(rating.Skip, rated.Count), Math.Min(rating.Take, Math.Max(rated.Count - rating.Skip, 0))))
+                    {
+                        Dictionary<byte, object> record = new Dictionary<byte, object>();
+                        record[(byte)PX.UserID] = ratedAccount.Id;
+                        record[(byte)PX.PartyName] = ratedAccount.PartyName;
+                        record[(byte)PX.Rating] = rating.RatingType;
+                        record[(byte)PX.RatingValue] = RatingValue(ratedAccount, rating.RatingType);
+                        ratings.Add(record);
+                    }
+                    Put(response, new RatingListResponse(ratings));
+                    break;
+                case CustomOperationCode.HeroProfile:
+                    long userId = Read<HeroProfileRequest>(p).UserId;
+                    Account profile;
+                    if (!accounts.TryGetValue(userId, out profile))
+                    {
+                        Fail(response, (short)CustomErrorCode.HeroProfileFailed, "No user " + userId + ".");
+                        break;
+                    }
+                    AccountHero shown = profile.Leader;
+                    byte relationType;
+                    account.Relations.TryGetValue(userId, out relationType);
+                    int maxLevel = 1;
+                    profile.Heroes.ForEach(hero => maxLevel = Math.Max(maxLevel, ExpHelper.Calc(hero.Exp).level));
+                    Put(response, new Common.Operations.RequestAndResponse.HeroProfileResponse(profile.Id, shown.Id, shown.Exp, (byte)shown.Type,
+                        profile.PartyName, shown.Skills, shown.Inventory, relationType, IsOnline(profile), profile.LevelProgress, maxLevel,
+                        profile.Reputation, profile.Ratings[(int)RatingType.BossKillers], profile.Ratings[(int)RatingType.MobKillers],
+                        Rated((byte)RatingType.Reputations).IndexOf(profile) + 1, Friends(profile).Count));
+                    break;
+                case CustomOperationCode.Cheat:
+                    CheatRequest cheat = Read<CheatRequest>(p);
+                    account.Leader.Exp += cheat.Experience;
+                    account.LevelProgress = Math.Max(account.LevelProgress, cheat.LevelProgress);
+                    break;
+                case CustomOperationCode.CastleLevelInfo:
+                    List<Dictionary<byte, object>> levels = new List<Dictionary<byte, object>>();
+                    foreach (ServerRoom room in rooms.Values)
+                    {
+                        short castleFloor;
+                        if (CastleFloor(room, out castleFloor))
+                        {
+                            Dictionary<byte, object> record = new Dictionary<byte, object>();
+                            record[(byte)CustomParameterCode.CastleLevel] = castleFloor;
+                            record[(byte)CustomParameterCode.CastleCount] = (byte)room.Players.Count;
+                            record[(byte)CustomParameterCode.FriendCount] = (byte)new List<PhotonPeer>(room.Players.Values).FindAll(player => Friends(account).Contains(sessions[player].Account)).Count;
+                            levels.Add(record);
+                        }
+                    }
+                    Put(response, new CastleLevelInfoResponse(levels));
+                    response.Parameters[ListKey] = levels;
+                    break;
+                case CustomOperationCode.HeroesForParty:
+                    Read<HeroesForPartyRequest>(p);
+                    List<Account> top = Rated((byte)RatingType.Reputations).FindAll(other => other != account);
+                    Put(response, new HeroesForPartyResponse(Friends(account).ConvertAll(other => other.HeroRecord(other.Leader)),
+                        top.GetRange(0, Math.Min(10, top.Count)).ConvertAll(other => other.HeroRecord(other.Leader))));
+                    break;
+                case CustomOperationCode.BuyHeroForParty:
+                    BuyHeroForPartyRequest hire = Read<BuyHeroForPartyRequest>(p);
+                    if (!account.Heroes.Exists(hero => hero.Id == hire.HeroId) || hire.Gold > account.Gold || hire.Crystal > account.Crystal)
+                    {
+                        Fail(response, (short)CustomErrorCode.BuyHeroForPartyFailed, "No hero " + hire.HeroId + ", or not enough funds.");
+                        break;
+                    }
+                    account.Gold -= hire.Gold;
+                    account.Crystal -= hire.Crystal;
+                    PutFunds(response, account);
+                    break;
+                case CustomOperationCode.MagicBox:
+                    Read<MagicBoxRequest>(p);
+                    account.MagicBoxCount++;
+                    account.Crystal++;
+                    PutFunds(response, account);
+                    break;
+                case CustomOperationCode.GameEventList:
+                    Read<GameEventListRequest>(p);
+                    GameEventListResponse events = new GameEventListResponse();
+                    events.News = new string[0];
+                    events.GameEvents = new List<Dictionary<byte, object>>();
+                    Put(response, events);
+                    break;
+                case CustomOperationCode.GameEventInfoList:
+                case CustomOperationCode.GameEventReward:
+                    long eventId = Read<GameEventRewardRequest>(p).GameEventId;
+                    Fail(response, (short)(request.OperationCode == (byte)CustomOperationCode.GameEventReward ? CustomErrorCode.GameEventRewardFailed : CustomErrorCode.GameEventInfoListFailed),
+                        "No game event " + eventId + ".");
+                    break;
+                case CustomOperationCode.ConnectAuth:
+                    ConnectRequest connect = Read<ConnectRequest>(p);
+                    AuthData authData = new AuthData(connect.AuthParams);
+                    string login = (byte)authData.Kind + "|" + authData.LoginId;
+                    Account holderOfLogin;
+                    if (accountsByLogin.TryGetValue(login, out holderOfLogin) && holderOfLogin != account && !connect.Force)
+                    {
+                        Fail(response, ErrorCode.ConnectFailedInUse, "The sign-in belongs to another account.");
+                        break;
+                    }
+                    if (holderOfLogin != null)
+                    {
+                        holderOfLogin.Logins.Remove((byte)authData.Kind);
+                    }
+                    accountsByLogin[login] = account;
+                    account.Logins[(byte)authData.Kind] = authData.LoginId;
+                    response.Parameters[ParameterCode.SocialConnects] = account.SocialRecords();
+                    break;
+                case CustomOperationCode.DisConnectAuth:
+                    byte kind = Read<DisConnectRequest>(p).LoginInfoKind;
+                    if (!account.Logins.ContainsKey(kind) || account.Logins.Count == 1)
+                    {
+                        Fail(response, ErrorCode.DisConnectFailed, "The sign-in is not joined, or is the only one.");
+                        break;
+                    }
+                    accountsByLogin.Remove(kind + "|" + account.Logins[kind]);
+                    account.Logins.Remove(kind);
+                    response.Parameters[ParameterCode.SocialConnects] = account.SocialRecords();
+                    break;
+                case CustomOperationCode.EnterTheTower:
+                    Read<EnterTheTowerRequest>(p);
+                    break;
+                case CustomOperationCode.UpdateClientData:
+                    ClientDataRequest clientData = Read<ClientDataRequest>(p);
+                    account.ClientData = clientData.ClientData;
+                    account.ClientDataHash = clientData.Hash;
+                    account.ClientDataVersion++;
+                    Put(response, new ClientDataResponse(null, account.ClientDataHash));
+                    response.Parameters[ClientDataVersionKey] = account.ClientDataVersion;
+                    break;
+                case CustomOperationCode.GetClientData:
+                    Put(response, new ClientDataResponse(account.ClientData, account.ClientDataHash));
+                    response.Parameters[ClientDataKey] = account.ClientData;
+                    break;
+                case CustomOperationCode.SocialShare:
+                case CustomOperationCode.Fyber:
+                    break;
+                case CustomOperationCode.UpdateFBFrieds:
+                    List<string> facebookIds = new List<string>(Read<UpdateSocialFriendsRequest>(p).Ids);
+                    foreach (Account other in accounts.Values)
+                    {
+                        string facebookId;
+                        if (other != account && other.Logins.TryGetValue((byte)LoginInfoKind.Facebook, out facebookId) && facebookIds.Contains(facebookId)
+                            && !account.Relations.ContainsKey(other.Id))
+                        {
+                            account.Relations[other.Id] = (byte)RelationType.FbFriend;
+                        }
+                    }
+                    break;
+                case CustomOperationCode.Achievements:
+                    Read<AchievementsRequest>(p);
+                    AchievementsResponce achievements = new AchievementsResponce();
+                    achievements.Achievements = new Dictionary<byte, object>();
+                    Put(response, achievements);
+                    break;
+                case CustomOperationCode.UploadClientLog:
+                    account.ClientLog = Read<UploadClientLogsRequest>(p).LogBytes;
+                    break;
+                case CustomOperationCode.SyncStorage:
+                    Read<SyncStorageRequest>(p);
+                    response.Parameters[(byte)PX.StorageVersion] = StorageVersion;
+                    break;
+                case CustomOperationCode.UnlockTheDungeon:
+                    SetDungeon(account, (DungeonType)Read<UnlockTheDungeonRequest>(p).DungeonType, 0);
+                    Put(response, new UnlockTheDungeonResponse(account.DungeonInfo));
+                    break;
+                case CustomOperationCode.Registrate:
+                    RegistrateRequest registration = Read<RegistrateRequest>(p);
+                    RegistrateResponse registered = new RegistrateResponse();
+                    registered.Name = registration.Name;
+                    registered.Token = registration.Token;
+                    registered.Secret = session.Secret;
+                    Put(response, registered);
+                    break;
+                case CustomOperationCode.GetRecommendedCastle:
+                    Read<GetRecommendedCastleRequest>(p);
+                    Put(response, new GetRecommendedCastleResponce(RecommendedFloor()));
+                    break;
+                case CustomOperationCode.FyberTransaction:
+                    Put(response, new FyberTransactionResponce(Guid.NewGuid().ToString("N"), null));
+                    break;
+                default:
+                    Fail(response, ErrorCode.InvalidOperationCode, "Unknown operation " + request.OperationCode + ".");
+                    break;
+            }
+        }
+
+        static void Fail(OperationResponse response, int code, string message)
+        {
+            response.ReturnCode = (short)code;
+            response.DebugMessage = message;
+        }
+
+        /// <summary>The shared response's parameters; what it leaves unset stays out.</summary>
+        static void Put(OperationResponse response, BaseResponse reply)
+        {
+            foreach (KeyValuePair<byte, object> parameter in reply.ToDictionary())
+            {
+                if (parameter.Value != null)
+                {
+                    response.Parameters[parameter.Key] = parameter.Value;
+                }
+            }
+        }
+
+        static void PutHeroes(OperationResponse response, Account account)
+        {
+            response.Parameters[HeroesKey] = account.HeroRecords();
+            response.Parameters[CommonItemsKey] = account.Items;
+        }
+
+        /// <summary>The funds, which CustomNetwork.PostProcess sets from a reply.</summary>
+        static void PutFunds(OperationResponse response, Account account)
+        {
+            response.Parameters[(byte)CustomParameterCode.Gold] = account.Gold;
+            response.Parameters[(byte)CustomParameterCode.Crystal] = account.Crystal;
+            response.Parameters[(byte)CustomParameterCode.Teeth] = account.Teeth;
+            response.Parameters[(byte)CustomParameterCode.Reputation] = account.Reputation;
+        }
+
+        /// <summary>A finished fight answers 0 for a win and 1 for a loss, which the client takes as accepted too.</summary>
+        static void Finish(OperationResponse response, Account account, bool won, bool fundsChanged)
+        {
+            response.ReturnCode = (short)(won ? 0 : 1);
+            if (fundsChanged)
+            {
+                PutFunds(response, account);
+            }
+        }
+
+        static bool RemoveItem(Account account, long itemId)
+        {
+            Dictionary<byte, object> item;
+            List<Dictionary<byte, object>> owner = account.FindItem(itemId, out item);
+            return owner != null && owner.Remove(item);
+        }
+
+        /// <summary>An item table that the client sends, as a record.</summary>
+        static Dictionary<byte, object> Record(ExitGames.Client.Photon.Hashtable table)
+        {
+            Dictionary<byte, object> record = new Dictionary<byte, object>();
+            foreach (KeyValuePair<object, object> entry in table)
+            {
+                record[Convert.ToByte(entry.Key)] = entry.Value;
+            }
+            return record;
+        }
+
+        static void CountKills(Account account, Dictionary<short, object> mobsKill)
+        {
+            foreach (object count in mobsKill.Values)
+            {
+                account.Ratings[(int)RatingType.MobKillers] += Convert.ToInt32(count);
+            }
+        }
+
+        /// <summary>Raises the dungeon's level; with no levels, opens it at once. The layout is DungeonLevelHelper.GetDungeonInfo's.</summary>
+        static void SetDungeon(Account account, DungeonType type, int levels)
+        {
+            DungeonProgress[] progress = DungeonLevelHelper.GetDungeonInfo(account.DungeonInfo);
+            DungeonProgress dungeon = progress[DungeonLevelHelper.DungeonTypes.IndexOf(type)];
+            dungeon.LevelNumber += levels;
+            dungeon.NextStartTime = levels == 0 ? 0 : dungeon.NextStartTime;
+            List<Parser.DataType> layout = new List<Parser.DataType>();
+            List<object> values = new List<object>();
+            foreach (DungeonProgress each in progress)
+            {
+                layout.Add(Parser.DataType.Int);
+                layout.Add(Parser.DataType.Int);
+                values.Add(each.LevelNumber);
+                values.Add(each.NextStartTime);
+            }
+            account.DungeonInfo = Parser.ByteParser.ToByteArray(layout, values.ToArray());
+        }
+
+        /// <summary>The server makes no quests, so only those an account holds can be accepted, cancelled or completed.</summary>
+        static void AnswerQuest(Account account, CustomOperationCode code, Dictionary<byte, object> p, OperationResponse response)
+        {
+            long questId = code == CustomOperationCode.AcceptQuest ? Read<AcceptQuestRequest>(p).QuestId
+                : code == CustomOperationCode.CancelQuest ? Read<CancelQuestRequest>(p).QuestId : Read<CompleteQuestRequest>(p).QuestId;
+            Dictionary<byte, object> quest = account.Quests.Find(record => (long)record[(byte)PX.QuestID] == questId);
+            if (quest == null)
+            {
+                CustomErrorCode error = code == CustomOperationCode.AcceptQuest ? CustomErrorCode.AcceptQuestFailed
+                    : code == CustomOperationCode.CancelQuest ? CustomErrorCode.CancelQuestFailed : CustomErrorCode.CompleteQuesFailed;
+                Fail(response, (short)error, "No quest " + questId + ".");
+                return;
+            }
+            if (code != CustomOperationCode.AcceptQuest)
+            {
+                account.Quests.Remove(quest);
+            }
+            if (code == CustomOperationCode.CompleteQuest)
+            {
+                CompleteQuestResponse completed = new CompleteQuestResponse();
+                completed.Items = new List<Dictionary<byte, object>>();
+                Put(response, completed);
+            }
+        }
+
+        /// <summary>Hands the message to the receiver's sessions, unless the receiver blocks the sender.</summary>
+        void SendMessage(Session session, SendMessageRequest message, OperationResponse response)
+        {
+            Account receiver;
+            byte relation;
+            if (!accounts.TryGetValue(message.Id, out receiver))
+            {
+                Fail(response, (short)CustomErrorCode.SendMessageFailed, "No user " + message.Id + ".");
+                return;
+            }
+            if (receiver.Relations.TryGetValue(session.Account.Id, out relation) && relation == (byte)RelationType.Block || message.Message.Length > MaxMessageLength)
+            {
+                Fail(response, ErrorCode.SendMessageBlocked, "The receiver blocks the sender, or the message is too long.");
+                return;
+            }
+            EventData received = new EventData();
+            received.Code = (byte)CustomOperationCode.SendMessage;
+            received.Parameters = new Dictionary<byte, object>();
+            received.Parameters[AuthorNameKey] = session.Account.PartyName;
+            received.Parameters[AuthorIdKey] = session.Account.Id;
+            received.Parameters[TextKey] = message.Message;
+            received.Parameters[TimeKey] = DateTime.UtcNow.Ticks;
+            foreach (KeyValuePair<PhotonPeer, Session> other in sessions)
+            {
+                if (other.Value.Account == receiver)
+                {
+                    other.Key.Deliver(received);
+                }
+            }
+        }
+
+        bool IsOnline(Account account)
+        {
+            return new List<Session>(sessions.Values).Exists(session => session.Account == account);
+        }
+
+        List<Account> Friends(Account account)
+        {
+            List<Account> friends = new List<Account>();
+            foreach (KeyValuePair<long, byte> relation in account.Relations)
+            {
+                if (relation.Value == (byte)RelationType.Friend || relation.Value == (byte)RelationType.FbFriend)
+                {
+                    friends.Add(accounts[relation.Key]);
+                }
+            }
+            return friends;
+        }
+
+        /// <summary>Every account, the highest first in that rating.</summary>
+        List<Account> Rated(byte ratingType)
+        {
+            List<Account> rated = new List<Account>(accounts.Values);
+            rated.Sort((x, y) => RatingValue(y, ratingType).CompareTo(RatingValue(x, ratingType)));
+            return rated;
+        }
+
+        static int RatingValue(Account account, byte ratingType)
+        {
+            return ratingType == (byte)RatingType.Reputations ? account.Reputation : account.Ratings[ratingType];
+        }
+    }
+}
