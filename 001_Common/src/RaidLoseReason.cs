@@ -1,0 +1,10 @@
+/// <summary>
+/// Why a raid was lost, as reported to analytics.
+/// </summary>
+public enum RaidLoseReason
+{
+    Dead,
+    TimeOut,
+    Disconnect,
+    ExitRaid
+}
