@@ -1,4 +1,3 @@
-using Dialogs;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
