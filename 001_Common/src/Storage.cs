@@ -2,9 +2,8 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using Epic.DataCommon;
-using Epic.DataCommon.Parser;
+using Obravel.ClientServerAPI.Utils.Parser;
 using Epic.DataCommon.Types;
-using Log = Epic.DataCommon.Log;
 
 public class Storage : Epic.DataCommon.Storage
 {

@@ -15,6 +15,8 @@ using StorageKey = Obravel.ClientServerAPI.Models.Storage.StorageKey;
 
 namespace Game.Tests.Data
 {
+    using Storage = Obravel.ClientServerAPI.Models.Storage.Storage;
+
     /// <summary>
     /// The server's tables as the versioned store holds them, and the rules read from them.
     /// </summary>

@@ -3,6 +3,8 @@ using Obravel.ClientServerAPI.Models.Storage;
 
 namespace Game.Tests.Library
 {
+    using Storage = Obravel.ClientServerAPI.Models.Storage.Storage;
+
     /// <summary>
     /// The persistence and the instance cache that the library's caller hands in.
     /// </summary>

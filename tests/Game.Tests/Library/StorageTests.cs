@@ -6,6 +6,8 @@ using Xunit;
 
 namespace Game.Tests.Library
 {
+    using Storage = Obravel.ClientServerAPI.Models.Storage.Storage;
+
     public class StorageTests
     {
         private readonly MemoryStorage _memory = new MemoryStorage();
