@@ -56,7 +56,12 @@ public class DialogLibrary : MonoBehaviour
         public List<GameObject> talkers = new List<GameObject>();
         public List<Dialog.Phrase> phrases = new List<Dialog.Phrase>();
 
-        public Item(GameObject[] talkers, Dialog.Phrase[] phrases, OnDialogFinished onDialogFinished = null, OnPhraseStart onPhraseStart = null)
+        /// <summary>
+        /// A displayTime, when given, is how long each phrase stays up, in place of the phrases' own
+        /// times.
+        /// </summary>
+        public Item(GameObject[] talkers, Dialog.Phrase[] phrases, OnDialogFinished onDialogFinished = null, OnPhraseStart onPhraseStart = null,
+            float? displayTime = null)
         {
             // For each talker, the first child with a DialogBlock supplies its panel object, which
             // must already exist from DialogBlock.Awake. Otherwise the talker itself is kept, and
@@ -83,6 +88,7 @@ public class DialogLibrary : MonoBehaviour
 
             foreach (var phrase in phrases)
             {
+                phrase.time = displayTime ?? phrase.time;
                 this.phrases.Add(phrase);
             }
 

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Epic.Data.Common.QuestModel;
 using Epic.DataCommon.Types;
-using Epic.DataCommon.Exceptions;
 using LongOperationResponse = ExitGames.Client.Photon.OperationResponse;
 
 public class Elevator : MonoBehaviour
@@ -68,7 +67,7 @@ public class Elevator : MonoBehaviour
         };
 
         //Complete elevator quest
-        List<ElevatorQuestModel> elevQuests = AccountState.FindQuestsOfType<ElevatorQuestModel>(QuestType.Elevator);
+        IEnumerable<ElevatorQuestModel> elevQuests = AccountState.FindQuestsOfType<ElevatorQuestModel>(QuestType.Elevator);
         // Only the first accepted elevator quest is completed, and the ride then waits for that
         // reply.
         foreach (ElevatorQuestModel eq in elevQuests)

@@ -303,7 +303,7 @@ public class MapController : MonoBehaviour
 			// but locked, e.g. open 5 and finished 4 lock flag 5.
 			if (i <= levelProgress)
 			{
-				flag.State = (i > GetFinishedLevel()) ? LevelFlag.FlagState.Locked : LevelFlag.FlagState.Completed;
+				flag.State = (i > GetFinishedLevel()) ? LevelFlag.FlagState.NotFinished : LevelFlag.FlagState.Finished;
 				flag.IsOpened = true;
 			}
 			else

@@ -324,7 +324,7 @@ public class UIFightResult : MonoBehaviour
         }
         else if (manager is LevelDungeonGameManager)
         {
-            DungeonType type = LevelDungeonGameManager.type;
+            DungeonType type = LevelDungeonGameManager.CurrentType;
             Statistics.AddFinishDungeonEvent(type, LevelDungeonGameManager.LevelNumber, isWin, missionTimeSpent);
             Logger.WriteInfo(LevelType.ACTION, LogOperation.REQUEST, "Finish dungeon, is win {0}. Find gold {1}, crystal {2}, teeth {3}, bags {4}; use revive {5}. Use this items: {6}.", isWin, manager.lootedGold, manager.lootedCrystal,
                              manager.lootedTeeth, manager.lootedBags, manager.reviveCount, AnimationHelper.GetUsedItemStr(manager.usedItems));
