@@ -58,12 +58,21 @@ public class AccountState
         Server = ServerSettings.ServerAddressOption.Global;
     }
 
-    public static long Id { get; set; }
-    public static string PartyName { get; set; }
-    public static Funds Funds { get; set; }
-    public static int ReputationAmount { get; set; }
-    public static ObscuredInt HealthPotions { get; set; }
-    public static ObscuredInt ManaPotions { get; set; }
+    /// <summary>
+    /// The signed-in account's own values; Id, PartyName, Funds and the others below are kept in it.
+    /// </summary>
+    public static UserInfo UserInfo { get; private set; } = new UserInfo();
+    /// <summary>
+    /// The code of the last finished level that the server gave, sent back with the next finish.
+    /// </summary>
+    public static byte RandomSeed { get; set; }
+
+    public static long Id { get { return UserInfo.Id; } set { UserInfo.Id = value; } }
+    public static string PartyName { get { return UserInfo.PartyName; } set { UserInfo.PartyName = value; } }
+    public static Funds Funds { get { return UserInfo.Funds; } set { UserInfo.Funds = value; } }
+    public static int ReputationAmount { get { return UserInfo.ReputationAmount; } set { UserInfo.ReputationAmount = value; } }
+    public static ObscuredInt HealthPotions { get { return UserInfo.HealthPotions; } set { UserInfo.HealthPotions = value; } }
+    public static ObscuredInt ManaPotions { get { return UserInfo.ManaPotions; } set { UserInfo.ManaPotions = value; } }
 
     static long currentHeroId = -1;
     public static FightResult LastMissionFightResult { get; set; }
@@ -73,7 +82,7 @@ public class AccountState
         // dereference CurrentHero throw in that state.
         get { return heroes.ContainsKey(currentHeroId) ? heroes[currentHeroId] : null; }
     }
-    public static byte MagicBoxPickedUpCrystals { get; set; }
+    public static byte MagicBoxPickedUpCrystals { get { return UserInfo.MagicBoxPickedUpCrystals; } set { UserInfo.MagicBoxPickedUpCrystals = value; } }
     public static List<Epic.Data.Common.QuestModel.BaseQuest> serverQuests = new List<Epic.Data.Common.QuestModel.BaseQuest>();
     public static List<Epic.Data.Common.QuestModel.BaseQuest> localQuests = new List<Epic.Data.Common.QuestModel.BaseQuest>();
     /// <summary>

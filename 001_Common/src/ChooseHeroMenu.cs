@@ -1216,6 +1216,11 @@ public class ChooseHeroMenu : MonoBehaviour
 		SetStateAndUpdateView(State.MainMenu);
 	}
 	
+	public void ShowChooseLeader()
+	{
+		SetStateAndUpdateView(State.ChooseLeader);
+	}
+
 	void OnChangeClick()
 	{
         SetStateAndUpdateView(State.ChooseLeader);
@@ -1223,7 +1228,7 @@ public class ChooseHeroMenu : MonoBehaviour
 	
 	void OnPlayClick()
 	{
-        SceneLoader.LoadScene("HomeScene", isOpenAddStep: true);
+        SceneLoader.LoadScene("HomeScene", true);
 	}
 
     void OnSocialConnectClick()

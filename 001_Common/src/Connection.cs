@@ -1,5 +1,4 @@
 using System;
-using PlayerState;
 using UnityEngine;
 using ExitGames.Client.Photon;
 using Epic.DataCommon;
@@ -263,7 +262,7 @@ public class Connection : MonoBehaviour
 		}
 	} 
 
-    public static Epic.DataCommon.Types.UserAuthStateType userAuthStateType = UserAuthStateType.Existing;
+    public static Epic.DataCommon.Types.UserAuthStateType userAuthStateType = UserAuthStateType.Normal;
 	
     //устанавливаем текущего героя через OnUserInfoHandler - OperationCode:  OperationCode.USER_INFO, 
     private void OnUserInfoHandler(OperationResponse response)
@@ -272,11 +271,11 @@ public class Connection : MonoBehaviour
 		// The flag is set even on error. After a failed response, reconnects skip the request
 		// unless it is reset.
 		isUserInfoReceived = true;
-		if (response.ReturnCode == CustomOperationCode.ERR_OK)
+		if (response.ReturnCode == (short)CustomOperationCode.ERR_OK)
 		{
             // Progress is pulled from the server only for a new or changed user. Otherwise
             // connection completes right away.
-            if (userAuthStateType != UserAuthStateType.Existing || AccountState.LocalSettings.IsUserChanged)
+            if (userAuthStateType != UserAuthStateType.Normal || AccountState.LocalSettings.IsUserChanged)
             {
                 AccountState.Progress.UpdateFromServer(new OperationHandler(OnGetClientDataHandler));
             }

@@ -4,15 +4,10 @@ using System.Collections.Generic;
 using Epic.DataCommon.Helpers;
 using Epic.Data.Common.QuestModel;
 using Epic.DataCommon;
-using Epic.DataCommon.Common;
-using Epic.DataCommon.Operations;
-using Epic.DataCommon.SerializationResponse;
 using Epic.DataCommon.Types;
-using Epic.RuntimeData;
-using Epic.SimpleSocial;
-using Epic.Util;
 using ExitGames.Client.Photon;
-using UnityCommon;
+using Obravel.ClientServerAPI.Operations.CustomOperations;
+using Hashtable = System.Collections.Hashtable;
 
 /// <summary>
 /// Static entry point for the game's server operations: Request methods forward to the networking
@@ -78,6 +73,7 @@ public static class CustomNetwork
     {
         // Joining the lobby is left to the caller, so connecting only reaches the master server.
         PhotonNetwork.autoJoinLobby = false;
+        BaseOperation.RequestAction = PhotonNetwork.networkingPeer.SendTypedOperation;
         // The message queue must be running or replies and events wait in the queue and no handler
         // is called.
         PhotonNetwork.isMessageQueueRunning = true;
@@ -502,7 +498,7 @@ public static class CustomNetwork
     }
 
     // Pre-process.
-    private static void PreProcessFinish(OperationResponse response)
+    public static void PreProcessFinish(OperationResponse response)
     {
         // If several daily bonus quests exist, the last one found wins; with none, the flags keep
         // their old values.
@@ -628,6 +624,34 @@ public static class CustomNetwork
         PromotionManager.GeneratePromotions();
     }
     
+    /// <summary>
+    /// The user info and the quest list replies carry the whole list of the player's server quests:
+    /// a known quest takes its new state, a new one is added, and one no longer listed is dropped.
+    /// Then the local quests are built again and the quest listeners told.
+    /// </summary>
+    public static void PreProcessQuestList(OperationResponse response)
+    {
+        List<long> listed = new List<long>();
+        bool received = ProcessQuests(CustomParameterCode.Quests, response.Parameters, quest =>
+        {
+            listed.Add(quest.Id);
+            if (AccountState.serverQuests.Exists(known => known.Id == quest.Id))
+            {
+                UpdateQuest(quest);
+            }
+            else
+            {
+                AccountState.serverQuests.Add(quest);
+            }
+        });
+        if (received)
+        {
+            AccountState.serverQuests.RemoveAll(quest => !listed.Contains(quest.Id));
+        }
+        AccountState.UpdateLocalQuests(false);
+        NotifyQuestsChanged(response);
+    }
+
     public static void PostProcess(OperationResponse response)
     {
         // Sync player stats.
@@ -745,6 +769,30 @@ public static class CustomNetwork
     }
 
     public static byte requestId;
+
+    /// <summary>
+    /// The typed operations, one of each, for the screens that send them (ChangeNameOp.SendRequest
+    /// and the others); the networking peer hands each its reply.
+    /// </summary>
+    public static class Operations
+    {
+        public static readonly global::Common.Operations.CustomOperations.Operations All = new global::Common.Operations.CustomOperations.Operations();
+
+        public static global::Common.Operations.CustomOperations.ChangeNameOperation ChangeNameOp
+        {
+            get { return All.ChangeNameOp; }
+        }
+
+        public static global::Common.Operations.CustomOperations.FinishLevelOperation FinishLevelOp
+        {
+            get { return All.FinishLevelOp; }
+        }
+
+        public static global::Common.Operations.CustomOperations.FyberTransactionOperation FyberTransactionOp
+        {
+            get { return All.FyberTransactionOp; }
+        }
+    }
 
     public static void PreProcessStorage(OperationResponse response)
     {

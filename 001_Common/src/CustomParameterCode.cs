@@ -6,6 +6,7 @@ public enum CustomParameterCode : byte
 {
     HeroType = 188,
     Level = 182,
+    Quests = 163,
     Items = 175,
     ItemList = 175,
     Gold = 100,

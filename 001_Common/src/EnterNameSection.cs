@@ -1,7 +1,8 @@
 using Common.Helpers;
 using Common.Operations.RequestAndResponse;
 using Common.Types;
-using CustomNetwork.Operations;
+using static CustomNetwork.Operations;
+using Epic.DataCommon.Types;
 using Obravel.ClientServerAPI.Operations.CustomOperations;
 using UnityEngine;
 

@@ -1,4 +1,4 @@
-using CustomNetwork.Operations;
+using static CustomNetwork.Operations;
 using System;
 using System.Collections.Generic;
 using System.Linq;

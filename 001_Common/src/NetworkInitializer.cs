@@ -22,9 +22,9 @@ public class NetworkInitializer
 
 	public static bool Initialized { get { return NetworkInitializer.initialized; } }
 
-	public static void UpdateIAP(bool status)
+	public static void UpdateIAP(bool success)
 	{
-		iapInited = status;
+		iapInited = success;
 	}
 
 	public static void Init()

@@ -1,5 +1,4 @@
-using CustomNetwork;
-using CustomNetwork.Operations;
+using static CustomNetwork.Operations;
 using System;
 using System.Collections;
 using UnityEngine;
