@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Epic.DataCommon.Helpers;
 using Epic.DataCommon.Types;
 
-using MyHud;
 
 /// <summary>
 /// Wire form of a shop base item, keyed by CustomParameterCode bytes.

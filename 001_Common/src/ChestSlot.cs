@@ -39,8 +39,8 @@ public class ChestSlot : MonoBehaviour
         else if (AlertManager.CheckPrice(item.baseItem.BuyPrice))
         {
             // Gold and any currency that is neither gold nor crystal both use the gold sound.
-            OnClickSound.SoundType sType = (item.baseItem.BuyPrice.IsGold()) ? OnClickSound.SoundType.BuyGold :
-                (item.baseItem.BuyPrice.IsCrystal()) ? OnClickSound.SoundType.BuyCrystals : OnClickSound.SoundType.BuyGold;
+            OnClickSound.SoundType sType = (item.baseItem.BuyPrice.IsGold()) ? OnClickSound.SoundType.Coins :
+                (item.baseItem.BuyPrice.IsCrystal()) ? OnClickSound.SoundType.Crystal : OnClickSound.SoundType.Coins;
             // The Buy button runs Confirm and Cancel has no action.
             AlertManager.ShowAlert(Language.Get("Screens:Shop.BuyConfirm.Title"), string.Format(alertStr, item.name, EnumExtensions.ToPriceStr(item.baseItem.BuyPrice)),
                                     new DelegateButton.ButtonAction[] { Confirm, null },

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Epic.Core.Models;
-using Epic.SDK.Common;
 using ExitGames.Client.Photon;
 
 /// <summary>

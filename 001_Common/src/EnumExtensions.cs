@@ -466,6 +466,36 @@ public static class EnumExtensions
     #endregion BaseItemType
 
 
+    #region QuestRewardItem
+
+    /// <summary>
+    /// The icon of a reward: the currency's sprite, or the item's (the potions are items 22 and 23).
+    /// </summary>
+    public static string SpriteName(this Epic.Data.Common.QuestModel.QuestRewardItem reward)
+    {
+        switch (reward.type)
+        {
+            case Epic.Data.Common.QuestModel.QuestRewardType.Gold:
+                return ItemUISetter.SPRITE_GOLD;
+            case Epic.Data.Common.QuestModel.QuestRewardType.Crystal:
+                return ItemUISetter.SPRITE_CRYSTAL;
+            case Epic.Data.Common.QuestModel.QuestRewardType.Teeth:
+                return ItemUISetter.SPRITE_TEETH;
+            case Epic.Data.Common.QuestModel.QuestRewardType.Experience:
+                return ItemUISetter.SPRITE_EXP;
+            case Epic.Data.Common.QuestModel.QuestRewardType.Reputation:
+                return ItemUISetter.SPRITE_REPUTATION;
+            case Epic.Data.Common.QuestModel.QuestRewardType.HealthPotion:
+                return InvDatabase.Instance.GetItem((int)BaseItemType.LifePotion).iconName;
+            case Epic.Data.Common.QuestModel.QuestRewardType.ManaPotion:
+                return InvDatabase.Instance.GetItem((int)BaseItemType.ManaPotion).iconName;
+            default:
+                return InvDatabase.Instance.GetItem(reward.data).iconName;
+        }
+    }
+
+    #endregion
+
     #region : ResourcesShopItemType :
     
     public static bool IsGoldPromoPack(this ResourcesShopItemType val)

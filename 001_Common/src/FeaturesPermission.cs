@@ -33,7 +33,7 @@ public class FeaturesPermission : MonoBehaviour
         }
     }
 
-	public static string DeniedMessage(NpcType type, NPC.ScreenNames screenType = NPC.ScreenNames.NONE)
+	public static string DeniedMessage(NpcType type, NPC.ScreenNames screenType = NPC.ScreenNames.None)
 	{
 		// The key becomes e.g. "Hero:LevelDeny.Tavern" or "Hero:LevelDeny.Skills.<screen>". The
 		// builder grows past the initial capacity of 3 as needed.
@@ -59,7 +59,7 @@ public class FeaturesPermission : MonoBehaviour
                 return "You will be able to use this feature later";
         }
 
-		if (screenType != NPC.ScreenNames.NONE)
+		if (screenType != NPC.ScreenNames.None)
 		{
 			strBuilder.Append("." + screenType);
 		}

@@ -1,5 +1,5 @@
-using Common.Helpers;
-using Common.Types;
+using Epic.DataCommon.Helpers;
+using Epic.DataCommon.Types;
 using System.Collections.Generic;
 using Obravel.ClientServerAPI.Utils;
 
@@ -110,8 +110,8 @@ public class IAPAndroid : IIAP
                 }
             }
 
-            ResourcesShopLoader.SetProductList(resourcesProducts);
-            PromotionManager.SetPromotions(promotionsProducts);
+            ResourcesShopLoader.SetProductList(new List<IAPProduct>(resourcesProducts));
+            PromotionManager.SetPromotions(new List<IAPProduct>(promotionsProducts));
             // Inited turns true only after both consumers have received their lists.
             iapInited = true;
         }

@@ -1,5 +1,5 @@
-using Common.Helpers;
-using Common.Types;
+using Epic.DataCommon.Helpers;
+using Epic.DataCommon.Types;
 
 /// <summary>
 /// Copies the store fields from the given product. ItemType is derived from productId for Android,

@@ -4,12 +4,12 @@ using Epic.DataCommon.Types;
 
 public class ItemUISetter : MonoBehaviour
 {
-	private const string SPRITE_GOLD = "gold";
-	private const string SPRITE_CRYSTAL = "crystals";
-	private const string SPRITE_TEETH = "dr_tooth";
-	private const string SPRITE_EXP = "xp";
-	private const string SPRITE_SCORE = "score";
-	private const string SPRITE_REPUTATION = "glory";
+	public const string SPRITE_GOLD = "gold";
+	public const string SPRITE_CRYSTAL = "crystals";
+	public const string SPRITE_TEETH = "dr_tooth";
+	public const string SPRITE_EXP = "xp";
+	public const string SPRITE_SCORE = "score";
+	public const string SPRITE_REPUTATION = "glory";
 
 
 	private const string LANG_KEY_GOLD = "Gold";

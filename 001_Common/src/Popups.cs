@@ -11,6 +11,7 @@ public enum Popups
     ChooseLevel,
     DailyBonus,
     EventDetails,
+    FightResult,
     GameInfo,
     GemsFull,
     InfiniteTowerFloorClear,

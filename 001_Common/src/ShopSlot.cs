@@ -190,7 +190,7 @@ public class ShopSlot : UIItemSlot
 		OnClickSound component = base.GetComponent<OnClickSound>();
 		if (component != null)
 		{
-			component.sound = ((!flag) ? OnClickSound.SoundType.Click : OnClickSound.SoundType.Error);
+			component.sound = ((!flag) ? OnClickSound.SoundType.Click : OnClickSound.SoundType.Blocked);
 		}
 		int num = 0;
 		foreach (InvGameItem current in AccountState.CurrentHero.HeroInventory.Items)

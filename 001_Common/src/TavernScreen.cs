@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using ExitGames.Client.Photon;
 using Epic.DataCommon.Types;
-using Epic.GameLoginConnect;
-using Epic.GameLoginConnect.Operation;
 using Epic.DataCommon.Helpers;
 
 public class TavernScreen : UIScreen

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using Epic.DataCommon.Types;
-using Epic.Platform.Core.Link;
 using UnityEngine;
 
 public class UIInventoryScreen : UIScreen {

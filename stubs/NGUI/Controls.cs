@@ -23,9 +23,12 @@ public class UIButton : MonoBehaviour
     }
 }
 
-/// <summary>A button drawn with a sprite of its own.</summary>
+/// <summary>A button drawn with a sprite of its own: one sprite name for each of its states.</summary>
 public class UIImageButton : UIButton
 {
+    public string normalSprite;
+    public string hoverSprite;
+    public string pressedSprite;
 }
 
 /// <summary>On its trigger, sends functionName to target (or to its own object), with its object.</summary>

@@ -2,7 +2,6 @@
 // server (a request, its reply, an event), each a code and a table of parameters keyed by byte. Written
 // from the game's callers.
 using System.Collections.Generic;
-using System.Text;
 
 namespace ExitGames.Client.Photon
 {
@@ -28,13 +27,7 @@ namespace ExitGames.Client.Photon
 
         public string ToStringFull()
         {
-            StringBuilder text = new StringBuilder();
-            text.AppendFormat("OperationResponse {0}: ReturnCode: {1} ({2}). Parameters: {{", OperationCode, ReturnCode, DebugMessage);
-            foreach (KeyValuePair<byte, object> parameter in Parameters)
-            {
-                text.AppendFormat(" ({0}){1}", parameter.Key, parameter.Value);
-            }
-            return text.Append(" }").ToString();
+            return string.Format("OperationResponse {0}: ReturnCode: {1} ({2}). Parameters: {3}", OperationCode, ReturnCode, DebugMessage, Parameters.ToStringFull());
         }
     }
 

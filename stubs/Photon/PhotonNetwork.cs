@@ -164,3 +164,18 @@ public class PhotonHandler : MonoBehaviour
         }
     }
 }
+
+/// <summary>PUN's extension methods that the game calls.</summary>
+public static class Extensions
+{
+    /// <summary>The table's entries, "{ (key)value ... }".</summary>
+    public static string ToStringFull(this System.Collections.IDictionary origin)
+    {
+        System.Text.StringBuilder text = new System.Text.StringBuilder("{");
+        foreach (System.Collections.DictionaryEntry entry in origin)
+        {
+            text.AppendFormat(" ({0}){1}", entry.Key, entry.Value);
+        }
+        return text.Append(" }").ToString();
+    }
+}

@@ -14,6 +14,11 @@ namespace Epic.DataCommon.Types
 		Gem = 6,
 		GemChest = 7,
 		GearChest = 8,
-		GeneralChest = 9
+		GeneralChest = 9,
+		Elixir = 10,
+		/// <summary>
+		/// A shop's tab of every kind of item.
+		/// </summary>
+		All = 11
 	}
 }

@@ -14,7 +14,7 @@ namespace Epic.DataCommon.Types
 		/// The number in a price text such as "0.99 $", "$1,99" or "1 299,00 RUB"; the last '.' or
 		/// ',' is the decimal point. No digits give 0.
 		/// </summary>
-		public static float GetFloatFromCustomString(string text)
+		public static float GetFloatFromCustomString(this string text)
 		{
 			if (string.IsNullOrEmpty(text)) return 0f;
 			var number = new StringBuilder();
