@@ -16,6 +16,13 @@ public class Keys : MonoBehaviour {
         Event
     }
 
+    /// <summary>
+    /// The keys of the tavern's lists in the heroes-for-party reply: the friends' heroes and the top
+    /// players' heroes.
+    /// </summary>
+    public const byte ParamPartyFriends = 142;
+    public const byte ParamPartyTop = 141;
+
     public static bool dynamicMode = false;
 
     /// <summary>
