@@ -6,7 +6,7 @@ using Epic.DataCommon.Types;
 /// </summary>
 public static class SocialHelper
 {
-    public const int ConnectBonusCrystals = 10;
+    public const int ConnectBonusCrystals = 100;
 
     public static Funds SocialConnectFunds()
     {

@@ -54,6 +54,8 @@ namespace GameServer
         public int ClientDataHash;
         public int ClientDataVersion;
         public byte[] ClientLog;
+        /// <summary>The bonus for joining a social sign-in to the account, given once.</summary>
+        public bool SocialBonusReceived;
 
         public AccountHero Leader
         {
@@ -134,7 +136,7 @@ namespace GameServer
             {
                 Dictionary<byte, object> record = new Dictionary<byte, object>();
                 record[(byte)PX.SocialID] = login.Value;
-                record[(byte)PX.SocialBonusReceived] = false;
+                record[(byte)PX.SocialBonusReceived] = SocialBonusReceived;
                 records[login.Key] = record;
             }
             return records;

@@ -385,6 +385,14 @@ namespace GameServer
                     }
                     accountsByLogin[login] = account;
                     account.Logins[(byte)authData.Kind] = authData.LoginId;
+                    if (!account.SocialBonusReceived)
+                    {
+                        Funds bonus = SocialHelper.SocialConnectFunds();
+                        account.Gold += bonus.Gold;
+                        account.Crystal += bonus.Crystal;
+                        account.SocialBonusReceived = true;
+                        PutFunds(response, account);
+                    }
                     response.Parameters[ParameterCode.SocialConnects] = account.SocialRecords();
                     break;
                 case CustomOperationCode.DisConnectAuth:

@@ -7,6 +7,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using Epic.DataCommon;
 using Epic.DataCommon.Types;
 using ExitGames.Client.Photon;
 using Common.Operations.RequestAndResponse;
@@ -223,11 +224,20 @@ namespace GameServer
             Put(response, reply);
         }
 
-        /// <summary>A new account holds the three heroes that a player chooses the leader from, each with the other two in its party.</summary>
+        /// <summary>
+        /// A new account has the game's starting funds and potions and has finished no level; it holds the three heroes
+        /// that a player chooses the leader from, each with the other two in its party.
+        /// </summary>
         Account NewAccount(AuthData authData)
         {
             Account account = new Account();
             account.Id = ++lastId;
+            account.Gold = GameParams.DefaultGold;
+            account.Crystal = GameParams.DefaultCrystal;
+            account.HealthPotions = GameParams.DefaultHealthPotions;
+            account.ManaPotions = GameParams.DefaultManaPotions;
+            account.LevelProgress = GameParams.DefaultLevelProgress;
+            account.Reputation = GameParams.DefaultReputation;
             account.Logins[(byte)authData.Kind] = authData.LoginId;
             foreach (HeroType type in new[] { HeroType.AxeMan, HeroType.SwordsMan, HeroType.Archer })
             {
