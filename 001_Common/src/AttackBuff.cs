@@ -4,7 +4,7 @@ public class AttackBuff : DurationBuff
 {
     protected float ratio;
 
-    public AttackBuff(BaseUnit unit, float damageInc, float duration, string abilityAuraPrefabPath, string targetAuraPrefabPath):base(unit, duration, abilityAuraPrefabPath, targetAuraPrefabPath, null)
+    public AttackBuff(BaseUnit unit, float damageInc, float duration, string abilityAuraPrefabPath, string targetAuraPrefabPath = null):base(unit, duration, abilityAuraPrefabPath, targetAuraPrefabPath, null)
     {
         ratio = damageInc;
     }

@@ -84,8 +84,8 @@ public class AxeMan : BaseUnit
         }
         else
         {
-            Logger.WriteInfo(Epic.DataCommon.Types.LevelType.ERROR
-                                , Epic.DataCommon.Types.LogOperation.NONE
+            Logger.WriteInfo(LevelType.ERROR
+                                , LogOperation.NONE
                                 , "Incorrect special for this unit: {0}", gameObject.name);
         }
     }

@@ -55,11 +55,11 @@ public abstract class Buff
         // Any unknown hero type falls back to the Warrior buff.
         switch (heroType)
         {
-            case (byte)Epic.DataCommon.Types.HeroType.Warrior:
+            case (byte)Epic.DataCommon.Types.HeroType.AxeMan:
                 audioBuff = new AxeManBuff(localUnit, percentIncrease, duration, "WarriorAbility3Aura", "AuraTargetWarior");
                 break;
 
-            case (byte)Epic.DataCommon.Types.HeroType.Knight:
+            case (byte)Epic.DataCommon.Types.HeroType.SwordsMan:
                 audioBuff = new SwordsManBuff(localUnit, percentIncrease, duration, "KnightAbility3Aura", "AuraTargetKnight");
                 break;
 
@@ -67,7 +67,7 @@ public abstract class Buff
                 audioBuff = new ArcherBuff(localUnit, percentIncrease, duration, "ArcherAbility3Aura", "AuraTargetArcher");
                 break;
 
-            case (byte)Epic.DataCommon.Types.HeroType.Wizard:
+            case (byte)Epic.DataCommon.Types.HeroType.Mage:
                 audioBuff = new WizardBuff(localUnit, percentIncrease, duration, "WizardAbility3Aura", "AuraTargetWizard");
                 break;
 

@@ -9,7 +9,7 @@ public class DragonKillDebuff : Buff
 	private BaseUnit unit;
 
 	//Debuff
-	public DragonKillDebuff(BaseUnit unit,float persentDecrease, string abilityAuraPrefabPath, string targetAuraPrefabPath)
+	public DragonKillDebuff(BaseUnit unit,float persentDecrease, string abilityAuraPrefabPath, string targetAuraPrefabPath = null)
 	{
 		GameObject abilityAuraPrefab = (GameObject)Resources.Load(abilityAuraPrefabPath);
 		GameObject targetAuraPrefab = (GameObject)Resources.Load(targetAuraPrefabPath);

@@ -6,7 +6,7 @@ public class DurationBuff : Buff
     public float duration;
     private float startTime;
 
-    public DurationBuff(BaseUnit unit, float duration, string auraPrefabPath, string groundPrefabPath, string bossStartEffectPrefabPath)
+    public DurationBuff(BaseUnit unit, float duration, string auraPrefabPath, string groundPrefabPath, string bossStartEffectPrefabPath = null)
     {
         GameObject auraPrefab = Resources.Load(auraPrefabPath) as GameObject;
         GameObject groundPrefab = Resources.Load(groundPrefabPath) as GameObject;

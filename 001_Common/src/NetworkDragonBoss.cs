@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using FiniteStateMachineList;
 using Holoville.HOTween;
 using UnityEngine;
 
@@ -537,7 +538,7 @@ public class NetworkDragonBoss : BaseEnemy
 				foreach (var hero in BaseUnit.all)
 				{
 					if (hero.gameObject != Hero.Unit.gameObject && hero.gameObject != gameObject && bloodVFX != null)
-						ScrollMagic.BaseAbility(bloodVFX, null, hero);
+						ScrollMagic.BaseAbility(bloodVFX, null, hero, 100000.0f);
 				}
 			}
 		}

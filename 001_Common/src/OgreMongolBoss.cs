@@ -1,5 +1,5 @@
 using UnityEngine;
-public class OgreMongolBoss : BaseBoss
+public class OgreMongolBoss : BaseAttackBoss
 {
 	protected override void StartSpecial()
 	{

@@ -9,7 +9,7 @@ public class RegenBuff : DurationBuff
     protected float hpRegIncrease = -1;
     protected float mpRegIncrease = -1;
 
-    public RegenBuff(BaseUnit unit, float hpPercentIncrease, float mpPercentIncrease, float duration, string abilityAuraPrefabPath, string targetAuraPrefabPath)
+    public RegenBuff(BaseUnit unit, float hpPercentIncrease, float mpPercentIncrease, float duration, string abilityAuraPrefabPath, string targetAuraPrefabPath = null)
         : base(unit, duration, abilityAuraPrefabPath, targetAuraPrefabPath, null)
     {
         this.unit = unit;

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using Epic.DataCommon.Types;
-using Epic.Platform.Core.Link;
 using UnityEngine;
 
 /// <summary>
@@ -127,7 +126,7 @@ public class ScrollMagic  {
 
             break;
         case BaseItemType.AntiMobScorpScroll:
-            AntiMob(unit, new List<MobType> { MobType.Scorp }, 1, 0.5f, raidScrollDuration, 
+            AntiMob(unit, new List<MobType> { MobType.Scorpion }, 1, 0.5f, raidScrollDuration, 
                 new StatsBonus(0, 0, 0, 0, 100000), "BuffAntimobFx");
             break;
         case BaseItemType.AntiMobGolemScroll:
@@ -139,25 +138,25 @@ public class ScrollMagic  {
                 new StatsBonus(0, 0, 0, 0, 100000), "BuffAntimobFx");
             break;
         case BaseItemType.AntiMobTreewalkerScroll:
-                AntiMob(unit, new List<MobType> { MobType.Treewalker }, 1, 0.5f, raidScrollDuration, 
+                AntiMob(unit, new List<MobType> { MobType.TreeWalker }, 1, 0.5f, raidScrollDuration, 
                 new StatsBonus(0, 0, 0, 0, 100000), "BuffAntimobFx");
             break;
         // The anti-boss scrolls match their own boss MobType and differ from the anti-mob cases
         // only in the effect prefab.
         case BaseItemType.AntiBossOgreScroll:
-            AntiMob(unit, new List<MobType> { MobType.RockForestGorm }, 1, 0.5f, raidScrollDuration,
+            AntiMob(unit, new List<MobType> { MobType.OgreBoss }, 1, 0.5f, raidScrollDuration,
                 new StatsBonus(0, 0, 0, 0, 100000), "BuffAntiBossFx");
             break;
         case BaseItemType.AntiBossBearScroll:
-            AntiMob(unit, new List<MobType> { MobType.RockCaveGorm }, 1, 0.5f, raidScrollDuration,
+            AntiMob(unit, new List<MobType> { MobType.Bear }, 1, 0.5f, raidScrollDuration,
                 new StatsBonus(0, 0, 0, 0, 100000), "BuffAntiBossFx");
             break;
         case BaseItemType.AntiBossScorpScroll:
-            AntiMob(unit, new List<MobType> { MobType.ScorpMaster }, 1, 0.5f, raidScrollDuration,
+            AntiMob(unit, new List<MobType> { MobType.ScorpionBoss }, 1, 0.5f, raidScrollDuration,
                 new StatsBonus(0, 0, 0, 0, 100000), "BuffAntiBossFx");
             break;
         case BaseItemType.AntiBossMongolScroll:
-            AntiMob(unit, new List<MobType> { MobType.MongalHorde }, 1, 0.5f, raidScrollDuration,
+            AntiMob(unit, new List<MobType> { MobType.OgreMongolBoss }, 1, 0.5f, raidScrollDuration,
                 new StatsBonus(0, 0, 0, 0, 100000), "BuffAntiBossFx");
             break;
         case BaseItemType.AntiBossRhinoScroll:
@@ -165,20 +164,20 @@ public class ScrollMagic  {
                 new StatsBonus(0, 0, 0, 0, 100000), "BuffAntiBossFx");
             break;
         case BaseItemType.AntiBossMageScroll:
-            AntiMob(unit, new List<MobType> { MobType.OverstoryHermit }, 1, 0.5f, raidScrollDuration,
+            AntiMob(unit, new List<MobType> { MobType.ArchmageBoss }, 1, 0.5f, raidScrollDuration,
                 new StatsBonus(0, 0, 0, 0, 100000), "BuffAntiBossFx");
             break;
 
 		case BaseItemType.AntiMobWinterBearScroll:
-			AntiMob( unit, new List<MobType> { MobType.WinterBear }, 1, 0.5f, raidScrollDuration,
+			AntiMob( unit, new List<MobType> { MobType.BearWinter }, 1, 0.5f, raidScrollDuration,
 				new StatsBonus( 0, 0, 0, 0, 100000 ), "BuffAntimobFx" );
 			break;
 		case BaseItemType.AntiMobWinterGolemScroll:
-			AntiMob( unit, new List<MobType> { MobType.WinterGolem }, 1, 0.5f, raidScrollDuration,
+			AntiMob( unit, new List<MobType> { MobType.GolemWinter }, 1, 0.5f, raidScrollDuration,
 				new StatsBonus( 0, 0, 0, 0, 100000 ), "BuffAntimobFx" );
 			break;
 		case BaseItemType.AntiBossMammothScroll:
-			AntiMob( unit, new List<MobType> { MobType.WinterMammothBoss }, 1, 0.5f, raidScrollDuration,
+			AntiMob( unit, new List<MobType> { MobType.MammothBoss }, 1, 0.5f, raidScrollDuration,
 				new StatsBonus( 0, 0, 0, 0, 100000 ), "BuffAntiBossFx" );
 			break;
         case BaseItemType.AntiDragonScroll:

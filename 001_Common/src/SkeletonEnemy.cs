@@ -1,4 +1,3 @@
-using Epic.DataCommon.Consts;
 using Epic.DataCommon.Types;using UnityEngine;
 using FiniteStateMachineList;
 

@@ -150,7 +150,7 @@ public class SwordsMan : BaseUnit
             {
                 // Damage per tick = damagePerSecond × applyDamageSec, so 20 dps at 0.5s ticks
                 // deals 10 each tick and the per-second rate holds for any interval.
-                ApplyDamageOnUnit(enemy, CurrentSpecial["damagePerSecond"] * CurrentSpecial["applyDamageSec"], CurrentSpecial["knockback"]);
+                ApplyDamageOnUnit(enemy, CurrentSpecial["damagePerSecond"] * CurrentSpecial["applyDamageSec"], CurrentSpecial["knockback"], 1f);
             }
         }
     }
@@ -247,7 +247,7 @@ public class SwordsMan : BaseUnit
 		if(bullet is SwordsManBullet)
 		{
             // Values are read by name because the shield can land after the special has stopped.
-            ApplyDamageOnUnit(target, GetSpecialByName("shieldattack")["damage"], GetSpecialByName("shieldattack")["knockback"]);
+            ApplyDamageOnUnit(target, GetSpecialByName("shieldattack")["damage"], GetSpecialByName("shieldattack")["knockback"], 1f);
         }
 	}
 	

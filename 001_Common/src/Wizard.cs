@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Epic.DataCommon.Types;
 using UnityEngine;
 using Vectrosity;
-using Logger = Epic.DataCommon.Log.Logger;
 
 
 /// <summary>

@@ -369,6 +369,7 @@ namespace UnityEngine
         public float startLifetime = 5;
         public float startSpeed = 5;
         public float startRotation;
+        public Color startColor = new Color(1, 1, 1, 1);
         public float emissionRate = 10;
         public bool enableEmission = true;
         public bool loop = true;
@@ -491,6 +492,11 @@ namespace UnityEngine
             hit = new NavMeshHit { position = sourcePosition, mask = 1 };
             return true;
         }
+    }
+
+    public class NavMeshObstacle : Behaviour
+    {
+        public float height = 2;
     }
 
     /// <summary>Walks its object straight to the destination at its speed, on the frame loop.</summary>

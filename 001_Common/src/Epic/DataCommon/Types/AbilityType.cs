@@ -7,6 +7,10 @@ namespace Epic.DataCommon.Types
 	{
 		Directional = 0,
 		Escape = 1,
-		Buff = 2
+		Buff = 2,
+		/// <summary>
+		/// No ability: what a buddy picks when none suits the fight.
+		/// </summary>
+		None = 255
 	}
 }
