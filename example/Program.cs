@@ -1,6 +1,7 @@
 // The host's part, what the Unity player does for the game's scripts: it gives the engine stand-in the
 // scene table (Scenes.cs), loads the first scene, runs frames, and delivers each "Component.Method" line
-// read from standard input as a tap on that component's object. What the game logs goes to the console.
+// read from standard input as a tap on that component's object ("Object/Component.Method" on the object of that
+// name; "type text" types into the input field). What the game logs goes to the console.
 using System;
 using UnityEngine;
 
@@ -26,13 +27,51 @@ public static class Program
                 continue;
             }
             Console.WriteLine("> tap " + line);
-            if (!EngineHost.Tap(line))
+            if (!Deliver(line))
             {
                 Console.WriteLine("> nothing active to tap as " + line);
             }
             Step();
         }
         EngineHost.Quit();
+    }
+
+    /// <summary>
+    /// "Component.Method" goes to the first active object that holds the component, "Object/Component.Method" to
+    /// the active object of that name, as the engine delivers a button's message; "type text" types the text into
+    /// the first active input field.
+    /// </summary>
+    static bool Deliver(string line)
+    {
+        if (line.StartsWith("type "))
+        {
+            UIInput input = (UIInput)UnityEngine.Object.FindObjectOfType(typeof(UIInput));
+            if (input != null)
+            {
+                input.text = line.Substring("type ".Length);
+            }
+            return input != null;
+        }
+        int slash = line.LastIndexOf('/');
+        if (slash < 0)
+        {
+            return EngineHost.Tap(line);
+        }
+        GameObject target = GameObject.Find(line.Substring(0, slash));
+        string[] tap = line.Substring(slash + 1).Split('.');
+        if (target == null || tap.Length != 2 || !Array.Exists(target.GetComponents<Component>(), c => c.GetType().Name == tap[0]))
+        {
+            return false;
+        }
+        if (tap[1] == "OnClick" && EngineHost.tapHandler != null)
+        {
+            EngineHost.tapHandler(target);
+        }
+        else
+        {
+            target.SendMessage(tap[1]);
+        }
+        return true;
     }
 
     static void Step()

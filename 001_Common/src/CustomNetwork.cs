@@ -572,7 +572,7 @@ public static class CustomNetwork
         var sDeviceUserID = CredentialsManager.Instance.GetSocialUserIdConnected(LoginInfoKind.Guest);
         // Matches when the guest connection's id equals this device's token, so the account counts
         // as this device's own.
-        if (isNewUser || sDeviceUserID.Equals(AccountState.DeviceToken))
+        if (isNewUser || AccountState.DeviceToken.Equals(sDeviceUserID))
             AccountState.LocalSettings.DeviceUserId = AccountState.Id;
 
         GA.SettingsGA.SetCustomUserID(AccountState.Id.ToString());

@@ -1,8 +1,4 @@
-using Epic.Core.Common.Utils;
-using Epic.DataCommon.Models;
-using Epic.DataCommon.Models.Offers;
 using Epic.DataCommon.Helpers;
-using Epic.DataCommon.Models.OffLine;
 
 public class LocalNotificationsRunner
 {

@@ -393,7 +393,8 @@ namespace UnityEngine
             foreach (FieldInfo f in SerializedFields(target.GetType()))
             {
                 Type type = f.FieldType;
-                if (f.GetValue(target) != null || type.IsValueType)
+                // A field hidden from the inspector is one that no scene sets.
+                if (f.GetValue(target) != null || type.IsValueType || f.IsDefined(typeof(HideInInspector), false))
                 {
                     continue;
                 }

@@ -1,0 +1,60 @@
+using UnityEngine;
+
+/// <summary>
+/// The player's hero as the other players of an online room (a castle floor, a raid) see it. Its
+/// PhotonView sends where the hero is, and tells the other players' copies of the scrolls it uses,
+/// so that their copy gets the buff too. Get is the local player's own.
+/// </summary>
+public class NetworkHero : Photon.MonoBehaviour
+{
+    public static NetworkHero Get { get; private set; }
+
+    /// <summary>
+    /// While set, the hero's moves are not sent (an elevator carries it).
+    /// </summary>
+    public bool networkPaused;
+
+    private void Awake()
+    {
+        if (PhotonView.Get(this).isMine)
+        {
+            Get = this;
+        }
+    }
+
+    private void OnDestroy()
+    {
+        if (Get == this)
+        {
+            Get = null;
+        }
+    }
+
+    public void UseBuffItem(InvGameItem item, bool isAllBuddiesItem)
+    {
+        PhotonView.Get(this).RPC("BuffItemUsed", PhotonTargets.Others, item.baseItemID);
+    }
+
+    [RPC]
+    private void BuffItemUsed(int baseItemID)
+    {
+        ItemResponseData item = new ItemResponseData();
+        item.TypeId = baseItemID;
+        item.Level = 1;
+        ScrollMagic.ItemActionOnUnit(new InvGameItem(item), GetComponent<BaseUnit>());
+    }
+
+    private void OnPhotonSerializeView(PhotonStream stream, PhotonMessageInfo info)
+    {
+        if (!stream.isWriting)
+        {
+            transform.position = (Vector3)stream.ReceiveNext();
+            transform.rotation = (Quaternion)stream.ReceiveNext();
+        }
+        else if (!networkPaused)
+        {
+            stream.SendNext(transform.position);
+            stream.SendNext(transform.rotation);
+        }
+    }
+}

@@ -1,0 +1,40 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests.Network
+{
+    /// <summary>Issue 6: the client's own connection driver against the game-server stand-in.</summary>
+    public class ConnectionTests : NetworkTest
+    {
+        private class Listener : IConnectionListener
+        {
+            public int connected;
+
+            public void OnConnected()
+            {
+                connected++;
+            }
+        }
+
+        [Fact]
+        public void RefusedWhileNoServerAnswersThenConnectsJoinsItsRoomAndGetsTheUserInfo()
+        {
+            server.Stop();
+            Root("Connection").AddComponent<Connection>();
+            Listener listener = new Listener();
+            Connection.SetListener(listener);
+
+            EngineHost.RunFor(2);
+            Assert.False(PhotonNetwork.connected);
+            Assert.Null(AccountState.CurrentHero);
+
+            server = GameServer.Server.Start("PhotonServerSettings-Global");
+            Connection.ConnectToRoom();
+
+            Assert.True(RunUntil(() => listener.connected > 0));
+            Assert.NotNull(PhotonNetwork.room);
+            Assert.Equal(PeerState.Joined, PhotonNetwork.connectionStateDetailed);
+            Assert.Equal(AccountState.Id, AccountState.CurrentHero.AccountId);
+        }
+    }
+}

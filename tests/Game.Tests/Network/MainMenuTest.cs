@@ -1,0 +1,71 @@
+using System.Reflection;
+using Epic.DataCommon.Types;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests.Network
+{
+    /// <summary>
+    /// A test in the program's main menu scene (the example's scene table), tapped as a player taps it.
+    /// </summary>
+    public abstract class MainMenuTest : NetworkTest
+    {
+        private static bool scenesRegistered;
+
+        protected readonly ChooseHeroMenu menu;
+
+        protected MainMenuTest()
+        {
+            if (!scenesRegistered)
+            {
+                Scenes.Register();
+                EngineHost.AddScene("Empty", () => { });
+                scenesRegistered = true;
+            }
+            typeof(ChooseHeroMenu).GetField("initialConnectTried", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            ChooseHeroMenu.userAuthStateType = UserAuthStateType.Normal;
+            EngineHost.Start("MainMenu");
+            menu = (ChooseHeroMenu)Object.FindObjectOfType(typeof(ChooseHeroMenu));
+            Assert.True(RunUntil(() => menu.loginSection.activeSelf));
+        }
+
+        /// <summary>
+        /// "Component.Method" to the first active object holding the component, "Object/Component.Method" to the
+        /// object of that name, then a second of frames.
+        /// </summary>
+        protected static void Tap(string target)
+        {
+            int slash = target.IndexOf('/');
+            if (slash < 0)
+            {
+                Assert.True(EngineHost.Tap(target), target);
+            }
+            else
+            {
+                GameObject.Find(target.Substring(0, slash)).SendMessage(target.Substring(target.LastIndexOf('.') + 1));
+            }
+            EngineHost.RunFor(1);
+        }
+
+        /// <summary>
+        /// Logs in as a guest: a new account comes to its party name, a known one to the main screen.
+        /// </summary>
+        protected void LogInAsGuest()
+        {
+            Tap("LoginSection.OnLoginDeviceClick");
+            Assert.True(RunUntil(() => menu.enterNameScreen.activeSelf || menu.mainScreen.activeSelf));
+        }
+
+        protected void ChooseName(string name)
+        {
+            menu.heroNameInput.text = name;
+            Tap("ChooseHeroMenu.OnCreateClick");
+        }
+
+        public override void Dispose()
+        {
+            EngineHost.Start("Empty");
+            base.Dispose();
+        }
+    }
+}
