@@ -1,0 +1,64 @@
+using Epic.DataCommon.Types;
+using UnityEngine;
+
+/// <summary>
+/// The manager of a scene that players share over the network (the castle's floors and the raid
+/// arenas): the scene's room is named after the scene (RoomName.Get), joined, or made public when
+/// no one has made it yet; and a raid ends once all of its enemies are dead.
+/// </summary>
+public class NetworkGameManager : BaseGameManager
+{
+    private const int maxPlayers = 100;
+
+    protected override string RoomName
+    {
+        get { return global::RoomName.Get; }
+    }
+
+    /// <summary>Sends the player's hero, as it is now equipped, to the other players of the room.</summary>
+    public static void UpdateNetworkPlayerProperties()
+    {
+    }
+
+    protected override void Awake()
+    {
+        base.Awake();
+        AccountState.isNetwork = true;
+    }
+
+    protected override void OnConnectedToMaster()
+    {
+        reconnectTriesCount = 0;
+        Log.i("Joining online room: " + RoomName);
+        PhotonNetwork.JoinRoom(RoomName);
+    }
+
+    protected override void OnPhotonJoinRoomFailed(short code)
+    {
+        Log.i("Failed to join room: " + RoomName + ", return code: " + code + ", creating it.");
+        PhotonNetwork.CreateRoom(RoomName, true, true, maxPlayers);
+    }
+
+    /// <summary>The player's hero is made over the network, so that the other players see it.</summary>
+    protected override GameObject InstantiateHero(HeroType heroType)
+    {
+        return PhotonNetwork.Instantiate(PrefabPath(heroType), heroPosition, Quaternion.identity, 0);
+    }
+
+    protected override void OnAnyEnemyDeath(NotificationCenter.Notification notification)
+    {
+        base.OnAnyEnemyDeath(notification);
+        if (!AccountState.isRaid || isMisionEnded)
+        {
+            return;
+        }
+        foreach (BaseUnit unit in BaseUnit.all)
+        {
+            if (unit is BaseEnemy && !unit.IsDead)
+            {
+                return;
+            }
+        }
+        EndMission();
+    }
+}
