@@ -148,7 +148,7 @@ public class EventMessage : BaseMessage
 			}
 			else
 			{
-				var eventHelper = GameEventHelpers.HelperLibrary.GetInstance(eventType);
+				var eventHelper = Epic.DataCommon.Helpers.GameEventHelpers.HelperLibrary.GetInstance(eventType);
 
 				Funds reward;
 				int honorPoints;

@@ -25,6 +25,14 @@ namespace Epic.DataCommon.Helpers
         }
 
         /// <summary>
+        /// The time (UTC) in the game's seconds, as Now counts them.
+        /// </summary>
+        public static int SecondsSinceReferenceDate(this DateTime time)
+        {
+            return (int)(time - Epoch).TotalSeconds;
+        }
+
+        /// <summary>
         /// The second at which today (UTC) began.
         /// </summary>
         public static long BeginOfDay

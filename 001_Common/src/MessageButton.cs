@@ -1,0 +1,26 @@
+using UnityEngine;
+
+/// <summary>
+/// The mailbox button: it shows how many messages are new, counted again when needUpdate is set.
+/// </summary>
+public class MessageButton : MonoBehaviour
+{
+    public static bool needUpdate = true;
+
+    public UILabel counterLabel;
+
+    private void Update()
+    {
+        if (!needUpdate)
+        {
+            return;
+        }
+        needUpdate = false;
+        int count = 0;
+        foreach (GameMessageType type in new[] { GameMessageType.Personal, GameMessageType.Events, GameMessageType.News })
+        {
+            count += AccountState.LocalSettings.GetNewMessages(type);
+        }
+        counterLabel.text = count > 0 ? count.ToString() : string.Empty;
+    }
+}
