@@ -1311,7 +1311,7 @@ public class ChooseHeroMenu : MonoBehaviour
 			if (heroView != null) {
 				unit.SetLevel(heroView.Level);
 				unit.UnequipWings(true, true);
-				Inventory.UpdateEquipment(heroView.HeroInventory, unit, blink:false);
+				Inventory.UpdateEquipment(heroView.HeroInventory, unit, false);
             }
             unit.gameObject.SetActive(false);
 			unit.transform.localPosition = Vector3.zero;
