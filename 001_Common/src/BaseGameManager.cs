@@ -797,7 +797,7 @@ public class BaseGameManager : MonoBehaviour
             "ReviveCount", current.reviveCount, 
             "CommonCrystalPaid", paidForRevive.Crystal, 
             "MissionName", current.details.stringId,
-            "Area", ((LevelProgressType)current.details.levelNumber).GetLocationType()
+            "Area", GameParams.GetLocationType((LevelProgressType)current.details.levelNumber)
             );
 
         if (AccountState.isTimedMission)

@@ -714,10 +714,16 @@ public abstract class BaseUnit : MonoBehaviour
     /// <summary>Walks to the transform and stands there, turned its way, until ForcePositionStop.</summary>
     public void ForcePosition(Transform place)
     {
+        ForcePosition(place.position, place.rotation);
+    }
+
+    /// <summary>Walks to the position and stands there (turned that way, when given) until ForcePositionStop.</summary>
+    public void ForcePosition(Vector3 position, Quaternion? rotation = null)
+    {
         holding = false;
-        stateMachine["lastForcedPosition"] = place.position;
+        stateMachine["lastForcedPosition"] = position;
         stateMachine.ClearEvent("OnForcePosition");
-        stateMachine.PushEvent("OnForcePosition", "forcedPosition", place.position, "forcedRotation", place.rotation);
+        stateMachine.PushEvent("OnForcePosition", "forcedPosition", position, "forcedRotation", rotation);
     }
 
     /// <summary>Stands where the unit is until ForcePositionStop.</summary>
@@ -851,6 +857,11 @@ public abstract class BaseUnit : MonoBehaviour
     public DialogAction PlaySoundAction(string soundName)
     {
         return SoundEffects.PlaySoundAction(soundName, soundEffects);
+    }
+
+    public void PlaySound(string soundName)
+    {
+        PlaySoundAction(soundName).Invoke();
     }
 
     public Condition Arrived()

@@ -89,7 +89,7 @@ public class EnemySpawner : MonoBehaviour
         BaseEnemy enemy = CreateEnemy(prefab, point);
         enemy.navMeshAgent.Stop();
         iTween.MoveTo(enemy.gameObject, iTween.Hash("position", enemy.CorrectDestination(point.position + point.forward * jumpDistance),
-                                                    "time", jumpTime, "easetype", iTween.EaseType.easeOutQuad));
+                                                    "time", jumpTime, "easetype", iTween.EaseType.easeOutCubic));
     }
 
     private BaseEnemy CreateEnemy(GameObject prefab, Transform point)

@@ -668,10 +668,9 @@ public static class EnumExtensions
     #region : DungeonType :
     
     /// <summary>
-    /// Not an extension method. Only the desert and swamp dungeons map, and every other level type
-    /// gives Invalid.
+    /// Only the desert and swamp dungeons map, and every other level type gives Invalid.
     /// </summary>
-    public static DungeonType DungeonTypeFromLevelType(LevelProgressType levelType)
+    public static DungeonType DungeonTypeFromLevelType(this LevelProgressType levelType)
     {
         switch (levelType)
         {

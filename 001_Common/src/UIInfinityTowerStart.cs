@@ -176,6 +176,6 @@ public class UIInfinityTowerStart : MonoBehaviour
 		// Nudges the details popup up by 0.06 of the anchor's relative offset.
 		eventDetails.gameObject.GetComponent<UIAnchor>().relativeOffset += new Vector2(0f, 0.06f);
 		eventDetails.parentPopup = Popups.InfiniteTowerStart;
-		eventDetails.Open(eventData);
+		eventDetails.Open(new object[] { eventData });
 	}
 }
