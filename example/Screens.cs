@@ -1,0 +1,447 @@
+// The game's own UI in the scene table: the alerts that the intro keeps, the UI root that a game scene
+// holds (Scenes.GameUI: the HUD, the screen stack, the popups and the item database), and the screens
+// and popups that the code opens from Resources by name. Each prefab holds the class that the code
+// looks for and the inspector values that it reads: the templates its lists are filled from and its
+// tabs; what it leaves empty gets a blank placeholder from the engine stand-in.
+using System;
+using System.Collections.Generic;
+using Epic.DataCommon.Helpers;
+using Epic.DataCommon.Types;
+using UnityEngine;
+
+public static partial class Scenes
+{
+    public static void RegisterScreens()
+    {
+        EngineHost.AddResource("Alerts/Text", () =>
+        {
+            AlertView view = Root<AlertView>("AlertView");
+            view.buttonsGrid = Child(view.gameObject, "Buttons").AddComponent<UIGrid>();
+            view.buttonPrefab = AlertButton("Button", true);
+            return view.gameObject;
+        });
+        EngineHost.AddResource("Alerts/Loading", () =>
+        {
+            LoadingView view = Root<LoadingView>("LoadingView");
+            view.loadingAnimation = Spinner(view.gameObject);
+            return view.gameObject;
+        });
+        EngineHost.AddResource("Alerts/Items", () =>
+        {
+            UIItemsAlert view = Root<UIItemsAlert>("ItemsAlert");
+            view.okButton = AlertButton("OK", false).GetComponent<DelegateButton>();
+            view.okButton.transform.parent = view.transform;
+            view.cancelButton = AlertButton("Cancel", false).GetComponent<DelegateButton>();
+            view.cancelButton.transform.parent = view.transform;
+            view.rewardItemPrefab = Root<UIQuestRewardItem>("RewardItem").gameObject;
+            return view.gameObject;
+        });
+        EngineHost.AddResource("Alerts/HUD", () => Root<HUDText>("HUDText").gameObject);
+        EngineHost.AddResource("HUDText", () => Root<HUDText>("HUDText").gameObject);
+        EngineHost.AddResource("PopupBackground", () => Root<UITexture>("PopupBackground").gameObject);
+
+        // The screens (ScreenController.LoadScreen) and their parts.
+        EngineHost.AddResource("Screens/Header", () => Root<Header>("Header").gameObject);
+        EngineHost.AddResource("Screens/GemFooter", () => Root<GemFooter>("GemFooter").gameObject);
+        EngineHost.AddResource("Screens/LegendaryFooter", () => Root<LegendaryFooter>("LegendaryFooter").gameObject);
+        EngineHost.AddResource("WeaponShop", () => ShopScreen<Shop>("WeaponShop", SlotType.Weapon, SlotType.Armor, SlotType.Ring, SlotType.GearChest));
+        EngineHost.AddResource("AlchemyShop", () => ShopScreen<Shop>("AlchemyShop", SlotType.Elixir, SlotType.Scroll));
+        EngineHost.AddResource("CrystalShop", () => ShopScreen<CrystalShop>("CrystalShop", SlotType.Scroll, SlotType.Weapon, SlotType.Armor));
+        EngineHost.AddResource("GemShop", () => ShopScreen<GemShop>("GemShop"));
+        EngineHost.AddResource("FunScrollShop", () =>
+        {
+            GameObject screen = ShopScreen<Shop>("FunScrollShop", SlotType.Scroll);
+            screen.GetComponent<ShopScreen>().shopContent.permittedItems = new List<int>
+            {
+                (int)BaseItemType.ConsumableFunScrollHpPackS, (int)BaseItemType.ConsumableFunScrollHpPackL,
+                (int)BaseItemType.FireFartFunScroll, (int)BaseItemType.FireworkFunScroll, (int)BaseItemType.SuperSpeedFunScroll
+            };
+            return screen;
+        });
+        EngineHost.AddResource("LegendaryShop", () =>
+        {
+            GameObject screen = ShopScreen<Shop>("LegendaryShop");
+            Child(screen, "Chest").AddComponent<LegendaryChestSlot>().shop = screen.GetComponent<ShopScreen>().shopContent;
+            return screen;
+        });
+        EngineHost.AddResource("InventoryHolder", () =>
+        {
+            UIInventoryScreen screen = Root<UIInventoryScreen>("InventoryHolder");
+            UIInventory inventory = Child(screen.gameObject, "Inventory").AddComponent<UIInventory>();
+            inventory.prefab = SlotTemplate<UIInventorySlot>("InventorySlot", slot => Child(slot.gameObject, "Sell").AddComponent<SellButton>().slot = slot);
+            inventory.availableSlots = new[]
+            {
+                EquipmentSlot(inventory, SlotType.Weapon, EquippedSlotType.Weapon), EquipmentSlot(inventory, SlotType.Armor, EquippedSlotType.Armor),
+                EquipmentSlot(inventory, SlotType.Ring, EquippedSlotType.Ring1), EquipmentSlot(inventory, SlotType.Ring, EquippedSlotType.Ring2),
+                EquipmentSlot(inventory, SlotType.Scroll, EquippedSlotType.Scroll1), EquipmentSlot(inventory, SlotType.Scroll, EquippedSlotType.Scroll2),
+                EquipmentSlot(inventory, SlotType.Wings, EquippedSlotType.Wings)
+            };
+            // The tabs in SlotType's order from Weapon on (UIInventoryScreen checks the one of a slot type).
+            screen.checkboxes = Tabs(screen.gameObject, inventory, SlotType.Weapon, SlotType.Armor, SlotType.Ring, SlotType.Scroll);
+            return screen.gameObject;
+        });
+        EngineHost.AddResource("ResourcesShop", () =>
+        {
+            ResourcesShopLoader screen = Root<ResourcesShopLoader>("ResourcesShop");
+            screen.shopItemPrefab = Root<ResourcesShopItem>("ResourcesShopItem").gameObject;
+            return screen.gameObject;
+        });
+        EngineHost.AddResource("CraftSelectMenu", () =>
+        {
+            CraftSelectScreen screen = Root<CraftSelectScreen>("CraftSelectMenu");
+            screen.itemPrefab = Root<CraftItem>("CraftItem").gameObject;
+            return screen.gameObject;
+        });
+        EngineHost.AddResource("CraftDetails", () =>
+        {
+            CraftController screen = Root<CraftController>("CraftDetails");
+            screen.craftDollPrefab = Smith();
+            return screen.gameObject;
+        });
+        EngineHost.AddResource("GemList", () =>
+        {
+            GemList screen = Root<GemList>("GemList");
+            GemListItem item = Root<GemListItem>("GemListItem");
+            Child(item.gameObject, "Sell").AddComponent<GemSellButton>().gemListItem = item;
+            screen.itemPrefab = item.gameObject;
+            List<GemFilterButton> tabs = new List<GemFilterButton>();
+            foreach (Element element in Enum.GetValues(typeof(Element)))
+            {
+                GemFilterButton tab = Child(screen.gameObject, "Tab" + element).AddComponent<GemFilterButton>();
+                tab.gemList = screen;
+                tab.type = element;
+                tab.checkbox = Tab(tab.gameObject, screen.gameObject);
+                tabs.Add(tab);
+            }
+            screen.filterButtons = tabs.ToArray();
+            return screen.gameObject;
+        });
+        EngineHost.AddResource("WingsScreen", () =>
+        {
+            UIScreen screen = Root<UIScreen>("WingsScreen");
+            WingsShop shop = Child(screen.gameObject, "Wings").AddComponent<WingsShop>();
+            shop.prefab = Root<WingsSlot>("WingsSlot").gameObject;
+            return screen.gameObject;
+        });
+        EngineHost.AddResource("AbilityDetailsScreen", () => Root<AbilityDetailsScreen>("AbilityDetailsScreen").gameObject);
+        EngineHost.AddResource("AbilityListScreen", () => Root<UIScreen>("AbilityListScreen").gameObject);
+        EngineHost.AddResource("ChestItemsList", () => Root<UIScreen>("ChestItemsList").gameObject);
+        EngineHost.AddResource("NPCScreen", () => Root<NPCScreenUI>("NPCScreen").gameObject);
+        EngineHost.AddResource("TavernHolder", () =>
+        {
+            TavernScreen screen = Root<TavernScreen>("TavernHolder");
+            Child(screen.gameObject, "Hire").AddComponent<OpenTavernButton>();
+            return screen.gameObject;
+        });
+        EngineHost.AddResource("PartyHolder", () =>
+        {
+            PartyScreen screen = Root<PartyScreen>("PartyHolder");
+            screen.heroItemPrefab = Root<HeroListItem>("HeroListItem").gameObject;
+            return screen.gameObject;
+        });
+
+        // The popups (PopUpController.OpenPopUp, by the name of their Popups value).
+        EngineHost.AddResource("PauseMenu", () => Root<UIPanel>("PauseMenu").gameObject);
+        EngineHost.AddResource("GameInfo", () => Root<GameInfo>("GameInfo").gameObject);
+        EngineHost.AddResource("AbilityUnlock", () => Root<AbilityUnlockView>("AbilityUnlock").gameObject);
+        EngineHost.AddResource("DailyBonus", () =>
+        {
+            DailyBonus popup = Root<DailyBonus>("DailyBonus");
+            popup.dailyItemPrefab = Root<DailyBonusIcon>("DailyBonusIcon").gameObject;
+            return popup.gameObject;
+        });
+        EngineHost.AddResource("ActivePromotions", () =>
+        {
+            UIActivePromotions popup = Root<UIActivePromotions>("ActivePromotions");
+            popup.promoItemPrefab = Root<ActionItem>("ActionItem").gameObject;
+            popup.detailBlock = Child(popup.gameObject, "Details");
+            PremiumPackage details = popup.detailBlock.AddComponent<PremiumPackage>();
+            details.itemPrefab = Root<PackageItem>("PackageItem").gameObject;
+            return popup.gameObject;
+        });
+        EngineHost.AddResource("StarterPack", () => Root<StarterPackPopup>("StarterPack").gameObject);
+        EngineHost.AddResource("InventoryFull", () =>
+        {
+            FullInventory popup = Root<FullInventory>("InventoryFull");
+            popup.invItemPrefab = SlotTemplate<UIInventorySlot>("InventorySlot", null);
+            return popup.gameObject;
+        });
+        EngineHost.AddResource("GemsFull", () =>
+        {
+            FullGems popup = Root<FullGems>("GemsFull");
+            popup.invItemPrefab = Root<GemListItem>("GemListItem").gameObject;
+            return popup.gameObject;
+        });
+        EngineHost.AddResource("BuyOneItemPopup", () => Root<BuyOneItemPopup>("BuyOneItemPopup").gameObject);
+    }
+
+    /// <summary>
+    /// The intro's alert layer, kept with the scene loader: AlertManager on its UI camera, with its views.
+    /// </summary>
+    public static void Alerts(GameObject loader)
+    {
+        GameObject camera = Child(loader, "AlertCamera");
+        camera.layer = LayerMask.NameToLayer("Alert");
+        camera.AddComponent<Camera>();
+        camera.AddComponent<UICamera>();
+        AlertManager alerts = camera.AddComponent<AlertManager>();
+        alerts.alertView = (GameObject)Resources.Load("Alerts/Text");
+        alerts.loadingView = (GameObject)Resources.Load("Alerts/Loading");
+        alerts.itemsView = (GameObject)Resources.Load("Alerts/Items");
+        alerts.hudAlertView = (GameObject)Resources.Load("Alerts/HUD");
+        new GameObject("UIRootAlert").AddComponent<UIRootAlert>();
+    }
+
+    /// <summary>
+    /// The UI root of a game scene (home, map, levels): the HUD under UIManager, the screen stack, the
+    /// popups on the GUI camera, and the item database with its items.
+    /// </summary>
+    public static void GameUI()
+    {
+        GameObject root = new GameObject("UI Root");
+        root.AddComponent<UIRoot>();
+        GameObject camera = Child(root, "Camera");
+        camera.layer = LayerMask.NameToLayer("GUI");
+        camera.AddComponent<Camera>();
+        camera.AddComponent<PopUpController>().guiCamera = camera.AddComponent<UICamera>();
+
+        UIManager ui = camera.AddComponent<UIManager>();
+        MainUI hud = Child(camera, "MainUI").AddComponent<MainUI>();
+        ui.mainUI = hud;
+        hud.avatarsAnchor = Child(hud.gameObject, "Avatars").AddComponent<UIGrid>();
+        hud.avatarPrefab = Root<HeroUIStats>("Avatar").gameObject;
+        hud.specialButtonPrefab = Root<SpecialAbilityButton>("SpecialButton").gameObject;
+        hud.lockButtonPrefab = Root<SpecialAbilityButton>("LockButton").gameObject;
+        hud.bagBlock = Child(hud.gameObject, "Bag");
+        hud.bagButton = Child(hud.gameObject, "BagButton").AddComponent<BagButton>();
+        hud.bagButton.itemsGrid = hud.bagBlock.AddComponent<UIGrid>();
+        hud.bagButton.bagItemPrefab = Root<BagItem>("BagItem").gameObject;
+        hud.heathButtonCooldown = Child(hud.gameObject, "HealthPotion").AddComponent<CoolDownButton>();
+        hud.heathButtonCooldown.notificationName = "OnRestoreHealth";
+        hud.manaButtonCooldown = Child(hud.gameObject, "ManaPotion").AddComponent<CoolDownButton>();
+        hud.manaButtonCooldown.notificationName = "OnRestoreMana";
+        hud.pauseButton = Child(hud.gameObject, "Pause");
+        hud.pauseButton.AddComponent<MainUIElement>();
+        hud.oldPause = hud.pauseButton.AddComponent<PauseButton>();
+        hud.promotionButton = Child(hud.gameObject, "Promotions");
+        hud.promotionButton.AddComponent<PromotionButton>();
+        Child(hud.promotionButton, "Glow").AddComponent<BlinkButton>();
+        hud.questsButton = Child(hud.gameObject, "Quests").AddComponent<BlinkButton>();
+        TipsList tips = Child(camera, "TutorialScroll").AddComponent<TipsList>();
+        tips.scroll = tips.gameObject.AddComponent<TutorialScroll>();
+        tips.scroll.tipsDelegate = tips;
+        ui.tutorialTips = tips;
+        ui.hudRootPrefab = Root<HUDRoot>("HUDRoot").gameObject;
+
+        ScreenController screens = Child(camera, "Screens").AddComponent<ScreenController>();
+        screens.commonHeaderPrefab = (GameObject)Resources.Load("Screens/Header");
+        screens.gemFooterPrefab = (GameObject)Resources.Load("Screens/GemFooter");
+        screens.legendaryFooterPrefab = (GameObject)Resources.Load("Screens/LegendaryFooter");
+
+        new GameObject("Database").AddComponent<InvDatabase>().items = Items();
+    }
+
+    #region The item database
+
+    /// <summary>
+    /// The items that the shops sell and the server hands out: each hero's weapon and armour, rings,
+    /// potions and scrolls, gems, gem and gear chests, wings.
+    /// </summary>
+    public static List<InvBaseItem> Items()
+    {
+        int craftable;
+        CraftHelper.CraftParamsToItemLevel(0, 0, CraftHelper.DefaultMaxCraftLevel, out craftable);
+        return new List<InvBaseItem>
+        {
+            Item(BaseItemType.SwordT0, "Short Sword", SlotType.Weapon, HeroType.SwordsMan, 1, 100, 0, craftable, InvStat.Identifier.Damage, 10),
+            Item(BaseItemType.AxeT0, "Hatchet", SlotType.Weapon, HeroType.AxeMan, 1, 100, 0, craftable, InvStat.Identifier.Damage, 12),
+            Item(BaseItemType.StaffT0, "Oak Staff", SlotType.Weapon, HeroType.Mage, 1, 100, 0, craftable, InvStat.Identifier.Damage, 9),
+            Item(7, "Short Bow", SlotType.Weapon, HeroType.Archer, 1, 100, 0, craftable, InvStat.Identifier.Damage, 10),
+            Item(8, "Broad Axe", SlotType.Weapon, HeroType.AxeMan, 5, 900, 0, craftable, InvStat.Identifier.Damage, 25),
+            Item(BaseItemType.FabricT1, "Fabric Armour", SlotType.Armor, HeroType.SwordsMan, 1, 80, 0, craftable, InvStat.Identifier.Armor, 2),
+            Item(BaseItemType.LeatherT1, "Leather Armour", SlotType.Armor, HeroType.AxeMan, 1, 80, 0, craftable, InvStat.Identifier.Armor, 3),
+            Item(BaseItemType.RobeT1, "Robe", SlotType.Armor, HeroType.Mage, 1, 80, 0, craftable, InvStat.Identifier.Armor, 1),
+            Item(9, "Hunter's Jacket", SlotType.Armor, HeroType.Archer, 1, 80, 0, craftable, InvStat.Identifier.Armor, 2),
+            Item(10, "Crystal Axe", SlotType.Weapon, HeroType.AxeMan, 3, 0, 40, craftable, InvStat.Identifier.Damage, 30, QualityType.Crystal),
+            Item(11, "Ring of Health", SlotType.Ring, HeroType.Any, 2, 500, 0, 1, InvStat.Identifier.Health, 50),
+            Item(BaseItemType.LifePotion, "Life Potion", SlotType.Elixir, HeroType.Any, 1, 50, 0, 1, InvStat.Identifier.Health, 0),
+            Item(BaseItemType.ManaPotion, "Mana Potion", SlotType.Elixir, HeroType.Any, 1, 50, 0, 1, InvStat.Identifier.Mana, 0),
+            Item(BaseItemType.LifePotionX5, "5 Life Potions", SlotType.Elixir, HeroType.Any, 1, 225, 0, 5, InvStat.Identifier.Health, 0),
+            Item(BaseItemType.ManaPotionX5, "5 Mana Potions", SlotType.Elixir, HeroType.Any, 1, 225, 0, 5, InvStat.Identifier.Mana, 0),
+            Item(BaseItemType.DamageX10, "Scroll of Damage", SlotType.Scroll, HeroType.Any, 1, 200, 0, 1, InvStat.Identifier.Damage, 10),
+            Item(BaseItemType.ReviveBuddies, "Scroll of Revival", SlotType.Scroll, HeroType.Any, 1, 0, 5, 1, InvStat.Identifier.Other, 0, QualityType.Crystal),
+            Item(BaseItemType.FireworkFunScroll, "Scroll of Fireworks", SlotType.Scroll, HeroType.Any, 1, 100, 0, 1, InvStat.Identifier.Other, 0),
+            Item(BaseItemType.GemTutorial, "Apprentice's Gem", SlotType.Gem, HeroType.Any, 1, 0, 0, 1, InvStat.Identifier.Other, 0),
+            Item(BaseItemType.GemSword01, "Swordsman's Gem", SlotType.Gem, HeroType.SwordsMan, 1, 300, 0, 1, InvStat.Identifier.Other, 0),
+            Item(BaseItemType.GemAxe01, "Axeman's Gem", SlotType.Gem, HeroType.AxeMan, 1, 300, 0, 1, InvStat.Identifier.Other, 0),
+            Item(BaseItemType.GemBow01, "Archer's Gem", SlotType.Gem, HeroType.Archer, 1, 300, 0, 1, InvStat.Identifier.Other, 0),
+            Item(BaseItemType.GemStaff01, "Mage's Gem", SlotType.Gem, HeroType.Mage, 1, 300, 0, 1, InvStat.Identifier.Other, 0),
+            Item(BaseItemType.GemChestRegular, "Gem Chest", SlotType.GemChest, HeroType.Any, 1, 1000, 0, 1, InvStat.Identifier.Other, 0),
+            Item(BaseItemType.GemChestCrystal, "Crystal Gem Chest", SlotType.GemChest, HeroType.Any, 1, 0, 20, 1, InvStat.Identifier.Other, 0),
+            Item(BaseItemType.GearChestRegular, "Gear Chest", SlotType.GearChest, HeroType.Any, 1, 2000, 0, 1, InvStat.Identifier.Other, 0),
+            Item(BaseItemType.GearChestCrystal, "Crystal Gear Chest", SlotType.GearChest, HeroType.Any, 1, 0, 30, 1, InvStat.Identifier.Other, 0),
+            Item(BaseItemType.GearChestLegendary, "Legendary Chest", SlotType.GearChest, HeroType.Any, 1, 0, 0, 1, InvStat.Identifier.Other, 0, QualityType.Legendary, 10),
+            Item(12, "Feather Wings", SlotType.Wings, HeroType.Any, 1, 1500, 0, 1, InvStat.Identifier.FlyDistance, 2),
+            Item(13, "Dragon Wings", SlotType.Wings, HeroType.Any, 5, 0, 50, 1, InvStat.Identifier.FlyDistance, 4, QualityType.Crystal),
+        };
+    }
+
+    static InvBaseItem Item(BaseItemType id, string name, SlotType slot, HeroType hero, int level, int gold, int crystals, int levelOrCount,
+        InvStat.Identifier stat, float amount, QualityType quality = QualityType.Normal, int teeth = 0)
+    {
+        return Item((int)id, name, slot, hero, level, gold, crystals, levelOrCount, stat, amount, quality, teeth);
+    }
+
+    static InvBaseItem Item(int id, string name, SlotType slot, HeroType hero, int level, int gold, int crystals, int levelOrCount,
+        InvStat.Identifier stat, float amount, QualityType quality = QualityType.Normal, int teeth = 0)
+    {
+        InvBaseItem item = new InvBaseItem();
+        item.id16 = id;
+        item.name = name;
+        item.description = name;
+        item.slot = slot;
+        item.type = hero;
+        item.minHeroLevel = level;
+        item.gold = gold;
+        item.crystals = crystals;
+        item.teeth = teeth;
+        item.quality = quality;
+        item.defaultItemOrCount = levelOrCount;
+        item.iconName = name;
+        item.attachment = new GameObject(name);
+        if (amount != 0)
+        {
+            item.stats.Add(new InvStat { id = stat, amount = amount });
+        }
+        return item;
+    }
+
+    #endregion
+
+    #region Prefab parts
+
+    static T Root<T>(string name) where T : Component
+    {
+        return new GameObject(name).AddComponent<T>();
+    }
+
+    /// <summary>
+    /// A text alert's button (with CloseAlert) or an items alert's: its action, its sound and its caption.
+    /// </summary>
+    static GameObject AlertButton(string name, bool closes)
+    {
+        GameObject button = new GameObject(name);
+        button.AddComponent<BoxCollider>();
+        button.AddComponent<DelegateButton>();
+        if (closes)
+        {
+            button.AddComponent<CloseAlert>();
+        }
+        button.AddComponent<OnClickSound>();
+        Child(button, "Label").AddComponent<UILabel>();
+        return button;
+    }
+
+    static LoadingAnimator Spinner(GameObject parent)
+    {
+        LoadingAnimator spinner = Child(parent, "LoadingAnimation").AddComponent<LoadingAnimator>();
+        spinner.lines = new UISprite[8];
+        for (int i = 0; i < spinner.lines.Length; i++)
+        {
+            spinner.lines[i] = Child(spinner.gameObject, "Line" + i).AddComponent<UISprite>();
+        }
+        return spinner;
+    }
+
+    /// <summary>
+    /// A list's row template: the slot sits on a child of the row (GenericSlotContainer.GetSlot).
+    /// </summary>
+    static GameObject SlotTemplate<T>(string name, Action<T> add) where T : Component
+    {
+        GameObject row = new GameObject(name);
+        T slot = Child(row, "Slot").AddComponent<T>();
+        if (add != null)
+        {
+            add(slot);
+        }
+        return row;
+    }
+
+    /// <summary>
+    /// A shop screen: the shop, its row template (a ShopSlot), its gear chest tab and one tab a kind of item.
+    /// </summary>
+    static GameObject ShopScreen<T>(string name, params SlotType[] tabs) where T : Shop
+    {
+        ShopScreen screen = Root<ShopScreen>(name);
+        T shop = Child(screen.gameObject, "Shop").AddComponent<T>();
+        screen.shopContent = shop;
+        shop.prefab = SlotTemplate<ShopSlot>("ShopSlot", null);
+        shop.gearChestsTab = Child(screen.gameObject, "GearChests");
+        shop.gearChestsTab.AddComponent<GearChestSlot>().shop = shop;
+        shop.chestRegularPrefab = Chest("RegularChest");
+        shop.chestCrystalPrefab = Chest("CrystalChest");
+        shop.chestLegendaryPrefab = Chest("LegendaryChest");
+        screen.checkboxes = Tabs(screen.gameObject, shop, tabs);
+        return screen.gameObject;
+    }
+
+    static UICheckbox[] Tabs(GameObject screen, SlotContainer container, params SlotType[] types)
+    {
+        UICheckbox[] tabs = new UICheckbox[types.Length];
+        for (int i = 0; i < types.Length; i++)
+        {
+            GameObject tab = Child(screen, "Tab" + types[i]);
+            InventoryFilterButton filter = tab.AddComponent<InventoryFilterButton>();
+            filter.container = container;
+            filter.type = types[i];
+            tabs[i] = Tab(tab, screen);
+        }
+        return tabs;
+    }
+
+    /// <summary>
+    /// A tab: one checkbox of the screen's radio group, unchecked until the screen opens one.
+    /// </summary>
+    static UICheckbox Tab(GameObject tab, GameObject group)
+    {
+        tab.AddComponent<BoxCollider>();
+        UICheckbox checkbox = tab.AddComponent<UICheckbox>();
+        checkbox.startsChecked = false;
+        checkbox.radioButtonRoot = group.transform;
+        return checkbox;
+    }
+
+    static EquipmentSlot EquipmentSlot(UIInventory inventory, SlotType type, EquippedSlotType slot)
+    {
+        EquipmentSlot equipment = Child(inventory.gameObject, "Equipped" + slot).AddComponent<EquipmentSlot>();
+        equipment.type = type;
+        equipment.equipmentSlot = slot;
+        return equipment;
+    }
+
+    /// <summary>
+    /// A chest that the shops break open when it is bought: a model that plays its "break" clip.
+    /// </summary>
+    static GameObject Chest(string name)
+    {
+        GameObject chest = new GameObject(name);
+        GameObject model = Child(chest, "Model");
+        model.AddComponent<Animation>();
+        model.AddComponent<BaseUnitAnimationRunner>();
+        return chest;
+    }
+
+    /// <summary>
+    /// The smith that the craft screen shows at his anvil, playing his success or failure clip.
+    /// </summary>
+    static GameObject Smith()
+    {
+        GameObject smith = new GameObject("Smith");
+        smith.AddComponent<BoxCollider>();
+        smith.AddComponent<Animation>();
+        smith.AddComponent<NPCWeaponSmith>().animationRunner = smith.AddComponent<BaseUnitAnimationRunner>();
+        return smith;
+    }
+
+    #endregion
+}

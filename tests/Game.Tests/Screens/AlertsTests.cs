@@ -1,0 +1,122 @@
+using System.Collections.Generic;
+using Epic.DataCommon.Types;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests.Screens
+{
+    /// <summary>The alerts: text alerts and their buttons, the loading alert, the items alert, the price check.</summary>
+    public class AlertsTests : ScreensWorld
+    {
+        private static int scenes;
+
+        public AlertsTests()
+        {
+            string name = "AlertsTest" + (++scenes);
+            EngineHost.AddScene(name, () => Scenes.Alerts(new GameObject("Loader")));
+            EngineHost.Start(name);
+        }
+
+        private static List<DelegateButton> Buttons()
+        {
+            return new List<DelegateButton>(Object.FindObjectOfType<AlertView>().GetComponentsInChildren<DelegateButton>());
+        }
+
+        private static void Click(Component button)
+        {
+            button.SendMessage("OnClick");
+            EngineHost.RunFrame();
+        }
+
+        [Fact]
+        public void TextAlertRunsTheClickedButtonsActionAndCloses()
+        {
+            int clicks = 0;
+            AlertManager.ShowAlert("Title", "Text", () => clicks++);
+
+            AlertView view = Object.FindObjectOfType<AlertView>();
+            Assert.Equal("Title", view.header.text);
+            Assert.Equal("Text", view.text.text);
+            DelegateButton ok = Assert.Single(Buttons());
+            Assert.Equal(Language.Get("General.OK"), ok.GetComponentInChildren<UILabel>().text);
+
+            Click(ok);
+
+            Assert.Equal(1, clicks);
+            Assert.False(AlertManager.IsVisible());
+            Assert.Null(Object.FindObjectOfType<AlertView>());
+        }
+
+        [Fact]
+        public void CancelClosesWithoutTheOkAction()
+        {
+            bool ok = false;
+            AlertManager.ShowAlertOkCancel("Sell", "Sure?", () => ok = true);
+            List<DelegateButton> buttons = Buttons();
+            Assert.Equal(2, buttons.Count);
+
+            Click(buttons[1]);
+
+            Assert.False(ok);
+            Assert.False(AlertManager.IsVisible());
+        }
+
+        [Fact]
+        public void LoadingAlertIsSharedAndCallsBackOnTimeout()
+        {
+            int timeouts = 0;
+            AlertManager.ShowLoadingAlert(() => timeouts++, 1);
+            AlertManager.ShowLoadingAlert("Again", "Wait", () => timeouts++, 1);
+            Assert.Single(Object.FindObjectsOfType<LoadingView>());
+            Assert.Equal("Again", Object.FindObjectOfType<LoadingView>().header.text);
+
+            EngineHost.RunFor(1.5f);
+            Assert.Equal(1, timeouts);
+
+            AlertManager.HideLoadingAlert();
+            Assert.False(AlertManager.IsLoadingAlertShown());
+        }
+
+        [Fact]
+        public void ItemsAlertShowsTheItemsAndItsOkRunsOnce()
+        {
+            int oks = 0;
+            var items = new List<InvGameItem> { InvGameItem.Create((long)BaseItemType.Gold, 300), new InvGameItem((int)BaseItemType.AxeT0) };
+            AlertManager.ShowItemsAlert(items, () => { oks++; AlertManager.HideAlert(); });
+
+            UIQuestRewardItem[] rewards = Object.FindObjectsOfType<UIQuestRewardItem>();
+            Assert.Equal(2, rewards.Length);
+            Assert.Contains(rewards, reward => reward.amount.text == "300");
+
+            Click(Object.FindObjectOfType<UIItemsAlert>().okButton);
+
+            Assert.Equal(1, oks);
+            Assert.False(AlertManager.IsVisible());
+        }
+
+        [Fact]
+        public void TooLittleMoneyOffersTheResourceShopAndCancelCallsBack()
+        {
+            Funds funds = AccountState.Funds;
+            try
+            {
+                AccountState.Funds = new Funds(10, 0, 0);
+                int callbacks = 0;
+
+                Assert.True(AlertManager.CheckPrice(new Funds(10, 0, 0), () => callbacks++));
+                Assert.False(AlertManager.IsVisible());
+
+                Assert.False(AlertManager.CheckPrice(new Funds(100, 0, 0), () => callbacks++));
+                Assert.Contains(new Funds(90, 0, 0).ToPriceStr(), Object.FindObjectOfType<AlertView>().text.text);
+                Click(Buttons()[1]);
+
+                Assert.Equal(1, callbacks);
+                Assert.False(AlertManager.IsVisible());
+            }
+            finally
+            {
+                AccountState.Funds = funds;
+            }
+        }
+    }
+}
