@@ -69,6 +69,8 @@ public static partial class Scenes
             UIInventoryScreen screen = Root<UIInventoryScreen>("InventoryHolder");
             UIInventory inventory = Child(screen.gameObject, "Inventory").AddComponent<UIInventory>();
             inventory.prefab = SlotTemplate<UIInventorySlot>("InventorySlot", slot => Child(slot.gameObject, "Sell").AddComponent<SellButton>().slot = slot);
+            inventory.weaponAdvChestPrefab = Root<AdvertisementBlock>("WeaponChestAdvert").gameObject;
+            inventory.armorAdvChestPrefab = Root<AdvertisementBlock>("ArmorChestAdvert").gameObject;
             inventory.availableSlots = new[]
             {
                 EquipmentSlot(inventory, SlotType.Weapon, EquippedSlotType.Weapon), EquipmentSlot(inventory, SlotType.Armor, EquippedSlotType.Armor),
@@ -173,6 +175,22 @@ public static partial class Scenes
             return popup.gameObject;
         });
         EngineHost.AddResource("BuyOneItemPopup", () => Root<BuyOneItemPopup>("BuyOneItemPopup").gameObject);
+
+        // The items' models: an armour is the hero's rigged model, which plays his clips.
+        EngineHost.AddResource("Items/Model", () => new GameObject("Model"));
+        EngineHost.AddResource("Items/Armour", () =>
+        {
+            GameObject armour = new GameObject("Armour");
+            armour.AddComponent<Animation>();
+            armour.AddComponent<AnimationDelegate>();
+            return armour;
+        });
+
+        // The heroes, by the name of their type (BaseGameManager.LoadPrefab): the screens show them as dolls.
+        EngineHost.AddResource(HeroType.AxeMan.ToString(), () => Hero<AxeMan>(HeroType.AxeMan));
+        EngineHost.AddResource(HeroType.SwordsMan.ToString(), () => Hero<SwordsMan>(HeroType.SwordsMan));
+        EngineHost.AddResource(HeroType.Archer.ToString(), () => Hero<Archer>(HeroType.Archer));
+        EngineHost.AddResource(HeroType.Mage.ToString(), () => Hero<Wizard>(HeroType.Mage));
     }
 
     /// <summary>
@@ -194,7 +212,7 @@ public static partial class Scenes
 
     /// <summary>
     /// The UI root of a game scene (home, map, levels): the HUD under UIManager, the screen stack, the
-    /// popups on the GUI camera, and the item database with its items.
+    /// popups on the GUI camera, the sound (EffectsManager), and the item database with its items.
     /// </summary>
     public static void GameUI()
     {
@@ -238,6 +256,7 @@ public static partial class Scenes
         screens.gemFooterPrefab = (GameObject)Resources.Load("Screens/GemFooter");
         screens.legendaryFooterPrefab = (GameObject)Resources.Load("Screens/LegendaryFooter");
 
+        new GameObject("Effects").AddComponent<EffectsManager>();
         new GameObject("Database").AddComponent<InvDatabase>().items = Items();
     }
 
@@ -263,7 +282,7 @@ public static partial class Scenes
             Item(BaseItemType.RobeT1, "Robe", SlotType.Armor, HeroType.Mage, 1, 80, 0, craftable, InvStat.Identifier.Armor, 1),
             Item(9, "Hunter's Jacket", SlotType.Armor, HeroType.Archer, 1, 80, 0, craftable, InvStat.Identifier.Armor, 2),
             Item(10, "Crystal Axe", SlotType.Weapon, HeroType.AxeMan, 3, 0, 40, craftable, InvStat.Identifier.Damage, 30, QualityType.Crystal),
-            Item(11, "Ring of Health", SlotType.Ring, HeroType.Any, 2, 500, 0, 1, InvStat.Identifier.Health, 50),
+            Item(11, "Ring of Health", SlotType.Ring, HeroType.Any, 1, 500, 0, 1, InvStat.Identifier.Health, 50),
             Item(BaseItemType.LifePotion, "Life Potion", SlotType.Elixir, HeroType.Any, 1, 50, 0, 1, InvStat.Identifier.Health, 0),
             Item(BaseItemType.ManaPotion, "Mana Potion", SlotType.Elixir, HeroType.Any, 1, 50, 0, 1, InvStat.Identifier.Mana, 0),
             Item(BaseItemType.LifePotionX5, "5 Life Potions", SlotType.Elixir, HeroType.Any, 1, 225, 0, 5, InvStat.Identifier.Health, 0),
@@ -308,7 +327,7 @@ public static partial class Scenes
         item.quality = quality;
         item.defaultItemOrCount = levelOrCount;
         item.iconName = name;
-        item.attachment = new GameObject(name);
+        item.attachment = (GameObject)Resources.Load(slot == SlotType.Armor ? "Items/Armour" : "Items/Model");
         if (amount != 0)
         {
             item.stats.Add(new InvStat { id = stat, amount = amount });
@@ -396,11 +415,16 @@ public static partial class Scenes
             filter.type = types[i];
             tabs[i] = Tab(tab, screen);
         }
+        if (tabs.Length > 0)
+        {
+            tabs[0].startsChecked = true;
+        }
         return tabs;
     }
 
     /// <summary>
-    /// A tab: one checkbox of the screen's radio group, unchecked until the screen opens one.
+    /// A tab: one checkbox of the screen's radio group, unchecked until the screen checks one (a shop's
+    /// first tab starts checked).
     /// </summary>
     static UICheckbox Tab(GameObject tab, GameObject group)
     {
@@ -408,6 +432,7 @@ public static partial class Scenes
         UICheckbox checkbox = tab.AddComponent<UICheckbox>();
         checkbox.startsChecked = false;
         checkbox.radioButtonRoot = group.transform;
+        checkbox.eventReceiver = tab;
         return checkbox;
     }
 
@@ -429,6 +454,31 @@ public static partial class Scenes
         model.AddComponent<Animation>();
         model.AddComponent<BaseUnitAnimationRunner>();
         return chest;
+    }
+
+    /// <summary>
+    /// A hero: its unit with the nav agent, enemies collector, animation runner and sounds that a unit
+    /// finds on itself, its three special abilities, its model, which plays the clips and hands their
+    /// events to the runner, and the light that follows the party's leader.
+    /// </summary>
+    static GameObject Hero<T>(HeroType type) where T : BaseUnit
+    {
+        GameObject hero = new GameObject(type.ToString());
+        hero.AddComponent<NavMeshAgent>();
+        hero.AddComponent<EnemiesCollector>().targetEnemyTypes = new[] { UnitType.Enemy };
+        BaseUnitAnimationRunner runner = hero.AddComponent<BaseUnitAnimationRunner>();
+        hero.AddComponent<SoundEffects>();
+        GameObject model = Child(hero, "Model");
+        model.AddComponent<Animation>();
+        model.AddComponent<AnimationDelegate>().animationRunner = runner;
+        T unit = hero.AddComponent<T>();
+        unit.armor = model;
+        for (int i = 1; i <= 3; i++)
+        {
+            unit.specials.Add(new Special(type + "Special" + i, 30));
+        }
+        Child(hero, "OnlyLight").AddComponent<MainHeroLight>();
+        return hero;
     }
 
     /// <summary>

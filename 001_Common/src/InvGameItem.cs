@@ -8,9 +8,9 @@ using UnityEngine;
 /// <summary>
 /// One item a player holds, or one offered in a shop or as a reward: a base item (baseItemID) with
 /// its own id (uid, 0 for an item not yet owned), where it is worn and its level or count. The
-/// currency ids (gold, crystals, teeth, experience...) carry their amount as the count.
+/// currency ids (gold, crystals, teeth, experience...) carry their amount as the count. Made in code,
+/// not saved in a scene: a slot's item field stays empty until an item is put in.
 /// </summary>
-[Serializable]
 public class InvGameItem : IComparable<InvGameItem>
 {
     public long uid;

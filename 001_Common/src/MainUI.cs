@@ -149,7 +149,7 @@ public class MainUI : MonoBehaviour {
             _specialButtons[name].GetComponent<SpecialAbilityButton>().CheckLock(true);
     }
 
-    public void ShowAbilityUnlockMenu(Special special, bool buyProposal)
+    public void ShowAbilityUnlockMenu(Special special, bool buyProposal = false)
     {
         GameObject popup = PopUpController.OpenPopUp(Popups.AbilityUnlock);
         if (popup != null)

@@ -8,6 +8,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Epic.DataCommon;
+using Epic.DataCommon.Helpers;
 using Epic.DataCommon.Types;
 using ExitGames.Client.Photon;
 using Common.Operations.RequestAndResponse;
@@ -226,7 +227,8 @@ namespace GameServer
 
         /// <summary>
         /// A new account has the game's starting funds and potions and has finished no level; it holds the three heroes
-        /// that a player chooses the leader from, each with the other two in its party.
+        /// that a player chooses the leader from, each with the other two in its party and wearing its starting
+        /// weapon and armour (ItemHelper), and the starting items that no hero wears.
         /// </summary>
         Account NewAccount(AuthData authData)
         {
@@ -244,7 +246,19 @@ namespace GameServer
                 AccountHero hero = new AccountHero();
                 hero.Id = ++lastId;
                 hero.Type = type;
+                Dictionary<EquippedSlotType, BaseItemType> items;
+                if (ItemHelper.DefaultHeroItemsDictionary.TryGetValue(type, out items))
+                {
+                    foreach (KeyValuePair<EquippedSlotType, BaseItemType> item in items)
+                    {
+                        hero.Inventory.Add(Account.ItemRecord(++lastId, (int)item.Value, (byte)item.Key, ItemHelper.DefaultItemCraftLevelOrCount(true)));
+                    }
+                }
                 account.Heroes.Add(hero);
+            }
+            foreach (BaseItemType item in ItemHelper.DefaultUserItems)
+            {
+                account.Items.Add(Account.ItemRecord(++lastId, (int)item, 0, 1));
             }
             foreach (AccountHero hero in account.Heroes)
             {

@@ -359,6 +359,13 @@ namespace UnityEngine
             return type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>);
         }
 
+        /// <summary>A saved class's new instance: made by its constructor without parameters, or without one, as the engine makes it.</summary>
+        static object New(Type type)
+        {
+            return type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+        }
+
         static bool IsSavedClass(Type type)
         {
             return type.IsClass && !type.IsAbstract && !type.IsGenericType && type.IsDefined(typeof(SerializableAttribute), false)
@@ -417,7 +424,7 @@ namespace UnityEngine
                 }
                 else if (depth < 7)
                 {
-                    value = Activator.CreateInstance(type, true);
+                    value = New(type);
                     Fill(value, go, chain, chains, depth + 1);
                 }
                 f.SetValue(target, value);
@@ -531,7 +538,7 @@ namespace UnityEngine
             }
             if (value != null && IsSavedClass(value.GetType()))
             {
-                object copy = Activator.CreateInstance(value.GetType(), true);
+                object copy = New(value.GetType());
                 CopyFields(value, copy, copies);
                 return copy;
             }
@@ -566,7 +573,9 @@ namespace UnityEngine
             foreach (MethodInfo m in methods)
             {
                 ParameterInfo[] parameters = m.GetParameters();
-                if (parameters.Length == 1 && (value == null ? !parameters[0].ParameterType.IsValueType : parameters[0].ParameterType.IsInstanceOfType(value)))
+                // A number goes to a parameter of a wider number type too (an int to a float), as reflection widens it.
+                if (parameters.Length == 1 && (value == null ? !parameters[0].ParameterType.IsValueType
+                    : parameters[0].ParameterType.IsInstanceOfType(value) || (value.GetType().IsPrimitive && parameters[0].ParameterType.IsPrimitive)))
                 {
                     return m;
                 }

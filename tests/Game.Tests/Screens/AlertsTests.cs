@@ -8,18 +8,14 @@ namespace Game.Tests.Screens
     /// <summary>The alerts: text alerts and their buttons, the loading alert, the items alert, the price check.</summary>
     public class AlertsTests : ScreensWorld
     {
-        private static int scenes;
-
         public AlertsTests()
         {
-            string name = "AlertsTest" + (++scenes);
-            EngineHost.AddScene(name, () => Scenes.Alerts(new GameObject("Loader")));
-            EngineHost.Start(name);
+            Load(() => Scenes.Alerts(new GameObject("Loader")));
         }
 
         private static List<DelegateButton> Buttons()
         {
-            return new List<DelegateButton>(Object.FindObjectOfType<AlertView>().GetComponentsInChildren<DelegateButton>());
+            return new List<DelegateButton>(Find<AlertView>().GetComponentsInChildren<DelegateButton>());
         }
 
         private static void Click(Component button)
@@ -34,7 +30,7 @@ namespace Game.Tests.Screens
             int clicks = 0;
             AlertManager.ShowAlert("Title", "Text", () => clicks++);
 
-            AlertView view = Object.FindObjectOfType<AlertView>();
+            AlertView view = Find<AlertView>();
             Assert.Equal("Title", view.header.text);
             Assert.Equal("Text", view.text.text);
             DelegateButton ok = Assert.Single(Buttons());
@@ -44,7 +40,7 @@ namespace Game.Tests.Screens
 
             Assert.Equal(1, clicks);
             Assert.False(AlertManager.IsVisible());
-            Assert.Null(Object.FindObjectOfType<AlertView>());
+            Assert.Null(Find<AlertView>());
         }
 
         [Fact]
@@ -67,8 +63,8 @@ namespace Game.Tests.Screens
             int timeouts = 0;
             AlertManager.ShowLoadingAlert(() => timeouts++, 1);
             AlertManager.ShowLoadingAlert("Again", "Wait", () => timeouts++, 1);
-            Assert.Single(Object.FindObjectsOfType<LoadingView>());
-            Assert.Equal("Again", Object.FindObjectOfType<LoadingView>().header.text);
+            Assert.Single(FindAll<LoadingView>());
+            Assert.Equal("Again", Find<LoadingView>().header.text);
 
             EngineHost.RunFor(1.5f);
             Assert.Equal(1, timeouts);
@@ -84,11 +80,11 @@ namespace Game.Tests.Screens
             var items = new List<InvGameItem> { InvGameItem.Create((long)BaseItemType.Gold, 300), new InvGameItem((int)BaseItemType.AxeT0) };
             AlertManager.ShowItemsAlert(items, () => { oks++; AlertManager.HideAlert(); });
 
-            UIQuestRewardItem[] rewards = Object.FindObjectsOfType<UIQuestRewardItem>();
+            UIQuestRewardItem[] rewards = FindAll<UIQuestRewardItem>();
             Assert.Equal(2, rewards.Length);
             Assert.Contains(rewards, reward => reward.amount.text == "300");
 
-            Click(Object.FindObjectOfType<UIItemsAlert>().okButton);
+            Click(Find<UIItemsAlert>().okButton);
 
             Assert.Equal(1, oks);
             Assert.False(AlertManager.IsVisible());
@@ -107,7 +103,7 @@ namespace Game.Tests.Screens
                 Assert.False(AlertManager.IsVisible());
 
                 Assert.False(AlertManager.CheckPrice(new Funds(100, 0, 0), () => callbacks++));
-                Assert.Contains(new Funds(90, 0, 0).ToPriceStr(), Object.FindObjectOfType<AlertView>().text.text);
+                Assert.Contains(new Funds(90, 0, 0).ToPriceStr(), Find<AlertView>().text.text);
                 Click(Buttons()[1]);
 
                 Assert.Equal(1, callbacks);

@@ -8,6 +8,11 @@ namespace Game.Tests.Screens
     /// <summary>The rules that the inventory, the shops and crafting rest on: counts, craft levels, stats, prices.</summary>
     public class ItemRulesTests : ScreensWorld
     {
+        public ItemRulesTests()
+        {
+            Load(() => { });
+        }
+
         [Fact]
         public void CraftingRaisesTheLevelAndEveryStatByTheGemsBonus()
         {

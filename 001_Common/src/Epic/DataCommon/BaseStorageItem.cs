@@ -55,6 +55,9 @@ namespace Epic.DataCommon
             { StorageKey.GearChestLegendaryPrice, new object[] { 1, false } },
 
 
+		    // crystal shop - enabled, price multiplier
+		    { StorageKey.CrystalShop, new object[] { true, 1 } },
+
 		    // network settings
 		    // data size 2
 		    { StorageKey.NetworkSettings, new object[] { true, 1 } },

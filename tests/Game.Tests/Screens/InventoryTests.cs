@@ -1,0 +1,79 @@
+using System.Linq;
+using Epic.DataCommon.Types;
+using UnityEngine;
+using Xunit;
+using static Game.Tests.Screens.ScreensWorld;
+
+namespace Game.Tests.Screens
+{
+    /// <summary>P15: the inventory screen: equip an item, switch heroes, the sync with the server, selling; the potion button.</summary>
+    public class InventoryTests : HomeTest
+    {
+        private static UIInventorySlot Slot(InvGameItem item)
+        {
+            return FindAll<UIInventorySlot>().First(slot => slot.SlotItem != null && slot.SlotItem.uid == item.uid);
+        }
+
+        [Fact]
+        public void EquippedItemIsSyncedWhenTheNextHeroIsShown()
+        {
+            InvGameItem armour = Buy((int)BaseItemType.LeatherT1);
+            ScreenController.LoadScreen(NPC.ScreenNames.Inventory, SlotType.Armor);
+            EngineHost.RunFor(1);
+            Assert.Equal(HeroType.AxeMan, UIInventory.Instance.currentHeroType);
+
+            Click(Slot(armour));
+
+            Assert.Equal(armour.uid, AccountState.CurrentHero.HeroInventory.GetEquipedItem(EquippedSlotType.Armor).uid);
+            Assert.True(UIInventory.Instance.needsUpdate);
+            Assert.False(Sent(CustomOperationCode.UpdateInventory));
+
+            UIInventory.Instance.SendMessage("ChooseNextHero");
+            EngineHost.RunFor(1);
+
+            Assert.True(Sent(CustomOperationCode.UpdateInventory));
+            Assert.False(AlertManager.IsLoadingAlertShown());
+            Assert.Equal(HeroType.SwordsMan, UIInventory.Instance.currentHeroType);
+        }
+
+        [Fact]
+        public void SoldItemLeavesTheInventoryAndItsList()
+        {
+            InvGameItem ring = Buy(11);
+            ScreenController.LoadScreen(NPC.ScreenNames.Inventory, SlotType.Ring);
+            EngineHost.RunFor(1);
+            int sold = 0;
+            DelegateNotificationCenter.DefaultCenter.AddObserver(notification => sold++, "SoldItem");
+
+            Click(Slot(ring).transform.Find("Sell").GetComponent<SellButton>());
+            Click(AlertButton("General.OK"));
+
+            Assert.True(Sent(CustomOperationCode.SellItem));
+            Assert.Equal(1, sold);
+            Assert.Empty(Owned(11));
+            Assert.DoesNotContain(UIInventory.Instance.items, item => item.uid == ring.uid);
+        }
+
+        [Fact]
+        public void PotionButtonWorksOnceInItsCoolDown()
+        {
+            int potions = 0;
+            DelegateNotificationCenter.DefaultCenter.AddObserver(notification => potions++, "OnRestoreHealth");
+            CoolDownButton button = UIManager.TheMainUI.heathButtonCooldown;
+
+            Click(button);
+            Click(button);
+            Assert.Equal(1, potions);
+
+            EngineHost.RunFor(button.coolDown);
+            Click(button);
+            Assert.Equal(2, potions);
+
+            // The HUD switches the button off with no potion left.
+            AccountState.HealthPotions = 0;
+            EngineHost.RunFor(button.coolDown);
+            Click(button);
+            Assert.Equal(2, potions);
+        }
+    }
+}
