@@ -1,4 +1,5 @@
 using Epic.DataCommon.Helpers;
+using Epic.DataCommon.Models.OffLine;
 
 public class LocalNotificationsRunner
 {

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Epic.Data.Common.Progress;
 using Epic.DataCommon;
 using Obravel.ClientServerAPI.Utils.Parser;
 using Epic.DataCommon.Types;
-using Epic.DataCommon.Cache;
 using Epic.DataCommon.Helpers;
 using System.Text;
 namespace Epic.Data.Common.QuestModel

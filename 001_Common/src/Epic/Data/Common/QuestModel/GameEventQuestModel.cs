@@ -3,7 +3,6 @@ using Epic.Data.Common.QuestModel;
 using Epic.DataCommon;
 using Obravel.ClientServerAPI.Utils.Parser;
 using Epic.DataCommon.Types;
-using Epic.DataCommon.Cache;
 using Epic.DataCommon.Helpers;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Epic.Data.Common.Progress;
 using Epic.Data.Common.QuestModel;
 using System.Collections.Generic;
 using Obravel.ClientServerAPI.Utils.Parser;
