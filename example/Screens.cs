@@ -478,6 +478,7 @@ public static partial class Scenes
             unit.specials.Add(new Special(type + "Special" + i, 30));
         }
         Child(hero, "OnlyLight").AddComponent<MainHeroLight>();
+        Child(hero, "MeshRoot");
         return hero;
     }
 

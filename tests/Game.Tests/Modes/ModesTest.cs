@@ -1,0 +1,72 @@
+using System.Linq;
+using System.Reflection;
+using Epic.DataCommon.Types;
+using Game.Tests.Network;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests.Modes
+{
+    /// <summary>
+    /// A test that plays the program from its first scene as a new player does: the intro, the main menu
+    /// (signed in as a guest, with a party name), then play, which brings it to the home town. The requests
+    /// the game sends are recorded.
+    /// </summary>
+    public abstract class ModesTest : NetworkTest
+    {
+        private static bool scenesRegistered;
+
+        protected readonly ServerDouble recording;
+
+        protected ModesTest()
+        {
+            if (!scenesRegistered)
+            {
+                Scenes.Register();
+                EngineHost.AddScene("Empty", () => { });
+                scenesRegistered = true;
+            }
+            typeof(ChooseHeroMenu).GetField("initialConnectTried", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            ChooseHeroMenu.userAuthStateType = UserAuthStateType.Normal;
+            recording = new ServerDouble(server);
+            EngineHost.Start(Scenes.First);
+            Assert.True(RunUntil(() => Application.loadedLevelName == "Intro"));
+            Tap("LoadScene.OnClick");
+            ChooseHeroMenu menu = Find<ChooseHeroMenu>();
+            Assert.True(RunUntil(() => menu != null && menu.loginSection.activeSelf));
+            Tap("LoginSection.OnLoginDeviceClick");
+            Assert.True(RunUntil(() => menu.enterNameScreen.activeSelf));
+            menu.heroNameInput.text = "Arthur";
+            Tap("ChooseHeroMenu.OnCreateClick");
+        }
+
+        protected static void Play()
+        {
+            Tap("ChooseHeroMenu.OnPlayClick");
+            Assert.True(RunUntil(() => Application.loadedLevelName == "HomeScene" && Hero.instance != null));
+        }
+
+        protected static void Tap(string target)
+        {
+            Assert.True(EngineHost.Tap(target), target);
+            EngineHost.RunFor(1);
+        }
+
+        /// <summary>How many requests of that operation the game has sent.</summary>
+        protected int Sent(CustomOperationCode operation)
+        {
+            return recording.requests.Count(request => request.OperationCode == (byte)operation);
+        }
+
+        protected static T Find<T>() where T : Object
+        {
+            return (T)Object.FindObjectOfType(typeof(T));
+        }
+
+        public override void Dispose()
+        {
+            EngineHost.Start("Empty");
+            base.Dispose();
+        }
+    }
+}
