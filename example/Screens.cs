@@ -40,6 +40,17 @@ public static partial class Scenes
         EngineHost.AddResource("HUDText", () => Root<HUDText>("HUDText").gameObject);
         EngineHost.AddResource("PopupBackground", () => Root<UITexture>("PopupBackground").gameObject);
 
+        // The HUD's parts.
+        EngineHost.AddResource("UI/Avatar", () => Root<HeroUIStats>("Avatar").gameObject);
+        EngineHost.AddResource("UI/SpecialButton", () => Root<SpecialAbilityButton>("SpecialButton").gameObject);
+        EngineHost.AddResource("UI/BagItem", () => Root<BagItem>("BagItem").gameObject);
+        EngineHost.AddResource("UI/HUDRoot", () =>
+        {
+            HUDRoot hudRoot = Root<HUDRoot>("HUDRoot");
+            hudRoot.arrowPrefab = Root<UISprite>("Arrow").gameObject;
+            return hudRoot.gameObject;
+        });
+
         // The screens (ScreenController.LoadScreen) and their parts.
         EngineHost.AddResource("Screens/Header", () => Root<Header>("Header").gameObject);
         EngineHost.AddResource("Screens/GemFooter", () => Root<GemFooter>("GemFooter").gameObject);
@@ -139,12 +150,38 @@ public static partial class Scenes
         {
             PartyScreen screen = Root<PartyScreen>("PartyHolder");
             screen.heroItemPrefab = Root<HeroListItem>("HeroListItem").gameObject;
+            screen.myHeroesCheckbox = PartyTab(screen, Mercenaries.Mine);
+            screen.friendsCheckbox = PartyTab(screen, Mercenaries.Friends);
+            screen.topPlayaCheckbox = PartyTab(screen, Mercenaries.Top);
             return screen.gameObject;
         });
 
         // The popups (PopUpController.OpenPopUp, by the name of their Popups value).
-        EngineHost.AddResource("PauseMenu", () => Root<UIPanel>("PauseMenu").gameObject);
-        EngineHost.AddResource("GameInfo", () => Root<GameInfo>("GameInfo").gameObject);
+        // The pause menu: back to the game, the game's info, the time scale.
+        EngineHost.AddResource("PauseMenu", () =>
+        {
+            GameObject menu = Root<UIPanel>("PauseMenu").gameObject;
+            Child(menu, "Resume").AddComponent<ClosePopup>();
+            Child(menu, "Info").AddComponent<OpenPopUpButton>().popupType = Popups.GameInfo;
+            GameObject timeScale = Child(menu, "TimeScale");
+            timeScale.AddComponent<TimeScaleButton>().textLabel = Child(timeScale, "Label").AddComponent<UILabel>();
+            return menu;
+        });
+        // The game's info: the version and support's address, the links (the publisher's privacy policy),
+        // mail to support.
+        EngineHost.AddResource("GameInfo", () =>
+        {
+            GameInfo info = Root<GameInfo>("GameInfo");
+            info.infoLabel = Child(info.gameObject, "Info").AddComponent<UILabel>();
+            info.topButtons = Child(info.gameObject, "Links");
+            Child(info.topButtons, "Policy").AddComponent<OpenURLButton>();
+            info.contactUs = Child(info.gameObject, "ContactUs");
+            UIButtonMessage mail = info.contactUs.AddComponent<UIButtonMessage>();
+            mail.target = info.gameObject;
+            mail.functionName = "SendEMail";
+            Child(info.gameObject, "Close").AddComponent<ClosePopup>();
+            return info.gameObject;
+        });
         EngineHost.AddResource("AbilityUnlock", () => Root<AbilityUnlockView>("AbilityUnlock").gameObject);
         EngineHost.AddResource("DailyBonus", () =>
         {
@@ -159,6 +196,8 @@ public static partial class Scenes
             popup.detailBlock = Child(popup.gameObject, "Details");
             PremiumPackage details = popup.detailBlock.AddComponent<PremiumPackage>();
             details.itemPrefab = Root<PackageItem>("PackageItem").gameObject;
+            details.buyButton = Child(details.gameObject, "Buy");
+            Child(details.buyButton, "Label").AddComponent<UILabel>();
             return popup.gameObject;
         });
         EngineHost.AddResource("StarterPack", () => Root<StarterPackPopup>("StarterPack").gameObject);
@@ -221,19 +260,24 @@ public static partial class Scenes
         GameObject camera = Child(root, "Camera");
         camera.layer = LayerMask.NameToLayer("GUI");
         camera.AddComponent<Camera>();
-        camera.AddComponent<PopUpController>().guiCamera = camera.AddComponent<UICamera>();
+        PopUpController popups = camera.AddComponent<PopUpController>();
+        popups.guiCamera = camera.AddComponent<UICamera>();
+        // No dark shroud: each popup gets its own background. (A destroyed object stands for the empty
+        // field, which the engine stand-in would fill with a placeholder.)
+        popups.darkShroud = new GameObject("NoShroud");
+        UnityEngine.Object.DestroyImmediate(popups.darkShroud);
 
         UIManager ui = camera.AddComponent<UIManager>();
         MainUI hud = Child(camera, "MainUI").AddComponent<MainUI>();
         ui.mainUI = hud;
         hud.avatarsAnchor = Child(hud.gameObject, "Avatars").AddComponent<UIGrid>();
-        hud.avatarPrefab = Root<HeroUIStats>("Avatar").gameObject;
-        hud.specialButtonPrefab = Root<SpecialAbilityButton>("SpecialButton").gameObject;
-        hud.lockButtonPrefab = Root<SpecialAbilityButton>("LockButton").gameObject;
+        hud.avatarPrefab = (GameObject)Resources.Load("UI/Avatar");
+        hud.specialButtonPrefab = (GameObject)Resources.Load("UI/SpecialButton");
+        hud.lockButtonPrefab = (GameObject)Resources.Load("UI/SpecialButton");
         hud.bagBlock = Child(hud.gameObject, "Bag");
         hud.bagButton = Child(hud.gameObject, "BagButton").AddComponent<BagButton>();
         hud.bagButton.itemsGrid = hud.bagBlock.AddComponent<UIGrid>();
-        hud.bagButton.bagItemPrefab = Root<BagItem>("BagItem").gameObject;
+        hud.bagButton.bagItemPrefab = (GameObject)Resources.Load("UI/BagItem");
         hud.heathButtonCooldown = Child(hud.gameObject, "HealthPotion").AddComponent<CoolDownButton>();
         hud.heathButtonCooldown.notificationName = "OnRestoreHealth";
         hud.manaButtonCooldown = Child(hud.gameObject, "ManaPotion").AddComponent<CoolDownButton>();
@@ -249,7 +293,7 @@ public static partial class Scenes
         tips.scroll = tips.gameObject.AddComponent<TutorialScroll>();
         tips.scroll.tipsDelegate = tips;
         ui.tutorialTips = tips;
-        ui.hudRootPrefab = Root<HUDRoot>("HUDRoot").gameObject;
+        ui.hudRootPrefab = (GameObject)Resources.Load("UI/HUDRoot");
 
         ScreenController screens = Child(camera, "Screens").AddComponent<ScreenController>();
         screens.commonHeaderPrefab = (GameObject)Resources.Load("Screens/Header");
@@ -289,6 +333,7 @@ public static partial class Scenes
             Item(BaseItemType.ManaPotionX5, "5 Mana Potions", SlotType.Elixir, HeroType.Any, 1, 225, 0, 5, InvStat.Identifier.Mana, 0),
             Item(BaseItemType.DamageX10, "Scroll of Damage", SlotType.Scroll, HeroType.Any, 1, 200, 0, 1, InvStat.Identifier.Damage, 10),
             Item(BaseItemType.ReviveBuddies, "Scroll of Revival", SlotType.Scroll, HeroType.Any, 1, 0, 5, 1, InvStat.Identifier.Other, 0, QualityType.Crystal),
+            Item(575, "Adventure Scroll", SlotType.Scroll, HeroType.Any, 1, 0, 10, 1, InvStat.Identifier.Other, 0, QualityType.Crystal),
             Item(BaseItemType.FireworkFunScroll, "Scroll of Fireworks", SlotType.Scroll, HeroType.Any, 1, 100, 0, 1, InvStat.Identifier.Other, 0),
             Item(BaseItemType.GemTutorial, "Apprentice's Gem", SlotType.Gem, HeroType.Any, 1, 0, 0, 1, InvStat.Identifier.Other, 0),
             Item(BaseItemType.GemSword01, "Swordsman's Gem", SlotType.Gem, HeroType.SwordsMan, 1, 300, 0, 1, InvStat.Identifier.Other, 0),
@@ -436,6 +481,18 @@ public static partial class Scenes
         return checkbox;
     }
 
+    /// <summary>
+    /// A tavern tab: the heroes of one kind (the player's own, friends, the best players).
+    /// </summary>
+    static UICheckbox PartyTab(PartyScreen screen, Mercenaries type)
+    {
+        GameObject tab = Child(screen.gameObject, "Tab" + type);
+        TavernRadioButton filter = tab.AddComponent<TavernRadioButton>();
+        filter.screen = screen;
+        filter.type = type;
+        return Tab(tab, screen.gameObject);
+    }
+
     static EquipmentSlot EquipmentSlot(UIInventory inventory, SlotType type, EquippedSlotType slot)
     {
         EquipmentSlot equipment = Child(inventory.gameObject, "Equipped" + slot).AddComponent<EquipmentSlot>();
@@ -457,13 +514,15 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// A hero: its unit with the nav agent, enemies collector, animation runner and sounds that a unit
-    /// finds on itself, its three special abilities, its model, which plays the clips and hands their
-    /// events to the runner, and the light that follows the party's leader.
+    /// A hero: its unit with its collider, the nav agent, enemies collector, animation runner and sounds that a unit
+    /// finds on itself, its three special abilities (one of each kind), its model, which plays the clips
+    /// and hands their events to the runner, the mesh root that the archer hides in flight, and the light
+    /// that follows the party's leader.
     /// </summary>
     static GameObject Hero<T>(HeroType type) where T : BaseUnit
     {
         GameObject hero = new GameObject(type.ToString());
+        hero.AddComponent<CapsuleCollider>();
         hero.AddComponent<NavMeshAgent>();
         hero.AddComponent<EnemiesCollector>().targetEnemyTypes = new[] { UnitType.Enemy };
         BaseUnitAnimationRunner runner = hero.AddComponent<BaseUnitAnimationRunner>();
@@ -473,9 +532,11 @@ public static partial class Scenes
         model.AddComponent<AnimationDelegate>().animationRunner = runner;
         T unit = hero.AddComponent<T>();
         unit.armor = model;
-        for (int i = 1; i <= 3; i++)
+        foreach (AbilityType ability in new[] { AbilityType.Directional, AbilityType.Escape, AbilityType.Buff })
         {
-            unit.specials.Add(new Special(type + "Special" + i, 30));
+            Special special = new Special(type + "." + ability, 30);
+            special.type = ability;
+            unit.specials.Add(special);
         }
         Child(hero, "OnlyLight").AddComponent<MainHeroLight>();
         Child(hero, "MeshRoot");
@@ -490,6 +551,7 @@ public static partial class Scenes
         GameObject smith = new GameObject("Smith");
         smith.AddComponent<BoxCollider>();
         smith.AddComponent<Animation>();
+        Child(smith, "Sign").AddComponent<NPCSignPanel>();
         smith.AddComponent<NPCWeaponSmith>().animationRunner = smith.AddComponent<BaseUnitAnimationRunner>();
         return smith;
     }

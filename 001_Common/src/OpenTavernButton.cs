@@ -26,8 +26,8 @@ public class OpenTavernButton : MonoBehaviour
                 new object[]{index}).GetComponent<PartyScreen>();
 
 			party.SetHeroes(
-				(System.Collections.ArrayList)response.Parameters[(byte)ParameterCode.MercenaryIDs],
 				(System.Collections.ArrayList)response.Parameters[(byte)ParameterCode.AccountsFriended],
+				(System.Collections.ArrayList)response.Parameters[(byte)ParameterCode.MercenaryIDs],
 				Mercenaries.None);
 		}
 	}

@@ -21,6 +21,7 @@
 //       component, as a button sends its message (through tapHandler when a UI kit set one); false when
 //       there is none.
 //   EngineHost.Pause(bool), EngineHost.Quit()   OnApplicationPause, OnApplicationQuit (hasQuit is then true).
+//   EngineHost.KeyUp(KeyCode.Escape)        a frame in which that key is released (Input.GetKeyUp).
 // Debug.Log and its kin write to the console.
 using System;
 using System.Collections;
@@ -107,6 +108,13 @@ namespace UnityEngine
             {
                 PlayerPrefs.Save();
             }
+        }
+
+        public static void KeyUp(KeyCode key)
+        {
+            Input.keyUp = key;
+            RunFrame();
+            Input.keyUp = KeyCode.None;
         }
 
         public static void Quit()

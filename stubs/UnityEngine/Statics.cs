@@ -155,7 +155,8 @@ namespace UnityEngine
         public static float GetAxis(string axisName) { return 0; }
         public static bool GetButtonDown(string buttonName) { return false; }
         public static bool GetButtonUp(string buttonName) { return false; }
-        public static bool GetKeyUp(KeyCode key) { return false; }
+        internal static KeyCode keyUp;
+        public static bool GetKeyUp(KeyCode key) { return key != KeyCode.None && key == keyUp; }
         public static bool GetMouseButton(int button) { return false; }
         public static bool GetMouseButtonDown(int button) { return false; }
         public static bool GetMouseButtonUp(int button) { return false; }

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Reflection;
+using Obravel.ClientServerAPI.Utils.Parser;
 using Epic.DataCommon.Types;
 using Game.Tests.Network;
 using UnityEngine;
@@ -21,6 +23,8 @@ namespace Game.Tests.Screens
         protected HomeTest()
         {
             recording = new ServerDouble(server);
+            // The game's storage, which the game makes once a run (other tests drop theirs).
+            Epic.DataCommon.Storage.persistence = new StoragePersistence();
             LogInAsGuest();
             ChooseName("Hero");
             string name = "ScreensHome" + (++scenes);
@@ -28,18 +32,37 @@ namespace Game.Tests.Screens
             {
                 Scenes.Alerts(new GameObject("Loader"));
                 Scenes.GameUI();
+                GameObject camera = new GameObject("Main Camera");
+                camera.tag = "MainCamera";
+                camera.AddComponent<Camera>();
             });
             EngineHost.Start(name);
-            // The leader, as a game scene makes him (BaseGameManager.Init).
-            GameObject leader = (GameObject)Object.Instantiate(BaseGameManager.LoadPrefab(AccountState.CurrentHero.Type));
-            global::Hero.SetHero(leader.GetComponent<BaseUnit>(), AccountState.CurrentHero);
+            // The leader and his party, as a game scene makes them (BaseGameManager.Init).
+            global::Hero.party.Clear();
+            global::Hero.SetHero(Unit(AccountState.CurrentHero), AccountState.CurrentHero);
+            for (int i = 0; i < AccountState.CurrentHero.Party.Count; i++)
+            {
+                global::Hero.AddPartyMember(Unit(AccountState.CurrentHero.Party[i]), AccountState.CurrentHero.Party[i], i);
+            }
             EngineHost.RunFrame();
         }
 
-        /// <summary>A button's click, then a second of frames.</summary>
-        protected static void Click(Component button)
+        public override void Dispose()
         {
-            button.SendMessage("OnClick");
+            // The popup layer keeps its popup in statics.
+            PopUpController.ClosePopUp(true);
+            base.Dispose();
+        }
+
+        private static BaseUnit Unit(HeroView hero)
+        {
+            return ((GameObject)Object.Instantiate(BaseGameManager.LoadPrefab(hero.Type))).GetComponent<BaseUnit>();
+        }
+
+        /// <summary>A button's click (or the message that its button sends), then a second of frames.</summary>
+        protected static void Click(Component button, string message = "OnClick")
+        {
+            button.SendMessage(message);
             EngineHost.RunFor(1);
         }
 
@@ -69,6 +92,29 @@ namespace Game.Tests.Screens
         protected bool Sent(CustomOperationCode operation)
         {
             return recording.requests.Exists(request => request.OperationCode == (byte)operation);
+        }
+
+        /// <summary>
+        /// A quest that the server holds for the player, as it came with the user info: on the server's
+        /// account and among the client's quests.
+        /// </summary>
+        protected T Quest<T>(long id, QuestType type, params object[] data) where T : Epic.Data.Common.QuestModel.BaseQuest, new()
+        {
+            Dictionary<byte, object> record = new Dictionary<byte, object>();
+            record[(byte)PX.QuestID] = id;
+            record[(byte)PX.Type] = (byte)type;
+            record[(byte)PX.QuestList] = 0;
+            record[(byte)PX.Text] = 0;
+            record[(byte)PX.QuestRewardLevel] = 0;
+            record[(byte)PX.Data] = ByteParser.ToByteArray((List<DataType>)typeof(T).GetMethod("GetDataDescription",
+                BindingFlags.Instance | BindingFlags.NonPublic).Invoke(new T(), null), data);
+            record[(byte)PX.NPCType] = (byte)0;
+            var accounts = (Dictionary<long, GameServer.Account>)typeof(GameServer.Server).GetField("accounts",
+                BindingFlags.Instance | BindingFlags.NonPublic).GetValue(server);
+            accounts[AccountState.Id].Quests.Add(record);
+            T quest = (T)Epic.Data.Common.QuestModel.BaseQuest.Create(QuestResponseData.Deserialize(record));
+            AccountState.serverQuests.Add(quest);
+            return quest;
         }
 
         protected static List<InvGameItem> Owned(int id16)

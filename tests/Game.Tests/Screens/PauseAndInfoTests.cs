@@ -44,18 +44,24 @@ namespace Game.Tests.Screens
             EngineHost.RunFrame();
             Assert.Contains(CurrentBundleVersion.version, info.infoLabel.text);
 
-            TextWriter console = Console.Out;
-            var output = new StringWriter();
-            Console.SetOut(output);
+            Assert.Contains("Application.OpenURL: mailto:support@publisher.example?subject=", Console(() => info.SendMessage("SendEMail")));
+        }
+
+        /// <summary>What the action writes to the console (the engine stand-in logs the pages it opens).</summary>
+        internal static string Console(Action action)
+        {
+            TextWriter console = System.Console.Out;
+            StringWriter output = new StringWriter();
+            System.Console.SetOut(output);
             try
             {
-                info.SendMessage("SendEMail");
+                action();
             }
             finally
             {
-                Console.SetOut(console);
+                System.Console.SetOut(console);
             }
-            Assert.Contains("Application.OpenURL: mailto:support@publisher.example?subject=", output.ToString());
+            return output.ToString();
         }
     }
 }

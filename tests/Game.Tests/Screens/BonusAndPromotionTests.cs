@@ -1,0 +1,82 @@
+using System.Linq;
+using Epic.Data.Common.QuestModel;
+using Epic.DataCommon.Types;
+using UnityEngine;
+using Xunit;
+using static Game.Tests.Screens.ScreensWorld;
+
+namespace Game.Tests.Screens
+{
+    /// <summary>P19 and P24: the promotions offered and bought, a free gift and the daily bonus claimed.</summary>
+    public class BonusAndPromotionTests : HomeTest
+    {
+        public BonusAndPromotionTests()
+        {
+            PromotionManager.ClearAllPromotions();
+            PromotionManager.oneTimePromoBought.Clear();
+        }
+
+        public override void Dispose()
+        {
+            PromotionManager.ClearAllPromotions();
+            PromotionManager.oneTimePromoBought.Clear();
+            base.Dispose();
+        }
+
+        [Fact]
+        public void DailyPromotionsOfEachKindAndTheOneTimePackAreOfferedAndABoughtOneGoes()
+        {
+            PromotionManager.GeneratePromotions();
+
+            var offered = PromotionManager.GetAllPacks().Select(pack => (ResourcesShopItemType)(byte)pack.id).ToList();
+            Assert.Contains(ResourcesShopItemType.MagePackage, offered);
+            Assert.Contains(offered, type => type.IsGoldPromoPack());
+            Assert.Contains(offered, type => type.IsCrystalPromoPack());
+            Assert.Contains(offered, type => type.IsPotionPromoPack());
+            Assert.Contains(ResourcesShopItemType.SummerPkg, offered);
+
+            ResourcesShopItemType gold = offered.First(type => type.IsGoldPromoPack());
+            PromotionManager.BuyPromotion(gold);
+            PromotionManager.BuyPromotion(ResourcesShopItemType.MagePackage);
+
+            offered = PromotionManager.GetAllPacks().Select(pack => (ResourcesShopItemType)(byte)pack.id).ToList();
+            Assert.DoesNotContain(ResourcesShopItemType.MagePackage, offered);
+            Assert.DoesNotContain(gold, offered);
+            Assert.Contains(offered, type => type.IsGoldPromoPack());
+        }
+
+        [Fact]
+        public void FreeGiftIsClaimedThroughTheServerAndItsItemsAdded()
+        {
+            Quest<GiftQuestModel>(77, QuestType.FreeGift, "Gift", "A gift", new[] { (int)BaseItemType.LifePotion }, new[] { 3 });
+            PromotionManager.GeneratePromotions();
+            UIActivePromotions.packForStart = null;
+            int potions = (int)AccountState.HealthPotions;
+            PopUpController.OpenPopUp(Popups.ActivePromotions);
+            EngineHost.RunFor(1);
+            Find<UIActivePromotions>().ShowDetailScreen(PromotionManager.GetGiftPack());
+
+            Click(Find<PremiumPackage>(), "OnBuy");
+            Assert.True(Sent(CustomOperationCode.CompleteQuest));
+            Click(AlertButton("General.OK"));
+
+            Assert.False(PromotionManager.IsFreeGiftAvailable());
+            Assert.Equal(potions + 3, (int)AccountState.HealthPotions);
+        }
+
+        [Fact]
+        public void DailyBonusIsClaimedThroughTheServer()
+        {
+            AccountState.dailyBonusQuest = Quest<DailyBonusQuestModel>(78, QuestType.DailyBonus, (byte)2, 0);
+            AccountState.isDailyBonusAvailable = true;
+            PopUpController.OpenPopUp(Popups.DailyBonus);
+            EngineHost.RunFor(1);
+
+            Click(Find<DailyBonus>(), "ClaimReward");
+
+            Assert.True(Sent(CustomOperationCode.CompleteQuest));
+            Assert.False(AccountState.isDailyBonusAvailable);
+            Assert.True(Find<DailyBonus>().icons[2].checkMarkSprite.gameObject.activeSelf);
+        }
+    }
+}

@@ -1,0 +1,90 @@
+using Epic.DataCommon.Helpers;
+using UnityEngine;
+using Xunit;
+using static Game.Tests.Screens.ScreensWorld;
+
+namespace Game.Tests.Screens
+{
+    /// <summary>P35: the HUD's pause button and the pause menu, the game's info and its links, the review prompt.</summary>
+    public class PauseMenuTests : HomeTest
+    {
+        [Fact]
+        public void PauseButtonPausesTheGameUntilEscapeClosesTheMenu()
+        {
+            Click(Find<PauseButton>());
+            Assert.NotNull(GameObject.Find("PauseMenu(Clone)"));
+            Assert.True(TimeScaleManager.isPaused);
+            Assert.Equal(0f, Time.timeScale);
+
+            EngineHost.KeyUp(KeyCode.Escape);
+            Assert.False(PopUpController.IsAnyPopupActive());
+            Assert.False(TimeScaleManager.isPaused);
+            Assert.Equal(1f, Time.timeScale);
+        }
+
+        [Fact]
+        public void PauseMenuSpeedsTheGameOnceItResumes()
+        {
+            try
+            {
+                Click(Find<PauseButton>());
+                Click(Find<TimeScaleButton>());
+                Assert.Equal(0f, Time.timeScale);
+
+                Click(Find<ClosePopup>());
+                Assert.Equal(TimeScaleManager.TimeMode.Fast, TimeScaleManager.Mode);
+                Assert.Equal(2f, Time.timeScale);
+            }
+            finally
+            {
+                TimeScaleManager.Mode = TimeScaleManager.TimeMode.Normal;
+            }
+        }
+
+        [Fact]
+        public void PauseMenuOpensTheGameInfoWithItsLinksAndSupportsMail()
+        {
+            Click(Find<PauseButton>());
+            Click(Find<OpenPopUpButton>());
+            GameInfo info = Find<GameInfo>();
+            Assert.Null(GameObject.Find("PauseMenu(Clone)"));
+            Assert.True(TimeScaleManager.isPaused);
+            Assert.Contains(CurrentBundleVersion.version, info.infoLabel.text);
+
+            string opened = PauseAndInfoTests.Console(() =>
+            {
+                Click(Find<OpenURLButton>());
+                Click(info.contactUs.GetComponent<UIButtonMessage>());
+            });
+            Assert.Contains("Application.OpenURL: http://www.publisher.example/news.php?m=policy", opened);
+            Assert.Contains("Application.OpenURL: mailto:support@publisher.example?subject=", opened);
+
+            Click(Find<ClosePopup>());
+            Assert.False(PopUpController.IsAnyPopupActive());
+            Assert.False(TimeScaleManager.isPaused);
+        }
+
+        [Fact]
+        public void ReviewIsAskedFirstThenAWeekAfterLater()
+        {
+            ApplicationReview.CheckReviewAlertNeedShow(true);
+            Click(AlertButton("Screens:RateApp.ButtonLater"));
+            Assert.Null(Find<AlertView>());
+            Assert.InRange(ApplicationReview.NextShowTime - Util.Now, 7 * 24 * 60 * 60 - 2, 7 * 24 * 60 * 60);
+
+            ApplicationReview.CheckReviewAlertNeedShow(true);
+            EngineHost.RunFor(1);
+            Assert.Null(Find<AlertView>());
+        }
+
+        [Fact]
+        public void ReviewRatedOpensTheStoreAndIsNotAskedAgain()
+        {
+            ApplicationReview.CheckReviewAlertNeedShow(true);
+            string opened = PauseAndInfoTests.Console(() => Click(AlertButton("Screens:RateApp.ButtonRate")));
+            Assert.Contains("Application.OpenURL: market://details?id=" + CurrentBundleVersion.identifier, opened);
+            Assert.True(ApplicationReview.IsRated);
+            Assert.Null(Find<AlertView>());
+        }
+    }
+}

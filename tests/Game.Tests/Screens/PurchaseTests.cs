@@ -1,0 +1,45 @@
+using System.Collections.Generic;
+using System.Linq;
+using Epic.DataCommon.Types;
+using UnityEngine;
+using Xunit;
+using static Game.Tests.Screens.ScreensWorld;
+
+namespace Game.Tests.Screens
+{
+    /// <summary>P18: a pack of crystals or gold bought in the store; the billing stand-in refuses it unless the test says.</summary>
+    public class PurchaseTests : HomeTest
+    {
+        public override void Dispose()
+        {
+            IAP.testPurchasesSucceed = false;
+            ResourcesShopLoader.SetProductList(new List<IAPProduct>());
+            base.Dispose();
+        }
+
+        [Fact]
+        public void PackIsRefusedByTheStoreAndReachesTheServerOnlyOncePaid()
+        {
+            // What the store lists (the billing stand-in lists nothing).
+            ResourcesShopLoader.SetProductList(new List<IAPProduct>
+            {
+                new IAPProduct { productId = "com.ralratia.elements.bagofcrystal", price = "4.99", currencyCode = "USD" }
+            });
+            ScreenController.LoadScreen(NPC.ScreenNames.ResourceShop);
+            EngineHost.RunFor(1);
+            ResourcesShopItem pack = Find<ResourcesShopItem>();
+            Assert.Equal("€50 + 5", pack.description.text);
+
+            Click(pack, "ButtonClicked");
+            Assert.False(Sent(CustomOperationCode.BuyResources));
+            Assert.Null(PurchasesTool.UnfinishedPurchase);
+
+            IAP.testPurchasesSucceed = true;
+            Click(pack, "ButtonClicked");
+
+            Assert.True(Sent(CustomOperationCode.BuyResources));
+            Assert.Null(PurchasesTool.UnfinishedPurchase);
+            Assert.True(AlertManager.IsVisible());
+        }
+    }
+}
