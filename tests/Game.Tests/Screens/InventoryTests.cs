@@ -36,6 +36,28 @@ namespace Game.Tests.Screens
             Assert.Equal(HeroType.SwordsMan, UIInventory.Instance.currentHeroType);
         }
 
+        /// <summary>The kinds of item that the inventory's list shows.</summary>
+        private static SlotType[] Shown()
+        {
+            return FindAll<UIInventorySlot>().Where(slot => slot.gameObject.activeInHierarchy && slot.SlotItem != null)
+                .Select(slot => slot.SlotItem.baseItem.slot).Distinct().ToArray();
+        }
+
+        [Fact]
+        public void EachTabListsItsKindOfItemOnly()
+        {
+            InvGameItem ring = Buy(11);
+            Buy((int)BaseItemType.LeatherT1);
+            ScreenController.LoadScreen(NPC.ScreenNames.Inventory, SlotType.Armor);
+            EngineHost.RunFor(1);
+            Assert.Equal(new[] { SlotType.Armor }, Shown());
+
+            Click(GameObject.Find("TabRing").GetComponent<UICheckbox>());
+
+            Assert.Equal(new[] { SlotType.Ring }, Shown());
+            Assert.Equal(ring.uid, Slot(ring).SlotItem.uid);
+        }
+
         [Fact]
         public void SoldItemLeavesTheInventoryAndItsList()
         {

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests.Screens
 {
-    /// <summary>P35: pause, game info, review, exit and time scale.</summary>
+    /// <summary>P35: the time scale and the game info on their own (PauseMenuTests and ExitTests take them in the game).</summary>
     public class PauseAndInfoTests : SceneObjects
     {
         [Fact]

@@ -6,7 +6,7 @@ using static Game.Tests.Screens.ScreensWorld;
 
 namespace Game.Tests.Screens
 {
-    /// <summary>P16: buying in the shops and the chests, through the server and back to the shop; and a refusal.</summary>
+    /// <summary>P16: buying in the shops (weapons, alchemy, crystals, fun scrolls) and the chests (the gem shop's, gear, legendary), through the server and back to the shop; and a refusal.</summary>
     public class ShopTests : HomeTest
     {
         private static ShopSlot Slot(int id16)
@@ -18,6 +18,7 @@ namespace Game.Tests.Screens
         [InlineData(NPC.ScreenNames.WeaponShop, 2, 11)]
         [InlineData(NPC.ScreenNames.AlchemyShop, 1, (int)BaseItemType.DamageX10)]
         [InlineData(NPC.ScreenNames.CrystalShop, 0, (int)BaseItemType.ReviveBuddies)]
+        [InlineData(NPC.ScreenNames.FunScrollShop, 0, (int)BaseItemType.FireworkFunScroll)]
         public void BoughtItemReachesTheInventoryAndTheShopCountsIt(NPC.ScreenNames shop, int tab, int id16)
         {
             AccountState.Funds = new Funds(5000, 100, 0);
