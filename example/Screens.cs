@@ -140,6 +140,18 @@ public static partial class Scenes
         EngineHost.AddResource("AbilityListScreen", () => Root<UIScreen>("AbilityListScreen").gameObject);
         EngineHost.AddResource("ChestItemsList", () => Root<UIScreen>("ChestItemsList").gameObject);
         EngineHost.AddResource("NPCScreen", () => Root<NPCScreenUI>("NPCScreen").gameObject);
+        // The quests: the player's quests in a list, under its one tab.
+        EngineHost.AddResource("QuestScreen", () =>
+        {
+            UIScreen screen = Root<UIScreen>("QuestScreen");
+            QuestList list = Child(screen.gameObject, "List").AddComponent<QuestList>();
+            list.grid = list.gameObject.AddComponent<UIGrid>();
+            list.questItemPrefab = Root<UILabel>("QuestItem").gameObject;
+            GameObject tab = Child(screen.gameObject, "TabAll");
+            tab.AddComponent<QuestFilterButton>().container = list;
+            Tab(tab, screen.gameObject).startsChecked = true;
+            return screen.gameObject;
+        });
         EngineHost.AddResource("TavernHolder", () =>
         {
             TavernScreen screen = Root<TavernScreen>("TavernHolder");
