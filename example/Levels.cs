@@ -12,6 +12,8 @@ public static partial class Scenes
     public static void RegisterLevels()
     {
         EngineHost.AddResource("NPCSign", () => Root<NPCSignPanel>("NPCSign").gameObject);
+        // The mark that a touched NPC shows for a while (blank art).
+        EngineHost.AddResource("NPCTargetRoot", () => new GameObject("NPCTargetRoot"));
         // The speech bubble that the dialogs show a phrase in, and the block that holds one above a talker.
         EngineHost.AddResource("DialogPanel", () =>
         {
@@ -59,6 +61,8 @@ public static partial class Scenes
         ((UIManager)UnityEngine.Object.FindObjectOfType(typeof(UIManager))).DialogPanelPrefab = (GameObject)Resources.Load("DialogPanel");
         GameObject camera = new GameObject("Main Camera");
         camera.tag = "MainCamera";
+        // Looking down at the heroes from where it follows them.
+        camera.transform.rotation = Quaternion.Euler(53, 0, 0);
         camera.AddComponent<Camera>();
         camera.AddComponent<CameraFollowTargets>();
         new GameObject("DynamicObjects").AddComponent<DynamicObjectController>();
@@ -75,9 +79,11 @@ public static partial class Scenes
         return details;
     }
 
+    /// <summary>A town's person, on the layer that the hero's touch takes for one (17); a trader serves at once.</summary>
     static NPC Npc(string name, NpcType type, NPC.ScreenNames screen, Vector3 position)
     {
         GameObject go = new GameObject(name);
+        go.layer = 17;
         go.AddComponent<CapsuleCollider>();
         BaseUnitAnimationRunner runner = Model(go);
         NPC npc = go.AddComponent<NPC>();
@@ -86,6 +92,7 @@ public static partial class Scenes
         npc.transform.position = position;
         npc.npcType = type;
         npc.screenName = screen;
+        npc.useNPCScreen = false;
         return npc;
     }
 

@@ -1,7 +1,8 @@
 // The host's part, what the Unity player does for the game's scripts: it gives the engine stand-in the
 // scene table (Scenes.cs), loads the first scene, runs frames, and delivers each "Component.Method" line
 // read from standard input as a tap on that component's object ("Object/Component.Method" on the object of that
-// name; "type text" types into the input field). What the game logs goes to the console.
+// name; "type text" types into the input field; "touch Object" touches that object in the world). What the game
+// logs goes to the console.
 using System;
 using UnityEngine;
 
@@ -39,10 +40,19 @@ public static class Program
     /// <summary>
     /// "Component.Method" goes to the first active object that holds the component, "Object/Component.Method" to
     /// the active object of that name, as the engine delivers a button's message; "type text" types the text into
-    /// the first active input field.
+    /// the first active input field; "touch Object" touches the active object of that name in the world.
     /// </summary>
     static bool Deliver(string line)
     {
+        if (line.StartsWith("touch "))
+        {
+            GameObject touched = GameObject.Find(line.Substring("touch ".Length));
+            if (touched != null)
+            {
+                EngineHost.Touch(touched);
+            }
+            return touched != null;
+        }
         if (line.StartsWith("type "))
         {
             UIInput input = (UIInput)UnityEngine.Object.FindObjectOfType(typeof(UIInput));

@@ -20,6 +20,8 @@
 //   EngineHost.Tap("LoadScene.OnClick")     sends OnClick to the GameObject of the first active LoadScene
 //       component, as a button sends its message (through tapHandler when a UI kit set one); false when
 //       there is none.
+//   EngineHost.Touch(gameObject)            the player touches a world object: the mouse button is down the next
+//       frame and up the one after, and a ray cast then hits the object (if its layer is in the mask).
 //   EngineHost.Pause(bool), EngineHost.Quit()   OnApplicationPause, OnApplicationQuit (hasQuit is then true).
 //   EngineHost.KeyUp(KeyCode.Escape)        a frame in which that key is released (Input.GetKeyUp).
 // Debug.Log and its kin write to the console.
@@ -72,6 +74,13 @@ namespace UnityEngine
         public static void RunFor(float seconds)
         {
             RunFrames(Mathf.CeilToInt(seconds / frameTime));
+        }
+
+        /// <summary>The player touches the object in the world: the next frame presses on it, the one after releases.</summary>
+        public static void Touch(GameObject target)
+        {
+            Input.touched = target;
+            Input.touchFrame = Time.frameCount + 1;
         }
 
         /// <summary>"Component.Method": the method is sent to the first active object holding that component.</summary>

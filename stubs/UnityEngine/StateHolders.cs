@@ -426,18 +426,25 @@ namespace UnityEngine
         public Vector3 point;
     }
 
-    /// <summary>There is no physics scene: a ray hits nothing.</summary>
+    /// <summary>There is no physics scene: a ray hits only what the host touches (EngineHost.Touch), while it is touched.</summary>
     public static class Physics
     {
         public static bool Raycast(Ray ray, out RaycastHit hitInfo)
         {
-            hitInfo = default(RaycastHit);
-            return false;
+            return Raycast(ray, out hitInfo, Mathf.Infinity, -1);
         }
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
         {
-            return Raycast(ray, out hitInfo);
+            hitInfo = default(RaycastHit);
+            GameObject touched = Input.touched;
+            if (touched == null || Time.frameCount < Input.touchFrame || Time.frameCount > Input.touchFrame + 1 || (layerMask & (1 << touched.layer)) == 0)
+            {
+                return false;
+            }
+            hitInfo.collider = touched.GetComponent<Collider>();
+            hitInfo.point = touched.transform.position;
+            return hitInfo.collider != null;
         }
     }
 

@@ -132,10 +132,17 @@ namespace UnityEngine
         public static int height { get; set; } = 720;
     }
 
-    /// <summary>No keyboard, mouse or touch reaches the game here; taps come through EngineHost.Tap.</summary>
+    /// <summary>
+    /// No keyboard or mouse reaches the game here; taps come through EngineHost.Tap. The one touch is the host's on a
+    /// world object (EngineHost.Touch): the button is down the next frame and up the frame after, and a ray cast
+    /// meanwhile hits that object.
+    /// </summary>
     public static class Input
     {
         public static bool multiTouchEnabled = true;
+
+        internal static GameObject touched;
+        internal static int touchFrame = -1;
 
         public static Vector3 mousePosition
         {
@@ -157,9 +164,9 @@ namespace UnityEngine
         public static bool GetButtonUp(string buttonName) { return false; }
         internal static KeyCode keyUp;
         public static bool GetKeyUp(KeyCode key) { return key != KeyCode.None && key == keyUp; }
-        public static bool GetMouseButton(int button) { return false; }
-        public static bool GetMouseButtonDown(int button) { return false; }
-        public static bool GetMouseButtonUp(int button) { return false; }
+        public static bool GetMouseButton(int button) { return GetMouseButtonDown(button); }
+        public static bool GetMouseButtonDown(int button) { return button == 0 && Time.frameCount == touchFrame; }
+        public static bool GetMouseButtonUp(int button) { return button == 0 && Time.frameCount == touchFrame + 1; }
     }
 
     public static class Debug

@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests.Modes
@@ -22,6 +23,17 @@ namespace Game.Tests.Modes
             Assert.Equal(AccountState.CurrentHero.Type, Hero.Unit.GetHeroType());
             Assert.Equal(2, Hero.party.Count);
             Assert.Equal(1, Sent(CustomOperationCode.RelationList));
+        }
+
+        [Fact]
+        public void TouchingATraderWalksTheHeroToHimAndOpensHisShop()
+        {
+            Play();
+
+            EngineHost.Touch(GameObject.Find("WeaponTrader"));
+
+            Assert.True(RunUntil(() => ScreenController.CurrentScreen == NPC.ScreenNames.WeaponShop));
+            Assert.True(Vector3.Distance(Hero.Position, GameObject.Find("WeaponTrader").transform.position) < 2);
         }
     }
 }

@@ -44,6 +44,9 @@ namespace Game.Tests.Modes
         {
             Tap("ChooseHeroMenu.OnPlayClick");
             Assert.True(RunUntil(() => Application.loadedLevelName == "HomeScene" && Hero.instance != null));
+            // The party arrives through the teleport (TeleportArriveScript), then is free to move.
+            EngineHost.RunFor(3);
+            Assert.True(RunUntil(() => !Hero.Unit.InState("forced")));
         }
 
         protected static void Tap(string target)
@@ -65,6 +68,8 @@ namespace Game.Tests.Modes
 
         public override void Dispose()
         {
+            // An alert that the test leaves open is closed in its own scene, as the player would.
+            AlertManager.HideAlert();
             EngineHost.Start("Empty");
             base.Dispose();
         }
