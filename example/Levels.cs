@@ -12,8 +12,12 @@ public static partial class Scenes
     public static void RegisterLevels()
     {
         EngineHost.AddResource("NPCSign", () => Root<NPCSignPanel>("NPCSign").gameObject);
-        // The mark that a touched NPC shows for a while (blank art).
+        // The marks that a touch leaves (on an NPC, on the ground, a double tap on it) and the party's revival
+        // (blank art; a mark plays its clip, then fades).
         EngineHost.AddResource("NPCTargetRoot", () => new GameObject("NPCTargetRoot"));
+        EngineHost.AddResource("TargetPointer", () => Mark("TargetPointer"));
+        EngineHost.AddResource("TargetGroup", () => Mark("TargetGroup"));
+        EngineHost.AddResource("ReviveEffect", () => new GameObject("ReviveEffect"));
         // The speech bubble that the dialogs show a phrase in, and the block that holds one above a talker.
         EngineHost.AddResource("DialogPanel", () =>
         {
@@ -22,6 +26,72 @@ public static partial class Scenes
             return panel.gameObject;
         });
         EngineHost.AddResource("DialogBlock", () => Root<DialogBlock>("DialogBlock").gameObject);
+
+        EngineHost.AddResource("FlagLabel", () => Root<FlagLabel>("FlagLabel").gameObject);
+        // The popup of a map flag: a mission's details with its enemies, or a special place's picture; a dungeon's
+        // block with its level and rest.
+        EngineHost.AddResource("MissionDetails", () =>
+        {
+            MissionDetailsController details = Root<MissionDetailsController>("MissionDetails");
+            details.enemiesPanel = Child(details.gameObject, "Enemies");
+            details.enemiesPanel.AddComponent<UIGrid>();
+            details.enemyPrefab = Root<MissionEnemyController>("Enemy").gameObject;
+            details.strButton = Child(details.gameObject, "Start").AddComponent<UIButton>();
+            Child(details.strButton.gameObject, "Background").AddComponent<UISprite>();
+            details.dungeonBlock = Child(details.gameObject, "Dungeon");
+            details.dungeonBlock.AddComponent<UIDungeon>();
+            return details.gameObject;
+        });
+        EngineHost.AddScene("MapScene", MapScene);
+
+        // A mission's level (the map's first missions): the enemies that its spawner brings, the teleport that
+        // opens when they are dead, and the result popup; the cheat button that wins it.
+        EngineHost.AddResource("Bat", () => EnemyPrefab<BatEnemy>("Bat"));
+        EngineHost.AddResource("EnemyHealthBar", () =>
+        {
+            GameObject bar = new GameObject("EnemyHealthBar");
+            Child(bar, "Slider").AddComponent<UISlider>();
+            return bar;
+        });
+        EngineHost.AddResource("FinishTeleport", () =>
+        {
+            Gameplay.ArenaTeleport teleport = Root<Gameplay.ArenaTeleport>("FinishTeleport");
+            teleport.gameObject.layer = 8;
+            BoxCollider pad = teleport.gameObject.AddComponent<BoxCollider>();
+            pad.isTrigger = true;
+            pad.size = new Vector3(3, 2, 3);
+            teleport.isFinishLevelTeleport = true;
+            teleport.teleportPositions = new[] { teleport.transform, teleport.transform, teleport.transform };
+            return teleport.gameObject;
+        });
+        // What a level's enemies and pots leave on the ground: coins, bags of loot, crystals of health and mana.
+        EngineHost.AddResource("coinsGO", () => Loot<CoinsController>("coinsGO").gameObject);
+        EngineHost.AddResource("LootBag", () => Loot<BagController>("LootBag").gameObject);
+        EngineHost.AddResource("LootBagSilver", () =>
+        {
+            BagController bag = Loot<BagController>("LootBagSilver");
+            bag.isSilverBag = true;
+            return bag.gameObject;
+        });
+        EngineHost.AddResource("hpCrystal", () => Loot<CrystalController>("hpCrystal").gameObject);
+        EngineHost.AddResource("mpCrystal", () =>
+        {
+            CrystalController crystal = Loot<CrystalController>("mpCrystal");
+            crystal.type = Lootable.Mana;
+            return crystal.gameObject;
+        });
+        EngineHost.AddResource("Diamond", () => Loot<DiamondController>("Diamond").gameObject);
+        EngineHost.AddResource("FightResult", () =>
+        {
+            UIFightResult result = Root<UIFightResult>("FightResult");
+            result.resItemPrefab = Root<ResultItem>("ResultItem").gameObject;
+            return result.gameObject;
+        });
+        foreach (LevelProgressType level in new[] { LevelProgressType.Forest1, LevelProgressType.Forest2, LevelProgressType.Forest3 })
+        {
+            LevelProgressType mission = level;
+            EngineHost.AddScene(level.ToString(), () => Mission(mission));
+        }
 
         // The home town: the teleport out to the map, the weapon and scroll traders.
         EngineHost.AddScene("HomeScene", () =>
@@ -34,8 +104,13 @@ public static partial class Scenes
             GameObject mage = new GameObject("Mage");
             Model(mage);
             arrive.mage = mage.AddComponent<MageController>();
-            HomeTeleport teleport = Child(manager.gameObject, "Teleport").AddComponent<HomeTeleport>();
-            teleport.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+            // The teleport stands on the ground (layer 8), where a touch sends the hero.
+            HomeTeleport teleport = new GameObject("Teleport").AddComponent<HomeTeleport>();
+            teleport.gameObject.layer = 8;
+            teleport.transform.position = new Vector3(0, 0, -6);
+            BoxCollider pad = teleport.gameObject.AddComponent<BoxCollider>();
+            pad.isTrigger = true;
+            pad.size = new Vector3(3, 2, 3);
             teleport.sceneLoadName = "MapScene";
             teleport.teleportPositions = new[] { teleport.transform, teleport.transform, teleport.transform };
             arrive.teleport = teleport;
@@ -52,10 +127,107 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// What every scene with heroes holds: its game manager, the UI root, the main camera that follows the
-    /// heroes, and the parent of what the level makes.
+    /// The world map: a flag for each of the first missions, and a sign for each special place (the town, the
+    /// castle, the tower, the dungeons); the camera that the finger drags.
     /// </summary>
-    static T GameScene<T>() where T : BaseGameManager
+    static void MapScene()
+    {
+        MapGameManager manager = GameScene<MapGameManager>(false);
+        Camera camera = Camera.main;
+        FollowFinger drag = camera.gameObject.AddComponent<FollowFinger>();
+        MapController map = manager.gameObject.AddComponent<MapController>();
+        map.cam = camera;
+        map.materials = new[] { new Material(), new Material(), new Material(), new Material() };
+        map.flags = new[]
+        {
+            Flag("Forest1", "Forest1", LevelFlag.FlagType.Feet, drag, MissionDetailsOf(LevelProgressType.Forest1)),
+            Flag("Forest2", "Forest2", LevelFlag.FlagType.Swords, drag, MissionDetailsOf(LevelProgressType.Forest2)),
+            Flag("Forest3", "Forest3", LevelFlag.FlagType.Skull, drag, MissionDetailsOf(LevelProgressType.Forest3))
+        };
+        map.levelMasks = Array.ConvertAll(map.flags, flag => new Texture2D(4, 4));
+        map.signs = new[]
+        {
+            Flag("Home", SpecialLocations.SCENE_HOME, LevelFlag.FlagType.Obelisk, drag, null),
+            Flag("Castle", SpecialLocations.SCENE_CASTLE, LevelFlag.FlagType.Obelisk, drag, null),
+            Flag("Tower", SpecialLocations.SCENE_TOWER, LevelFlag.FlagType.Obelisk, drag, null),
+            Flag("DungeonDesert", SpecialLocations.SCENE_DUNGEON_DESERT, LevelFlag.FlagType.Obelisk, drag, null),
+            Flag("DungeonSwamp", SpecialLocations.SCENE_DUNGEON_SWAMP, LevelFlag.FlagType.Obelisk, drag, null)
+        };
+        map.openSceneCastle = Child(map.gameObject, "OpenCastle").AddComponent<UIButton>();
+        map.openSceneCastle.gameObject.AddComponent<LoadScene>().sceneName = SpecialLocations.SCENE_CASTLE;
+        map.openSceneTower = Child(map.gameObject, "OpenTower").AddComponent<UIButton>();
+        map.openSceneTower.gameObject.AddComponent<LoadScene>().sceneName = SpecialLocations.SCENE_TOWER;
+    }
+
+    /// <summary>A map flag: the mesh that shows its kind and state, its label, and the scene it leads to.</summary>
+    static LevelFlag Flag(string name, string sceneName, LevelFlag.FlagType type, FollowFinger drag, MissionDetails details)
+    {
+        GameObject go = new GameObject(name);
+        go.AddComponent<BoxCollider>();
+        Child(go, "Fall").AddComponent<Animation>();
+        LevelFlag flag = go.AddComponent<LevelFlag>();
+        flag.meshFilter = go.AddComponent<MeshFilter>();
+        flag.meshFilter.mesh.uv = new[] { Vector2.zero, new Vector2(1, 1) };
+        flag.flagLabePrefab = (GameObject)Resources.Load("FlagLabel");
+        flag.sceneName = sceneName;
+        flag.flagType = type;
+        flag.dragScript = drag;
+        flag.missionDetails = details;
+        return flag;
+    }
+
+    /// <summary>A mission of the forest: its bats grow a level with each mission.</summary>
+    static MissionDetails MissionDetailsOf(LevelProgressType level)
+    {
+        return Details(level.ToString(), level, Enemy(MobType.Bat, (int)level + 1));
+    }
+
+    static void Mission(LevelProgressType level)
+    {
+        ArenaGameManager manager = GameScene<ArenaGameManager>();
+        manager.details = MissionDetailsOf(level);
+        manager.teleportPrefab = (GameObject)Resources.Load("FinishTeleport");
+        manager.teleportTransform = new GameObject("TeleportPlace").transform;
+        manager.teleportTransform.position = new Vector3(0, 0, -6);
+        EnemySpawner spawner = new GameObject("Spawner").AddComponent<EnemySpawner>();
+        spawner.transform.position = new Vector3(0, 0, 6);
+        Child(spawner.gameObject, "Left").transform.localPosition = new Vector3(-2, 0, 0);
+        Child(spawner.gameObject, "Right").transform.localPosition = new Vector3(2, 0, 0);
+        spawner.enemies = new[] { (GameObject)Resources.Load("Bat"), (GameObject)Resources.Load("Bat") };
+        manager.enemySpawner = spawner;
+        PathShower path = new GameObject("PathShower").AddComponent<PathShower>();
+        path.arrow = Child(path.gameObject, "Arrow");
+        new GameObject("WinMission").AddComponent<WinMission>();
+    }
+
+    /// <summary>An enemy as its prefab holds it: the hero's parts, its targets the heroes, and its health bar.</summary>
+    static GameObject EnemyPrefab<T>(string name) where T : BaseEnemy
+    {
+        GameObject enemy = new GameObject(name);
+        enemy.AddComponent<CapsuleCollider>();
+        enemy.AddComponent<NavMeshAgent>();
+        enemy.AddComponent<EnemiesCollector>().targetEnemyTypes = new[] { UnitType.Hero, UnitType.NetworkHero };
+        Model(enemy);
+        enemy.AddComponent<SoundEffects>();
+        T unit = enemy.AddComponent<T>();
+        unit.armor = enemy.transform.Find("Model").gameObject;
+        unit.hudHealthBarPrefab = (GameObject)Resources.Load("EnemyHealthBar");
+        return enemy;
+    }
+
+    static MissionDetails.EnemyDetails Enemy(MobType type, int minLevel)
+    {
+        MissionDetails.EnemyDetails enemy = new MissionDetails.EnemyDetails();
+        enemy.type = type;
+        enemy.minLevel = minLevel;
+        return enemy;
+    }
+
+    /// <summary>
+    /// What every game scene holds: its game manager, the UI root, the main camera (which follows the heroes
+    /// where there are any), and the parent of what the level makes.
+    /// </summary>
+    static T GameScene<T>(bool followHeroes = true) where T : BaseGameManager
     {
         GameUI();
         ((UIManager)UnityEngine.Object.FindObjectOfType(typeof(UIManager))).DialogPanelPrefab = (GameObject)Resources.Load("DialogPanel");
@@ -64,7 +236,10 @@ public static partial class Scenes
         // Looking down at the heroes from where it follows them.
         camera.transform.rotation = Quaternion.Euler(53, 0, 0);
         camera.AddComponent<Camera>();
-        camera.AddComponent<CameraFollowTargets>();
+        if (followHeroes)
+        {
+            camera.AddComponent<CameraFollowTargets>();
+        }
         new GameObject("DynamicObjects").AddComponent<DynamicObjectController>();
         return new GameObject("GameManager").AddComponent<T>();
     }
@@ -94,6 +269,27 @@ public static partial class Scenes
         npc.screenName = screen;
         npc.useNPCScreen = false;
         return npc;
+    }
+
+    /// <summary>A thing to pick up: its trigger, which the hero walks into, and the clip it is thrown with.</summary>
+    static T Loot<T>(string name) where T : BaseLootItem
+    {
+        GameObject loot = new GameObject(name);
+        BoxCollider trigger = loot.AddComponent<BoxCollider>();
+        trigger.isTrigger = true;
+        Animation thrown = Child(loot, "Mesh").AddComponent<Animation>();
+        thrown.clip = new AnimationClip();
+        T item = loot.AddComponent<T>();
+        item.anim = thrown;
+        item.triggerCollider = trigger;
+        return item;
+    }
+
+    static GameObject Mark(string name)
+    {
+        GameObject mark = new GameObject(name);
+        Child(mark, "Model").AddComponent<Animation>().clip = new AnimationClip();
+        return mark;
     }
 
     /// <summary>A unit's animation runner, on its object, and its model with the clips whose events reach the runner.</summary>

@@ -16,7 +16,9 @@
 //   EngineHost.Start("FetchOBB")            loads the first scene at once.
 //   EngineHost.RunFrame(), RunFrames(n), RunFor(seconds)
 //       one frame is frameTime seconds of game time: Start, FixedUpdate, Update, Invoke, coroutines,
-//       the engine's own work, LateUpdate, end-of-frame coroutines, then Destroy and a pending LoadLevel.
+//       the engine's own work (a nav agent's step, then the trigger boxes' OnTriggerEnter/Stay/Exit for the
+//       colliders whose object stands inside them), LateUpdate, end-of-frame coroutines, then Destroy and a
+//       pending LoadLevel.
 //   EngineHost.Tap("LoadScene.OnClick")     sends OnClick to the GameObject of the first active LoadScene
 //       component, as a button sends its message (through tapHandler when a UI kit set one); false when
 //       there is none.
@@ -189,6 +191,54 @@ namespace UnityEngine
         internal static List<GameObject> Objects()
         {
             return objects.FindAll(go => !go.destroyed);
+        }
+
+        /// <summary>The colliders that touch a trigger box, as of the last frame.</summary>
+        static HashSet<KeyValuePair<Collider, Collider>> touching = new HashSet<KeyValuePair<Collider, Collider>>();
+
+        /// <summary>
+        /// A collider touches a trigger box while its object's position lies inside the box; both objects get
+        /// OnTriggerEnter when that starts, OnTriggerStay while it lasts and OnTriggerExit when it ends.
+        /// </summary>
+        static void Triggers(List<Behaviour> engineParts)
+        {
+            List<Collider> colliders = engineParts.FindAll(c => c is Collider && c.enabled && c.onEnableCalled && !c.destroyed).ConvertAll(c => (Collider)c);
+            HashSet<KeyValuePair<Collider, Collider>> now = new HashSet<KeyValuePair<Collider, Collider>>();
+            foreach (Collider trigger in colliders)
+            {
+                BoxCollider box = trigger as BoxCollider;
+                if (box == null || !box.isTrigger)
+                {
+                    continue;
+                }
+                foreach (Collider other in colliders)
+                {
+                    Vector3 local = box.transform.InverseTransformPoint(other.transform.position) - box.center;
+                    if (other.gameObject != box.gameObject && Mathf.Abs(local.x) <= box.size.x / 2 && Mathf.Abs(local.y) <= box.size.y / 2
+                        && Mathf.Abs(local.z) <= box.size.z / 2)
+                    {
+                        now.Add(new KeyValuePair<Collider, Collider>(box, other));
+                    }
+                }
+            }
+            foreach (KeyValuePair<Collider, Collider> pair in now)
+            {
+                TriggerMessage(pair, touching.Contains(pair) ? "OnTriggerStay" : "OnTriggerEnter");
+            }
+            foreach (KeyValuePair<Collider, Collider> pair in touching)
+            {
+                if (!now.Contains(pair) && !pair.Key.destroyed && !pair.Value.destroyed)
+                {
+                    TriggerMessage(pair, "OnTriggerExit");
+                }
+            }
+            touching = now;
+        }
+
+        static void TriggerMessage(KeyValuePair<Collider, Collider> pair, string message)
+        {
+            Send(pair.Key.gameObject, message, pair.Value);
+            Send(pair.Value.gameObject, message, pair.Key);
         }
 
         /// <summary>The object and all below it, depth first.</summary>
@@ -794,6 +844,7 @@ namespace UnityEngine
                     part.Tick(Time.deltaTime);
                 }
             }
+            Triggers(engineParts);
             phase = Phase.Late;
             CallAll(scripts, "LateUpdate");
             ResumeCoroutines(Phase.EndOfFrame);

@@ -28,6 +28,7 @@ namespace Game.Tests.Modes
             }
             typeof(ChooseHeroMenu).GetField("initialConnectTried", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
             ChooseHeroMenu.userAuthStateType = UserAuthStateType.Normal;
+            typeof(FriendsManager).GetField("lastSyncTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
             recording = new ServerDouble(server);
             EngineHost.Start(Scenes.First);
             Assert.True(RunUntil(() => Application.loadedLevelName == "Intro"));
@@ -47,6 +48,12 @@ namespace Game.Tests.Modes
             // The party arrives through the teleport (TeleportArriveScript), then is free to move.
             EngineHost.RunFor(3);
             Assert.True(RunUntil(() => !Hero.Unit.InState("forced")));
+            // The arrival may offer a popup (the day's bonus, promotions): the player closes it.
+            if (PopUpController.IsAnyPopupActive())
+            {
+                PopUpController.ClosePopUp(true);
+                EngineHost.RunFrame();
+            }
         }
 
         protected static void Tap(string target)

@@ -1,0 +1,90 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests.Modes
+{
+    /// <summary>
+    /// P10: a mission from its start (as the map's flag loads it) to its finish, won or lost, and the
+    /// revive that a fallen party is offered.
+    /// </summary>
+    public class MissionTests : ModesTest
+    {
+        private readonly ArenaGameManager manager;
+
+        public MissionTests()
+        {
+            Play();
+            SceneLoader.LoadScene("Forest1");
+            Assert.True(RunUntil(() => Application.loadedLevelName == "Forest1" && Hero.instance != null));
+            manager = (ArenaGameManager)BaseGameManager.current;
+            Assert.True(RunUntil(() => Enemies().Count == 2));
+            EngineHost.RunFrames(2);
+        }
+
+        private static List<BaseEnemy> Enemies()
+        {
+            return BaseUnit.all.FindAll(unit => unit is BaseEnemy).ConvertAll(unit => (BaseEnemy)unit);
+        }
+
+        private static void Kill(BaseUnit unit)
+        {
+            unit.ApplyDamage(1e6f, Vector3.zero, 0, null);
+        }
+
+        private static UIFightResult Result()
+        {
+            UIFightResult result = null;
+            Assert.True(RunUntil(() => (result = Find<UIFightResult>()) != null && result.mainContent != null, 20));
+            return result;
+        }
+
+        [Fact]
+        public void AWonMissionOpensTheTeleportSendsItsFinishShowsItsRewardAndCountsAsFinished()
+        {
+            Enemies().ForEach(Kill);
+            Assert.True(RunUntil(() => manager.isMisionEnded));
+
+            // The hero walks into the teleport that the level's end opened.
+            EngineHost.Touch(GameObject.Find("FinishTeleport(Clone)"));
+            UIFightResult result = Result();
+            Assert.True(RunUntil(() => Sent(CustomOperationCode.FinishLevel) == 1, 20));
+
+            // The reward: the mission's experience.
+            Assert.True(manager.LootedExp > 0);
+            Assert.Contains(result.finItems.GetComponentsInChildren<ResultItem>(), item => item.image.spriteName == "xp");
+
+            result.FinishLevel();
+            Assert.True(RunUntil(() => Application.loadedLevelName == "HomeScene", 20));
+            Assert.Equal(0, AccountState.FinishedLevel);
+        }
+
+        [Fact]
+        public void AFallenPartyIsRevivedForCrystalsAndALossDeclinedIsSent()
+        {
+            foreach (BaseCharacter character in new List<BaseCharacter>(Hero.Characters))
+            {
+                Kill(character.unit);
+            }
+            UIFightResult result = Result();
+            Assert.True(result.reviveBlock.activeSelf);
+
+            // The first revive costs the new player's five crystals, taken from what the mission may spend.
+            result.SendMessage("ReviveParty");
+            EngineHost.RunFor(1);
+            Assert.False(Hero.Unit.IsDead);
+            Assert.Equal(1, (int)manager.reviveCount);
+            Assert.Equal(0, manager.GetLocalFunds().Crystal);
+
+            // Past the revived party's three seconds of god mode, it falls again, and the loss is let stand.
+            EngineHost.RunFor(4);
+            foreach (BaseCharacter character in new List<BaseCharacter>(Hero.Characters))
+            {
+                Kill(character.unit);
+            }
+            result = Result();
+            result.SendMessage("DeclineRevive");
+            Assert.True(RunUntil(() => Sent(CustomOperationCode.FinishLevel) == 1, 20));
+        }
+    }
+}
