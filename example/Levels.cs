@@ -87,6 +87,56 @@ public static partial class Scenes
             result.resItemPrefab = Root<ResultItem>("ResultItem").gameObject;
             return result.gameObject;
         });
+        // The castle: floors that players share, the elevator between them and its list of floors.
+        EngineHost.AddResource("ChooseLevel", () =>
+        {
+            ChooseLevelUI chooser = Root<ChooseLevelUI>("ChooseLevel");
+            chooser.levelItemPrefab = Root<ChooseLevelItem>("Floor").gameObject;
+            return chooser.gameObject;
+        });
+        EngineHost.AddScene(SpecialLocations.SCENE_CASTLE, () =>
+        {
+            CastleGameManager manager = GameScene<CastleGameManager>();
+            manager.details = Details(SpecialLocations.LOC_CASTLE, LevelProgressType.Castle);
+            Elevator elevator = new GameObject("Elevator").AddComponent<Elevator>();
+            elevator.transform.position = new Vector3(0, 0, 6);
+            elevator.elevatorPosition = elevator.transform;
+            ElevatorTrigger trigger = Child(elevator.gameObject, "ElevatorTrigger").AddComponent<ElevatorTrigger>();
+            trigger.gameObject.layer = 8;
+            trigger.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+            // The raids' gates (their keepers let a party with the raid's scroll through).
+            new GameObject("DragonGate").AddComponent<LoadScene>().sceneName = SpecialLocations.SCENE_DRAGON;
+            new GameObject("NazgulGate").AddComponent<LoadScene>().sceneName = SpecialLocations.SCENE_NAZGUL;
+        });
+
+        // The raids: a room of the party's own, whose maker brings the bosses; the dragon sleeps until every
+        // player stands in its lair.
+        EngineHost.AddResource("NickNamePanel", () => Root<NickNamePanel>("NickNamePanel").gameObject);
+        EngineHost.AddResource("FatNazgul", () => Boss<FatNazgulBoss>("FatNazgul"));
+        EngineHost.AddResource("SlimNazgul", () => Boss<SlimNazgulBoss>("SlimNazgul"));
+        EngineHost.AddResource("Dragon", () => Boss<NetworkDragonBoss>("Dragon", "SpecialKillDebuff", "SpecialHurtAll", "FlightPhase", "SpecialMelee1"));
+        EngineHost.AddScene(SpecialLocations.SCENE_NAZGUL, () =>
+        {
+            NazgulArenaGameManager manager = Raid<NazgulArenaGameManager>(LevelProgressType.BrokenCastle, "FatNazgul", "SlimNazgul");
+            manager.magePos.Add(manager.bossPlaces[0]);
+        });
+        EngineHost.AddScene(SpecialLocations.SCENE_DRAGON, () =>
+        {
+            Raid<DragonArenaGameManager>(LevelProgressType.Dragon, "Dragon");
+            GameObject lair = new GameObject("Lair");
+            lair.transform.position = new Vector3(0, 0, 6);
+            lair.AddComponent<BoxCollider>().isTrigger = true;
+            lair.GetComponent<BoxCollider>().size = new Vector3(12, 2, 12);
+            lair.AddComponent<NetworkAreaTrigger>();
+            GameObject colliders = new GameObject("AttackColliders");
+            GameObject highlights = new GameObject("DragonAttacksHighlights");
+            foreach (string attack in new[] { "SpecialMelee1", "SpecialKillDebuff", "SpecialHurtAll" })
+            {
+                Child(colliders, attack).AddComponent<BoxCollider>();
+                Child(highlights, attack).AddComponent<Renderer>();
+            }
+        });
+
         foreach (LevelProgressType level in new[] { LevelProgressType.Forest1, LevelProgressType.Forest2, LevelProgressType.Forest3 })
         {
             LevelProgressType mission = level;
@@ -198,6 +248,44 @@ public static partial class Scenes
         PathShower path = new GameObject("PathShower").AddComponent<PathShower>();
         path.arrow = Child(path.gameObject, "Arrow");
         new GameObject("WinMission").AddComponent<WinMission>();
+    }
+
+    /// <summary>A raid's arena: its manager with the bosses that the room's maker brings, and the teleport out.</summary>
+    static T Raid<T>(LevelProgressType raid, params string[] bosses) where T : NetworkGameManager
+    {
+        T manager = GameScene<T>();
+        manager.details = Details(raid.ToString(), raid);
+        manager.teleportPrefab = (GameObject)Resources.Load("FinishTeleport");
+        manager.teleportTransform = new GameObject("TeleportPlace").transform;
+        manager.teleportTransform.position = new Vector3(0, 0, -6);
+        manager.bossPrefabs = bosses;
+        manager.bossPlaces = Array.ConvertAll(bosses, boss => new GameObject(boss + "Place").transform);
+        for (int i = 0; i < bosses.Length; i++)
+        {
+            manager.bossPlaces[i].position = new Vector3(4 * i, 0, 8);
+        }
+        return manager;
+    }
+
+    /// <summary>A raid's boss, made over the network: an enemy with its view and its specials.</summary>
+    static GameObject Boss<T>(string name, params string[] specials) where T : BaseEnemy
+    {
+        GameObject boss = EnemyPrefab<T>(name);
+        boss.AddComponent<PhotonView>();
+        T unit = boss.GetComponent<T>();
+        foreach (string special in specials)
+        {
+            Special ability = new Special(special, 0);
+            ability.parameters.Add(new Special.Param { name = "rate", value = 1 });
+            ability.cooldown = 30;
+            unit.specials.Add(ability);
+        }
+        MovingNetworkBoss moving = unit as MovingNetworkBoss;
+        if (moving != null)
+        {
+            moving.nickNamePrefab = (GameObject)Resources.Load("NickNamePanel");
+        }
+        return boss;
     }
 
     /// <summary>An enemy as its prefab holds it: the hero's parts, its targets the heroes, and its health bar.</summary>

@@ -535,6 +535,8 @@ public static partial class Scenes
     {
         GameObject hero = new GameObject(type.ToString());
         hero.AddComponent<CapsuleCollider>();
+        // Made over the network in a shared scene (NetworkGameManager), where the view sends where it stands.
+        hero.AddComponent<PhotonView>().observed = hero.AddComponent<NetworkHero>();
         hero.AddComponent<NavMeshAgent>();
         hero.AddComponent<EnemiesCollector>().targetEnemyTypes = new[] { UnitType.Enemy };
         BaseUnitAnimationRunner runner = hero.AddComponent<BaseUnitAnimationRunner>();

@@ -3,12 +3,16 @@ using UnityEngine;
 
 /// <summary>
 /// The manager of a scene that players share over the network (the castle's floors and the raid
-/// arenas): the scene's room is named after the scene (RoomName.Get), joined, or made public when
-/// no one has made it yet; and a raid ends once all of its enemies are dead.
+/// arenas): the scene's room is named after the scene (RoomName.Get), joined, or made public (with
+/// the scene's bosses) when no one has made it yet; and a raid ends once all of its enemies are dead.
 /// </summary>
 public class NetworkGameManager : BaseGameManager
 {
     private const int maxPlayers = 100;
+
+    /// <summary>The bosses (their prefabs' names in Resources) that the player who makes the room brings into it, each at its place.</summary>
+    public string[] bossPrefabs = new string[0];
+    public Transform[] bossPlaces = new Transform[0];
 
     protected override string RoomName
     {
@@ -37,6 +41,16 @@ public class NetworkGameManager : BaseGameManager
     {
         Log.i("Failed to join room: " + RoomName + ", return code: " + code + ", creating it.");
         PhotonNetwork.CreateRoom(RoomName, true, true, maxPlayers);
+    }
+
+    /// <summary>The room's maker brings the bosses, over the network: the players who come later get them from the room.</summary>
+    protected override void OnCreatedRoom()
+    {
+        base.OnCreatedRoom();
+        for (int i = 0; i < bossPrefabs.Length; i++)
+        {
+            PhotonNetwork.Instantiate(bossPrefabs[i], bossPlaces[i].position, bossPlaces[i].rotation, 0);
+        }
     }
 
     /// <summary>The player's hero is made over the network, so that the other players see it.</summary>

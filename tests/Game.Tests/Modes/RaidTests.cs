@@ -1,0 +1,57 @@
+using System;
+using System.Collections.Generic;
+using ExitGames.Client.Photon;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests.Modes
+{
+    /// <summary>
+    /// P12: a raid of the dark knights, from the castle's gate: its bosses brought over the network, their
+    /// moves told to the other players, and the raid's finish.
+    /// </summary>
+    public class RaidTests : ModesTest
+    {
+        /// <summary>The remote calls that the game has sent to the other players, by method name.</summary>
+        private List<string> Rpcs()
+        {
+            List<string> names = new List<string>();
+            foreach (OperationRequest request in recording.requests)
+            {
+                foreach (object value in request.Parameters.Values)
+                {
+                    object[] data = value as object[];
+                    if (data != null && data.Length == 3 && data[1] is string)
+                    {
+                        names.Add((string)data[1]);
+                    }
+                }
+            }
+            return names;
+        }
+
+        [Fact]
+        public void TheNazgulsRaidBringsItsBossesTellsTheirMovesAndSendsTheRaidsFinish()
+        {
+            Play();
+            SceneLoader.LoadScene(SpecialLocations.SCENE_CASTLE);
+            Assert.True(RunUntil(() => Application.loadedLevelName == "Castle" && Hero.instance != null, 20));
+            GameObject.Find("NazgulGate").SendMessage("OnClick");
+            Assert.True(RunUntil(() => Application.loadedLevelName == "BrokenCastle" && Hero.instance != null, 20));
+            Assert.StartsWith("NazgulArena", PhotonNetwork.room.name);
+            Assert.True(AccountState.isRaid);
+
+            // The room's maker brought both bosses; the master runs them and tells the others.
+            List<BaseEnemy> bosses = null;
+            Assert.True(RunUntil(() => (bosses = BaseUnit.all.FindAll(unit => unit is MovingNetworkBoss).ConvertAll(unit => (BaseEnemy)unit)).Count == 2));
+            Assert.True(RunUntil(() => Rpcs().Contains("NetworkStartRun"), 10));
+
+            bosses.ForEach(boss => boss.ApplyDamage(1e6f, Vector3.zero, 0, null));
+            Assert.True(RunUntil(() => BaseGameManager.current.isMisionEnded));
+            Assert.Contains("NetworkPushEvent", Rpcs());
+
+            EngineHost.Touch(GameObject.Find("FinishTeleport(Clone)"));
+            Assert.True(RunUntil(() => Sent(CustomOperationCode.FinishRaid) == 1, 20));
+        }
+    }
+}
