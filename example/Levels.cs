@@ -109,6 +109,37 @@ public static partial class Scenes
             new GameObject("NazgulGate").AddComponent<LoadScene>().sceneName = SpecialLocations.SCENE_NAZGUL;
         });
 
+        // The HUD's blocks of a raid's rage timer and of the tower's floor timer.
+        EngineHost.AddResource("DragonStatus", () => Root<DragonBlock>("DragonStatus").gameObject);
+        EngineHost.AddResource("InfinityTowerStatus", () => Root<InfinityTowerBlock>("InfinityTowerStatus").gameObject);
+
+        // The dark tower: its floors' waves (a preset for each floor), the popups of its start and of a floor
+        // cleared, and the effect of a floor's time running out.
+        EngineHost.AddResource("InfiniteTowerStart", () => Root<UIInfinityTowerStart>("InfiniteTowerStart").gameObject);
+        EngineHost.AddResource("InfiniteTowerFloorClear", () =>
+        {
+            UIInfinityTowerFloorCleared cleared = Root<UIInfinityTowerFloorCleared>("InfiniteTowerFloorClear");
+            cleared.resItemPrefab = Root<ResultItem>("ResultItem").gameObject;
+            return cleared.gameObject;
+        });
+        EngineHost.AddScene(SpecialLocations.SCENE_TOWER, () =>
+        {
+            InfinityTowerGameManager manager = GameScene<InfinityTowerGameManager>();
+            manager.details = Details(SpecialLocations.LOC_TOWER, LevelProgressType.Tower);
+            manager.teleportPrefab = (GameObject)Resources.Load("FinishTeleport");
+            ((EffectsManager)UnityEngine.Object.FindObjectOfType(typeof(EffectsManager))).gameObject.AddComponent<TimeoutEffect>();
+            // The spawner has a trigger, so the level's start leaves it alone: the tower's own start spawns the floors.
+            InfinityWaveSpawner spawner = new GameObject("Spawner").AddComponent<InfinityWaveSpawner>();
+            spawner.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+            spawner.transform.position = new Vector3(0, 0, 6);
+            spawner.delaySpawn = 1;
+            spawner.maxDiffFloors = 2;
+            spawner.wavePresets = new[] { Preset(Wave("A", 2)), Preset(Wave("A", 3)) };
+            Child(spawner.gameObject, "A");
+            manager.enemySpawner = spawner;
+            manager.enemyLevelPerWave.AddRange(new[] { 1, 2, 3, 4 });
+        });
+
         // The raids: a room of the party's own, whose maker brings the bosses; the dragon sleeps until every
         // player stands in its lair.
         EngineHost.AddResource("NickNamePanel", () => Root<NickNamePanel>("NickNamePanel").gameObject);
@@ -248,6 +279,23 @@ public static partial class Scenes
         PathShower path = new GameObject("PathShower").AddComponent<PathShower>();
         path.arrow = Child(path.gameObject, "Arrow");
         new GameObject("WinMission").AddComponent<WinMission>();
+    }
+
+    /// <summary>A wave of bats, that many at the spawner's point of that name, standing.</summary>
+    static Wave Wave(string point, int bats)
+    {
+        Wave wave = new Wave();
+        wave.spawnPoints = new[] { point };
+        wave.enemiesInfo = new[] { new Wave.EnemyInfo { prefab = (GameObject)Resources.Load("Bat"), count = bats } };
+        wave.spawnType = SpawnType.WithoutJump;
+        return wave;
+    }
+
+    static WavePreset Preset(params Wave[] waves)
+    {
+        WavePreset preset = new WavePreset();
+        preset.waves = waves;
+        return preset;
     }
 
     /// <summary>A raid's arena: its manager with the bosses that the room's maker brings, and the teleport out.</summary>

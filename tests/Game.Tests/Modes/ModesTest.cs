@@ -62,6 +62,17 @@ namespace Game.Tests.Modes
             EngineHost.RunFor(1);
         }
 
+        /// <summary>Presses the shown alert's button of that caption (a key of the texts).</summary>
+        protected static void PressAlert(string caption)
+        {
+            AlertView alert = Find<AlertView>();
+            Assert.NotNull(alert);
+            DelegateButton button = System.Array.Find(alert.GetComponentsInChildren<DelegateButton>(),
+                each => each.GetComponentInChildren<UILabel>().text == Language.Get(caption));
+            button.OnClick();
+            EngineHost.RunFrame();
+        }
+
         /// <summary>How many requests of that operation the game has sent.</summary>
         protected int Sent(CustomOperationCode operation)
         {
