@@ -171,8 +171,14 @@ public static partial class Scenes
         foreach (LevelProgressType level in new[] { LevelProgressType.Forest1, LevelProgressType.Forest2, LevelProgressType.Forest3 })
         {
             LevelProgressType mission = level;
-            EngineHost.AddScene(level.ToString(), () => Mission(mission));
+            EngineHost.AddScene(level.ToString(), () => Level<ArenaGameManager>(MissionDetailsOf(mission)));
         }
+
+        // The dungeons, each a level played at the dungeon's own level, which the map's sign leads to.
+        EngineHost.AddScene(SpecialLocations.SCENE_DUNGEON_DESERT,
+            () => Level<LevelDungeonGameManager>(Details("DungeonDesert", LevelProgressType.DungeonDesert, Enemy(MobType.Bat, 6))));
+        EngineHost.AddScene(SpecialLocations.SCENE_DUNGEON_SWAMP,
+            () => Level<LevelDungeonGameManager>(Details("DungeonSwamp", LevelProgressType.DungeonSwamp, Enemy(MobType.Bat, 15))));
 
         // The home town: the teleport out to the map, the weapon and scroll traders.
         EngineHost.AddScene("HomeScene", () =>
@@ -225,7 +231,10 @@ public static partial class Scenes
             Flag("Forest2", "Forest2", LevelFlag.FlagType.Swords, drag, MissionDetailsOf(LevelProgressType.Forest2)),
             Flag("Forest3", "Forest3", LevelFlag.FlagType.Skull, drag, MissionDetailsOf(LevelProgressType.Forest3))
         };
-        map.levelMasks = Array.ConvertAll(map.flags, flag => new Texture2D(4, 4));
+        // The fog's mask for each open level, as many as the game's missions (the map reads the mask of the saved
+        // level even past the flags that the example has).
+        map.levelMasks = new Texture2D[30];
+        for (int i = 0; i < map.levelMasks.Length; i++) map.levelMasks[i] = new Texture2D(4, 4);
         map.signs = new[]
         {
             Flag("Home", SpecialLocations.SCENE_HOME, LevelFlag.FlagType.Obelisk, drag, null),
@@ -254,6 +263,13 @@ public static partial class Scenes
         flag.flagType = type;
         flag.dragScript = drag;
         flag.missionDetails = details;
+        if (details == null)
+        {
+            // A special place's sign has no mission. (A destroyed object stands for the empty field, which the
+            // engine stand-in would fill with a placeholder.)
+            flag.missionDetails = new MissionDetails();
+            UnityEngine.Object.DestroyImmediate(flag.missionDetails);
+        }
         return flag;
     }
 
@@ -263,10 +279,11 @@ public static partial class Scenes
         return Details(level.ToString(), level, Enemy(MobType.Bat, (int)level + 1));
     }
 
-    static void Mission(LevelProgressType level)
+    /// <summary>A level of enemies: the game manager's spawner of bats, the teleport that opens when they are dead.</summary>
+    static T Level<T>(MissionDetails details) where T : BaseGameManager
     {
-        ArenaGameManager manager = GameScene<ArenaGameManager>();
-        manager.details = MissionDetailsOf(level);
+        T manager = GameScene<T>();
+        manager.details = details;
         manager.teleportPrefab = (GameObject)Resources.Load("FinishTeleport");
         manager.teleportTransform = new GameObject("TeleportPlace").transform;
         manager.teleportTransform.position = new Vector3(0, 0, -6);
@@ -279,6 +296,7 @@ public static partial class Scenes
         PathShower path = new GameObject("PathShower").AddComponent<PathShower>();
         path.arrow = Child(path.gameObject, "Arrow");
         new GameObject("WinMission").AddComponent<WinMission>();
+        return manager;
     }
 
     /// <summary>A wave of bats, that many at the spawner's point of that name, standing.</summary>

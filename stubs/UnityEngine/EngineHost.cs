@@ -370,7 +370,7 @@ namespace UnityEngine
             {
                 component.gameObject.components.Remove(component);
             }
-            else
+            else if (go != null)
             {
                 if (go.transform.parent != null)
                 {

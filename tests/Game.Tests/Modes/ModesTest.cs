@@ -79,6 +79,17 @@ namespace Game.Tests.Modes
             return recording.requests.Count(request => request.OperationCode == (byte)operation);
         }
 
+        /// <summary>The player's account as the game-server stand-in keeps it.</summary>
+        protected GameServer.Account ServerAccount
+        {
+            get
+            {
+                var accounts = (System.Collections.Generic.Dictionary<long, GameServer.Account>)typeof(GameServer.Server)
+                    .GetField("accounts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(server);
+                return accounts[AccountState.Id];
+            }
+        }
+
         protected static T Find<T>() where T : Object
         {
             return (T)Object.FindObjectOfType(typeof(T));
