@@ -47,6 +47,7 @@ public static partial class Scenes
         // A mission's level (the map's first missions): the enemies that its spawner brings, the teleport that
         // opens when they are dead, and the result popup; the cheat button that wins it.
         EngineHost.AddResource("Bat", () => EnemyPrefab<BatEnemy>("Bat"));
+        EngineHost.AddResource("BigBat", () => EnemyPrefab<BatEnemy>("BigBat"));
         EngineHost.AddResource("EnemyHealthBar", () =>
         {
             GameObject bar = new GameObject("EnemyHealthBar");
@@ -168,11 +169,13 @@ public static partial class Scenes
             }
         });
 
-        foreach (LevelProgressType level in new[] { LevelProgressType.Forest1, LevelProgressType.Forest2, LevelProgressType.Forest3 })
+        foreach (LevelProgressType level in new[] { LevelProgressType.Forest1, LevelProgressType.Forest2 })
         {
             LevelProgressType mission = level;
             EngineHost.AddScene(level.ToString(), () => Level<ArenaGameManager>(MissionDetailsOf(mission)));
         }
+        // The third forest mission: its bats come in waves.
+        EngineHost.AddScene("Forest3", () => Level<ArenaGameManager>(MissionDetailsOf(LevelProgressType.Forest3), ForestWaves()));
 
         // The dungeons, each a level played at the dungeon's own level, which the map's sign leads to.
         EngineHost.AddScene(SpecialLocations.SCENE_DUNGEON_DESERT,
@@ -279,19 +282,25 @@ public static partial class Scenes
         return Details(level.ToString(), level, Enemy(MobType.Bat, (int)level + 1));
     }
 
-    /// <summary>A level of enemies: the game manager's spawner of bats, the teleport that opens when they are dead.</summary>
-    static T Level<T>(MissionDetails details) where T : BaseGameManager
+    /// <summary>
+    /// A level of enemies: the game manager's spawner (by default two bats, one on each side), the teleport that
+    /// opens when they are dead.
+    /// </summary>
+    static T Level<T>(MissionDetails details, EnemySpawner spawner = null) where T : BaseGameManager
     {
         T manager = GameScene<T>();
         manager.details = details;
         manager.teleportPrefab = (GameObject)Resources.Load("FinishTeleport");
         manager.teleportTransform = new GameObject("TeleportPlace").transform;
         manager.teleportTransform.position = new Vector3(0, 0, -6);
-        EnemySpawner spawner = new GameObject("Spawner").AddComponent<EnemySpawner>();
-        spawner.transform.position = new Vector3(0, 0, 6);
-        Child(spawner.gameObject, "Left").transform.localPosition = new Vector3(-2, 0, 0);
-        Child(spawner.gameObject, "Right").transform.localPosition = new Vector3(2, 0, 0);
-        spawner.enemies = new[] { (GameObject)Resources.Load("Bat"), (GameObject)Resources.Load("Bat") };
+        if (spawner == null)
+        {
+            spawner = new GameObject("Spawner").AddComponent<EnemySpawner>();
+            spawner.transform.position = new Vector3(0, 0, 6);
+            Child(spawner.gameObject, "Left").transform.localPosition = new Vector3(-2, 0, 0);
+            Child(spawner.gameObject, "Right").transform.localPosition = new Vector3(2, 0, 0);
+            spawner.enemies = new[] { (GameObject)Resources.Load("Bat"), (GameObject)Resources.Load("Bat") };
+        }
         manager.enemySpawner = spawner;
         PathShower path = new GameObject("PathShower").AddComponent<PathShower>();
         path.arrow = Child(path.gameObject, "Arrow");
@@ -302,11 +311,45 @@ public static partial class Scenes
     /// <summary>A wave of bats, that many at the spawner's point of that name, standing.</summary>
     static Wave Wave(string point, int bats)
     {
+        return Wave(new[] { point }, Enemies("Bat", bats, 0));
+    }
+
+    /// <summary>A wave: its enemies, standing, at the spawner's points of those names in turn.</summary>
+    static Wave Wave(string[] points, params Wave.EnemyInfo[] enemies)
+    {
         Wave wave = new Wave();
-        wave.spawnPoints = new[] { point };
-        wave.enemiesInfo = new[] { new Wave.EnemyInfo { prefab = (GameObject)Resources.Load("Bat"), count = bats } };
+        wave.spawnPoints = points;
+        wave.enemiesInfo = enemies;
         wave.spawnType = SpawnType.WithoutJump;
         return wave;
+    }
+
+    /// <summary>That many of a wave's enemies of a prefab; those of a higher priority come first.</summary>
+    static Wave.EnemyInfo Enemies(string prefab, int count, int priority)
+    {
+        return new Wave.EnemyInfo { prefab = (GameObject)Resources.Load(prefab), count = count, priority = priority };
+    }
+
+    /// <summary>
+    /// The waves of the third forest mission. A young hero meets a big bat ahead of two small ones, at the den and
+    /// the thicket in turn, then two more in the thicket once those are dead (or half a minute on); an older hero,
+    /// four big bats at the den.
+    /// </summary>
+    static WaveEnemySpawner ForestWaves()
+    {
+        WaveEnemySpawner spawner = new GameObject("Spawner").AddComponent<WaveEnemySpawner>();
+        spawner.transform.position = new Vector3(0, 0, 6);
+        spawner.delaySpawn = 1;
+        Child(spawner.gameObject, "Den").transform.localPosition = new Vector3(-3, 0, 0);
+        Child(spawner.gameObject, "Thicket").transform.localPosition = new Vector3(3, 0, 0);
+        Wave first = Wave(new[] { "Den", "Thicket" }, Enemies("Bat", 2, 0), Enemies("BigBat", 1, 5));
+        first.waveRespawnTime = 30;
+        WavePreset young = Preset(first, Wave(new[] { "Thicket" }, Enemies("Bat", 2, 0)));
+        young.maxLevel = 4;
+        WavePreset older = Preset(Wave(new[] { "Den" }, Enemies("BigBat", 4, 0)));
+        older.minLevel = 5;
+        spawner.wavePresets = new[] { young, older };
+        return spawner;
     }
 
     static WavePreset Preset(params Wave[] waves)
