@@ -1,12 +1,6 @@
 using UnityEngine;
-using Data.Core;
-using UI.Buttons;
-using Data;
-using UI.Buttons.Arguments;
 using Epic.DataCommon;
 using Epic.DataCommon.Types;
-using Data.CommonProtocol;
-using UI.Buttons.Resources;
 
 public static class ConnectionErrorAlerts 
 {

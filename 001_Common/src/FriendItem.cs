@@ -53,7 +53,7 @@ public class FriendItem : MonoBehaviour
 	{
 		switch (relation)
 		{
-		case (byte)RelationType.FacebookFriend:
+		case (byte)RelationType.FbFriend:
 			bool shouldShowSocial = false;
 			// Puts the social block just right of the printed title width, so the title text must
 			// be set first.

@@ -245,7 +245,7 @@ public class FriendsManager
         }
 
         // Other relation types update the entry without showing an alert.
-        if (changingData.RelationType == (byte)RelationType.NotFriend)
+        if (changingData.RelationType == (byte)RelationType.Removed)
         {
             AlertManager.ShowAlert(
             Language.Get("Screens:Friends.RemoveFriend.Title"),

@@ -36,14 +36,18 @@ public static class Language
     }
 
     /// <summary>
-    /// Shows the game in another language from now on, on this device; the server is told with
-    /// CustomNetwork.RequestChangeLanguage.
+    /// Shows the game in another language from now on, on this device, and tells the server, which
+    /// writes to the player in it.
     /// </summary>
     public static void SwitchLanguage(LanguageCode languageCode)
     {
         Keys.SetInt(LanguageKey, (int)languageCode);
         texts = null;
         Load();
+        if (PhotonNetwork.connected)
+        {
+            CustomNetwork.RequestChangeLanguage(languageCode);
+        }
     }
 
     public static bool Has(string key)

@@ -18,12 +18,12 @@ public class UIHeroUnlockDetails : MonoBehaviour
 		
 		// Exactly one of the free and buy blocks is shown, decided by
 		// AccountState.MinDefaultHeroesLevel.
-		var canBeUnlockedForFree = heroType.CanBeUnlockedForFree(AccountState.MinDefaultHeroesLevel);
+		var canBeUnlockedForFree = HeroHelper.CanBeUnlockedForFree(heroType, AccountState.MinDefaultHeroesLevel);
 		blockFree.SetActive(canBeUnlockedForFree);
 		blockBuy.SetActive(!canBeUnlockedForFree);
 		if (canBeUnlockedForFree)
 			labelFreeUnlock.text = Language.GetFormatted("Screens:Hero.Unlock.Free", heroType.GameType()); 
 		else
-			labelCostUnlock.text = Language.GetFormatted("Screens:Hero.Price.Unlock", heroType.GetHeroPriceUnlock().ToPriceStr());
+			labelCostUnlock.text = Language.GetFormatted("Screens:Hero.Price.Unlock", HeroHelper.GetHeroPriceUnlock(heroType).ToPriceStr());
 	}
 }

@@ -6,7 +6,9 @@ using Xunit;
 namespace Game.Tests.Network
 {
     /// <summary>
-    /// A test in the program's main menu scene (the example's scene table), tapped as a player taps it.
+    /// A test in the program's main menu scene (the example's scene table), reached as the program reaches
+    /// it (the first scene, the intro with the objects it keeps, its button to the main menu) and tapped as
+    /// a player taps it.
     /// </summary>
     public abstract class MainMenuTest : NetworkTest
     {
@@ -24,7 +26,10 @@ namespace Game.Tests.Network
             }
             typeof(ChooseHeroMenu).GetField("initialConnectTried", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
             ChooseHeroMenu.userAuthStateType = UserAuthStateType.Normal;
-            EngineHost.Start("MainMenu");
+            EngineHost.Start(Scenes.First);
+            Assert.True(RunUntil(() => Application.loadedLevelName == "Intro"));
+            Tap("LoadScene.OnClick");
+            Assert.True(RunUntil(() => Application.loadedLevelName == "MainMenu"));
             menu = (ChooseHeroMenu)Object.FindObjectOfType(typeof(ChooseHeroMenu));
             Assert.True(RunUntil(() => menu.loginSection.activeSelf));
         }
