@@ -183,7 +183,7 @@ public static partial class Scenes
         EngineHost.AddScene(SpecialLocations.SCENE_DUNGEON_SWAMP,
             () => Level<LevelDungeonGameManager>(Details("DungeonSwamp", LevelProgressType.DungeonSwamp, Enemy(MobType.Bat, 15))));
 
-        // The home town: the teleport out to the map, the weapon and scroll traders.
+        // The home town: the teleport out to the map, the mage with the quests, the weapon and scroll traders.
         EngineHost.AddScene("HomeScene", () =>
         {
             HomeGameManager manager = GameScene<HomeGameManager>();
@@ -191,9 +191,10 @@ public static partial class Scenes
             manager.dialogBlockPrefab = (GameObject)Resources.Load("DialogBlock");
             HomeTeleportArrive arrive = manager.gameObject.AddComponent<HomeTeleportArrive>();
             arrive.dialogPrefab = manager.dialogBlockPrefab;
-            GameObject mage = new GameObject("Mage");
-            Model(mage);
-            arrive.mage = mage.AddComponent<MageController>();
+            // The mage gives the quests; the NPCs' signs tell of them.
+            NPC mage = Npc("Mage", NpcType.Mage, NPC.ScreenNames.Quests, new Vector3(0, 0, 6));
+            arrive.mage = mage.gameObject.AddComponent<MageController>();
+            manager.gameObject.AddComponent<NPCSignController>();
             // The teleport stands on the ground (layer 8), where a touch sends the hero.
             HomeTeleport teleport = new GameObject("Teleport").AddComponent<HomeTeleport>();
             teleport.gameObject.layer = 8;
@@ -210,6 +211,7 @@ public static partial class Scenes
             arrive.homeTutorial.gameObject.SetActive(false);
             manager.npcList = new[]
             {
+                mage,
                 Npc("WeaponTrader", NpcType.WeaponTrader, NPC.ScreenNames.WeaponShop, new Vector3(-4, 0, 4)),
                 Npc("ScrollTrader", NpcType.ScrollTrader, NPC.ScreenNames.AlchemyShop, new Vector3(4, 0, 4))
             };

@@ -13,6 +13,7 @@ public static partial class Scenes
 {
     public static void RegisterScreens()
     {
+        RegisterSocial();
         EngineHost.AddResource("Alerts/Text", () =>
         {
             AlertView view = Root<AlertView>("AlertView");
@@ -140,18 +141,6 @@ public static partial class Scenes
         EngineHost.AddResource("AbilityListScreen", () => Root<UIScreen>("AbilityListScreen").gameObject);
         EngineHost.AddResource("ChestItemsList", () => Root<UIScreen>("ChestItemsList").gameObject);
         EngineHost.AddResource("NPCScreen", () => Root<NPCScreenUI>("NPCScreen").gameObject);
-        // The quests: the player's quests in a list, under its one tab.
-        EngineHost.AddResource("QuestScreen", () =>
-        {
-            UIScreen screen = Root<UIScreen>("QuestScreen");
-            QuestList list = Child(screen.gameObject, "List").AddComponent<QuestList>();
-            list.grid = list.gameObject.AddComponent<UIGrid>();
-            list.questItemPrefab = Root<UILabel>("QuestItem").gameObject;
-            GameObject tab = Child(screen.gameObject, "TabAll");
-            tab.AddComponent<QuestFilterButton>().container = list;
-            Tab(tab, screen.gameObject).startsChecked = true;
-            return screen.gameObject;
-        });
         EngineHost.AddResource("TavernHolder", () =>
         {
             TavernScreen screen = Root<TavernScreen>("TavernHolder");
@@ -301,6 +290,7 @@ public static partial class Scenes
         hud.promotionButton.AddComponent<PromotionButton>();
         Child(hud.promotionButton, "Glow").AddComponent<BlinkButton>();
         hud.questsButton = Child(hud.gameObject, "Quests").AddComponent<BlinkButton>();
+        SocialHud(ui, hud);
         TipsList tips = Child(camera, "TutorialScroll").AddComponent<TipsList>();
         tips.scroll = tips.gameObject.AddComponent<TutorialScroll>();
         tips.scroll.tipsDelegate = tips;

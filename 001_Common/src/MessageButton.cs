@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The mailbox button: it shows how many messages are new, counted again when needUpdate is set.
+/// The mailbox button: it shows how many messages are new, counted again when needUpdate is set, and
+/// opens the mailbox.
 /// </summary>
 public class MessageButton : MonoBehaviour
 {
@@ -22,5 +23,13 @@ public class MessageButton : MonoBehaviour
             count += AccountState.LocalSettings.GetNewMessages(type);
         }
         counterLabel.text = count > 0 ? count.ToString() : string.Empty;
+    }
+
+    /// <summary>
+    /// Opens the mailbox at its categories.
+    /// </summary>
+    private void OnClick()
+    {
+        UIManager.AddUIObjectScaled(UIManager.Instance.personalMessagesPrefab, UIManager.Instance.gameObject);
     }
 }

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// A message's row in the mailbox: who or what it is about, its text and how long ago it came. A tap
-/// opens a news item or a game event, or the chat with a personal message's contact.
+/// A message's row in the mailbox: who or what it is about, its text and how long ago it came; its
+/// ReplyButton opens a news item or a game event, or the chat with a personal message's contact.
 /// </summary>
 public class MessageItem : MonoBehaviour
 {
@@ -11,6 +11,7 @@ public class MessageItem : MonoBehaviour
     public UILabel timeLabel;
 
     public PersonalMessagesUI messagesUI;
+    public ReplyButton replyButton;
 
     private BaseMessage message;
 
@@ -18,6 +19,8 @@ public class MessageItem : MonoBehaviour
     {
         this.message = message;
         this.messagesUI = messagesUI;
+        replyButton.messageUI = messagesUI;
+        replyButton.message = message;
         ChatMessage chat = message as ChatMessage;
         titleLabel.text = chat != null ? chat.ContactName : message is EventMessage ? ((EventMessage)message).Subject : message.subject;
         textLabel.text = message.text;
@@ -27,18 +30,5 @@ public class MessageItem : MonoBehaviour
     public void UpdateTimeLabel()
     {
         timeLabel.text = message.TimeAgoText();
-    }
-
-    private void OnClick()
-    {
-        ChatMessage chat = message as ChatMessage;
-        if (chat != null)
-        {
-            messagesUI.ChatWith(chat.ContactId, chat.ContactName);
-        }
-        else
-        {
-            messagesUI.ShowDetails(message);
-        }
     }
 }

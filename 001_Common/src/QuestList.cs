@@ -1,10 +1,11 @@
+using System.Collections.Generic;
 using Epic.Data.Common.QuestModel;
 using Epic.DataCommon.Types;
 using UnityEngine;
 
 /// <summary>
-/// The quest screen's list: a row for each of the player's quests (the server's, then the local ones),
-/// its label holding the quest's name and objective.
+/// The quest screen's list: a row for each of the player's quests, its label holding the quest's name
+/// and objective; a tap on it shows the quest (QuestListItem).
 /// </summary>
 public class QuestList : MonoBehaviour
 {
@@ -20,10 +21,14 @@ public class QuestList : MonoBehaviour
         {
             Destroy(row.gameObject);
         }
-        foreach (BaseQuest quest in AccountState.Quests)
+        // The quest the map follows first, then by status (BaseQuest's order).
+        List<BaseQuest> quests = new List<BaseQuest>(AccountState.Quests);
+        quests.Sort();
+        foreach (BaseQuest quest in quests)
         {
             GameObject row = NGUITools.AddChild(grid.gameObject, questItemPrefab);
             row.GetComponentInChildren<UILabel>().text = quest.Name + "\n" + quest.Objective;
+            row.GetComponent<QuestListItem>().quest = quest;
         }
         grid.Reposition();
     }

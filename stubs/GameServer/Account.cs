@@ -17,6 +17,20 @@ namespace GameServer
         public List<Dictionary<byte, object>> Inventory = new List<Dictionary<byte, object>>();
     }
 
+    /// <summary>
+    /// A game event that the server runs: it makes none, so the host or a test adds them. Its standings
+    /// are the accounts' counts in the rating of its kind; each player in them takes the reward once.
+    /// </summary>
+    public class GameEvent
+    {
+        public long Id;
+        public GameEventType Type;
+        /// <summary>Its start and end, in the game's seconds (Util.Now).</summary>
+        public int Created;
+        public int Finished;
+        public readonly List<long> Rewarded = new List<long>();
+    }
+
     public class Account
     {
         public long Id;

@@ -3,10 +3,12 @@
 // operations). Each reads the request with the game's shared request class and builds its reply with the
 // shared response class, plus the keys that the client's older readers take instead (noted where they are).
 // What the server would decide by game rules (loot, prices, quests, events, the data tables of a storage
-// sync) it does not make up: those lists are empty and nothing is charged.
+// sync) it does not make up: those lists are empty and nothing is charged. It pays a quest's reward by the
+// game's own quest rules, and runs the game events that it is given, their rewards by the game's event rules.
 using System;
 using System.Collections.Generic;
 using Common.Operations.RequestAndResponse;
+using Epic.Data.Common.QuestModel;
 using Epic.DataCommon.Helpers;
 using Epic.DataCommon.Types;
 using ExitGames.Client.Photon;
@@ -35,6 +37,9 @@ namespace GameServer
         const int MaxMessageLength = 1024;
         /// <summary>The server holds no data tables, so the storage it syncs is empty, at version 0.</summary>
         const int StorageVersion = 0;
+
+        /// <summary>The game events that the server runs (GameEvent): none, unless they are added.</summary>
+        public readonly List<GameEvent> GameEvents = new List<GameEvent>();
 
         void AnswerGameOperation(Session session, OperationRequest request, OperationResponse response)
         {
@@ -221,6 +226,10 @@ namespace GameServer
                             : localQuest.LocalQuestStatus == LocalQuestStatus.Refuse ? account.LocalQuests & ~bit : account.LocalQuests;
                     }
                     Put(response, new ChangeLocalQuestResponse(account.LocalQuests, null));
+                    if (localQuest.LocalQuestStatus == LocalQuestStatus.Reward)
+                    {
+                        PayReward(account, LocalQuest.GetReward((LocalQuests)localQuest.Id), response);
+                    }
                     break;
                 case CustomOperationCode.TalkNpc:
                     Read<TalkNpcRequest>(p);
@@ -304,8 +313,7 @@ namespace GameServer
                     AccountHero shown = profile.Leader;
                     byte relationType;
                     account.Relations.TryGetValue(userId, out relationType);
-                    int maxLevel = 1;
-                    profile.Heroes.ForEach(hero => maxLevel = Math.Max(maxLevel, ExpHelper.Calc(hero.Exp).level));
+                    int maxLevel = MaxLevel(profile);
                     Put(response, new Common.Operations.RequestAndResponse.HeroProfileResponse(profile.Id, shown.Id, shown.Exp, (byte)shown.Type,
                         profile.PartyName, shown.Skills, shown.Inventory, relationType, IsOnline(profile), profile.LevelProgress, maxLevel,
                         profile.Reputation, profile.Ratings[(int)RatingType.BossKillers], profile.Ratings[(int)RatingType.MobKillers],
@@ -360,14 +368,42 @@ namespace GameServer
                     Read<GameEventListRequest>(p);
                     GameEventListResponse events = new GameEventListResponse();
                     events.News = new string[0];
-                    events.GameEvents = new List<Dictionary<byte, object>>();
+                    events.GameEvents = GameEvents.ConvertAll(gameEvent => new Dictionary<byte, object>
+                    {
+                        { (byte)PX.GameEventID, gameEvent.Id }, { (byte)PX.GameEventType, (byte)gameEvent.Type },
+                        { (byte)PX.GameEventBirthday, gameEvent.Created }, { (byte)PX.GameEventExpire, gameEvent.Finished }
+                    });
                     Put(response, events);
                     break;
                 case CustomOperationCode.GameEventInfoList:
+                    GameEvent shownEvent = GameEvents.Find(gameEvent => gameEvent.Id == Read<GameEventInfoListRequest>(p).GameEventId);
+                    if (shownEvent == null)
+                    {
+                        Fail(response, (short)CustomErrorCode.GameEventInfoListFailed, "No such game event.");
+                        break;
+                    }
+                    List<Dictionary<byte, object>> standings = Standings(shownEvent);
+                    Put(response, new GameEventInfoListResponse(standings, shownEvent.Rewarded.Contains(account.Id)));
+                    response.Parameters[ListKey] = standings;
+                    break;
                 case CustomOperationCode.GameEventReward:
-                    long eventId = Read<GameEventRewardRequest>(p).GameEventId;
-                    Fail(response, (short)(request.OperationCode == (byte)CustomOperationCode.GameEventReward ? CustomErrorCode.GameEventRewardFailed : CustomErrorCode.GameEventInfoListFailed),
-                        "No game event " + eventId + ".");
+                    GameEvent rewardedEvent = GameEvents.Find(gameEvent => gameEvent.Id == Read<GameEventRewardRequest>(p).GameEventId);
+                    Dictionary<byte, object> standing = rewardedEvent == null || rewardedEvent.Rewarded.Contains(account.Id) || rewardedEvent.Finished >= Util.Now ? null
+                        : Standings(rewardedEvent).Find(record => (long)record[(byte)PX.UserID] == account.Id);
+                    if (standing == null)
+                    {
+                        Fail(response, (short)CustomErrorCode.GameEventRewardFailed, "No reward of this game event, or taken.");
+                        break;
+                    }
+                    Funds eventFunds;
+                    int reputation;
+                    Epic.DataCommon.Helpers.GameEventHelpers.HelperLibrary.GetInstance(rewardedEvent.Type).Reward(
+                        (int)standing[(byte)PX.GameEvent0Position], (int)standing[(byte)PX.GameEvent0Value], out eventFunds, out reputation);
+                    rewardedEvent.Rewarded.Add(account.Id);
+                    account.Gold += eventFunds.Gold;
+                    account.Crystal += eventFunds.Crystal;
+                    account.Reputation += reputation;
+                    PutFunds(response, account);
                     break;
                 case CustomOperationCode.ConnectAuth:
                     ConnectRequest connect = Read<ConnectRequest>(p);
@@ -562,7 +598,10 @@ namespace GameServer
             account.DungeonInfo = Parser.ByteParser.ToByteArray(layout, values.ToArray());
         }
 
-        /// <summary>The server makes no quests, so only those an account holds can be accepted, cancelled or completed.</summary>
+        /// <summary>
+        /// The server makes no quests, so only those an account holds can be accepted, cancelled (back to their
+        /// start) or completed, which pays the reward.
+        /// </summary>
         static void AnswerQuest(Account account, CustomOperationCode code, Dictionary<byte, object> p, OperationResponse response)
         {
             long questId = code == CustomOperationCode.AcceptQuest ? Read<AcceptQuestRequest>(p).QuestId
@@ -575,16 +614,42 @@ namespace GameServer
                 Fail(response, (short)error, "No quest " + questId + ".");
                 return;
             }
-            if (code != CustomOperationCode.AcceptQuest)
+            if (code != CustomOperationCode.CompleteQuest)
+            {
+                quest[(byte)PX.QuestList] = code == CustomOperationCode.AcceptQuest ? BaseQuest.AvailableTimeAccepted : BaseQuest.AvailableTimeAvailable;
+            }
+            else
             {
                 account.Quests.Remove(quest);
-            }
-            if (code == CustomOperationCode.CompleteQuest)
-            {
                 CompleteQuestResponse completed = new CompleteQuestResponse();
                 completed.Items = new List<Dictionary<byte, object>>();
                 Put(response, completed);
+                PayReward(account, BaseQuest.Create(QuestResponseData.Deserialize(quest)).GetReward(), response);
             }
+        }
+
+        /// <summary>A quest's reward in funds, by the game's own quest rules; the client adds its items itself.</summary>
+        static void PayReward(Account account, List<QuestRewardItem> reward, OperationResponse response)
+        {
+            foreach (QuestRewardItem item in reward)
+            {
+                switch (item.type)
+                {
+                    case QuestRewardType.Gold:
+                        account.Gold += item.data;
+                        break;
+                    case QuestRewardType.Crystal:
+                        account.Crystal += item.data;
+                        break;
+                    case QuestRewardType.Teeth:
+                        account.Teeth += item.data;
+                        break;
+                    case QuestRewardType.Reputation:
+                        account.Reputation += item.data;
+                        break;
+                }
+            }
+            PutFunds(response, account);
         }
 
         /// <summary>Hands the message to the receiver's sessions, unless the receiver blocks the sender.</summary>
@@ -634,6 +699,29 @@ namespace GameServer
                 }
             }
             return friends;
+        }
+
+        /// <summary>
+        /// A game event's standings: the accounts that count in the rating of its kind, the highest first,
+        /// with their places and best hero's level.
+        /// </summary>
+        List<Dictionary<byte, object>> Standings(GameEvent gameEvent)
+        {
+            byte ratingType = (byte)Array.Find((RatingType[])Enum.GetValues(typeof(RatingType)), type => Common.Types.EnumTypes.GeGameEventType(type) == gameEvent.Type);
+            List<Account> rated = Rated(ratingType).FindAll(player => RatingValue(player, ratingType) > 0);
+            return rated.ConvertAll(player => new Dictionary<byte, object>
+            {
+                { (byte)PX.GameEventID, gameEvent.Id }, { (byte)PX.UserID, player.Id }, { (byte)PX.PartyName, player.PartyName },
+                { (byte)PX.Level, MaxLevel(player) },
+                { (byte)PX.GameEvent0Position, rated.IndexOf(player) + 1 }, { (byte)PX.GameEvent0Value, RatingValue(player, ratingType) }
+            });
+        }
+
+        static int MaxLevel(Account account)
+        {
+            int maxLevel = 1;
+            account.Heroes.ForEach(hero => maxLevel = Math.Max(maxLevel, ExpHelper.Calc(hero.Exp).level));
+            return maxLevel;
         }
 
         /// <summary>Every account, the highest first in that rating.</summary>

@@ -68,10 +68,18 @@ namespace Epic.Data.Common.QuestModel
         }
 
         /// <summary>
-        /// Tells the server that the quest is done; its reply brings the player's quest bits, and the
-        /// handler gets it.
+        /// Tells the server that the quest is done.
         /// </summary>
         public static void Complete(int localId, OperationHandler handler)
+        {
+            Change(localId, LocalQuestStatus.Complet, handler);
+        }
+
+        /// <summary>
+        /// Tells the server the quest's new status; its reply brings the player's quest bits, and the
+        /// handler gets it.
+        /// </summary>
+        public static void Change(int localId, LocalQuestStatus status, OperationHandler handler)
         {
             OperationHandler onReply = null;
             onReply = (response) =>
@@ -84,7 +92,7 @@ namespace Epic.Data.Common.QuestModel
                 handler(response);
             };
             CustomNetwork.onQuestLocalHandler += onReply;
-            CustomNetwork.RequestLocalQuest(localId, LocalQuestStatus.Complet);
+            CustomNetwork.RequestLocalQuest(localId, status);
         }
 
         private static bool Is(LocalQuestStatus status, int localId)
