@@ -96,6 +96,20 @@ namespace GameServer
                         Fail(response, (short)CustomErrorCode.UnlockHeroFailed, heroType + " is unlocked already.");
                         break;
                     }
+                    // The hero's price (HeroHelper), which the mage waives once every starting hero has reached level 20.
+                    Funds price = HeroHelper.GetHeroPriceUnlock(heroType);
+                    if (heroType == HeroType.Mage && account.Heroes.TrueForAll(hero => !HeroHelper.DefaultTypes.Contains(hero.Type) || ExpHelper.Calc(hero.Exp).level >= 20))
+                    {
+                        price = new Funds(0, 0, 0);
+                    }
+                    if (price.Gold > account.Gold || price.Crystal > account.Crystal || price.Teeth > account.Teeth)
+                    {
+                        Fail(response, (short)CustomErrorCode.UnlockHeroFailed, "Not enough funds to unlock " + heroType + ".");
+                        break;
+                    }
+                    account.Gold -= price.Gold;
+                    account.Crystal -= price.Crystal;
+                    account.Teeth -= price.Teeth;
                     AccountHero unlocked = new AccountHero();
                     unlocked.Id = ++lastId;
                     unlocked.Type = heroType;
@@ -103,6 +117,7 @@ namespace GameServer
                     account.Heroes.Add(unlocked);
                     Put(response, new UnlockHeroResponse(account.HeroRecords(), account.Items));
                     PutHeroes(response, account);
+                    PutFunds(response, account);
                     break;
                 case CustomOperationCode.BuyItem:
                     item = Account.ItemRecord(++lastId, Read<BuyItemRequest>(p).TypeId, 0, 1);

@@ -116,12 +116,14 @@ namespace Game.Tests.Network
             Tap("ChooseHeroMenu.OnChangeClick");
             Tap("Mage/UIHeroBlock.OnClick");
             Assert.True(AccountState.HeroIsLocked(HeroType.Mage));
+            int crystals = AccountState.Funds.Crystal;
 
             Tap("SelectHeroSection.OnUnlock");
             Tap("DelegateButton.OnClick");
 
             Assert.False(AccountState.HeroIsLocked(HeroType.Mage));
             Assert.Equal(4, AccountState.GetMyHeroes().Count);
+            Assert.Equal(crystals - 100, AccountState.Funds.Crystal);
         }
 
         [Fact]
