@@ -4,6 +4,7 @@
 // code looks for in it and the inspector values that it reads; what it leaves empty gets a blank
 // placeholder from the engine stand-in.
 using System;
+using System.Collections.Generic;
 using Epic.DataCommon.Types;
 using UnityEngine;
 
@@ -23,6 +24,10 @@ public static partial class Scenes
         {
             DialogPanel panel = Root<DialogPanel>("DialogPanel");
             panel.tween = panel.gameObject.AddComponent<TweenScale>();
+            // No NPC's sign until one links itself (a destroyed object stands for the empty field, which the
+            // engine stand-in would fill with a placeholder).
+            panel.signPanel = Child(panel.gameObject, "NoSign").AddComponent<NPCSignPanel>();
+            UnityEngine.Object.DestroyImmediate(panel.signPanel.gameObject);
             return panel.gameObject;
         });
         EngineHost.AddResource("DialogBlock", () => Root<DialogBlock>("DialogBlock").gameObject);
@@ -183,6 +188,12 @@ public static partial class Scenes
         EngineHost.AddScene(SpecialLocations.SCENE_DUNGEON_SWAMP,
             () => Level<LevelDungeonGameManager>(Details("DungeonSwamp", LevelProgressType.DungeonSwamp, Enemy(MobType.Bat, 15))));
 
+        // The intro fight: its boss and the effects of its story.
+        EngineHost.AddResource("TutorialBoss", () => EnemyPrefab<TutorialBoss>("TutorialBoss"));
+        EngineHost.AddResource("TeleportEffect", () => Root<ParticleSystem>("TeleportEffect").gameObject);
+        EngineHost.AddResource("DeathBlood", () => Root<ParticleSystem>("DeathBlood").gameObject);
+        EngineHost.AddScene("Tutorial", TutorialScene);
+
         // The home town: the teleport out to the map, the mage with the quests, the weapon and scroll traders.
         EngineHost.AddScene("HomeScene", () =>
         {
@@ -216,6 +227,135 @@ public static partial class Scenes
                 Npc("ScrollTrader", NpcType.ScrollTrader, NPC.ScreenNames.AlchemyShop, new Vector3(4, 0, 4))
             };
         });
+    }
+
+    /// <summary>
+    /// The intro fight, played before the main menu: the axeman, by a dying man, takes up his axe; he walks to the
+    /// swordsman, who fights the bats at his side with him; the archer joins them; the party falls to the boss, and
+    /// the mage raises it and sends it on to the main menu. A PlayMaker machine on the tutorial's script tells the
+    /// story, a state a step, each sending the next when it is done.
+    /// </summary>
+    static void TutorialScene()
+    {
+        TutorialGameManager manager = GameScene<TutorialGameManager>();
+        manager.details = Details("Tutorial", LevelProgressType.InvalidProgress);
+        manager.enemySpawner = new GameObject("NoSpawner").AddComponent<EnemySpawner>();
+        GameObject story = new GameObject("Tutorial");
+        TutorialScript tutorial = story.AddComponent<TutorialScript>();
+        manager.tutorial = tutorial;
+        tutorial.dialogLibrary = story.AddComponent<DialogLibrary>();
+        tutorial.dialogBlockPrefab = (GameObject)Resources.Load("DialogBlock");
+        tutorial.teleportEffectPrefab = Effect("TeleportEffect");
+        tutorial.deathBloodParticlesPrefab = Effect("DeathBlood");
+        tutorial.deadman = Place("Deadman", 2, 0, 2);
+        tutorial.mage = Place("Mage", 0, 0, 20);
+        Child(tutorial.mage, "DialogPosition").transform.localPosition = new Vector3(0, 2, 0);
+        tutorial.swordsmanPosition = Place("SwordsmanPlace", 0, 0, 10).transform;
+        tutorial.archerPosition = Place("ArcherPlace", 3, 0, 16).transform;
+        tutorial.bossTarget = Place("BossTarget", 0, 0, 22);
+        tutorial.axemanAttackBossPosition = Place("AxemanAttack", -1, 0, 20).transform;
+        tutorial.swordsmanAttackBossPosition = Place("SwordsmanAttack", 1, 0, 20).transform;
+        tutorial.archerAttackBossPosition = Place("ArcherAttack", 0, 0, 17).transform;
+        // The bats by the swordsman, and the boss, there from the start; the boss at once, as the script's dialogs
+        // need it.
+        tutorial.enemySpawnerFirst = Spawner("FirstSpawner", new Vector3(-3, 0, 4));
+        tutorial.enemySpawnerBuddy1 = Spawner("Buddy1Spawner", new Vector3(0, 0, 12), "Bat", "Bat");
+        tutorial.enemySpawnerBuddy2 = Spawner("Buddy2Spawner", new Vector3(3, 0, 14));
+        tutorial.enemySpawnerLast = Spawner("LastSpawner", new Vector3(0, 0, 18));
+        tutorial.enemySpawnerBoss = Spawner("BossSpawner", new Vector3(0, 0, 24), "TutorialBoss");
+        tutorial.enemySpawnerBoss.birthTime = 0;
+        tutorial.enemySpawnerOthers = Spawner("OthersSpawner", new Vector3(0, 0, 26));
+        GameObject swordsmanArea = Place("SwordsmanArea", 0, 0, 9);
+        BoxCollider area = swordsmanArea.AddComponent<BoxCollider>();
+        area.isTrigger = true;
+        area.size = new Vector3(6, 2, 4);
+
+        PlayMakerFSM fsm = story.AddComponent<PlayMakerFSM>();
+        fsm.enabled = false;
+        tutorial.playMakerFSM = fsm;
+        HutongGames.PlayMaker.FsmOwnerDefault script = new HutongGames.PlayMaker.FsmOwnerDefault();
+        HutongGames.PlayMaker.FsmOwnerDefault heroArea = new HutongGames.PlayMaker.FsmOwnerDefault();
+        heroArea.gameObject = new HutongGames.PlayMaker.FsmGameObject { Value = swordsmanArea };
+        Story(fsm.Fsm,
+            Step("Deadman", Say(script, "deadman")),
+            Step("TakeWeapon", Call(script, "TakeWeapon")),
+            Step("BeforeSwordsman", Say(script, "before_swordsman.part1")),
+            Step("BeforeSwordsman2", Say(script, "before_swordsman.part2")),
+            Step("ToSwordsman", new HutongGames.PlayMaker.Actions.TriggerTest
+            {
+                triggerTester = heroArea,
+                target = fsm.FsmVariables.GetFsmGameObject("HeroGO")
+            }),
+            Step("Swordsman", Say(script, "swordsman")),
+            Step("AddSwordsman", Call(script, "AddSwordsman"), Call(script, "ShowHealthButton"), Call(script, "ShowHPTutorialArrow")),
+            Step("SwordsmanHealed", Say(script, "swordsman_healed")),
+            Step("Buddy1Fight", new HutongGames.PlayMaker.Actions.PropertyTest { gameObject = script, propertyName = "Buddy1EnemiesDead" }),
+            Step("Archer", Say(script, "archer")),
+            Step("AddArcher", Call(script, "AddArcher")),
+            Step("Boss1", Say(script, "boss.part1")),
+            Step("Boss2", Say(script, "boss.part2")),
+            Step("Boss3", Say(script, "boss.part3")),
+            Step("BossFight", Call(script, "MakePartyAttackBoss"),
+                new HutongGames.PlayMaker.Actions.PropertyTest { gameObject = script, propertyName = "PartyDead" }),
+            Step("Death", Call(script, "PlayDeathAnimation"), Call(script, "SaveTutorialProgress"),
+                new HutongGames.PlayMaker.Actions.Wait { time = 1.5f }),
+            Step("Mage1", Call(script, "MageTeleportAnimation"), Say(script, "mage.part1")),
+            Step("Resurrect", Call(script, "ResurrectParty")),
+            Step("Mage2", Say(script, "mage.part2")),
+            Step("Leave", Call(script, "PartyTeleportAnimation"), new HutongGames.PlayMaker.Actions.Wait { time = 1 }),
+            Step("Exit", Call(script, "ExitScene")));
+    }
+
+    /// <summary>A state of a story: its name and actions.</summary>
+    static KeyValuePair<string, HutongGames.PlayMaker.FsmStateAction[]> Step(string name, params HutongGames.PlayMaker.FsmStateAction[] actions)
+    {
+        return new KeyValuePair<string, HutongGames.PlayMaker.FsmStateAction[]>(name, actions);
+    }
+
+    /// <summary>A machine whose states follow one another, each entered when the one before it is done.</summary>
+    static void Story(HutongGames.PlayMaker.Fsm fsm, params KeyValuePair<string, HutongGames.PlayMaker.FsmStateAction[]>[] steps)
+    {
+        for (int i = 0; i < steps.Length; i++)
+        {
+            HutongGames.PlayMaker.FsmState state = fsm.AddState(steps[i].Key, steps[i].Value);
+            if (i + 1 < steps.Length)
+            {
+                state.AddTransition(HutongGames.PlayMaker.Fsm.Finished, steps[i + 1].Key);
+            }
+        }
+    }
+
+    static HutongGames.PlayMaker.FsmStateAction Say(HutongGames.PlayMaker.FsmOwnerDefault library, string key)
+    {
+        return new HutongGames.PlayMaker.Actions.ShowDialog { dialogLibrary = library, libraryKey = key };
+    }
+
+    static HutongGames.PlayMaker.FsmStateAction Call(HutongGames.PlayMaker.FsmOwnerDefault target, string method)
+    {
+        return new HutongGames.PlayMaker.Actions.SendMessage { gameObject = target, functionName = method };
+    }
+
+    /// <summary>A marked place of a scene.</summary>
+    static GameObject Place(string name, float x, float y, float z)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.position = new Vector3(x, y, z);
+        return go;
+    }
+
+    /// <summary>A spawner at that place, of those enemies' prefabs.</summary>
+    static EnemySpawner Spawner(string name, Vector3 position, params string[] enemies)
+    {
+        EnemySpawner spawner = new GameObject(name).AddComponent<EnemySpawner>();
+        spawner.transform.position = position;
+        spawner.enemies = Array.ConvertAll(enemies, enemy => (GameObject)Resources.Load(enemy));
+        return spawner;
+    }
+
+    /// <summary>A particle effect's prefab, of that name.</summary>
+    static GameObject Effect(string name)
+    {
+        return (GameObject)Resources.Load(name);
     }
 
     /// <summary>
@@ -487,7 +627,7 @@ public static partial class Scenes
     static GameObject Mark(string name)
     {
         GameObject mark = new GameObject(name);
-        Child(mark, "Model").AddComponent<Animation>().clip = new AnimationClip();
+        Child(mark, "Model").AddComponent<Animation>().clip = new AnimationClip { name = "Show" };
         return mark;
     }
 

@@ -281,6 +281,7 @@ public static partial class Scenes
         hud.bagButton.bagItemPrefab = (GameObject)Resources.Load("UI/BagItem");
         hud.heathButtonCooldown = Child(hud.gameObject, "HealthPotion").AddComponent<CoolDownButton>();
         hud.heathButtonCooldown.notificationName = "OnRestoreHealth";
+        hud.heathButtonCooldown.gameObject.AddComponent<BoxCollider>();
         hud.manaButtonCooldown = Child(hud.gameObject, "ManaPotion").AddComponent<CoolDownButton>();
         hud.manaButtonCooldown.notificationName = "OnRestoreMana";
         hud.pauseButton = Child(hud.gameObject, "Pause");

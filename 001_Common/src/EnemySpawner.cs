@@ -74,10 +74,14 @@ public class EnemySpawner : MonoBehaviour
         return details == null ? enemy.level : details.GetLevel(enemy.mobType);
     }
 
+    /// <summary>The enemy stands in its birth effect once that has played; a spawner without one brings it at once.</summary>
     protected IEnumerator InstantiateEnemy(GameObject prefab, Transform point, GameObject birthPlace)
     {
         BirthEffect.PlayEffect(birthPlace.transform.position);
-        yield return new WaitForSeconds(birthTime);
+        if (birthTime > 0)
+        {
+            yield return new WaitForSeconds(birthTime);
+        }
         CreateEnemy(prefab, point);
     }
 

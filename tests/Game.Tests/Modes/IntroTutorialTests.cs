@@ -1,0 +1,66 @@
+using System.Collections.Generic;
+using Epic.DataCommon.Types;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests.Modes
+{
+    /// <summary>
+    /// P30: the intro fight, its story told by the PlayMaker machine on TutorialScript, to the main menu.
+    /// </summary>
+    public class IntroTutorialTests : ModesTest
+    {
+        private static void Kill(BaseUnit unit)
+        {
+            unit.ApplyDamage(1e6f, Vector3.zero, 0, null);
+        }
+
+        [Fact]
+        public void TheIntroFightTellsItsStoryAStepAtATimeAndEndsInTheMainMenu()
+        {
+            SceneLoader.LoadScene("Tutorial");
+            Assert.True(RunUntil(() => Application.loadedLevelName == "Tutorial" && Hero.instance != null, 20));
+            PlayMakerFSM fsm = Find<PlayMakerFSM>();
+            Assert.Equal(HeroType.AxeMan, Hero.Unit.GetHeroType());
+            Assert.Equal(1, (int)AccountState.HealthPotions);
+
+            // The player reads each phrase and taps on; walks to the swordsman; fights the bats at his side; the
+            // party then falls to the boss.
+            List<string> states = new List<string>();
+            int partySize = 0;
+            for (int i = 0; i < 600 && Application.loadedLevelName == "Tutorial"; i++)
+            {
+                string state = fsm.Fsm.ActiveState == null ? null : fsm.Fsm.ActiveState.Name;
+                if (state != null && (states.Count == 0 || states[states.Count - 1] != state))
+                {
+                    states.Add(state);
+                }
+                switch (state)
+                {
+                    case "ToSwordsman":
+                        Hero.Unit.ForcePosition(GameObject.Find("SwordsmanArea").transform.position);
+                        break;
+                    case "Buddy1Fight":
+                        partySize = new List<BaseCharacter>(Hero.Characters).Count;
+                        BaseUnit.all.FindAll(unit => unit is BatEnemy && !unit.IsDead).ForEach(Kill);
+                        break;
+                    case "BossFight":
+                        Assert.Equal(HeroType.Archer, Hero.Unit.GetHeroType());
+                        Assert.Equal(3, new List<BaseCharacter>(Hero.Characters).Count);
+                        new List<BaseCharacter>(Hero.Characters).ForEach(character => Kill(character.unit));
+                        break;
+                }
+                EngineHost.Touch(fsm.gameObject);
+                EngineHost.RunFor(0.5f);
+            }
+
+            Assert.Equal(new[] { "Deadman", "ToSwordsman", "Swordsman", "Buddy1Fight", "Archer", "BossFight", "Mage1", "Mage2" },
+                states.FindAll(state => state == "Deadman" || state == "ToSwordsman" || state == "Swordsman" || state == "Buddy1Fight"
+                    || state == "Archer" || state == "BossFight" || state == "Mage1" || state == "Mage2"));
+            // The swordsman led the party of two against the bats.
+            Assert.Equal(2, partySize);
+            Assert.True(RunUntil(() => Application.loadedLevelName == "MainMenu", 20));
+            Assert.True(AccountState.Progress.Tutorial);
+        }
+    }
+}
