@@ -1,4 +1,5 @@
 using Epic.DataCommon;
+using Epic.DataCommon.Helpers;
 using Epic.DataCommon.Types;
 using ExitGames.Client.Photon;
 using UnityEngine;
@@ -18,6 +19,7 @@ namespace Game.Tests.Network
             CustomNetwork.RequestCheat(1000, 4);
             CustomNetwork.RequestFinishTowerLevel(6, 30f, true);
             CustomNetwork.RequestUnlockTheDungeon(DungeonType.Desert);
+            CustomNetwork.RequestFinishDungeonLevel((byte)DungeonType.Desert, 0, 0, 0, true);
             EngineHost.RunFor(1);
             Tap("ChooseHeroMenu.OnLogoutClick");
             Assert.Null(AccountState.CurrentHero);
@@ -31,6 +33,7 @@ namespace Game.Tests.Network
             Assert.Equal(HeroType.AxeMan, AccountState.CurrentHero.Type);
             Assert.Equal(1000, AccountState.CurrentHero.Exp);
             Assert.Equal(6, InfinityTowerGameManager.maxFloor);
+            Assert.Equal(2, LevelDungeonGameManager.Progress[DungeonLevelHelper.DungeonTypes.IndexOf(DungeonType.Desert)].LevelNumber);
             Assert.Empty(PromotionManager.oneTimePromoBought);
             Assert.Empty(AccountState.serverQuests);
         }
