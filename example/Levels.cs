@@ -194,7 +194,8 @@ public static partial class Scenes
         EngineHost.AddResource("DeathBlood", () => Root<ParticleSystem>("DeathBlood").gameObject);
         EngineHost.AddScene("Tutorial", TutorialScene);
 
-        // The home town: the teleport out to the map, the mage with the quests, the weapon and scroll traders.
+        // The home town: the teleport out to the map, the mage with the quests, the weapon and scroll traders, the
+        // weaponsmith; the home and craft tutorials.
         EngineHost.AddScene("HomeScene", () =>
         {
             HomeGameManager manager = GameScene<HomeGameManager>();
@@ -220,11 +221,18 @@ public static partial class Scenes
             arrive.homeTutorial.gui = arrive.homeTutorial.gameObject.AddComponent<HomeTutorialGUI>();
             arrive.homeTutorial.teleport = teleport.transform;
             arrive.homeTutorial.gameObject.SetActive(false);
+            Path();
+            // The weaponsmith crafts; the first time, his tutorial shows how.
+            NPC smith = Npc("WeaponSmith", NpcType.WeaponUpgrade, NPC.ScreenNames.NPCScreen, new Vector3(-4, 0, 8));
+            CraftTutorialScript craftTutorial = Child(manager.gameObject, "CraftTutorial").AddComponent<CraftTutorialScript>();
+            craftTutorial.gui = craftTutorial.gameObject.AddComponent<CraftTutorialGUI>();
+            craftTutorial.weaponSmith = smith;
             manager.npcList = new[]
             {
                 mage,
                 Npc("WeaponTrader", NpcType.WeaponTrader, NPC.ScreenNames.WeaponShop, new Vector3(-4, 0, 4)),
-                Npc("ScrollTrader", NpcType.ScrollTrader, NPC.ScreenNames.AlchemyShop, new Vector3(4, 0, 4))
+                Npc("ScrollTrader", NpcType.ScrollTrader, NPC.ScreenNames.AlchemyShop, new Vector3(4, 0, 4)),
+                smith
             };
         });
     }
@@ -444,10 +452,16 @@ public static partial class Scenes
             spawner.enemies = new[] { (GameObject)Resources.Load("Bat"), (GameObject)Resources.Load("Bat") };
         }
         manager.enemySpawner = spawner;
-        PathShower path = new GameObject("PathShower").AddComponent<PathShower>();
-        path.arrow = Child(path.gameObject, "Arrow");
+        Path();
         new GameObject("WinMission").AddComponent<WinMission>();
         return manager;
+    }
+
+    /// <summary>The arrow at the hero's feet that shows the way.</summary>
+    static void Path()
+    {
+        PathShower path = new GameObject("PathShower").AddComponent<PathShower>();
+        path.arrow = Child(path.gameObject, "Arrow");
     }
 
     /// <summary>A wave of bats, that many at the spawner's point of that name, standing.</summary>

@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// The weaponsmith's tutorial, the first time the player talks to him after the home tutorial with
-/// a green gem to spend. One area at a time (CraftTutorialGUI) it points through crafting the
+/// the tutorial gem to spend. One area at a time (CraftTutorialGUI) it points through crafting the
 /// equipped armour with the gem: the armour tab, the armour, the gem button, the gem, the upgrade
 /// button; once crafted it is done and points at the close button.
 /// </summary>
@@ -38,7 +38,7 @@ public class CraftTutorialScript : MonoBehaviour
         get
         {
             return Instance != null && !AccountState.Progress.CraftTutorial && HomeTutorialScript.TotallyCompleted
-                && AccountState.CurrentHero.HeroInventory.GetAnyItemByBaseId((int)BaseItemType.Green_Gem) != null;
+                && AccountState.CurrentHero.HeroInventory.GetAnyItemByBaseId((int)BaseItemType.GemTutorial) != null;
         }
     }
 
@@ -63,12 +63,8 @@ public class CraftTutorialScript : MonoBehaviour
 
     void Update()
     {
-        // The armour's own screen tells nothing when it opens, nor the last screen when it closes.
-        if (step == Step.ChooseArmor && ScreenController.CurrentScreen == NPC.ScreenNames.Craft)
-        {
-            Show(Step.GemButton, CraftTutorialGUI.AreaType.CraftGemSelectButton);
-        }
-        else if (step == Step.Close && !ScreenController.ScreenShows)
+        // The last screen tells nothing when it closes.
+        if (step == Step.Close && !ScreenController.ScreenShows)
         {
             gui.Hide();
             step = Step.None;
@@ -89,9 +85,17 @@ public class CraftTutorialScript : MonoBehaviour
         Show(Step.ChooseGem, CraftTutorialGUI.AreaType.GemFirstItem);
     }
 
+    /// <summary>
+    /// The craft screen tells its gem when it opens (none yet: the gem button is next) and when the gem list
+    /// hands one back (the upgrade button is next); once crafted, no more.
+    /// </summary>
     public void OnCraftGemSelected(InvGameItem gem)
     {
-        Show(Step.Upgrade, CraftTutorialGUI.AreaType.CraftUpgradeButton);
+        if (step >= Step.ChooseArmor && step < Step.Close)
+        {
+            Show(gem == null ? Step.GemButton : Step.Upgrade,
+                gem == null ? CraftTutorialGUI.AreaType.CraftGemSelectButton : CraftTutorialGUI.AreaType.CraftUpgradeButton);
+        }
     }
 
     public void OnCraftFail()

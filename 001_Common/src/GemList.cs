@@ -98,11 +98,11 @@ public class GemList : UIScreen
         List<InvBaseItem> itemsToShow = new List<InvBaseItem>();
         foreach (InvBaseItem item in dbItems)
         {
-			// While the craft tutorial runs, only the green gem is listed, whatever the element
+			// While the craft tutorial runs, only the tutorial gem is listed, whatever the element
 			// filter.
 			if (CraftTutorialScript.IsActive)
 			{
-				if ((BaseItemType)item.id16 == BaseItemType.Green_Gem)
+				if ((BaseItemType)item.id16 == BaseItemType.GemTutorial)
 				{
 					itemsToShow.Add(item);
 				}
