@@ -16,6 +16,7 @@ public static partial class Scenes
         EngineHost.AddResource("QuestScreen", () =>
         {
             QuestScreen screen = Root<QuestScreen>("QuestScreen");
+            screen.title = "Screens:Quests.Title";
             screen.list = Child(screen.gameObject, "List").AddComponent<QuestList>();
             screen.list.grid = screen.list.gameObject.AddComponent<UIGrid>();
             GameObject row = Root<QuestListItem>("QuestItem").gameObject;
@@ -152,6 +153,7 @@ public static partial class Scenes
         EngineHost.AddResource("EventsList", () =>
         {
             EventsListController list = Root<EventsListController>("EventsList");
+            list.title = "Screens:Events.Title";
             list.listContents = Child(list.gameObject, "List").AddComponent<UIGrid>();
             EventListItem row = Root<EventListItem>("EventItem");
             row.titleLabel = Label(row.gameObject, "Title");
@@ -187,6 +189,8 @@ public static partial class Scenes
             details.standingTable.commentLabel = Label(details.standingTable.gameObject, "Comment");
             EventStandingItem standing = Root<EventStandingItem>("StandingItem");
             standing.background = standing.gameObject.AddComponent<UISprite>();
+            // A row's width, which the player's name may take two thirds of.
+            standing.transform.localScale = new Vector3(600, 90, 1);
             standing.userLabel = Label(standing.gameObject, "User");
             standing.userDetailsLabel = Label(standing.gameObject, "UserDetails");
             standing.valueLabel = Label(standing.gameObject, "Value");
@@ -202,6 +206,7 @@ public static partial class Scenes
         EngineHost.AddResource("RatingMenu", () =>
         {
             RatingMenu menu = Root<RatingMenu>("RatingMenu");
+            menu.title = "Screens:Rating.Title";
             foreach (RatingType type in Enum.GetValues(typeof(RatingType)))
             {
                 Button(menu.gameObject, type.ToString(), menu.gameObject, "ShowRating");

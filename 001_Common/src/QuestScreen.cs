@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Epic.Data.Common.QuestModel;
 using Epic.DataCommon.Types;
@@ -65,38 +66,32 @@ public class QuestScreen : UIScreen
 
     private void Accept()
     {
-        AlertManager.ShowLoadingAlert(null);
-        if (quest.IsLocal)
-        {
-            LocalQuestsBase.Change(((LocalQuest)quest).LocalId, LocalQuestStatus.Accept, OnLocalChanged);
-            return;
-        }
-        CustomNetwork.onQuestAcceptHandler += OnAccepted;
-        CustomNetwork.RequestAcceptQuest(quest.Id);
+        Send(LocalQuestStatus.Accept, ref CustomNetwork.onQuestAcceptHandler, OnAccepted, CustomNetwork.RequestAcceptQuest);
     }
 
     private void Refuse()
     {
-        AlertManager.ShowLoadingAlert(null);
-        if (quest.IsLocal)
-        {
-            LocalQuestsBase.Change(((LocalQuest)quest).LocalId, LocalQuestStatus.Refuse, OnLocalChanged);
-            return;
-        }
-        CustomNetwork.onQuestCancelHandler += OnRefused;
-        CustomNetwork.RequestCancelQuest(quest.Id);
+        Send(LocalQuestStatus.Refuse, ref CustomNetwork.onQuestCancelHandler, OnRefused, CustomNetwork.RequestCancelQuest);
     }
 
     private void Complete()
     {
+        Send(LocalQuestStatus.Reward, ref CustomNetwork.onQuestCompleteHandler, OnCompleted, CustomNetwork.RequestCompleteQuest);
+    }
+
+    /// <summary>
+    /// A local quest's new status, or the server quest's request with the handler of its reply.
+    /// </summary>
+    private void Send(LocalQuestStatus status, ref OperationHandler handler, OperationHandler onReply, Action<long> request)
+    {
         AlertManager.ShowLoadingAlert(null);
         if (quest.IsLocal)
         {
-            LocalQuestsBase.Change(((LocalQuest)quest).LocalId, LocalQuestStatus.Reward, OnLocalChanged);
+            LocalQuestsBase.Change(((LocalQuest)quest).LocalId, status, OnLocalChanged);
             return;
         }
-        CustomNetwork.onQuestCompleteHandler += OnCompleted;
-        CustomNetwork.RequestCompleteQuest(quest.Id);
+        handler += onReply;
+        request(quest.Id);
     }
 
     private void OnAccepted(OperationResponse response)

@@ -417,6 +417,7 @@ namespace GameServer
                     rewardedEvent.Rewarded.Add(account.Id);
                     account.Gold += eventFunds.Gold;
                     account.Crystal += eventFunds.Crystal;
+                    account.Teeth += eventFunds.Teeth;
                     account.Reputation += reputation;
                     PutFunds(response, account);
                     break;

@@ -11,6 +11,11 @@ namespace Game.Tests.Social
     /// </summary>
     public class QuestTests : SocialTest
     {
+        public QuestTests()
+        {
+            Play();
+        }
+
         /// <summary>The mage's quest screen, as he opens it, and the quest's row in its list tapped.</summary>
         private QuestScreen OpenQuests(long id)
         {

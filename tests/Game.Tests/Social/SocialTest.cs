@@ -10,8 +10,9 @@ using Xunit;
 namespace Game.Tests.Social
 {
     /// <summary>
-    /// A test of the social screens: the program played into the home town as a new player ("Arthur"), the
-    /// game-server stand-in's accounts at hand, and other players who sign in on peers of their own.
+    /// A test of the social screens: the program played as a new player ("Arthur"), whom the test brings into
+    /// the home town (Play); the game-server stand-in's accounts at hand, and other players who sign in on
+    /// peers of their own.
     /// </summary>
     public abstract class SocialTest : ModesTest
     {
@@ -19,8 +20,12 @@ namespace Game.Tests.Social
 
         protected SocialTest()
         {
+            // The statics the screens keep: the quest the map follows, the session's personal messages, the
+            // profiles seen.
             QuestRouter.RoutedQuest = null;
-            Play();
+            ((System.Collections.IDictionary)typeof(UIProfile).GetField("cachedHerosData", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
+            ((System.Collections.IDictionary)typeof(MessageService).GetField("contacts", BindingFlags.Instance | BindingFlags.NonPublic)
+                .GetValue(MessageService.Instance)).Clear();
         }
 
         protected Dictionary<long, GameServer.Account> Accounts

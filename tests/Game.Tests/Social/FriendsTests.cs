@@ -1,0 +1,101 @@
+using System.Collections.Generic;
+using Epic.DataCommon.Types;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests.Social
+{
+    /// <summary>
+    /// P25: friends and relations: a player added from his profile, the friends' list with who is online,
+    /// a friend removed from it, a player blocked.
+    /// </summary>
+    public class FriendsTests : SocialTest
+    {
+        private static FriendsListUI OpenFriends()
+        {
+            OwnProfile();
+            Press("FriendsList");
+            return Find<FriendsListUI>();
+        }
+
+        private static List<string> FriendNames()
+        {
+            return new List<FriendItem>(FindAll<FriendItem>()).ConvertAll(row => row.titleLabel.text);
+        }
+
+        [Fact]
+        public void PlayerAddedFromHisProfileIsListedOnline()
+        {
+            OtherPlayer merlin = Other("Merlin");
+            Play();
+            UIManager.Instance.ShowProfile(merlin.Id);
+            EngineHost.RunFor(1);
+
+            Press("AddFriend");
+
+            Assert.Equal((byte)RelationType.Friend, Account(AccountState.Id).Relations[merlin.Id]);
+            Assert.True(FriendsManager.Instance.IsFriend(merlin.Id));
+            Assert.Equal(Language.Get("Screens:Profile.RemoveFriend"), Find<UIProfile>().addFriendlabel.text);
+            AlertManager.HideAlert();
+            ScreenController.Close();
+
+            OpenFriends();
+            FriendItem row = Find<FriendItem>();
+            Assert.Equal("Merlin", row.titleLabel.text);
+            Assert.Contains(Language.Get("General:General.Online"), row.textLabel.text);
+        }
+
+        [Fact]
+        public void FriendsAreListedOnlineFirstThenByName()
+        {
+            foreach (string name in new[] { "Tristan", "Gawain", "Lancelot" })
+            {
+                Account(AccountState.Id).Relations[Other(name).Id] = (byte)RelationType.Friend;
+            }
+            OtherPlayer percival = Other("Percival");
+            Account(AccountState.Id).Relations[percival.Id] = (byte)RelationType.Friend;
+            percival.peer.Disconnect();
+            Play();
+
+            FriendsListUI friends = OpenFriends();
+
+            Assert.Equal(new[] { "Gawain", "Lancelot", "Tristan", "Percival" }, FriendNames());
+            Assert.False(friends.noFriendsBlock.activeSelf);
+        }
+
+        [Fact]
+        public void FriendRemovedFromTheListIsGone()
+        {
+            OtherPlayer merlin = Other("Merlin");
+            Account(AccountState.Id).Relations[merlin.Id] = (byte)RelationType.Friend;
+            Play();
+            FriendsListUI friends = OpenFriends();
+
+            EngineHost.tapHandler(Find<FriendItem>().transform.Find("Remove").gameObject);
+            EngineHost.RunFor(1);
+            PressAlert("General.OK");
+            EngineHost.RunFor(1);
+
+            Assert.False(Account(AccountState.Id).Relations.ContainsKey(merlin.Id));
+            Assert.Empty(FriendNames());
+            Assert.True(friends.noFriendsBlock.activeSelf);
+        }
+
+        [Fact]
+        public void BlockedPlayerCanSendNoMoreMessages()
+        {
+            OtherPlayer merlin = Other("Merlin");
+            Play();
+            UIManager.Instance.ShowProfile(merlin.Id);
+            EngineHost.RunFor(1);
+
+            Press("Block");
+
+            Assert.Equal(RelationType.Block, FriendsManager.Instance.GetRelation(merlin.Id));
+            Assert.Equal(Language.Get("Screens:Profile.UnblockFriend"), Find<UIProfile>().blockLabel.text);
+            merlin.Send(OperationCode.SendMessage, new Common.Operations.RequestAndResponse.SendMessageRequest(AccountState.Id, "Hello?").ToDictionary());
+            EngineHost.RunFor(1);
+            Assert.Empty(MessageService.Instance.GetContactMessages(merlin.Id));
+        }
+    }
+}
