@@ -15,7 +15,13 @@ public static class Program
     {
         Log.Setup(true);
         // The game server's stand-in, at the address of the PUN settings that the game connects with.
-        GameServer.Server.Start("PhotonServerSettings-Global");
+        GameServer.Server server = GameServer.Server.Start("PhotonServerSettings-Global");
+        // The game event that it runs: a monster hunt, on for two days from the start.
+        server.GameEvents.Add(new GameServer.GameEvent
+        {
+            Id = 1, Type = Epic.DataCommon.Types.GameEventType.Mob,
+            Created = Epic.DataCommon.Helpers.Util.Now, Finished = Epic.DataCommon.Helpers.Util.Now + 2 * 24 * 3600
+        });
         Scenes.Register();
         EngineHost.Start(Scenes.First);
         Step();

@@ -7,7 +7,7 @@ namespace Game.Tests.Social
 {
     /// <summary>
     /// P23: the quests the mage gives, on his quest screen: the list, accepting, refusing and claiming a quest,
-    /// a local quest done by a purchase, and the signs that tell of them.
+    /// a local quest done by a purchase, and the NPCs' signs and the map's marks that tell of them.
     /// </summary>
     public class QuestTests : SocialTest
     {
@@ -120,6 +120,23 @@ namespace Game.Tests.Social
             Quest<NpcTalkQuestModel>(44, QuestType.OnceNpcTalk, NpcType.Mage, BaseQuest.AvailableTimeCompleted, (byte)NpcType.WeaponTrader);
             Assert.True(mageSign.questCompletedSprite.activeSelf);
             Assert.False(mageSign.newQuestSprite.activeSelf);
+        }
+
+        [Fact]
+        public void MapMarksTheMissionOfAnAcceptedQuestAndPointsToTheFollowedOne()
+        {
+            Quest<NpcMissionQuestModel>(45, QuestType.OnceMission, NpcType.Mage, BaseQuest.AvailableTimeAccepted, (int)LevelProgressType.Forest1);
+            EngineHost.Touch(GameObject.Find("Teleport"));
+            Assert.True(RunUntil(() => Application.loadedLevelName == "MapScene", 20));
+            EngineHost.RunFor(5);
+            FlagLabel forest1 = GameObject.Find("Forest1").GetComponentInChildren<FlagLabel>();
+            Assert.True(forest1.signObject.activeSelf);
+            Assert.False(forest1.arrowObject.activeSelf);
+
+            QuestRouter.RoutedQuest = Listed(45);
+
+            Assert.True(forest1.arrowObject.activeSelf);
+            Assert.False(forest1.signObject.activeSelf);
         }
     }
 }
