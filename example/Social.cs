@@ -168,6 +168,8 @@ public static partial class Scenes
         {
             EventDetails details = Root<EventDetails>("EventDetails");
             GameObject root = details.gameObject;
+            // Opened as a popup too (the tower's start), where it is anchored on the screen.
+            root.AddComponent<UIAnchor>();
             details.titleLabel = Label(root, "Title");
             details.closeButton = Button(root, "Close", root, "OnCloseClick").AddComponent<UIButton>();
             details.scrollableContainer = Child(root, "Content");
