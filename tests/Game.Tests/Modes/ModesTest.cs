@@ -28,6 +28,8 @@ namespace Game.Tests.Modes
             }
             typeof(ChooseHeroMenu).GetField("initialConnectTried", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
             ChooseHeroMenu.userAuthStateType = UserAuthStateType.Normal;
+            // No mission won this launch yet (the town's mage would tell of the next one).
+            AccountState.newLevelFinish = false;
             typeof(FriendsManager).GetField("lastSyncTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
             recording = new ServerDouble(server);
             EngineHost.Start(Scenes.First);
@@ -99,6 +101,8 @@ namespace Game.Tests.Modes
         {
             // An alert that the test leaves open is closed in its own scene, as the player would.
             AlertManager.HideAlert();
+            // A fight's result pauses the game until its scene is left; the next test starts a new launch.
+            TimeScaleManager.Pause(false);
             EngineHost.Start("Empty");
             base.Dispose();
         }
