@@ -109,6 +109,7 @@ public static partial class Scenes
             elevator.elevatorPosition = elevator.transform;
             ElevatorTrigger trigger = Child(elevator.gameObject, "ElevatorTrigger").AddComponent<ElevatorTrigger>();
             trigger.gameObject.layer = 8;
+            trigger.transform.localPosition = Vector3.zero;
             trigger.gameObject.AddComponent<BoxCollider>().isTrigger = true;
             // The raids' gates (their keepers let a party with the raid's scroll through).
             new GameObject("DragonGate").AddComponent<LoadScene>().sceneName = SpecialLocations.SCENE_DRAGON;
@@ -149,8 +150,8 @@ public static partial class Scenes
         // The raids: a room of the party's own, whose maker brings the bosses; the dragon sleeps until every
         // player stands in its lair.
         EngineHost.AddResource("NickNamePanel", () => Root<NickNamePanel>("NickNamePanel").gameObject);
-        EngineHost.AddResource("FatNazgul", () => Boss<FatNazgulBoss>("FatNazgul"));
-        EngineHost.AddResource("SlimNazgul", () => Boss<SlimNazgulBoss>("SlimNazgul"));
+        EngineHost.AddResource("FatNazgul", () => Boss<FatNazgulBoss>("FatNazgul", "ExplosionSpecial"));
+        EngineHost.AddResource("SlimNazgul", () => Boss<SlimNazgulBoss>("SlimNazgul", "AroundAttackSpecial"));
         EngineHost.AddResource("Dragon", () => Boss<NetworkDragonBoss>("Dragon", "SpecialKillDebuff", "SpecialHurtAll", "FlightPhase", "SpecialMelee1"));
         EngineHost.AddScene(SpecialLocations.SCENE_NAZGUL, () =>
         {

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Epic.DataCommon.Types;
 using UnityEngine;
 
@@ -19,9 +20,26 @@ public class NetworkGameManager : BaseGameManager
         get { return global::RoomName.Get; }
     }
 
-    /// <summary>Sends the player's hero, as it is now equipped, to the other players of the room.</summary>
+    /// <summary>
+    /// Tells the other players of the room how the player's hero is now equipped: for its weapon, armour and
+    /// wings, the slot, the item and its level, which their copy of the hero then wears (NetworkHero).
+    /// </summary>
     public static void UpdateNetworkPlayerProperties()
     {
+        if (NetworkHero.Get == null)
+        {
+            return;
+        }
+        List<int> equipment = new List<int>();
+        foreach (EquippedSlotType slot in new[] { EquippedSlotType.Weapon, EquippedSlotType.Armor, EquippedSlotType.Wings })
+        {
+            InvGameItem item = AccountState.CurrentHero.HeroInventory.GetEquipedItem(slot);
+            if (item != null)
+            {
+                equipment.AddRange(new[] { (int)slot, item.baseItemID, item.ItemLevelOrCount });
+            }
+        }
+        PhotonView.Get(NetworkHero.Get).RPC("EquipmentChanged", PhotonTargets.Others, equipment.ToArray());
     }
 
     protected override void Awake()

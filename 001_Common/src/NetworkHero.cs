@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -42,6 +43,25 @@ public class NetworkHero : Photon.MonoBehaviour
         item.TypeId = baseItemID;
         item.Level = 1;
         ScrollMagic.ItemActionOnUnit(new InvGameItem(item), GetComponent<BaseUnit>());
+    }
+
+    /// <summary>
+    /// The other player's hero wears what its player has now equipped (NetworkGameManager.UpdateNetworkPlayerProperties):
+    /// each piece as its slot, item and level.
+    /// </summary>
+    [RPC]
+    private void EquipmentChanged(int[] equipment)
+    {
+        List<InvGameItem> items = new List<InvGameItem>();
+        for (int i = 0; i + 2 < equipment.Length; i += 3)
+        {
+            ItemResponseData item = new ItemResponseData();
+            item.Slot = (byte)equipment[i];
+            item.TypeId = equipment[i + 1];
+            item.Level = equipment[i + 2];
+            items.Add(new InvGameItem(item));
+        }
+        Inventory.UpdateEquipment(new Inventory(false, items), GetComponent<BaseUnit>());
     }
 
     private void OnPhotonSerializeView(PhotonStream stream, PhotonMessageInfo info)
