@@ -24,8 +24,13 @@ namespace Game.Tests.Social
             // profiles seen.
             QuestRouter.RoutedQuest = null;
             ((System.Collections.IDictionary)typeof(UIProfile).GetField("cachedHerosData", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
-            ((System.Collections.IDictionary)typeof(MessageService).GetField("contacts", BindingFlags.Instance | BindingFlags.NonPublic)
-                .GetValue(MessageService.Instance)).Clear();
+            Contacts().Clear();
+        }
+
+        private static System.Collections.IDictionary Contacts()
+        {
+            return (System.Collections.IDictionary)typeof(MessageService).GetField("contacts", BindingFlags.Instance | BindingFlags.NonPublic)
+                .GetValue(MessageService.Instance);
         }
 
         protected Dictionary<long, GameServer.Account> Accounts
@@ -101,6 +106,8 @@ namespace Game.Tests.Social
 
         public override void Dispose()
         {
+            QuestRouter.RoutedQuest = null;
+            Contacts().Clear();
             others.ForEach(other => other.peer.Disconnect());
             foreach (PersonalMessagesUI mailbox in Object.FindObjectsOfType(typeof(PersonalMessagesUI)))
             {
