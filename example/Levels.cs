@@ -175,11 +175,15 @@ public static partial class Scenes
             }
         });
 
-        foreach (LevelProgressType level in new[] { LevelProgressType.Forest1, LevelProgressType.Forest2 })
+        EngineHost.AddScene("Forest1", () => Level<ArenaGameManager>(MissionDetailsOf(LevelProgressType.Forest1)));
+        // The second forest mission must be won in twenty seconds: then the time-out takes the party.
+        EngineHost.AddScene("Forest2", () =>
         {
-            LevelProgressType mission = level;
-            EngineHost.AddScene(level.ToString(), () => Level<ArenaGameManager>(MissionDetailsOf(mission)));
-        }
+            Level<ArenaGameManager>(MissionDetailsOf(LevelProgressType.Forest2));
+            TimedMission timed = new GameObject("TimedMission").AddComponent<TimedMission>();
+            timed.missionTime = 20;
+            timed.timeoutEffect = ((EffectsManager)UnityEngine.Object.FindObjectOfType(typeof(EffectsManager))).gameObject.AddComponent<TimeoutEffect>();
+        });
         // The third forest mission: its bats come in waves.
         EngineHost.AddScene("Forest3", () => Level<ArenaGameManager>(MissionDetailsOf(LevelProgressType.Forest3), ForestWaves()));
 

@@ -53,7 +53,14 @@ public static partial class Scenes
         });
 
         // The screens (ScreenController.LoadScreen) and their parts.
-        EngineHost.AddResource("Screens/Header", () => Root<Header>("Header").gameObject);
+        EngineHost.AddResource("Screens/Header", () =>
+        {
+            // The screens' header: its close button closes the whole stack of screens.
+            Header header = Root<Header>("Header");
+            header.closeButton = Child(header.gameObject, "Close").AddComponent<UIButton>();
+            header.closeButton.gameObject.AddComponent<CloseButton>();
+            return header.gameObject;
+        });
         EngineHost.AddResource("Screens/GemFooter", () => Root<GemFooter>("GemFooter").gameObject);
         EngineHost.AddResource("Screens/LegendaryFooter", () => Root<LegendaryFooter>("LegendaryFooter").gameObject);
         EngineHost.AddResource("WeaponShop", () => ShopScreen<Shop>("WeaponShop", SlotType.Weapon, SlotType.Armor, SlotType.Ring, SlotType.GearChest));
@@ -287,8 +294,9 @@ public static partial class Scenes
         hud.pauseButton = Child(hud.gameObject, "Pause");
         hud.pauseButton.AddComponent<MainUIElement>();
         hud.oldPause = hud.pauseButton.AddComponent<PauseButton>();
+        // The promotions' block, which its button hides outside the town and the castle.
         hud.promotionButton = Child(hud.gameObject, "Promotions");
-        hud.promotionButton.AddComponent<PromotionButton>();
+        Child(hud.promotionButton, "Button").AddComponent<PromotionButton>();
         Child(hud.promotionButton, "Glow").AddComponent<BlinkButton>();
         hud.questsButton = Child(hud.gameObject, "Quests").AddComponent<BlinkButton>();
         SocialHud(ui, hud);

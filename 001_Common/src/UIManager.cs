@@ -217,11 +217,13 @@ public class UIManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Closes the open screens.
+    /// Closes the open screens; the party, held where it stood while a screen showed (an NPC's), is
+    /// free again.
     /// </summary>
     public void HideScreen()
     {
         ScreenController.Close();
+        Hero.StopForcePositionForParty();
     }
 
     /// <summary>
