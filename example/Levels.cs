@@ -251,7 +251,7 @@ public static partial class Scenes
     static void TutorialScene()
     {
         TutorialGameManager manager = GameScene<TutorialGameManager>();
-        manager.details = Details("Tutorial", LevelProgressType.InvalidProgress);
+        manager.details = Details("Tutorial", LevelProgressType.InvalidProgress, Enemy(MobType.Bat, 1));
         manager.enemySpawner = new GameObject("NoSpawner").AddComponent<EnemySpawner>();
         GameObject story = new GameObject("Tutorial");
         TutorialScript tutorial = story.AddComponent<TutorialScript>();
@@ -278,10 +278,12 @@ public static partial class Scenes
         tutorial.enemySpawnerBoss = Spawner("BossSpawner", new Vector3(0, 0, 24), "TutorialBoss");
         tutorial.enemySpawnerBoss.birthTime = 0;
         tutorial.enemySpawnerOthers = Spawner("OthersSpawner", new Vector3(0, 0, 26));
-        GameObject swordsmanArea = Place("SwordsmanArea", 0, 0, 9);
+        // The swordsman's ground (layer 8), where a touch sends the hero.
+        GameObject swordsmanArea = Place("SwordsmanArea", 0, 0, 8);
+        swordsmanArea.layer = 8;
         BoxCollider area = swordsmanArea.AddComponent<BoxCollider>();
         area.isTrigger = true;
-        area.size = new Vector3(6, 2, 4);
+        area.size = new Vector3(8, 2, 6);
 
         PlayMakerFSM fsm = story.AddComponent<PlayMakerFSM>();
         fsm.enabled = false;

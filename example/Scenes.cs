@@ -61,8 +61,10 @@ public static partial class Scenes
             sceneLoader.loadingWithBanners = bannerScreen;
             // The alerts, kept with the loader.
             Alerts(loader);
-            // The intro's way on: its button loads the main menu.
+            // The intro's way on: its button loads the main menu; the other, the first fight (the tutorial), which
+            // ends in the main menu.
             new GameObject("Play").AddComponent<LoadScene>().sceneName = "MainMenu";
+            new GameObject("FirstFight").AddComponent<LoadScene>().sceneName = "Tutorial";
         });
 
         // The main menu: the hero chooser with its sections (log-in, party name, leader, social connect,
