@@ -101,7 +101,9 @@ namespace Game.Tests.Modes
         {
             // An alert that the test leaves open is closed in its own scene, as the player would.
             AlertManager.HideAlert();
-            // A fight's result pauses the game until its scene is left; the next test starts a new launch.
+            // So is a popup (the popup layer keeps it in statics: a fight's result pauses the game and holds
+            // the escape key).
+            PopUpController.ClosePopUp(true);
             TimeScaleManager.Pause(false);
             EngineHost.Start("Empty");
             base.Dispose();
