@@ -12,35 +12,18 @@ namespace Game.Tests.Modes
     /// (signed in as a guest, with a party name), then play, which brings it to the home town. The requests
     /// the game sends are recorded.
     /// </summary>
-    public abstract class ModesTest : NetworkTest
+    public abstract class ModesTest : MainMenuTest
     {
-        private static bool scenesRegistered;
-
         protected readonly ServerDouble recording;
 
         protected ModesTest()
         {
-            if (!scenesRegistered)
-            {
-                Scenes.Register();
-                EngineHost.AddScene("Empty", () => { });
-                scenesRegistered = true;
-            }
-            typeof(ChooseHeroMenu).GetField("initialConnectTried", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-            ChooseHeroMenu.userAuthStateType = UserAuthStateType.Normal;
             // No mission won this launch yet (the town's mage would tell of the next one).
             AccountState.newLevelFinish = false;
             typeof(FriendsManager).GetField("lastSyncTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
             recording = new ServerDouble(server);
-            EngineHost.Start(Scenes.First);
-            Assert.True(RunUntil(() => Application.loadedLevelName == "Intro"));
-            Tap("LoadScene.OnClick");
-            ChooseHeroMenu menu = Find<ChooseHeroMenu>();
-            Assert.True(RunUntil(() => menu != null && menu.loginSection.activeSelf));
-            Tap("LoginSection.OnLoginDeviceClick");
-            Assert.True(RunUntil(() => menu.enterNameScreen.activeSelf));
-            menu.heroNameInput.text = "Arthur";
-            Tap("ChooseHeroMenu.OnCreateClick");
+            LogInAsGuest();
+            ChooseName("Arthur");
         }
 
         protected static void Play()
@@ -56,12 +39,6 @@ namespace Game.Tests.Modes
                 PopUpController.ClosePopUp(true);
                 EngineHost.RunFrame();
             }
-        }
-
-        protected static void Tap(string target)
-        {
-            Assert.True(EngineHost.Tap(target), target);
-            EngineHost.RunFor(1);
         }
 
         /// <summary>Presses the shown alert's button of that caption (a key of the texts).</summary>
@@ -102,10 +79,10 @@ namespace Game.Tests.Modes
             // An alert that the test leaves open is closed in its own scene, as the player would.
             AlertManager.HideAlert();
             // So is a popup (the popup layer keeps it in statics: a fight's result pauses the game and holds
-            // the escape key).
+            // the escape key); and a screen that held the escape key lets it go, as at a launch.
             PopUpController.ClosePopUp(true);
             TimeScaleManager.Pause(false);
-            EngineHost.Start("Empty");
+            InputManager.PopupAllowEscape = true;
             base.Dispose();
         }
     }
