@@ -161,10 +161,12 @@ public static partial class Scenes
         EngineHost.AddScene(SpecialLocations.SCENE_DRAGON, () =>
         {
             Raid<DragonArenaGameManager>(LevelProgressType.Dragon, "Dragon");
+            // The lair lies ahead of where the party arrives, on the ground (layer 8), where a touch walks the hero.
             GameObject lair = new GameObject("Lair");
-            lair.transform.position = new Vector3(0, 0, 6);
+            lair.layer = 8;
+            lair.transform.position = new Vector3(0, 0, 10);
             lair.AddComponent<BoxCollider>().isTrigger = true;
-            lair.GetComponent<BoxCollider>().size = new Vector3(12, 2, 12);
+            lair.GetComponent<BoxCollider>().size = new Vector3(12, 2, 8);
             lair.AddComponent<NetworkAreaTrigger>();
             GameObject colliders = new GameObject("AttackColliders");
             GameObject highlights = new GameObject("DragonAttacksHighlights");

@@ -7,8 +7,8 @@ using Xunit;
 namespace Game.Tests.Modes
 {
     /// <summary>
-    /// P12: a raid of the dark knights, from the castle's gate: its bosses brought over the network, their
-    /// moves told to the other players, and the raid's finish.
+    /// P12: the raids, from the castle's gates: the dark knights' bosses brought over the network, their moves
+    /// told to the other players; the dragon asleep in its lair until the party stands in it; each raid's finish.
     /// </summary>
     public class RaidTests : ModesTest
     {
@@ -50,6 +50,36 @@ namespace Game.Tests.Modes
             Assert.True(RunUntil(() => BaseGameManager.current.isMisionEnded));
             Assert.Contains("NetworkPushEvent", Rpcs());
 
+            EngineHost.Touch(GameObject.Find("FinishTeleport(Clone)"));
+            Assert.True(RunUntil(() => Sent(CustomOperationCode.FinishRaid) == 1, 20));
+        }
+
+        [Fact]
+        public void TheDragonSleepsUntilThePartyStandsInItsLairAndItsDeathSendsTheRaidsFinish()
+        {
+            Play();
+            SceneLoader.LoadScene(SpecialLocations.SCENE_CASTLE);
+            Assert.True(RunUntil(() => Application.loadedLevelName == "Castle" && Hero.instance != null, 20));
+            GameObject.Find("DragonGate").SendMessage("OnClick");
+            Assert.True(RunUntil(() => Application.loadedLevelName == "SyncArena" && Hero.instance != null, 20));
+            Assert.StartsWith("DragonArena", PhotonNetwork.room.name);
+
+            // Away from its lair the party leaves the dragon asleep; walked in, the dragon wakes and the lair closes.
+            NetworkDragonBoss dragon = null;
+            Assert.True(RunUntil(() => (dragon = Find<NetworkDragonBoss>()) != null));
+            EngineHost.RunFor(2);
+            Assert.True(dragon.InState("sleep"));
+            EngineHost.Touch(GameObject.Find("Lair"));
+            Assert.True(RunUntil(() => !dragon.InState("sleep"), 20));
+            Assert.False(NetworkAreaTrigger.colliderTrigger.enabled);
+
+            // Its wake-up ends with its clip's AwakeFinished event (which the stand-in's clips do not carry), then
+            // it fights, and falls.
+            dragon.SendMessage("OnAnimationEvent", "AwakeFinished");
+            EngineHost.RunFrame();
+            Assert.False(dragon.InState("awake"));
+            dragon.ApplyDamage(1e6f, Vector3.zero, 0, null);
+            Assert.True(RunUntil(() => BaseGameManager.current.isMisionEnded));
             EngineHost.Touch(GameObject.Find("FinishTeleport(Clone)"));
             Assert.True(RunUntil(() => Sent(CustomOperationCode.FinishRaid) == 1, 20));
         }
