@@ -212,6 +212,7 @@ public static partial class Scenes
             arrive.dialogPrefab = manager.dialogBlockPrefab;
             // The mage gives the quests; the NPCs' signs tell of them.
             NPC mage = Npc("Mage", NpcType.Mage, NPC.ScreenNames.Quests, new Vector3(0, 0, 6));
+            Clips(mage.transform.Find("Model").gameObject, "portal PortalEnd");
             arrive.mage = mage.gameObject.AddComponent<MageController>();
             manager.gameObject.AddComponent<NPCSignController>();
             // The teleport stands on the ground (layer 8), where a touch sends the hero.
@@ -461,6 +462,13 @@ public static partial class Scenes
             spawner.enemies = new[] { (GameObject)Resources.Load("Bat"), (GameObject)Resources.Load("Bat") };
         }
         manager.enemySpawner = spawner;
+        // The field ahead of the party, on the ground (layer 8), where a touch walks the hero to the enemies.
+        GameObject field = new GameObject("Field");
+        field.layer = 8;
+        field.transform.position = new Vector3(0, 0, 5);
+        BoxCollider ground = field.AddComponent<BoxCollider>();
+        ground.isTrigger = true;
+        ground.size = new Vector3(12, 2, 8);
         Path();
         new GameObject("WinMission").AddComponent<WinMission>();
         return manager;
@@ -562,14 +570,16 @@ public static partial class Scenes
         return boss;
     }
 
-    /// <summary>An enemy as its prefab holds it: the hero's parts, its targets the heroes, and its health bar.</summary>
+    /// <summary>
+    /// An enemy as its prefab holds it: the hero's parts, its clips (Units.cs), its targets the heroes, and its health bar.
+    /// </summary>
     static GameObject EnemyPrefab<T>(string name) where T : BaseEnemy
     {
         GameObject enemy = new GameObject(name);
         enemy.AddComponent<CapsuleCollider>();
         enemy.AddComponent<NavMeshAgent>();
         enemy.AddComponent<EnemiesCollector>().targetEnemyTypes = new[] { UnitType.Hero, UnitType.NetworkHero };
-        Model(enemy);
+        Clips(Model(enemy).transform.Find("Model").gameObject, EnemyClips(typeof(T)));
         enemy.AddComponent<SoundEffects>();
         T unit = enemy.AddComponent<T>();
         unit.armor = enemy.transform.Find("Model").gameObject;

@@ -225,13 +225,18 @@ public static partial class Scenes
 
         // The items' models: an armour is the hero's rigged model, which plays his clips.
         EngineHost.AddResource("Items/Model", () => new GameObject("Model"));
-        EngineHost.AddResource("Items/Armour", () =>
+        foreach (HeroType type in new[] { HeroType.AxeMan, HeroType.SwordsMan, HeroType.Archer, HeroType.Mage })
         {
-            GameObject armour = new GameObject("Armour");
-            armour.AddComponent<Animation>();
-            armour.AddComponent<AnimationDelegate>();
-            return armour;
-        });
+            HeroType hero = type;
+            EngineHost.AddResource("Items/Armour/" + hero, () =>
+            {
+                GameObject armour = new GameObject("Armour");
+                armour.AddComponent<Animation>();
+                armour.AddComponent<AnimationDelegate>();
+                Clips(armour, HeroClips(hero));
+                return armour;
+            });
+        }
 
         // The heroes, by the name of their type (BaseGameManager.LoadPrefab): the screens show them as dolls.
         EngineHost.AddResource(HeroType.AxeMan.ToString(), () => Hero<AxeMan>(HeroType.AxeMan));
@@ -383,7 +388,7 @@ public static partial class Scenes
         item.quality = quality;
         item.defaultItemOrCount = levelOrCount;
         item.iconName = name;
-        item.attachment = (GameObject)Resources.Load(slot == SlotType.Armor ? "Items/Armour" : "Items/Model");
+        item.attachment = (GameObject)Resources.Load(slot == SlotType.Armor ? "Items/Armour/" + hero : "Items/Model");
         if (amount != 0)
         {
             item.stats.Add(new InvStat { id = stat, amount = amount });
@@ -526,8 +531,8 @@ public static partial class Scenes
 
     /// <summary>
     /// A hero: its unit with its collider, the nav agent, enemies collector, animation runner and sounds that a unit
-    /// finds on itself, its three special abilities (one of each kind), its model, which plays the clips
-    /// and hands their events to the runner, the mesh root that the archer hides in flight, and the light
+    /// finds on itself, its three special abilities (one of each kind), its shots and effects (Units.cs), its model, which
+    /// plays its clips and hands their events to the runner, the mesh root that the archer hides in flight, and the light
     /// that follows the party's leader.
     /// </summary>
     static GameObject Hero<T>(HeroType type) where T : BaseUnit
@@ -543,14 +548,11 @@ public static partial class Scenes
         GameObject model = Child(hero, "Model");
         model.AddComponent<Animation>();
         model.AddComponent<AnimationDelegate>().animationRunner = runner;
+        Clips(model, HeroClips(type));
         T unit = hero.AddComponent<T>();
         unit.armor = model;
-        foreach (AbilityType ability in new[] { AbilityType.Directional, AbilityType.Escape, AbilityType.Buff })
-        {
-            Special special = new Special(type + "." + ability, 30);
-            special.type = ability;
-            unit.specials.Add(special);
-        }
+        unit.specials.AddRange(HeroSpecials(type));
+        Kit(unit);
         Child(hero, "OnlyLight").AddComponent<MainHeroLight>();
         Child(hero, "MeshRoot");
         return hero;

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): the parts that render, sound, animate, collide and
-// navigate, as plain state holders. Nothing is drawn or heard; a clip plays for its length, a particle
-// system for its duration, an agent walks to its destination on the frame loop, and a raycast against
+// navigate, as plain state holders. Nothing is drawn or heard; a clip plays for its length and raises
+// its events on the way, a particle system plays for its duration, an agent walks to its destination on the frame loop, and a raycast against
 // physics or the navigation mesh hits nothing.
 using System;
 using System.Collections;
@@ -30,7 +30,27 @@ namespace UnityEngine
 
     public class AnimationClip : Object
     {
+        readonly List<AnimationEvent> clipEvents = new List<AnimationEvent>();
+
         public float length = 1;
+
+        public AnimationEvent[] events
+        {
+            get { return clipEvents.ToArray(); }
+        }
+
+        public void AddEvent(AnimationEvent evt)
+        {
+            clipEvents.Add(evt);
+        }
+    }
+
+    /// <summary>A clip's event: when the clip passes its time, the function is called with the parameter.</summary>
+    public class AnimationEvent
+    {
+        public string functionName;
+        public string stringParameter;
+        public float time;
     }
 
     public class AudioClip : Object
@@ -241,12 +261,19 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Clips are found by any name (missing art is a blank one-second clip); a played clip is playing until
-    /// its length has passed at its speed.
+    /// Clips are found by any name: the one added under that name (AddClip), else a blank one-second clip, as
+    /// missing art is. A played clip is playing until its length has passed at its speed, and as it passes the
+    /// time of each of its events it calls the event's function, with its parameter, on this object's scripts.
     /// </summary>
     public class Animation : Behaviour, IEnumerable
     {
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+
+        // The clips added by name, saved with the object (a copy plays the same clips).
+        [SerializeField]
+        List<AnimationClip> addedClips = new List<AnimationClip>();
+        [SerializeField]
+        List<string> addedNames = new List<string>();
 
         public AnimationClip clip;
 
@@ -257,10 +284,19 @@ namespace UnityEngine
                 AnimationState state;
                 if (!states.TryGetValue(name, out state))
                 {
-                    state = states[name] = new AnimationState { name = name, clip = new AnimationClip { name = name } };
+                    int added = addedNames.LastIndexOf(name);
+                    AnimationClip named = added >= 0 ? addedClips[added] : new AnimationClip { name = name };
+                    state = states[name] = new AnimationState { name = name, clip = named };
                 }
                 return state;
             }
+        }
+
+        public void AddClip(AnimationClip clip, string newName)
+        {
+            addedClips.Add(clip);
+            addedNames.Add(newName);
+            states.Remove(newName);
         }
 
         public bool Play()
@@ -305,14 +341,25 @@ namespace UnityEngine
 
         internal override void Tick(float deltaTime)
         {
-            foreach (AnimationState state in states.Values)
+            // A state that an event plays or stops is left as the event leaves it.
+            foreach (AnimationState state in new List<AnimationState>(states.Values))
             {
                 if (state.playing >= 0)
                 {
+                    float from = state.time;
                     state.time += deltaTime * state.speed;
-                    if (state.time >= state.length)
+                    bool ended = state.time >= state.length;
+                    if (ended)
                     {
                         state.playing = -1;
+                    }
+                    float to = state.time;
+                    foreach (AnimationEvent clipEvent in state.clip.events)
+                    {
+                        if (clipEvent.time >= from && (clipEvent.time < to || ended && clipEvent.time <= state.length))
+                        {
+                            gameObject.SendMessage(clipEvent.functionName, clipEvent.stringParameter);
+                        }
                     }
                 }
             }

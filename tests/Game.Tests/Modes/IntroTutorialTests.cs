@@ -40,7 +40,9 @@ namespace Game.Tests.Modes
                     case "ToSwordsman":
                         Hero.Unit.ForcePosition(GameObject.Find("SwordsmanArea").transform.position);
                         break;
+                    // The bats may fall to the party's blows before the machine waits for them.
                     case "Buddy1Fight":
+                    case "Archer":
                         partySize = new List<BaseCharacter>(Hero.Characters).Count;
                         BaseUnit.all.FindAll(unit => unit is BatEnemy && !unit.IsDead).ForEach(Kill);
                         break;
@@ -54,8 +56,8 @@ namespace Game.Tests.Modes
                 EngineHost.RunFor(0.5f);
             }
 
-            Assert.Equal(new[] { "Deadman", "ToSwordsman", "Swordsman", "Buddy1Fight", "Archer", "BossFight", "Mage1", "Mage2" },
-                states.FindAll(state => state == "Deadman" || state == "ToSwordsman" || state == "Swordsman" || state == "Buddy1Fight"
+            Assert.Equal(new[] { "Deadman", "ToSwordsman", "Swordsman", "Archer", "BossFight", "Mage1", "Mage2" },
+                states.FindAll(state => state == "Deadman" || state == "ToSwordsman" || state == "Swordsman"
                     || state == "Archer" || state == "BossFight" || state == "Mage1" || state == "Mage2"));
             // The swordsman led the party of two against the bats.
             Assert.Equal(2, partySize);
