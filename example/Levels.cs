@@ -19,6 +19,8 @@ public static partial class Scenes
         EngineHost.AddResource("TargetPointer", () => Mark("TargetPointer"));
         EngineHost.AddResource("TargetGroup", () => Mark("TargetGroup"));
         EngineHost.AddResource("ReviveEffect", () => new GameObject("ReviveEffect"));
+        // The aura of the scroll of revival about a revived buddy, which lives as long as its particles.
+        EngineHost.AddResource("ReviveAuraSfx", () => Root<ParticleSystem>("ReviveAuraSfx").gameObject.AddComponent<ResurrectEffect>().gameObject);
         // The speech bubble that the dialogs show a phrase in, and the block that holds one above a talker.
         EngineHost.AddResource("DialogPanel", () =>
         {
