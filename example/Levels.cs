@@ -113,6 +113,10 @@ public static partial class Scenes
             trigger.gameObject.layer = 8;
             trigger.transform.localPosition = Vector3.zero;
             trigger.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+            // The castle's traders: the griffon's wings, the fun scrolls, the legendary chests.
+            Npc("Griffon", NpcType.Griffon, NPC.ScreenNames.Wings, new Vector3(-4, 0, 2));
+            Npc("CastleScrollTrader", NpcType.CastleScrollTrader, NPC.ScreenNames.FunScrollShop, new Vector3(4, 0, 2));
+            Npc("LegendaryVendor", NpcType.LegendaryVendor, NPC.ScreenNames.LegendaryChestShop, new Vector3(4, 0, -2));
             // The raids' gates (their keepers let a party with the raid's scroll through).
             new GameObject("DragonGate").AddComponent<LoadScene>().sceneName = SpecialLocations.SCENE_DRAGON;
             new GameObject("NazgulGate").AddComponent<LoadScene>().sceneName = SpecialLocations.SCENE_NAZGUL;
@@ -232,8 +236,9 @@ public static partial class Scenes
             arrive.homeTutorial.teleport = teleport.transform;
             arrive.homeTutorial.gameObject.SetActive(false);
             Path();
-            // The weaponsmith crafts; the first time, his tutorial shows how.
-            NPC smith = Npc("WeaponSmith", NpcType.WeaponUpgrade, NPC.ScreenNames.NPCScreen, new Vector3(-4, 0, 8));
+            // The weaponsmith crafts (his screen's button leads to it); the first time, his tutorial shows how.
+            NPC smith = Npc("WeaponSmith", NpcType.WeaponUpgrade, NPC.ScreenNames.CraftSelectMenu, new Vector3(-4, 0, 8));
+            smith.useNPCScreen = true;
             CraftTutorialScript craftTutorial = Child(manager.gameObject, "CraftTutorial").AddComponent<CraftTutorialScript>();
             craftTutorial.gui = craftTutorial.gameObject.AddComponent<CraftTutorialGUI>();
             craftTutorial.weaponSmith = smith;
@@ -242,7 +247,8 @@ public static partial class Scenes
                 mage,
                 Npc("WeaponTrader", NpcType.WeaponTrader, NPC.ScreenNames.WeaponShop, new Vector3(-4, 0, 4)),
                 Npc("ScrollTrader", NpcType.ScrollTrader, NPC.ScreenNames.AlchemyShop, new Vector3(4, 0, 4)),
-                smith
+                smith,
+                Npc("Innkeeper", NpcType.Tavern, NPC.ScreenNames.Tavern, new Vector3(4, 0, 8))
             };
         });
     }
@@ -559,8 +565,10 @@ public static partial class Scenes
         T unit = boss.GetComponent<T>();
         foreach (string special in specials)
         {
-            Special ability = new Special(special, 0);
-            ability.parameters.Add(new Special.Param { name = "rate", value = 1 });
+            // The values that the bosses' specials read: how often one is chosen, how far and hard it strikes.
+            Special ability = Ability(special, AbilityType.Directional,
+                "rate 1 range 4 knockback 2 damageMultiplier 2 groundDamageMultiplier 1 ballCount 3 damagePercent 20");
+            ability.manaCost = 0;
             ability.cooldown = 30;
             unit.specials.Add(ability);
         }

@@ -1,9 +1,11 @@
 // The host's part, what the Unity player does for the game's scripts: it gives the engine stand-in the
 // scene table (Scenes.cs), loads the first scene, runs frames, and delivers each "Component.Method" line
 // read from standard input as a tap on that component's object ("Object/Component.Method" on the object of that
-// name; "type text" types into the input field; "touch Object" touches that object in the world). What the game
-// logs goes to the console.
+// name, "Object[2]/Component.Method" on the second of that name; "type text" types into the input field; "touch
+// Object" touches that object in the world). What the game logs goes to the console, and after each step what
+// came up or went down on the screen and in the world.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public static class Program
@@ -45,8 +47,8 @@ public static class Program
 
     /// <summary>
     /// "Component.Method" goes to the first active object that holds the component, "Object/Component.Method" to
-    /// the active object of that name, as the engine delivers a button's message; "type text" types the text into
-    /// the first active input field; "touch Object" touches the active object of that name in the world.
+    /// the active object of that name ("Object[2]/..." to the second), as the engine delivers a button's message;
+    /// "type text" types the text into the first active input field; "touch Object" touches the active object of that name in the world.
     /// </summary>
     static bool Deliver(string line)
     {
@@ -73,7 +75,7 @@ public static class Program
         {
             return EngineHost.Tap(line);
         }
-        GameObject target = GameObject.Find(line.Substring(0, slash));
+        GameObject target = Find(line.Substring(0, slash));
         string[] tap = line.Substring(slash + 1).Split('.');
         if (target == null || tap.Length != 2 || !Array.Exists(target.GetComponents<Component>(), c => c.GetType().Name == tap[0]))
         {
@@ -90,9 +92,96 @@ public static class Program
         return true;
     }
 
+    /// <summary>The active object of that name (or path); "Name[2]", the second of that name, as the scene lists them.</summary>
+    static GameObject Find(string name)
+    {
+        int bracket = name.LastIndexOf('[');
+        if (bracket < 0 || !name.EndsWith("]"))
+        {
+            return GameObject.Find(name);
+        }
+        int nth = int.Parse(name.Substring(bracket + 1, name.Length - bracket - 2));
+        string plain = name.Substring(0, bracket);
+        foreach (Transform t in UnityEngine.Object.FindObjectsOfType(typeof(Transform)))
+        {
+            if (t.name == plain && --nth == 0)
+            {
+                return t.gameObject;
+            }
+        }
+        return null;
+    }
+
+    /// <summary>The objects made from prefabs that were up after the last step (by name, one entry each).</summary>
+    static List<string> shown = new List<string>();
+
+    /// <summary>
+    /// Runs the game for a step, then tells the scene, what came up and went down of the objects made from
+    /// prefabs (screens, popups, alerts, units, loot; not their own parts), an alert's texts, and the alerts' and
+    /// popups' buttons (tapped by name: "000/DelegateButton.OnClick").
+    /// </summary>
     static void Step()
     {
         EngineHost.RunFor(SecondsPerStep);
         Console.WriteLine("> scene " + Application.loadedLevelName + ", " + Time.time.ToString("0.0") + " s");
+        List<string> now = new List<string>();
+        foreach (Transform t in UnityEngine.Object.FindObjectsOfType(typeof(Transform)))
+        {
+            Transform parent = t.parent;
+            while (parent != null && !parent.name.EndsWith("(Clone)"))
+            {
+                parent = parent.parent;
+            }
+            if (t.name.EndsWith("(Clone)") && parent == null)
+            {
+                now.Add(t.name.Substring(0, t.name.Length - "(Clone)".Length));
+            }
+        }
+        now.Sort();
+        Report("> up: ", now, shown);
+        Report("> down: ", shown, now);
+        shown = now;
+        foreach (AlertView alert in UnityEngine.Object.FindObjectsOfType(typeof(AlertView)))
+        {
+            Console.WriteLine("> alert: " + alert.header.text + " - " + alert.text.text);
+        }
+        string buttons = "";
+        foreach (DelegateButton button in UnityEngine.Object.FindObjectsOfType(typeof(DelegateButton)))
+        {
+            UILabel caption = button.GetComponentInChildren<UILabel>();
+            buttons += " [" + button.name + (caption != null ? " " + caption.text : "") + "]";
+        }
+        if (buttons.Length > 0)
+        {
+            Console.WriteLine("> buttons:" + buttons);
+        }
+    }
+
+    /// <summary>Writes the names of the list that the other lacks, each with its count past one.</summary>
+    static void Report(string title, List<string> names, List<string> other)
+    {
+        List<string> left = new List<string>(other);
+        List<string> told = new List<string>();
+        foreach (string name in names)
+        {
+            if (!left.Remove(name))
+            {
+                told.Add(name);
+            }
+        }
+        List<string> counted = new List<string>();
+        foreach (string name in told)
+        {
+            int count = told.FindAll(each => each == name).Count;
+            string entry = count > 1 ? name + " x" + count : name;
+            if (!counted.Contains(entry))
+            {
+                counted.Add(entry);
+            }
+        }
+        if (counted.Count > 0)
+        {
+            Console.WriteLine(title + string.Join(", ", counted));
+        }
     }
 }

@@ -147,7 +147,14 @@ public static partial class Scenes
         EngineHost.AddResource("AbilityDetailsScreen", () => Root<AbilityDetailsScreen>("AbilityDetailsScreen").gameObject);
         EngineHost.AddResource("AbilityListScreen", () => Root<UIScreen>("AbilityListScreen").gameObject);
         EngineHost.AddResource("ChestItemsList", () => Root<UIScreen>("ChestItemsList").gameObject);
-        EngineHost.AddResource("NPCScreen", () => Root<NPCScreenUI>("NPCScreen").gameObject);
+        EngineHost.AddResource("NPCScreen", () =>
+        {
+            // What the NPC says, and the button on to what it serves.
+            NPCScreenUI screen = Root<NPCScreenUI>("NPCScreen");
+            screen.phraseLabel = Child(screen.gameObject, "Phrase").AddComponent<UILabel>();
+            Button(screen.gameObject, "NpcButton", screen.gameObject, "OnNpcButtonClick");
+            return screen.gameObject;
+        });
         EngineHost.AddResource("TavernHolder", () =>
         {
             TavernScreen screen = Root<TavernScreen>("TavernHolder");

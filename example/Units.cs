@@ -171,10 +171,16 @@ public static partial class Scenes
         Wizard mage = unit as Wizard;
         if (axeMan != null)
         {
-            axeMan.thirdAttackPrefab = Effect<AxeMan3AttackEffect>("AxeStrike");
+            AxeMan3AttackEffect strike = Effect<AxeMan3AttackEffect>("AxeStrike").GetComponent<AxeMan3AttackEffect>();
+            strike.axeEffect = strike.GetComponent<ParticleSystem>();
+            axeMan.thirdAttackPrefab = strike.gameObject;
             axeMan.crackEffectPrefab = Effect<GroundCrackEffect>("Crack");
-            axeMan.escapeAbilityPrefab = Effect<AxeManEscapeAbilityEffect>("Spin");
-            axeMan.fastAttackEffectPrefab = Effect<AxeManFastAttackEffect>("Leap");
+            AxeManEscapeAbilityEffect spin = Effect<AxeManEscapeAbilityEffect>("Spin").GetComponent<AxeManEscapeAbilityEffect>();
+            spin.axeEffect = spin.GetComponent<ParticleSystem>();
+            axeMan.escapeAbilityPrefab = spin.gameObject;
+            AxeManFastAttackEffect leapEffect = Effect<AxeManFastAttackEffect>("Leap").GetComponent<AxeManFastAttackEffect>();
+            leapEffect.axeEffect = leapEffect.GetComponent<ParticleSystem>();
+            axeMan.fastAttackEffectPrefab = leapEffect.gameObject;
             BoxCollider leap = axeMan.fastAttackEffectPrefab.AddComponent<BoxCollider>();
             leap.isTrigger = true;
             leap.enabled = false;

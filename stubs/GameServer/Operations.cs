@@ -110,9 +110,7 @@ namespace GameServer
                     account.Gold -= price.Gold;
                     account.Crystal -= price.Crystal;
                     account.Teeth -= price.Teeth;
-                    AccountHero unlocked = new AccountHero();
-                    unlocked.Id = ++lastId;
-                    unlocked.Type = heroType;
+                    AccountHero unlocked = NewHero(heroType);
                     unlocked.Party = account.Heroes.GetRange(0, Math.Min(2, account.Heroes.Count)).ConvertAll(hero => hero.Id).ToArray();
                     account.Heroes.Add(unlocked);
                     Put(response, new UnlockHeroResponse(account.HeroRecords(), account.Items));

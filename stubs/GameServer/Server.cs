@@ -243,18 +243,7 @@ namespace GameServer
             account.Logins[(byte)authData.Kind] = authData.LoginId;
             foreach (HeroType type in new[] { HeroType.AxeMan, HeroType.SwordsMan, HeroType.Archer })
             {
-                AccountHero hero = new AccountHero();
-                hero.Id = ++lastId;
-                hero.Type = type;
-                Dictionary<EquippedSlotType, BaseItemType> items;
-                if (ItemHelper.DefaultHeroItemsDictionary.TryGetValue(type, out items))
-                {
-                    foreach (KeyValuePair<EquippedSlotType, BaseItemType> item in items)
-                    {
-                        hero.Inventory.Add(Account.ItemRecord(++lastId, (int)item.Value, (byte)item.Key, ItemHelper.DefaultItemCraftLevelOrCount(true)));
-                    }
-                }
-                account.Heroes.Add(hero);
+                account.Heroes.Add(NewHero(type));
             }
             foreach (BaseItemType item in ItemHelper.DefaultUserItems)
             {
@@ -267,6 +256,23 @@ namespace GameServer
             account.HeroId = account.Heroes[0].Id;
             accounts[account.Id] = account;
             return account;
+        }
+
+        /// <summary>A hero of the account, wearing its starting weapon and armour (ItemHelper).</summary>
+        AccountHero NewHero(HeroType type)
+        {
+            AccountHero hero = new AccountHero();
+            hero.Id = ++lastId;
+            hero.Type = type;
+            Dictionary<EquippedSlotType, BaseItemType> items;
+            if (ItemHelper.DefaultHeroItemsDictionary.TryGetValue(type, out items))
+            {
+                foreach (KeyValuePair<EquippedSlotType, BaseItemType> item in items)
+                {
+                    hero.Inventory.Add(Account.ItemRecord(++lastId, (int)item.Value, (byte)item.Key, ItemHelper.DefaultItemCraftLevelOrCount(true)));
+                }
+            }
+            return hero;
         }
 
         #endregion
