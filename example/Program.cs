@@ -1,7 +1,7 @@
 // The host's part, what the Unity player does for the game's scripts: it gives the engine stand-in the
 // scene table (Scenes.cs), loads the first scene, runs frames, and delivers each "Component.Method" line
 // read from standard input as a tap on that component's object ("Object/Component.Method" on the object of that
-// name, "Object[2]/Component.Method" on the second of that name; "type text" types into the input field; "touch
+// name that holds it, "Object[2]/Component.Method" on the second of them; "type text" types into the input field; "touch
 // Object" touches that object in the world). What the game logs goes to the console, and after each step what
 // came up or went down on the screen and in the world.
 using System;
@@ -24,6 +24,11 @@ public static class Program
             Id = 1, Type = Epic.DataCommon.Types.GameEventType.Mob,
             Created = Epic.DataCommon.Helpers.Util.Now, Finished = Epic.DataCommon.Helpers.Util.Now + 2 * 24 * 3600
         });
+        // And the day's bonus that it offers each account.
+        server.DailyBonus = true;
+        // Another player, who plays on a device of her own: her heroes are for hire, her profile leads to friends
+        // and messages.
+        new OtherPlayer("Morgana");
         Scenes.Register();
         EngineHost.Start(Scenes.First);
         Step();
@@ -47,7 +52,7 @@ public static class Program
 
     /// <summary>
     /// "Component.Method" goes to the first active object that holds the component, "Object/Component.Method" to
-    /// the active object of that name ("Object[2]/..." to the second), as the engine delivers a button's message;
+    /// the active object of that name that holds it ("Object[2]/..." to the second of them), as the engine delivers a button's message;
     /// "type text" types the text into the first active input field; "touch Object" touches the active object of that name in the world.
     /// </summary>
     static bool Deliver(string line)
@@ -75,9 +80,9 @@ public static class Program
         {
             return EngineHost.Tap(line);
         }
-        GameObject target = Find(line.Substring(0, slash));
         string[] tap = line.Substring(slash + 1).Split('.');
-        if (target == null || tap.Length != 2 || !Array.Exists(target.GetComponents<Component>(), c => c.GetType().Name == tap[0]))
+        GameObject target = tap.Length == 2 ? Find(line.Substring(0, slash), tap[0]) : null;
+        if (target == null)
         {
             return false;
         }
@@ -92,21 +97,24 @@ public static class Program
         return true;
     }
 
-    /// <summary>The active object of that name (or path); "Name[2]", the second of that name, as the scene lists them.</summary>
-    static GameObject Find(string name)
+    /// <summary>
+    /// The active object of that name that holds the component; "Name[2]", the second of them, in the order the
+    /// scene lists them.
+    /// </summary>
+    static GameObject Find(string name, string component)
     {
+        int nth = 1;
         int bracket = name.LastIndexOf('[');
-        if (bracket < 0 || !name.EndsWith("]"))
+        if (bracket > 0 && name.EndsWith("]"))
         {
-            return GameObject.Find(name);
+            nth = int.Parse(name.Substring(bracket + 1, name.Length - bracket - 2));
+            name = name.Substring(0, bracket);
         }
-        int nth = int.Parse(name.Substring(bracket + 1, name.Length - bracket - 2));
-        string plain = name.Substring(0, bracket);
-        foreach (Transform t in UnityEngine.Object.FindObjectsOfType(typeof(Transform)))
+        foreach (Component found in UnityEngine.Object.FindObjectsOfType(typeof(Component)))
         {
-            if (t.name == plain && --nth == 0)
+            if (found.name == name && found.GetType().Name == component && --nth == 0)
             {
-                return t.gameObject;
+                return found.gameObject;
             }
         }
         return null;
@@ -183,5 +191,27 @@ public static class Program
         {
             Console.WriteLine(title + string.Join(", ", counted));
         }
+    }
+
+    /// <summary>Another player's game: signed in as a guest with her party name, and staying online.</summary>
+    sealed class OtherPlayer : ExitGames.Client.Photon.IPhotonPeerListener
+    {
+        public OtherPlayer(string name)
+        {
+            ExitGames.Client.Photon.PhotonPeer peer = new ExitGames.Client.Photon.PhotonPeer(this);
+            peer.Connect(ServerSettings.Load("PhotonServerSettings-Global").ServerAddress);
+            Dictionary<byte, object> authentication = new Dictionary<byte, object>();
+            authentication[ParameterCode.AddParameters] = new Epic.DataCommon.Types.AuthData(Epic.DataCommon.Types.LoginInfoKind.Guest, name, name, null).ToString();
+            peer.Service();
+            peer.OpCustom(OperationCode.Authenticate, authentication, true);
+            peer.Service();
+            peer.OpCustom(OperationCode.ChangeName, new Common.Operations.RequestAndResponse.ChangeNameRequest(name).ToDictionary(), true);
+            peer.Service();
+        }
+
+        public void DebugReturn(ExitGames.Client.Photon.DebugLevel level, string message) { }
+        public void OnOperationResponse(ExitGames.Client.Photon.OperationResponse operationResponse) { }
+        public void OnStatusChanged(ExitGames.Client.Photon.StatusCode statusCode) { }
+        public void OnEvent(ExitGames.Client.Photon.EventData photonEvent) { }
     }
 }

@@ -183,7 +183,7 @@ public static partial class Scenes
             return menu;
         });
         // The game's info: the version and support's address, the links (the publisher's privacy policy),
-        // mail to support.
+        // mail to support, the bug report.
         EngineHost.AddResource("GameInfo", () =>
         {
             GameInfo info = Root<GameInfo>("GameInfo");
@@ -195,9 +195,34 @@ public static partial class Scenes
             mail.target = info.gameObject;
             mail.functionName = "SendEMail";
             Child(info.gameObject, "Close").AddComponent<ClosePopup>();
+            // The bug report, opened beside the info.
+            Child(info.gameObject, "ReportBug").AddComponent<ReportBug>().InfoPanel = info.infoLabel.gameObject;
             return info.gameObject;
         });
-        EngineHost.AddResource("AbilityUnlock", () => Root<AbilityUnlockView>("AbilityUnlock").gameObject);
+        // The bug report: what went wrong, typed in, sent with the logs, or closed.
+        EngineHost.AddResource("BugReport", () =>
+        {
+            GameObject report = new GameObject("BugReport");
+            SendBugReport send = Child(report, "Send").AddComponent<SendBugReport>();
+            send.textInput = Child(report, "Text").AddComponent<UIInput>();
+            send.reportRoot = report;
+            Child(report, "Close").AddComponent<CloseBugreport>().rootObject = report;
+            return report;
+        });
+        // An ability's popup: its values (effect, duration, cooldown, mana), and its unlock's offer or the OK.
+        EngineHost.AddResource("AbilityUnlock", () =>
+        {
+            AbilityUnlockView popup = Root<AbilityUnlockView>("AbilityUnlock");
+            popup.abilityParameters = new UILabel[4];
+            for (int i = 0; i < popup.abilityParameters.Length; i++)
+            {
+                popup.abilityParameters[i] = Label(popup.gameObject, "Parameter" + i);
+            }
+            popup.buyBlock = Button(popup.gameObject, "Unlock", popup.gameObject, "UnlockAbility");
+            popup.okBlock = Button(popup.gameObject, "OK", popup.gameObject, "OnCloseClick");
+            popup.price = Emoticons(popup.gameObject, "Price");
+            return popup.gameObject;
+        });
         EngineHost.AddResource("DailyBonus", () =>
         {
             DailyBonus popup = Root<DailyBonus>("DailyBonus");
@@ -229,6 +254,14 @@ public static partial class Scenes
             return popup.gameObject;
         });
         EngineHost.AddResource("BuyOneItemPopup", () => Root<BuyOneItemPopup>("BuyOneItemPopup").gameObject);
+        // The offer after a lost mission: on to the promotions, or closed.
+        EngineHost.AddResource("SmartShoppingAdv", () =>
+        {
+            SmartShoppingAdv popup = Root<SmartShoppingAdv>("SmartShoppingAdv");
+            Button(popup.gameObject, "Shop", popup.gameObject, "ShopButonClick");
+            Child(popup.gameObject, "Close").AddComponent<ClosePopup>();
+            return popup.gameObject;
+        });
 
         // The items' models: an armour is the hero's rigged model, which plays his clips.
         EngineHost.AddResource("Items/Model", () => new GameObject("Model"));

@@ -432,8 +432,13 @@ public abstract class BaseUnit : MonoBehaviour
         DealDamage(target, damage, knockback, damageMultiplier, transform.position);
     }
 
+    /// <summary>A unit in noob mode (the intro fight's party to come) strikes but deals no damage, as the archer's nova.</summary>
     private void DealDamage(BaseUnit target, float damage, float knockback, float damageMultiplier, Vector3 origin)
     {
+        if (noobMode)
+        {
+            return;
+        }
         float hit = damage * damageMultiplier;
         float extra = 0f;
         foreach (Buff buff in activeBuffs)

@@ -58,6 +58,9 @@ namespace GameServer
         /// <summary>The item records that no hero holds.</summary>
         public readonly List<Dictionary<byte, object>> Items = new List<Dictionary<byte, object>>();
         public readonly List<Dictionary<byte, object>> Quests = new List<Dictionary<byte, object>>();
+        /// <summary>The day (counted from 1970) that the last daily bonus was claimed on, and that bonus's day.</summary>
+        public int DailyBonusClaimedOn = -1;
+        public byte DailyBonusDay;
         /// <summary>The other user's id to the RelationType this user gave them.</summary>
         public readonly Dictionary<long, byte> Relations = new Dictionary<long, byte>();
         /// <summary>The sign-ins joined to the account: LoginInfoKind to the login id.</summary>

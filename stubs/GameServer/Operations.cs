@@ -41,6 +41,9 @@ namespace GameServer
         /// <summary>The game events that the server runs (GameEvent): none, unless they are added.</summary>
         public readonly List<GameEvent> GameEvents = new List<GameEvent>();
 
+        /// <summary>Whether the accounts are offered the day's bonus (OfferDailyBonus), as the host sets it.</summary>
+        public bool DailyBonus;
+
         void AnswerGameOperation(Session session, OperationRequest request, OperationResponse response)
         {
             Account account = session.Account;
@@ -56,6 +59,7 @@ namespace GameServer
                         break;
                     }
                     account.Language = userInfo.Language;
+                    OfferDailyBonus(account);
                     Put(response, new UserInfoResponse(account.UserRecord(), account.Quests, account.SocialRecords(), StorageVersion,
                         account.FinishLevelCode, account.HeroRecords(), account.Items, false));
                     PutHeroes(response, account);
@@ -613,8 +617,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The server makes no quests, so only those an account holds can be accepted, cancelled (back to their
-        /// start) or completed, which pays the reward.
+        /// The server makes no quests but the daily bonus, so only those an account holds can be accepted, cancelled
+        /// (back to their start) or completed, which pays the reward.
         /// </summary>
         static void AnswerQuest(Account account, CustomOperationCode code, Dictionary<byte, object> p, OperationResponse response)
         {
@@ -638,8 +642,41 @@ namespace GameServer
                 CompleteQuestResponse completed = new CompleteQuestResponse();
                 completed.Items = new List<Dictionary<byte, object>>();
                 Put(response, completed);
-                PayReward(account, BaseQuest.Create(QuestResponseData.Deserialize(quest)).GetReward(), response);
+                BaseQuest done = BaseQuest.Create(QuestResponseData.Deserialize(quest));
+                DailyBonusQuestModel bonus = done as DailyBonusQuestModel;
+                if (bonus != null)
+                {
+                    account.DailyBonusClaimedOn = Util.Now / SecondsADay;
+                    account.DailyBonusDay = bonus.Day;
+                }
+                PayReward(account, done.GetReward(), response);
             }
+        }
+
+        const int SecondsADay = 24 * 3600;
+
+        /// <summary>
+        /// Once a day (when DailyBonus is set) the account is offered the day's bonus, a DailyBonus quest done and
+        /// waiting to be claimed: its day follows the one claimed the day before (the last one repeats), else the bonus
+        /// starts again at its first day.
+        /// </summary>
+        void OfferDailyBonus(Account account)
+        {
+            int today = Util.Now / SecondsADay;
+            if (!DailyBonus || account.DailyBonusClaimedOn == today || account.Quests.Exists(quest => (byte)quest[(byte)PX.Type] == (byte)QuestType.DailyBonus))
+            {
+                return;
+            }
+            byte day = account.DailyBonusClaimedOn == today - 1 ? (byte)Math.Min(account.DailyBonusDay + 1, DailyBonusQuestModel.MaxDays - 1) : (byte)0;
+            Dictionary<byte, object> bonus = new Dictionary<byte, object>();
+            bonus[(byte)PX.QuestID] = (long)++lastId;
+            bonus[(byte)PX.Type] = (byte)QuestType.DailyBonus;
+            bonus[(byte)PX.QuestList] = BaseQuest.AvailableTimeCompleted;
+            bonus[(byte)PX.Text] = 0;
+            bonus[(byte)PX.QuestRewardLevel] = 0;
+            bonus[(byte)PX.Data] = Parser.ByteParser.ToByteArray(Parser.ByteParser.Create(Parser.DataType.Byte, Parser.DataType.Int), new object[] { day, Util.Now });
+            bonus[(byte)PX.NPCType] = (byte)0;
+            account.Quests.Add(bonus);
         }
 
         /// <summary>A quest's reward in funds, by the game's own quest rules; the client adds its items itself.</summary>
