@@ -68,9 +68,11 @@ public static partial class Scenes
         });
 
         // The main menu: the hero chooser with its sections (log-in, party name, leader, social connect,
-        // region). Each hero's block in the leader section is named after its hero.
+        // region), and the game's info. Each hero's block in the leader section is named after its hero.
         EngineHost.AddScene("MainMenu", () =>
         {
+            // The game's UI root, whose HUD the menu hides while its game info shows.
+            GameUI();
             ChooseHeroMenu menu = new GameObject("ChooseHeroMenu").AddComponent<ChooseHeroMenu>();
             menu.heroNameInput = Child(menu.gameObject, "NameInput").AddComponent<UIInput>();
             menu.loginSection = Child(menu.gameObject, "LoginSection");

@@ -233,6 +233,7 @@ public static partial class Scenes
         {
             UIActivePromotions popup = Root<UIActivePromotions>("ActivePromotions");
             popup.promoItemPrefab = Root<ActionItem>("ActionItem").gameObject;
+            Child(popup.gameObject, "Close").AddComponent<ClosePopup>();
             popup.detailBlock = Child(popup.gameObject, "Details");
             PremiumPackage details = popup.detailBlock.AddComponent<PremiumPackage>();
             details.itemPrefab = Root<PackageItem>("PackageItem").gameObject;
