@@ -14,21 +14,14 @@ namespace Game.Tests.Engine
     /// <summary>
     /// The game's storage: the server's storage records, kept in PlayerPrefs and read by key.
     /// </summary>
-    public class GameStorageTests : IDisposable
+    public class GameStorageTests : GameTest
     {
         private readonly StoragePersistence _persistence = new StoragePersistence();
 
         public GameStorageTests()
         {
-            PlayerPrefs.DeleteAll();
             GameStorage.Initialize();
             DataStorage.persistence = _persistence;
-        }
-
-        public void Dispose()
-        {
-            DataStorage.persistence = null;
-            PlayerPrefs.DeleteAll();
         }
 
         private static byte[] Chest(int price, bool sale)

@@ -14,15 +14,12 @@ namespace Game.Tests.Engine
     /// The quest models: a quest of each kind as the server's record makes it (its status, objective and reward),
     /// the local quests made from their templates, and how the quests stand.
     /// </summary>
-    public class QuestModelTests : IDisposable
+    public class QuestModelTests : GameTest
     {
-        private readonly long _localStatus = AccountState.LocalQuestStatus;
-        private readonly GameObject _scene = new GameObject("Quests");
-
         public QuestModelTests()
         {
             // The mission titles that the mission quests' objectives name.
-            MissionDetailsContainer container = _scene.AddComponent<MissionDetailsContainer>();
+            MissionDetailsContainer container = new GameObject("Quests").AddComponent<MissionDetailsContainer>();
             foreach (LevelProgressType level in new[] { LevelProgressType.Desert4, LevelProgressType.Swamp3 })
             {
                 MissionDetails details = new MissionDetails();
@@ -30,13 +27,6 @@ namespace Game.Tests.Engine
                 details.stringId = level.ToString();
                 container.missions.Add(details);
             }
-        }
-
-        public void Dispose()
-        {
-            UnityEngine.Object.DestroyImmediate(_scene);
-            AccountState.LocalQuestStatus = _localStatus;
-            AccountState.UpdateLocalQuests(false);
         }
 
         /// <summary>The server's record of a quest, its data written in the types of the values given.</summary>

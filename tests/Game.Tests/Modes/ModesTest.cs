@@ -18,9 +18,6 @@ namespace Game.Tests.Modes
 
         protected ModesTest()
         {
-            // No mission won this launch yet (the town's mage would tell of the next one).
-            AccountState.newLevelFinish = false;
-            typeof(FriendsManager).GetField("lastSyncTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
             recording = new ServerDouble(server);
             LogInAsGuest();
             ChooseName("Arthur");
@@ -72,18 +69,6 @@ namespace Game.Tests.Modes
         protected static T Find<T>() where T : Object
         {
             return (T)Object.FindObjectOfType(typeof(T));
-        }
-
-        public override void Dispose()
-        {
-            // An alert that the test leaves open is closed in its own scene, as the player would.
-            AlertManager.HideAlert();
-            // So is a popup (the popup layer keeps it in statics: a fight's result pauses the game and holds
-            // the escape key); and a screen that held the escape key lets it go, as at a launch.
-            PopUpController.ClosePopUp(true);
-            TimeScaleManager.Pause(false);
-            InputManager.PopupAllowEscape = true;
-            base.Dispose();
         }
     }
 }

@@ -58,10 +58,10 @@ namespace Game.Tests.Network
         {
             EngineHost.RunFor(1);
             Logger.WriteInfo(LevelType.APP, LogOperation.NONE, "The line the report carries.");
-            SendBugReport report = Root("SendBugReport").AddComponent<SendBugReport>();
-            report.textInput = Root("Text").AddComponent<UIInput>();
+            SendBugReport report = new GameObject("SendBugReport").AddComponent<SendBugReport>();
+            report.textInput = new GameObject("Text").AddComponent<UIInput>();
             report.textInput.text = "The door does not open.";
-            report.reportRoot = Root("Report");
+            report.reportRoot = new GameObject("Report");
 
             report.SendMessage("OnClick");
             EngineHost.RunFor(1);
@@ -130,9 +130,9 @@ namespace Game.Tests.Network
         [Fact]
         public void PushNotificationsAreSwitchedOffAndLocalOnesScheduledOnPause()
         {
-            PushNotificationsButton button = Root("Push").AddComponent<PushNotificationsButton>();
-            button.background = Root("Background").AddComponent<UISprite>();
-            button.label = Root("Label").AddComponent<UILabel>();
+            PushNotificationsButton button = new GameObject("Push").AddComponent<PushNotificationsButton>();
+            button.background = new GameObject("Background").AddComponent<UISprite>();
+            button.label = new GameObject("Label").AddComponent<UILabel>();
             EngineHost.RunFrame();
 
             button.SendMessage("OnClick");

@@ -20,7 +20,7 @@ namespace Game.Tests.Network
         public void RefusedWhileNoServerAnswersThenConnectsJoinsItsRoomAndGetsTheUserInfo()
         {
             server.Stop();
-            Root("Connection").AddComponent<Connection>();
+            new GameObject("Connection").AddComponent<Connection>();
             Listener listener = new Listener();
             Connection.SetListener(listener);
 

@@ -1,5 +1,3 @@
-using System.Reflection;
-using Epic.DataCommon.Types;
 using UnityEngine;
 using Xunit;
 
@@ -12,20 +10,10 @@ namespace Game.Tests.Network
     /// </summary>
     public abstract class MainMenuTest : NetworkTest
     {
-        private static bool scenesRegistered;
-
         protected readonly ChooseHeroMenu menu;
 
         protected MainMenuTest()
         {
-            if (!scenesRegistered)
-            {
-                Scenes.Register();
-                EngineHost.AddScene("Empty", () => { });
-                scenesRegistered = true;
-            }
-            typeof(ChooseHeroMenu).GetField("initialConnectTried", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-            ChooseHeroMenu.userAuthStateType = UserAuthStateType.Normal;
             EngineHost.Start(Scenes.First);
             Assert.True(RunUntil(() => Application.loadedLevelName == "Intro"));
             Tap("LoadScene.OnClick");
@@ -65,12 +53,6 @@ namespace Game.Tests.Network
         {
             menu.heroNameInput.text = name;
             Tap("ChooseHeroMenu.OnCreateClick");
-        }
-
-        public override void Dispose()
-        {
-            EngineHost.Start("Empty");
-            base.Dispose();
         }
     }
 }

@@ -2,28 +2,21 @@ using Xunit;
 
 namespace Game.Tests.PlayMaker
 {
-    public class BillingTests
+    public class BillingTests : GameTest
     {
         [Fact]
         public void PurchaseIsCancelledUnlessTheTestItselfPays()
         {
             bool paid = true;
             string error = null;
-            try
-            {
-                IAP.purchaseConsumableProduct("com.ralratia.elements.bagofgold", (ok, e) => { paid = ok; error = e; });
-                Assert.False(paid);
-                Assert.Equal("cancelled", error);
+            IAP.purchaseConsumableProduct("com.ralratia.elements.bagofgold", (ok, e) => { paid = ok; error = e; });
+            Assert.False(paid);
+            Assert.Equal("cancelled", error);
 
-                IAP.testPurchasesSucceed = true;
-                IAP.purchaseConsumableProduct("com.ralratia.elements.bagofgold", (ok, e) => { paid = ok; error = e; });
-                Assert.True(paid);
-                Assert.Null(error);
-            }
-            finally
-            {
-                IAP.testPurchasesSucceed = false;
-            }
+            IAP.testPurchasesSucceed = true;
+            IAP.purchaseConsumableProduct("com.ralratia.elements.bagofgold", (ok, e) => { paid = ok; error = e; });
+            Assert.True(paid);
+            Assert.Null(error);
         }
     }
 }

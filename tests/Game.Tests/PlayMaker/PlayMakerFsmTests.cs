@@ -1,4 +1,3 @@
-using System;
 using HutongGames.PlayMaker;
 using HutongGames.PlayMaker.Actions;
 using UnityEngine;
@@ -6,30 +5,23 @@ using Xunit;
 
 namespace Game.Tests.PlayMaker
 {
-    public class PlayMakerFsmTests : IDisposable
+    public class PlayMakerFsmTests : GameTest
     {
-        private readonly GameObject _door = new GameObject("Door");
-        private readonly GameObject _gate = new GameObject("Gate");
-
-        public void Dispose()
-        {
-            UnityEngine.Object.DestroyImmediate(_door);
-            UnityEngine.Object.DestroyImmediate(_gate);
-        }
-
         [Fact]
         public void EnableColliderRunsWhenItsStateIsEnteredAndItsFinishLeadsOn()
         {
-            Collider doorCollider = _door.AddComponent<BoxCollider>();
-            Collider gateCollider = _gate.AddComponent<BoxCollider>();
-            PlayMakerFSM fsm = _door.AddComponent<PlayMakerFSM>();
+            GameObject door = new GameObject("Door");
+            GameObject gateObject = new GameObject("Gate");
+            Collider doorCollider = door.AddComponent<BoxCollider>();
+            Collider gateCollider = gateObject.AddComponent<BoxCollider>();
+            PlayMakerFSM fsm = door.AddComponent<PlayMakerFSM>();
             FsmGameObject gate = fsm.FsmVariables.GetFsmGameObject("gate");
             fsm.Fsm.AddState("CloseDoor", new EnableCollider { collider = new FsmOwnerDefault(), enable = false })
                 .AddTransition(Fsm.Finished, "HoldGate");
             fsm.Fsm.AddState("HoldGate", new EnableCollider { collider = new FsmOwnerDefault { gameObject = gate }, enable = false, resetOnExit = true })
                 .AddTransition("DialogFinished", "Done");
             fsm.Fsm.AddState("Done");
-            gate.Value = _gate;
+            gate.Value = gateObject;
 
             EngineHost.RunFrame();
 

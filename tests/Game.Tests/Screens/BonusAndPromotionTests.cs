@@ -10,19 +10,6 @@ namespace Game.Tests.Screens
     /// <summary>P19 and P24: the promotions offered and bought, a free gift and the daily bonus claimed.</summary>
     public class BonusAndPromotionTests : HomeTest
     {
-        public BonusAndPromotionTests()
-        {
-            PromotionManager.ClearAllPromotions();
-            PromotionManager.oneTimePromoBought.Clear();
-        }
-
-        public override void Dispose()
-        {
-            PromotionManager.ClearAllPromotions();
-            PromotionManager.oneTimePromoBought.Clear();
-            base.Dispose();
-        }
-
         [Fact]
         public void DailyPromotionsOfEachKindAndTheOneTimePackAreOfferedAndABoughtOneGoes()
         {

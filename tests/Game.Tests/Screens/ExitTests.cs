@@ -42,16 +42,9 @@ namespace Game.Tests.Screens
         [Fact]
         public void EscapeAsksThenYesQuits()
         {
-            try
-            {
-                EngineHost.KeyUp(KeyCode.Escape);
-                Button("General.Yes").SendMessage("OnClick");
-                Assert.True(EngineHost.hasQuit);
-            }
-            finally
-            {
-                EngineHost.hasQuit = false;
-            }
+            EngineHost.KeyUp(KeyCode.Escape);
+            Button("General.Yes").SendMessage("OnClick");
+            Assert.True(EngineHost.hasQuit);
         }
     }
 }

@@ -23,8 +23,6 @@ namespace Game.Tests.Screens
         protected HomeTest()
         {
             recording = new ServerDouble(server);
-            // The game's storage, which the game makes once a run (other tests drop theirs).
-            Epic.DataCommon.Storage.persistence = new StoragePersistence();
             LogInAsGuest();
             ChooseName("Hero");
             string name = "ScreensHome" + (++scenes);
@@ -38,20 +36,12 @@ namespace Game.Tests.Screens
             });
             EngineHost.Start(name);
             // The leader and his party, as a game scene makes them (BaseGameManager.Init).
-            global::Hero.party.Clear();
             global::Hero.SetHero(Unit(AccountState.CurrentHero), AccountState.CurrentHero);
             for (int i = 0; i < AccountState.CurrentHero.Party.Count; i++)
             {
                 global::Hero.AddPartyMember(Unit(AccountState.CurrentHero.Party[i]), AccountState.CurrentHero.Party[i], i);
             }
             EngineHost.RunFrame();
-        }
-
-        public override void Dispose()
-        {
-            // The popup layer keeps its popup in statics.
-            PopUpController.ClosePopUp(true);
-            base.Dispose();
         }
 
         private static BaseUnit Unit(HeroView hero)

@@ -12,24 +12,17 @@ namespace Game.Tests.Screens
         [Fact]
         public void TimeScaleButtonStepsThroughTheModesAndBack()
         {
-            try
-            {
-                var label = Root("Label").AddComponent<UILabel>();
-                var button = Wake<TimeScaleButton>(Root("TimeScale"), b => b.textLabel = label);
-                Assert.Equal("Time Normal", label.text);
+            var label = Root("Label").AddComponent<UILabel>();
+            var button = Wake<TimeScaleButton>(Root("TimeScale"), b => b.textLabel = label);
+            Assert.Equal("Time Normal", label.text);
 
-                button.SendMessage("OnClick");
-                Assert.Equal("Time Fast", label.text);
-                Assert.Equal(2f, Time.timeScale);
+            button.SendMessage("OnClick");
+            Assert.Equal("Time Fast", label.text);
+            Assert.Equal(2f, Time.timeScale);
 
-                button.SendMessage("OnClick");
-                Assert.Equal(TimeScaleManager.TimeMode.Normal, TimeScaleManager.Mode);
-                Assert.Equal(1f, Time.timeScale);
-            }
-            finally
-            {
-                TimeScaleManager.Mode = TimeScaleManager.TimeMode.Normal;
-            }
+            button.SendMessage("OnClick");
+            Assert.Equal(TimeScaleManager.TimeMode.Normal, TimeScaleManager.Mode);
+            Assert.Equal(1f, Time.timeScale);
         }
 
         [Fact]

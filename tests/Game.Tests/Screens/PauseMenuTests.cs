@@ -25,20 +25,13 @@ namespace Game.Tests.Screens
         [Fact]
         public void PauseMenuSpeedsTheGameOnceItResumes()
         {
-            try
-            {
-                Click(Find<PauseButton>());
-                Click(Find<TimeScaleButton>());
-                Assert.Equal(0f, Time.timeScale);
+            Click(Find<PauseButton>());
+            Click(Find<TimeScaleButton>());
+            Assert.Equal(0f, Time.timeScale);
 
-                Click(Find<ClosePopup>());
-                Assert.Equal(TimeScaleManager.TimeMode.Fast, TimeScaleManager.Mode);
-                Assert.Equal(2f, Time.timeScale);
-            }
-            finally
-            {
-                TimeScaleManager.Mode = TimeScaleManager.TimeMode.Normal;
-            }
+            Click(Find<ClosePopup>());
+            Assert.Equal(TimeScaleManager.TimeMode.Fast, TimeScaleManager.Mode);
+            Assert.Equal(2f, Time.timeScale);
         }
 
         [Fact]

@@ -10,13 +10,6 @@ namespace Game.Tests.Screens
     /// <summary>P18: a pack of crystals or gold bought in the store; the billing stand-in refuses it unless the test says.</summary>
     public class PurchaseTests : HomeTest
     {
-        public override void Dispose()
-        {
-            IAP.testPurchasesSucceed = false;
-            ResourcesShopLoader.SetProductList(new List<IAPProduct>());
-            base.Dispose();
-        }
-
         [Fact]
         public void PackIsRefusedByTheStoreAndReachesTheServerOnlyOncePaid()
         {

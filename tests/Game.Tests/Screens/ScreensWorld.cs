@@ -5,23 +5,15 @@ namespace Game.Tests.Screens
 {
     /// <summary>
     /// The screens' tests run in scenes of the example's world: its item database in each, and its screens
-    /// and popups in the Resources table (Scenes.RegisterScreens); the server's storage holds its defaults.
-    /// An empty scene follows each test.
+    /// and popups in the Resources table; the server's storage holds its defaults.
     /// </summary>
-    public abstract class ScreensWorld : IDisposable
+    public abstract class ScreensWorld : GameTest
     {
         private static int scenes;
-
-        static ScreensWorld()
-        {
-            Scenes.RegisterScreens();
-            EngineHost.AddScene("ScreensEmpty", () => { });
-        }
 
         /// <summary>Loads a new scene, the item database and what the action builds, awake on return.</summary>
         protected static void Load(Action build)
         {
-            Epic.DataCommon.Storage.persistence = new StoragePersistence();
             string name = "ScreensTest" + (++scenes);
             EngineHost.AddScene(name, () =>
             {
@@ -39,11 +31,6 @@ namespace Game.Tests.Screens
         internal static T[] FindAll<T>() where T : UnityEngine.Object
         {
             return (T[])UnityEngine.Object.FindObjectsOfType(typeof(T));
-        }
-
-        public virtual void Dispose()
-        {
-            EngineHost.Start("ScreensEmpty");
         }
     }
 }

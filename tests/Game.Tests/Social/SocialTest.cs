@@ -18,21 +18,6 @@ namespace Game.Tests.Social
     {
         private readonly List<OtherPlayer> others = new List<OtherPlayer>();
 
-        protected SocialTest()
-        {
-            // The statics the screens keep: the quest the map follows, the session's personal messages, the
-            // profiles seen.
-            QuestRouter.RoutedQuest = null;
-            ((System.Collections.IDictionary)typeof(UIProfile).GetField("cachedHerosData", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
-            Contacts().Clear();
-        }
-
-        private static System.Collections.IDictionary Contacts()
-        {
-            return (System.Collections.IDictionary)typeof(MessageService).GetField("contacts", BindingFlags.Instance | BindingFlags.NonPublic)
-                .GetValue(MessageService.Instance);
-        }
-
         protected Dictionary<long, GameServer.Account> Accounts
         {
             get
@@ -106,13 +91,7 @@ namespace Game.Tests.Social
 
         public override void Dispose()
         {
-            QuestRouter.RoutedQuest = null;
-            Contacts().Clear();
             others.ForEach(other => other.peer.Disconnect());
-            foreach (PersonalMessagesUI mailbox in Object.FindObjectsOfType(typeof(PersonalMessagesUI)))
-            {
-                Object.DestroyImmediate(mailbox.gameObject);
-            }
             base.Dispose();
         }
 

@@ -1,19 +1,14 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace Game.Tests.UI
 {
-    /// <summary>Makes scene objects for a test and destroys them after it (the engine keeps its scene in statics).</summary>
-    public abstract class SceneObjects : IDisposable
+    /// <summary>Makes a test's scene objects.</summary>
+    public abstract class SceneObjects : GameTest
     {
-        private readonly List<GameObject> _roots = new List<GameObject>();
-
-        protected GameObject Root(string name)
+        protected static GameObject Root(string name)
         {
-            var go = new GameObject(name);
-            _roots.Add(go);
-            return go;
+            return new GameObject(name);
         }
 
         protected static GameObject Child(GameObject parent, string name)
@@ -31,11 +26,6 @@ namespace Game.Tests.UI
             set(component);
             go.SetActive(true);
             return component;
-        }
-
-        public void Dispose()
-        {
-            _roots.ForEach(UnityEngine.Object.DestroyImmediate);
         }
     }
 }

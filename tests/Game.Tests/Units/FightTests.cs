@@ -9,7 +9,7 @@ namespace Game.Tests.Units
     /// The fight, with units built as prefabs and the frame loop running: attacks, chases, deaths and
     /// loot, buffs, a boss's special, a trap and a revive.
     /// </summary>
-    public class FightTests
+    public class FightTests : GameTest
     {
         [Fact]
         public void HeroAttackDamagesEnemyByItsStats()
@@ -77,19 +77,6 @@ namespace Game.Tests.Units
         [Fact]
         public void KilledEnemyDiesAndDropsLoot()
         {
-            EngineHost.AddResource("coinsGO", () =>
-            {
-                GameObject coins = new GameObject("coinsGO");
-                coins.AddComponent<BoxCollider>().isTrigger = true;
-                GameObject mesh = new GameObject("Mesh");
-                mesh.transform.parent = coins.transform;
-                Animation throwAnimation = mesh.AddComponent<Animation>();
-                throwAnimation.clip = new AnimationClip();
-                CoinsController controller = coins.AddComponent<CoinsController>();
-                controller.anim = throwAnimation;
-                controller.triggerCollider = coins.collider;
-                return coins;
-            });
             AxeMan axeMan = null;
             BatEnemy bat = null;
             List<object> deaths = new List<object>();

@@ -9,7 +9,7 @@ namespace Game.Tests.Units
     /// The rules the fight rests on: stats and levels, damage with defence and buffs, knockback, and
     /// the loot tables.
     /// </summary>
-    public class UnitRulesTests
+    public class UnitRulesTests : GameTest
     {
         private AxeMan hero;
         private BatEnemy bat;
@@ -125,19 +125,6 @@ namespace Game.Tests.Units
         [Fact]
         public void MobLootPicksOneDropByCumulativeChance()
         {
-            EngineHost.AddResource("mpCrystal", () =>
-            {
-                GameObject crystal = new GameObject("mpCrystal");
-                crystal.AddComponent<BoxCollider>().isTrigger = true;
-                Animation spawn = new GameObject("Mesh").AddComponent<Animation>();
-                spawn.transform.parent = crystal.transform;
-                spawn.clip = new AnimationClip();
-                CrystalController controller = crystal.AddComponent<CrystalController>();
-                controller.anim = spawn;
-                controller.triggerCollider = crystal.collider;
-                controller.type = Lootable.Mana;
-                return crystal;
-            });
             new GameObject("OnlyLight").transform.parent = hero.transform;
             hero.gameObject.AddComponent<Hero>();
             MobLootGenerator loot = bat.gameObject.AddComponent<MobLootGenerator>();

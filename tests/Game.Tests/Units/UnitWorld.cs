@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace Game.Tests.Units
@@ -16,26 +15,9 @@ namespace Game.Tests.Units
 
         private static int scenes;
 
-        static UnitWorld()
-        {
-            EngineHost.AddResource("UnitsTest/HealthBar", () =>
-            {
-                GameObject bar = new GameObject("HealthBar");
-                new GameObject("Slider").AddComponent<UISlider>().transform.parent = bar.transform;
-                return bar;
-            });
-        }
-
         /// <summary>Loads a new scene (the last one's objects go) built by the action, awake on return.</summary>
         public static void Load(Action build)
         {
-            BaseUnit.all.Clear();
-            BaseUnit.IsBuffUsed = false;
-            BaseEnemy.allKilled.Clear();
-            Pilon.allPilons.Clear();
-            LootGenerator.all.Clear();
-            TimeScaleManager.Pause(false);
-            TimeScaleManager.SetScale(1f);
             string name = "UnitsTest" + (++scenes);
             EngineHost.AddScene(name, build);
             EngineHost.Start(name);
@@ -58,7 +40,7 @@ namespace Game.Tests.Units
             BaseEnemy enemy = unit as BaseEnemy;
             if (enemy != null)
             {
-                enemy.hudHealthBarPrefab = (GameObject)Resources.Load("UnitsTest/HealthBar");
+                enemy.hudHealthBarPrefab = (GameObject)Resources.Load("EnemyHealthBar");
             }
             return unit;
         }
