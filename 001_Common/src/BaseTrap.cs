@@ -25,6 +25,16 @@ public class BaseTrap : MonoBehaviour
     {
     }
 
+    /// <summary>The trap's start after its delay: it hurts from now on, its effects on.</summary>
+    protected virtual void TurnOnTrap()
+    {
+        collider.enabled = true;
+        foreach (ParticleSystem effect in GetComponentsInChildren<ParticleSystem>())
+        {
+            effect.enableEmission = true;
+        }
+    }
+
     /// <summary>Waits the time, or less once no enemy is left alive.</summary>
     protected IEnumerator WaitForTimeOrUntilAllDeath(float time)
     {

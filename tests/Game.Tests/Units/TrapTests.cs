@@ -6,13 +6,13 @@ using Xunit;
 namespace Game.Tests.Units
 {
     /// <summary>
-    /// A level's moving trap, in a mission as the program plays it: it hits the units it runs into, by its level
-    /// in the mission against theirs, and stops once the mission's enemies are dead.
+    /// A level's moving trap, in a mission as the program plays it: it starts after its delay, then hits the units
+    /// it runs into, by its level in the mission against theirs, and stops once the mission's enemies are dead.
     /// </summary>
     public class TrapTests : ModesTest
     {
         [Fact]
-        public void TrapHitsTheUnitItRunsIntoByItsLevelAndStopsWhenTheEnemiesAreDead()
+        public void TrapStartsAfterItsDelayThenHitsTheUnitItRunsIntoByItsLevelAndStopsWhenTheEnemiesAreDead()
         {
             Play();
             SceneLoader.LoadScene("Forest1");
@@ -23,13 +23,24 @@ namespace Game.Tests.Units
             trapLevel.minLevel = 3;
             BaseGameManager.current.details.enemies.Add(trapLevel);
 
+            // Its prefab waits for its start: no hurt, no effect.
             GameObject trap = new GameObject("DynamicTrap");
             trap.transform.position = Hero.Position + new Vector3(0, 0, -10);
-            trap.AddComponent<BoxCollider>().isTrigger = true;
-            trap.AddComponent<DynamicTrap>();
-            EngineHost.RunFrame();
-            float hp = Hero.Unit.hp;
+            BoxCollider box = trap.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.enabled = false;
+            ParticleSystem effect = new GameObject("Effect").AddComponent<ParticleSystem>();
+            effect.transform.parent = trap.transform;
+            effect.enableEmission = false;
+            trap.AddComponent<DynamicTrap>().effects.Add(effect);
+            EngineHost.RunFor(1.9f);
+            Assert.False(box.enabled);
 
+            // Two seconds on, it starts.
+            EngineHost.RunFor(0.2f);
+            Assert.True(box.enabled);
+            Assert.True(effect.enableEmission);
+            float hp = Hero.Unit.hp;
             trap.transform.position = Hero.Position;
             EngineHost.RunFrame();
             // 50 and 1 for each of its 3 levels, a tenth more for each level it stands above the hero, less his defence.
@@ -41,7 +52,8 @@ namespace Game.Tests.Units
 
             BaseUnit.all.FindAll(unit => unit is BaseEnemy).ForEach(enemy => enemy.ApplyDamage(1e6f, Vector3.zero, 0, null));
             EngineHost.RunFrames(2);
-            Assert.False(trap.collider.enabled);
+            Assert.False(box.enabled);
+            Assert.False(effect.enableEmission);
         }
     }
 }
