@@ -191,6 +191,22 @@ namespace Game.Tests.Data
         }
 
         [Fact]
+        public void MessagesAndPairsReadBackAsWrittenAndAmountsRoundToAtLeastOne()
+        {
+            string message = GameEventHelper.SerializeMessage(7, 1, GameEventType.Mob, 3600, 12, "Arthur");
+            Assert.Equal(new[] { "7", "1", "2", "3600", "12", "Arthur" }, AbstractSerializeHelper.DeSerializeMessage(message));
+            // An empty field is lost on reading: the ones after it move up.
+            Assert.Equal(new[] { "5", "News", "1000" }, AbstractSerializeHelper.DeSerializeMessage(GameNewHelper.SerializeMessage(5, "News", "", 1000)));
+
+            var kills = new Dictionary<MobType, int> { { MobType.Wolf, 12 }, { MobType.Bat, 3 } };
+            string text = DictionaryVsString.DictionaryToString(kills);
+            Assert.Equal((int)MobType.Wolf + "=12;" + (int)MobType.Bat + "=3;", text);
+            Assert.Equal(kills, DictionaryVsString.StringToDictionary<MobType, int>(text));
+
+            Assert.Equal(new[] { 1, 2, 0, 0 }, new[] { BaseHelper.Round(0.3), BaseHelper.Round(2.4), BaseHelper.Round(0), BaseHelper.Round(-2) });
+        }
+
+        [Fact]
         public void FundsArithmeticRefusesNegativeResults()
         {
             Funds missing;

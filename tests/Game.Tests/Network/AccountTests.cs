@@ -10,7 +10,7 @@ using Xunit;
 namespace Game.Tests.Network
 {
     /// <summary>
-    /// P32-P37 and the requests that nothing in the menus sends yet, each through CustomNetwork to the
+    /// P31-P37 and the requests that nothing in the menus sends yet, each through CustomNetwork to the
     /// game-server stand-in and back to its handler; and the replies that fail or lack a parameter.
     /// </summary>
     public class AccountTests : MainMenuTest
@@ -106,25 +106,18 @@ namespace Game.Tests.Network
         }
 
         [Fact]
-        public void CheatRaisesTheLeadersExperienceAndTheFinishedLevel()
+        public void VideoAdIsSkippedAndTheVideoRewardsTransactionReachesTheServerAndComesBack()
         {
-            OperationResponse reply = null;
-            CustomNetwork.onCheatHandler = response => reply = response;
-            try
-            {
-                CustomNetwork.RequestCheat(5000, 7);
-                Assert.True(RunUntil(() => reply != null));
-            }
-            finally
-            {
-                CustomNetwork.onCheatHandler = null;
-            }
-            CustomNetwork.RequestUserInfo(Language.CurrentLanguage(), null, string.Empty, AccountState.CurrentPlatform);
-            EngineHost.RunFor(1);
+            new GameObject("Ads").AddComponent<UnityAdsInitializer>();
+            bool? watched = null;
+            UnityAdsInitializer.Show(complete => watched = complete);
+            Assert.False(watched);
 
-            Assert.Equal(0, reply.ReturnCode);
-            Assert.Equal(7, AccountState.FinishedLevel);
-            Assert.Equal(5000, AccountState.CurrentHero.Exp);
+            bool? rewarded = null;
+            UnityAdsInitializer.RequstTransaction(complete => rewarded = complete);
+            Assert.True(RunUntil(() => rewarded != null));
+            Assert.True(rewarded);
+            Assert.Contains(recording.requests, request => request.OperationCode == (byte)CustomOperationCode.FyberTransaction);
         }
 
         [Fact]

@@ -5,7 +5,7 @@ using static Game.Tests.Screens.ScreensWorld;
 
 namespace Game.Tests.Screens
 {
-    /// <summary>P35: the HUD's pause button and the pause menu, the game's info and its links, the review prompt.</summary>
+    /// <summary>P35 and P36: the HUD's pause button and the pause menu, the game's info and its links, the review prompt; a cheat.</summary>
     public class PauseMenuTests : HomeTest
     {
         [Fact]
@@ -55,6 +55,18 @@ namespace Game.Tests.Screens
             Click(Find<ClosePopup>());
             Assert.False(PopUpController.IsAnyPopupActive());
             Assert.False(TimeScaleManager.isPaused);
+        }
+
+        [Fact]
+        public void CheatAddsALevelToTheLeaderOnTheServer()
+        {
+            int level = AccountState.CurrentHero.Level;
+
+            UIManager.TheMainUI.Cheat1();
+            Click(AlertButton("Yes"));
+
+            Assert.True(Sent(CustomOperationCode.Cheat));
+            Assert.Equal(level + 1, AccountState.CurrentHero.Level);
         }
 
         [Fact]
