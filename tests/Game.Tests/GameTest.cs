@@ -10,7 +10,7 @@ namespace Game.Tests
     /// Every test base's base: a test starts from what a new launch of the program finds. The scene is empty,
     /// with nothing kept from the test before; the device keeps no PlayerPrefs; the game's statics that outlive
     /// a scene stand as a launch has them. The scene and prefab tables are the example's, for all the tests;
-    /// the game's log folder starts the run empty.
+    /// the game's log folder starts the run empty. And the ways a test finds and taps what the game shows.
     /// </summary>
     public abstract class GameTest : IDisposable
     {
@@ -85,6 +85,30 @@ namespace Game.Tests
         private static void Set(Type type, string field, object value)
         {
             type.GetField(field, Hidden).SetValue(null, value);
+        }
+
+        protected static T Find<T>() where T : UnityEngine.Object
+        {
+            return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
+        }
+
+        protected static T[] FindAll<T>() where T : UnityEngine.Object
+        {
+            return (T[])UnityEngine.Object.FindObjectsOfType(typeof(T));
+        }
+
+        /// <summary>A button's click (or the message that its button sends), then a second of frames.</summary>
+        protected static void Click(Component button, string message = "OnClick")
+        {
+            button.SendMessage(message);
+            EngineHost.RunFor(1);
+        }
+
+        /// <summary>The shown alert's button with that caption (a key of the texts).</summary>
+        protected static DelegateButton AlertButton(string caption)
+        {
+            return Array.Find(Find<AlertView>().GetComponentsInChildren<DelegateButton>(),
+                button => button.GetComponentInChildren<UILabel>().text == Language.Get(caption));
         }
 
         public virtual void Dispose()

@@ -20,23 +20,13 @@ namespace Game.Tests.Data
     /// <summary>
     /// The server's tables as the versioned store holds them, and the rules read from them.
     /// </summary>
-    public class GridTablesTests : IDisposable
+    public class GridTablesTests
     {
-        private readonly MemoryStorage _memory = new MemoryStorage();
         private readonly MemoryLog _log = MemoryLog.Install();
 
         public GridTablesTests()
         {
-            Storage.Persistence = _memory;
-            Storage.InstanceCache = _memory;
-            Storage.Version = 1;
-        }
-
-        public void Dispose()
-        {
-            Storage.Persistence = null;
-            Storage.InstanceCache = null;
-            Storage.Version = 0;
+            MemoryStorage.Install(1);
         }
 
         private static void Put(StorageKey key, DataTypesToBytesBinder row, params object[] data)

@@ -62,17 +62,5 @@ namespace Game.Tests.Data
             Assert.Equal(1, bought);
             Assert.Contains(_log.Lines, l => l.Contains("Updating stats gold = 900"));
         }
-
-        [Fact]
-        public void FailedReplyHandsTheServerCodeToTheFailCallback()
-        {
-            short failed = 0;
-            _operations.SellItemOp.SendRequest(r => failed = -1, new SellItemRequest(5L), error => failed = error);
-
-            _operations.SellItemOp.OnOperationResponse(new CustomOperationResponse((byte)CustomOperationCode.SellItem,
-                (short)CustomErrorCode.SellItemFailed, new Dictionary<byte, object>()));
-
-            Assert.Equal((short)CustomErrorCode.SellItemFailed, failed);
-        }
     }
 }

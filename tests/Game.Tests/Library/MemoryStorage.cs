@@ -13,6 +13,16 @@ namespace Game.Tests.Library
         public readonly Dictionary<string, byte[]> Saved = new Dictionary<string, byte[]>();
         public readonly Dictionary<string, BaseStorageItem> Cached = new Dictionary<string, BaseStorageItem>();
 
+        /// <summary>A new one handed to the library's storage, at that version.</summary>
+        public static MemoryStorage Install(int version)
+        {
+            var memory = new MemoryStorage();
+            Storage.Persistence = memory;
+            Storage.InstanceCache = memory;
+            Storage.Version = version;
+            return memory;
+        }
+
         public byte[] LoadKey(StorageKey key, int version)
         {
             byte[] bytes;

@@ -10,15 +10,8 @@ namespace Game.Tests.Library
 
     public class StorageTests
     {
-        private readonly MemoryStorage _memory = new MemoryStorage();
+        private readonly MemoryStorage _memory = MemoryStorage.Install(4);
         private readonly MemoryLog _log = MemoryLog.Install();
-
-        public StorageTests()
-        {
-            Storage.Persistence = _memory;
-            Storage.InstanceCache = _memory;
-            Storage.Version = 4;
-        }
 
         private static byte[] Encode(int gold)
         {

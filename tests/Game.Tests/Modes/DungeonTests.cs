@@ -55,8 +55,8 @@ namespace Game.Tests.Modes
         public void AResterDungeonShowsItsRestartPriceAndCrystalsOpenItAtOnce()
         {
             // The server let the desert's dungeon rest an hour after its last run, at its second level.
-            ServerAccount.DungeonInfo = DungeonLevelHelper.DungeonInfoToBytes(new object[] { 2, Util.Now + 3600, 1, 0 });
-            LevelDungeonGameManager.Progress = DungeonLevelHelper.GetDungeonInfo(ServerAccount.DungeonInfo);
+            Accounts[AccountState.Id].DungeonInfo = DungeonLevelHelper.DungeonInfoToBytes(new object[] { 2, Util.Now + 3600, 1, 0 });
+            LevelDungeonGameManager.Progress = DungeonLevelHelper.GetDungeonInfo(Accounts[AccountState.Id].DungeonInfo);
 
             MissionDetailsController details = OpenSign("DungeonDesert");
             UIDungeon dungeon = details.dungeonBlock.GetComponent<UIDungeon>();

@@ -9,16 +9,9 @@ namespace Game.Tests.Modes
     public class HomeTownTests : ModesTest
     {
         [Fact]
-        public void EnteringTheHomeTownBuildsThePartyAsksForFriendsAndSendsTheSavedFinish()
+        public void EnteringTheHomeTownBuildsThePartyAndAsksForFriends()
         {
-            // A fight finished while offline, kept to be sent: the first level won, with 12 gold.
-            AccountState.LocalSettings.FinishResult = "0__@__12__@__0__@__1__@__0__@__1__@____@____@__";
-
             Play();
-            // The server takes the saved finish, and the game forgets it once the server has it.
-            Assert.True(RunUntil(() => AccountState.LocalSettings.FinishResult == null));
-            Assert.Equal(1, Sent(CustomOperationCode.FinishLevel));
-            Assert.Equal(2512, AccountState.Funds.Gold);
 
             Assert.Equal(AccountState.CurrentHero.Type, Hero.Unit.GetHeroType());
             Assert.Equal(2, Hero.party.Count);

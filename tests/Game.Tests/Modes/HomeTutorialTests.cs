@@ -12,12 +12,6 @@ namespace Game.Tests.Modes
     /// </summary>
     public class HomeTutorialTests : ModesTest
     {
-        private static void Click(Component button)
-        {
-            button.SendMessage("OnClick");
-            EngineHost.RunFor(1);
-        }
-
         /// <summary>During the tutorial a slot's item is bought at once, with no alert to confirm it.</summary>
         private static void Buy(SlotType kind)
         {

@@ -1,6 +1,3 @@
-using System.Linq;
-using System.Reflection;
-using Epic.DataCommon.Types;
 using Game.Tests.Network;
 using UnityEngine;
 using Xunit;
@@ -9,16 +6,12 @@ namespace Game.Tests.Modes
 {
     /// <summary>
     /// A test that plays the program from its first scene as a new player does: the intro, the main menu
-    /// (signed in as a guest, with a party name), then play, which brings it to the home town. The requests
-    /// the game sends are recorded.
+    /// (signed in as a guest, with a party name), then play, which brings it to the home town.
     /// </summary>
     public abstract class ModesTest : MainMenuTest
     {
-        protected readonly ServerDouble recording;
-
         protected ModesTest()
         {
-            recording = new ServerDouble(server);
             LogInAsGuest();
             ChooseName("Arthur");
         }
@@ -36,39 +29,6 @@ namespace Game.Tests.Modes
                 PopUpController.ClosePopUp(true);
                 EngineHost.RunFrame();
             }
-        }
-
-        /// <summary>Presses the shown alert's button of that caption (a key of the texts).</summary>
-        protected static void PressAlert(string caption)
-        {
-            AlertView alert = Find<AlertView>();
-            Assert.NotNull(alert);
-            DelegateButton button = System.Array.Find(alert.GetComponentsInChildren<DelegateButton>(),
-                each => each.GetComponentInChildren<UILabel>().text == Language.Get(caption));
-            button.OnClick();
-            EngineHost.RunFrame();
-        }
-
-        /// <summary>How many requests of that operation the game has sent.</summary>
-        protected int Sent(CustomOperationCode operation)
-        {
-            return recording.requests.Count(request => request.OperationCode == (byte)operation);
-        }
-
-        /// <summary>The player's account as the game-server stand-in keeps it.</summary>
-        protected GameServer.Account ServerAccount
-        {
-            get
-            {
-                var accounts = (System.Collections.Generic.Dictionary<long, GameServer.Account>)typeof(GameServer.Server)
-                    .GetField("accounts", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(server);
-                return accounts[AccountState.Id];
-            }
-        }
-
-        protected static T Find<T>() where T : Object
-        {
-            return (T)Object.FindObjectOfType(typeof(T));
         }
     }
 }

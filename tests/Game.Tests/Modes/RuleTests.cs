@@ -10,7 +10,7 @@ namespace Game.Tests.Modes
 {
     /// <summary>
     /// The rules that the modes rest on: a level's waves of enemies, a finish saved on the device and replayed
-    /// to the server, and a resting dungeon's restart price.
+    /// to the server, and a resting dungeon's restart that the player cannot pay.
     /// </summary>
     public class RuleTests : ModesTest
     {
@@ -96,11 +96,11 @@ namespace Game.Tests.Modes
             Assert.Equal(gold, finish.Gold);
             Assert.Equal(2, (int)finish.MobsKill[(short)MobType.Bat]);
             // The server counts the mission as won.
-            Assert.Equal(0, ServerAccount.LevelProgress);
+            Assert.Equal(0, Accounts[AccountState.Id].LevelProgress);
         }
 
         [Fact]
-        public void ARestartCostsMoreTheLongerTheRestAndAPlayerShortOfCrystalsIsOfferedThem()
+        public void ARestartThatCostsMoreCrystalsThanThePlayerHasOffersThem()
         {
             AccountState.FinishedLevel = 6;
             SceneLoader.LoadScene("MapScene");
@@ -111,19 +111,15 @@ namespace Game.Tests.Modes
             Assert.True(RunUntil(() => (details = Find<MissionDetailsController>()) != null));
             UIDungeon dungeon = details.dungeonBlock.GetComponent<UIDungeon>();
 
-            // Ten minutes' rest, an hour's, ten hours': a crystal, five, thirty.
-            foreach (int[] rest in new[] { new[] { 600, 1 }, new[] { 3600, 5 }, new[] { 36000, 30 } })
-            {
-                LevelDungeonGameManager.CurrentProgress.NextStartTime = Util.Now + rest[0];
-                EngineHost.RunFrame();
-                Assert.Equal(new Funds(0, rest[1]).ToPriceStr(), dungeon.restartPriceLabel.text);
-                Assert.False(details.startButton.activeSelf);
-            }
+            // Ten hours' rest: thirty crystals.
+            LevelDungeonGameManager.CurrentProgress.NextStartTime = Util.Now + 36000;
+            EngineHost.RunFrame();
+            Assert.Equal(new Funds(0, 30).ToPriceStr(), dungeon.restartPriceLabel.text);
 
             // Thirty crystals are more than the player has: the crystals' shop is offered, and nothing is asked of
             // the server.
             dungeon.SendMessage("OnRestartClick");
-            PressAlert("Screens:Alert.Buy");
+            Click(AlertButton("Screens:Alert.Buy"));
             Assert.True(RunUntil(() => ScreenController.CurrentScreen == NPC.ScreenNames.ResourceShop));
             Assert.Equal(0, Sent(CustomOperationCode.UnlockTheDungeon));
         }

@@ -26,7 +26,7 @@ namespace Game.Tests.Modes
 
             // No dark tower event runs: the player is asked, and agrees to go in anyway.
             start.SendMessage("OnStartClick");
-            PressAlert("General:General.OK");
+            Click(AlertButton("General:General.OK"));
             Assert.True(RunUntil(() => Sent(CustomOperationCode.EnterTheTower) == 1 && Hero.instance != null, 10));
             Assert.Equal(1, InfinityTowerGameManager.currentFloor);
 
@@ -45,7 +45,7 @@ namespace Game.Tests.Modes
             int score = tower.lootedScore;
             Assert.True(score > 0);
             cleared.SendMessage("OnGetRewardClick");
-            PressAlert("General:General.OK");
+            Click(AlertButton("General:General.OK"));
 
             Assert.Equal(2, InfinityTowerGameManager.maxFloor);
             Assert.Equal(score, InfinityTowerGameManager.score);

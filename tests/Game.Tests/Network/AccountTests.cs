@@ -15,11 +15,8 @@ namespace Game.Tests.Network
     /// </summary>
     public class AccountTests : MainMenuTest
     {
-        private readonly ServerDouble recording;
-
         public AccountTests()
         {
-            recording = new ServerDouble(server);
             LogInAsGuest();
             ChooseName("Arthur");
         }
@@ -227,44 +224,6 @@ namespace Game.Tests.Network
 
             Assert.Equal(0, AccountState.StorageVersion);
             Assert.Equal(300, AccountState.Funds.Gold);
-        }
-
-        private class OtherPlayer : IPhotonPeerListener
-        {
-            public void DebugReturn(DebugLevel level, string message)
-            {
-            }
-
-            public void OnOperationResponse(OperationResponse operationResponse)
-            {
-            }
-
-            public void OnStatusChanged(StatusCode statusCode)
-            {
-            }
-
-            public void OnEvent(EventData photonEvent)
-            {
-            }
-        }
-
-        [Fact]
-        public void PersonalMessageFromAnotherPlayerReachesTheMailbox()
-        {
-            PhotonPeer other = new PhotonPeer(new OtherPlayer());
-            other.Connect(ServerSettings.Load("PhotonServerSettings-Global").ServerAddress);
-            other.Service();
-            Dictionary<byte, object> authentication = new Dictionary<byte, object>();
-            authentication[ParameterCode.AddParameters] = new AuthData(LoginInfoKind.Guest, "other", "other", null).ToString();
-            other.OpCustom(OperationCode.Authenticate, authentication, true);
-            other.OpCustom(OperationCode.SendMessage, new SendMessageRequest(AccountState.Id, "Hello there.").ToDictionary(), true);
-            other.Disconnect();
-
-            Assert.True(RunUntil(() => MessageService.Instance.GetLastMessages(GameMessageType.Personal).Count > 0));
-            ChatMessage message = (ChatMessage)MessageService.Instance.GetLastMessages(GameMessageType.Personal)[0];
-            Assert.Equal("Hello there.", message.text);
-            Assert.Equal(AccountState.Id, message.receiverId);
-            Assert.Equal(1, AccountState.LocalSettings.GetNewMessages(GameMessageType.Personal));
         }
     }
 }

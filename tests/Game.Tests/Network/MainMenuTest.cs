@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -6,14 +7,16 @@ namespace Game.Tests.Network
     /// <summary>
     /// A test in the program's main menu scene (the example's scene table), reached as the program reaches
     /// it (the first scene, the intro with the objects it keeps, its button to the main menu) and tapped as
-    /// a player taps it.
+    /// a player taps it. The requests the game sends are recorded.
     /// </summary>
     public abstract class MainMenuTest : NetworkTest
     {
         protected readonly ChooseHeroMenu menu;
+        protected readonly ServerDouble recording;
 
         protected MainMenuTest()
         {
+            recording = new ServerDouble(server);
             EngineHost.Start(Scenes.First);
             Assert.True(RunUntil(() => Application.loadedLevelName == "Intro"));
             Tap("LoadScene.OnClick");
@@ -38,6 +41,12 @@ namespace Game.Tests.Network
                 GameObject.Find(target.Substring(0, slash)).SendMessage(target.Substring(target.LastIndexOf('.') + 1));
             }
             EngineHost.RunFor(1);
+        }
+
+        /// <summary>How many requests of that operation the game has sent.</summary>
+        protected int Sent(CustomOperationCode operation)
+        {
+            return recording.requests.Count(request => request.OperationCode == (byte)operation);
         }
 
         /// <summary>

@@ -152,8 +152,7 @@ namespace Game.Tests.Network
         [Fact]
         public void RefusedLogInLeavesThePlayerAtTheLogInMenu()
         {
-            ServerDouble banning = new ServerDouble(server);
-            banning.refuse = request => request.OperationCode == OperationCode.Authenticate ? (short)ErrorCode.AppAuthBanned : (short)0;
+            recording.refuse = request => request.OperationCode == OperationCode.Authenticate ? (short)ErrorCode.AppAuthBanned : (short)0;
 
             Tap("LoginSection.OnLoginDeviceClick");
 

@@ -1,10 +1,8 @@
-using System.Collections.Generic;
 using System.Linq;
-using ExitGames.Client.Photon;
 using Epic.DataCommon.Types;
+using Game.Tests.Network;
 using UnityEngine;
 using Xunit;
-using static Game.Tests.Screens.ScreensWorld;
 
 namespace Game.Tests.Screens
 {
@@ -29,27 +27,13 @@ namespace Game.Tests.Screens
             Click(screen, "OnUpgrade");
             Click(AlertButton("General.OK"));
             Assert.Equal(2, escape.level);
-            Assert.Equal(2, recording.requests.Count(request => request.OperationCode == (byte)CustomOperationCode.UpgradeSkill));
-        }
-
-        private class OtherPlayer : IPhotonPeerListener
-        {
-            public void DebugReturn(DebugLevel level, string message) { }
-            public void OnOperationResponse(OperationResponse operationResponse) { }
-            public void OnStatusChanged(StatusCode statusCode) { }
-            public void OnEvent(EventData photonEvent) { }
+            Assert.Equal(2, Sent(CustomOperationCode.UpgradeSkill));
         }
 
         [Fact]
         public void AnotherPlayersHeroIsHiredForTheParty()
         {
-            PhotonPeer other = new PhotonPeer(new OtherPlayer());
-            other.Connect(ServerSettings.Load("PhotonServerSettings-Global").ServerAddress);
-            other.Service();
-            Dictionary<byte, object> authentication = new Dictionary<byte, object>();
-            authentication[ParameterCode.AddParameters] = new AuthData(LoginInfoKind.Guest, "other", "other", null).ToString();
-            other.OpCustom(OperationCode.Authenticate, authentication, true);
-            other.Disconnect();
+            new OtherPlayer("Merlin");
             AccountState.Funds = new Funds(100000, 100, 0);
             ScreenController.LoadScreen(NPC.ScreenNames.Tavern);
             EngineHost.RunFor(1);
@@ -62,7 +46,7 @@ namespace Game.Tests.Screens
             Click(party, "Hire");
             Click(AlertButton("General.OK"));
 
-            Assert.True(Sent(CustomOperationCode.BuyHeroForParty));
+            Assert.Equal(1, Sent(CustomOperationCode.BuyHeroForParty));
             Assert.Equal(hired.hero.Id, AccountState.CurrentHero.Party[0].Id);
             Assert.Equal(hired.hero.Id, global::Hero.party[0].heroView.Id);
             Assert.True(AccountState.Funds.Gold < 100000);

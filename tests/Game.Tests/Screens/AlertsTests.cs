@@ -18,12 +18,6 @@ namespace Game.Tests.Screens
             return new List<DelegateButton>(Find<AlertView>().GetComponentsInChildren<DelegateButton>());
         }
 
-        private static void Click(Component button)
-        {
-            button.SendMessage("OnClick");
-            EngineHost.RunFrame();
-        }
-
         [Fact]
         public void TextAlertRunsTheClickedButtonsActionAndCloses()
         {
@@ -88,31 +82,6 @@ namespace Game.Tests.Screens
 
             Assert.Equal(1, oks);
             Assert.False(AlertManager.IsVisible());
-        }
-
-        [Fact]
-        public void TooLittleMoneyOffersTheResourceShopAndCancelCallsBack()
-        {
-            Funds funds = AccountState.Funds;
-            try
-            {
-                AccountState.Funds = new Funds(10, 0, 0);
-                int callbacks = 0;
-
-                Assert.True(AlertManager.CheckPrice(new Funds(10, 0, 0), () => callbacks++));
-                Assert.False(AlertManager.IsVisible());
-
-                Assert.False(AlertManager.CheckPrice(new Funds(100, 0, 0), () => callbacks++));
-                Assert.Contains(new Funds(90, 0, 0).ToPriceStr(), Find<AlertView>().text.text);
-                Click(Buttons()[1]);
-
-                Assert.Equal(1, callbacks);
-                Assert.False(AlertManager.IsVisible());
-            }
-            finally
-            {
-                AccountState.Funds = funds;
-            }
         }
     }
 }

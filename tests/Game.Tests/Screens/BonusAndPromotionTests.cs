@@ -3,7 +3,6 @@ using Epic.Data.Common.QuestModel;
 using Epic.DataCommon.Types;
 using UnityEngine;
 using Xunit;
-using static Game.Tests.Screens.ScreensWorld;
 
 namespace Game.Tests.Screens
 {
@@ -44,7 +43,7 @@ namespace Game.Tests.Screens
             Find<UIActivePromotions>().ShowDetailScreen(PromotionManager.GetGiftPack());
 
             Click(Find<PremiumPackage>(), "OnBuy");
-            Assert.True(Sent(CustomOperationCode.CompleteQuest));
+            Assert.Equal(1, Sent(CustomOperationCode.CompleteQuest));
             Click(AlertButton("General.OK"));
 
             Assert.False(PromotionManager.IsFreeGiftAvailable());
@@ -61,7 +60,7 @@ namespace Game.Tests.Screens
 
             Click(Find<DailyBonus>(), "ClaimReward");
 
-            Assert.True(Sent(CustomOperationCode.CompleteQuest));
+            Assert.Equal(1, Sent(CustomOperationCode.CompleteQuest));
             Assert.False(AccountState.isDailyBonusAvailable);
             Assert.True(Find<DailyBonus>().icons[2].checkMarkSprite.gameObject.activeSelf);
         }

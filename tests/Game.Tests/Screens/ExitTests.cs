@@ -1,7 +1,6 @@
 using Game.Tests.Network;
 using UnityEngine;
 using Xunit;
-using static Game.Tests.Screens.ScreensWorld;
 
 namespace Game.Tests.Screens
 {
@@ -15,26 +14,13 @@ namespace Game.Tests.Screens
             EngineHost.RunFrame();
         }
 
-        private static DelegateButton Button(string caption)
-        {
-            foreach (DelegateButton button in Find<AlertView>().GetComponentsInChildren<DelegateButton>())
-            {
-                if (button.GetComponentInChildren<UILabel>().text == Language.Get(caption))
-                {
-                    return button;
-                }
-            }
-            return null;
-        }
-
         [Fact]
         public void EscapeAsksThenCancelKeepsTheGame()
         {
             EngineHost.KeyUp(KeyCode.Escape);
             Assert.Equal(Language.Get("CloseApplication.Title"), Find<AlertView>().header.text);
 
-            Button("General.Cancel").SendMessage("OnClick");
-            EngineHost.RunFor(1);
+            Click(AlertButton("General.Cancel"));
             Assert.Null(Find<AlertView>());
             Assert.False(EngineHost.hasQuit);
         }
@@ -43,7 +29,7 @@ namespace Game.Tests.Screens
         public void EscapeAsksThenYesQuits()
         {
             EngineHost.KeyUp(KeyCode.Escape);
-            Button("General.Yes").SendMessage("OnClick");
+            AlertButton("General.Yes").SendMessage("OnClick");
             Assert.True(EngineHost.hasQuit);
         }
     }

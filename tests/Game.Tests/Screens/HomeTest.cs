@@ -17,12 +17,8 @@ namespace Game.Tests.Screens
     {
         private static int scenes;
 
-        /// <summary>The requests that reach the server.</summary>
-        protected readonly ServerDouble recording;
-
         protected HomeTest()
         {
-            recording = new ServerDouble(server);
             LogInAsGuest();
             ChooseName("Hero");
             string name = "ScreensHome" + (++scenes);
@@ -49,26 +45,6 @@ namespace Game.Tests.Screens
             return ((GameObject)Object.Instantiate(BaseGameManager.LoadPrefab(hero.Type))).GetComponent<BaseUnit>();
         }
 
-        /// <summary>A button's click (or the message that its button sends), then a second of frames.</summary>
-        protected static void Click(Component button, string message = "OnClick")
-        {
-            button.SendMessage(message);
-            EngineHost.RunFor(1);
-        }
-
-        /// <summary>The text alert's button with that caption.</summary>
-        protected static DelegateButton AlertButton(string caption)
-        {
-            foreach (DelegateButton button in ScreensWorld.Find<AlertView>().GetComponentsInChildren<DelegateButton>())
-            {
-                if (button.GetComponentInChildren<UILabel>().text == Language.Get(caption))
-                {
-                    return button;
-                }
-            }
-            return null;
-        }
-
         /// <summary>An item bought as a shop buys it (Inventory.BuyItem), its alert closed.</summary>
         protected static InvGameItem Buy(int id16)
         {
@@ -79,30 +55,10 @@ namespace Game.Tests.Screens
             return bought[0];
         }
 
-        protected bool Sent(CustomOperationCode operation)
-        {
-            return recording.requests.Exists(request => request.OperationCode == (byte)operation);
-        }
-
-        /// <summary>
-        /// A quest that the server holds for the player, as it came with the user info: on the server's
-        /// account and among the client's quests.
-        /// </summary>
+        /// <summary>A quest that the server holds for the player, which the client has as it came with the user info.</summary>
         protected T Quest<T>(long id, QuestType type, params object[] data) where T : Epic.Data.Common.QuestModel.BaseQuest, new()
         {
-            Dictionary<byte, object> record = new Dictionary<byte, object>();
-            record[(byte)PX.QuestID] = id;
-            record[(byte)PX.Type] = (byte)type;
-            record[(byte)PX.QuestList] = 0;
-            record[(byte)PX.Text] = 0;
-            record[(byte)PX.QuestRewardLevel] = 0;
-            record[(byte)PX.Data] = ByteParser.ToByteArray((List<DataType>)typeof(T).GetMethod("GetDataDescription",
-                BindingFlags.Instance | BindingFlags.NonPublic).Invoke(new T(), null), data);
-            record[(byte)PX.NPCType] = (byte)0;
-            var accounts = (Dictionary<long, GameServer.Account>)typeof(GameServer.Server).GetField("accounts",
-                BindingFlags.Instance | BindingFlags.NonPublic).GetValue(server);
-            accounts[AccountState.Id].Quests.Add(record);
-            T quest = (T)Epic.Data.Common.QuestModel.BaseQuest.Create(QuestResponseData.Deserialize(record));
+            T quest = (T)Epic.Data.Common.QuestModel.BaseQuest.Create(QuestResponseData.Deserialize(ServerQuest<T>(id, type, 0, 0, data)));
             AccountState.serverQuests.Add(quest);
             return quest;
         }

@@ -2,7 +2,6 @@ using System.Linq;
 using Epic.DataCommon.Types;
 using UnityEngine;
 using Xunit;
-using static Game.Tests.Screens.ScreensWorld;
 
 namespace Game.Tests.Screens
 {
@@ -26,12 +25,12 @@ namespace Game.Tests.Screens
 
             Assert.Equal(armour.uid, AccountState.CurrentHero.HeroInventory.GetEquipedItem(EquippedSlotType.Armor).uid);
             Assert.True(UIInventory.Instance.needsUpdate);
-            Assert.False(Sent(CustomOperationCode.UpdateInventory));
+            Assert.Equal(0, Sent(CustomOperationCode.UpdateInventory));
 
             UIInventory.Instance.SendMessage("ChooseNextHero");
             EngineHost.RunFor(1);
 
-            Assert.True(Sent(CustomOperationCode.UpdateInventory));
+            Assert.Equal(1, Sent(CustomOperationCode.UpdateInventory));
             Assert.False(AlertManager.IsLoadingAlertShown());
             Assert.Equal(HeroType.SwordsMan, UIInventory.Instance.currentHeroType);
         }
@@ -70,7 +69,7 @@ namespace Game.Tests.Screens
             Click(Slot(ring).transform.Find("Sell").GetComponent<SellButton>());
             Click(AlertButton("General.OK"));
 
-            Assert.True(Sent(CustomOperationCode.SellItem));
+            Assert.Equal(1, Sent(CustomOperationCode.SellItem));
             Assert.Equal(1, sold);
             Assert.Empty(Owned(11));
             Assert.DoesNotContain(UIInventory.Instance.items, item => item.uid == ring.uid);

@@ -1,7 +1,8 @@
+using System;
+using System.IO;
 using Epic.DataCommon.Helpers;
 using UnityEngine;
 using Xunit;
-using static Game.Tests.Screens.ScreensWorld;
 
 namespace Game.Tests.Screens
 {
@@ -44,7 +45,7 @@ namespace Game.Tests.Screens
             Assert.True(TimeScaleManager.isPaused);
             Assert.Contains(CurrentBundleVersion.version, info.infoLabel.text);
 
-            string opened = PauseAndInfoTests.Console(() =>
+            string opened = Console(() =>
             {
                 Click(Find<OpenURLButton>());
                 Click(info.contactUs.GetComponent<UIButtonMessage>());
@@ -65,7 +66,7 @@ namespace Game.Tests.Screens
             UIManager.TheMainUI.Cheat1();
             Click(AlertButton("Yes"));
 
-            Assert.True(Sent(CustomOperationCode.Cheat));
+            Assert.Equal(1, Sent(CustomOperationCode.Cheat));
             Assert.Equal(level + 1, AccountState.CurrentHero.Level);
         }
 
@@ -86,10 +87,27 @@ namespace Game.Tests.Screens
         public void ReviewRatedOpensTheStoreAndIsNotAskedAgain()
         {
             ApplicationReview.CheckReviewAlertNeedShow(true);
-            string opened = PauseAndInfoTests.Console(() => Click(AlertButton("Screens:RateApp.ButtonRate")));
+            string opened = Console(() => Click(AlertButton("Screens:RateApp.ButtonRate")));
             Assert.Contains("Application.OpenURL: market://details?id=" + CurrentBundleVersion.identifier, opened);
             Assert.True(ApplicationReview.IsRated);
             Assert.Null(Find<AlertView>());
+        }
+
+        /// <summary>What the action writes to the console (the engine stand-in logs the pages it opens).</summary>
+        private static string Console(Action action)
+        {
+            TextWriter console = System.Console.Out;
+            StringWriter output = new StringWriter();
+            System.Console.SetOut(output);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                System.Console.SetOut(console);
+            }
+            return output.ToString();
         }
     }
 }

@@ -3,7 +3,6 @@ using System.Linq;
 using Epic.DataCommon.Types;
 using UnityEngine;
 using Xunit;
-using static Game.Tests.Screens.ScreensWorld;
 
 namespace Game.Tests.Screens
 {
@@ -24,13 +23,13 @@ namespace Game.Tests.Screens
             Assert.Equal("€50 + 5", pack.description.text);
 
             Click(pack, "ButtonClicked");
-            Assert.False(Sent(CustomOperationCode.BuyResources));
+            Assert.Equal(0, Sent(CustomOperationCode.BuyResources));
             Assert.Null(PurchasesTool.UnfinishedPurchase);
 
             IAP.testPurchasesSucceed = true;
             Click(pack, "ButtonClicked");
 
-            Assert.True(Sent(CustomOperationCode.BuyResources));
+            Assert.Equal(1, Sent(CustomOperationCode.BuyResources));
             Assert.Null(PurchasesTool.UnfinishedPurchase);
             Assert.True(AlertManager.IsVisible());
         }

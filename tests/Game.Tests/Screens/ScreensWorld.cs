@@ -22,15 +22,5 @@ namespace Game.Tests.Screens
             });
             EngineHost.Start(name);
         }
-
-        internal static T Find<T>() where T : UnityEngine.Object
-        {
-            return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
-        }
-
-        internal static T[] FindAll<T>() where T : UnityEngine.Object
-        {
-            return (T[])UnityEngine.Object.FindObjectsOfType(typeof(T));
-        }
     }
 }

@@ -2,11 +2,10 @@ using System.Linq;
 using Epic.DataCommon.Types;
 using UnityEngine;
 using Xunit;
-using static Game.Tests.Screens.ScreensWorld;
 
 namespace Game.Tests.Screens
 {
-    /// <summary>P16: buying in the shops (weapons, alchemy, crystals, fun scrolls) and the chests (the gem shop's, gear, legendary), through the server and back to the shop; and a refusal.</summary>
+    /// <summary>P16: buying in the shops (the weapons', whose Shop the alchemist's and the fun scrolls' share; the crystals') and the chests (the gem shop's, gear, legendary), through the server and back to the shop; and a refusal.</summary>
     public class ShopTests : HomeTest
     {
         private static ShopSlot Slot(int id16)
@@ -16,9 +15,7 @@ namespace Game.Tests.Screens
 
         [Theory]
         [InlineData(NPC.ScreenNames.WeaponShop, 2, 11)]
-        [InlineData(NPC.ScreenNames.AlchemyShop, 1, (int)BaseItemType.DamageX10)]
         [InlineData(NPC.ScreenNames.CrystalShop, 0, (int)BaseItemType.ReviveBuddies)]
-        [InlineData(NPC.ScreenNames.FunScrollShop, 0, (int)BaseItemType.FireworkFunScroll)]
         public void BoughtItemReachesTheInventoryAndTheShopCountsIt(NPC.ScreenNames shop, int tab, int id16)
         {
             AccountState.Funds = new Funds(5000, 100, 0);

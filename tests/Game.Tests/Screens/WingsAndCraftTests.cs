@@ -2,7 +2,6 @@ using System.Linq;
 using Epic.DataCommon.Types;
 using UnityEngine;
 using Xunit;
-using static Game.Tests.Screens.ScreensWorld;
 
 namespace Game.Tests.Screens
 {
@@ -23,12 +22,12 @@ namespace Game.Tests.Screens
             InvGameItem wings = AccountState.CurrentHero.HeroInventory.GetEquipedItem(EquippedSlotType.Wings);
             Assert.Equal(12, wings.baseItemID);
             Assert.True(wings.uid > 0);
-            Assert.False(Sent(CustomOperationCode.UpdateInventory));
+            Assert.Equal(0, Sent(CustomOperationCode.UpdateInventory));
 
             ScreenController.Close();
             EngineHost.RunFor(1);
 
-            Assert.True(Sent(CustomOperationCode.UpdateInventory));
+            Assert.Equal(1, Sent(CustomOperationCode.UpdateInventory));
             Assert.NotNull(global::Hero.Unit.wings);
         }
 
@@ -48,7 +47,7 @@ namespace Game.Tests.Screens
             Click(craft.transform, "OnCraft");
             EngineHost.RunFor(10);
 
-            Assert.True(Sent(CustomOperationCode.ExtendItem));
+            Assert.Equal(1, Sent(CustomOperationCode.ExtendItem));
             Assert.Equal(1, axe.CraftLevel);
             Assert.Empty(Owned((int)BaseItemType.GemTutorial));
         }

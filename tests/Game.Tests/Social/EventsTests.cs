@@ -18,8 +18,8 @@ namespace Game.Tests.Social
             {
                 Id = 7, Type = GameEventType.Mob, Created = Util.Now - 3600, Finished = ended ? Util.Now - 60 : Util.Now + 3600
             });
-            Account(Other("Merlin").Id).Ratings[(int)RatingType.MobKillers] = 31;
-            Account(AccountState.Id).Ratings[(int)RatingType.MobKillers] = 12;
+            Accounts[Other("Merlin").Id].Ratings[(int)RatingType.MobKillers] = 31;
+            Accounts[AccountState.Id].Ratings[(int)RatingType.MobKillers] = 12;
             Play();
         }
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Epic.DataCommon.Types;
+using Game.Tests.Network;
 using UnityEngine;
 using Xunit;
 
@@ -28,12 +29,11 @@ namespace Game.Tests.Social
         {
             OtherPlayer merlin = Other("Merlin");
             Play();
-            UIManager.Instance.ShowProfile(merlin.Id);
-            EngineHost.RunFor(1);
+            Profile(merlin.Id);
 
             Press("AddFriend");
 
-            Assert.Equal((byte)RelationType.Friend, Account(AccountState.Id).Relations[merlin.Id]);
+            Assert.Equal((byte)RelationType.Friend, Accounts[AccountState.Id].Relations[merlin.Id]);
             Assert.True(FriendsManager.Instance.IsFriend(merlin.Id));
             Assert.Equal(Language.Get("Screens:Profile.RemoveFriend"), Find<UIProfile>().addFriendlabel.text);
             AlertManager.HideAlert();
@@ -50,10 +50,10 @@ namespace Game.Tests.Social
         {
             foreach (string name in new[] { "Tristan", "Gawain", "Lancelot" })
             {
-                Account(AccountState.Id).Relations[Other(name).Id] = (byte)RelationType.Friend;
+                Accounts[AccountState.Id].Relations[Other(name).Id] = (byte)RelationType.Friend;
             }
             OtherPlayer percival = Other("Percival");
-            Account(AccountState.Id).Relations[percival.Id] = (byte)RelationType.Friend;
+            Accounts[AccountState.Id].Relations[percival.Id] = (byte)RelationType.Friend;
             percival.peer.Disconnect();
             Play();
 
@@ -67,16 +67,16 @@ namespace Game.Tests.Social
         public void FriendRemovedFromTheListIsGone()
         {
             OtherPlayer merlin = Other("Merlin");
-            Account(AccountState.Id).Relations[merlin.Id] = (byte)RelationType.Friend;
+            Accounts[AccountState.Id].Relations[merlin.Id] = (byte)RelationType.Friend;
             Play();
             FriendsListUI friends = OpenFriends();
 
             EngineHost.tapHandler(Find<FriendItem>().transform.Find("Remove").gameObject);
             EngineHost.RunFor(1);
-            PressAlert("General.OK");
+            Click(AlertButton("General.OK"));
             EngineHost.RunFor(1);
 
-            Assert.False(Account(AccountState.Id).Relations.ContainsKey(merlin.Id));
+            Assert.False(Accounts[AccountState.Id].Relations.ContainsKey(merlin.Id));
             Assert.Empty(FriendNames());
             Assert.True(friends.noFriendsBlock.activeSelf);
         }
@@ -86,8 +86,7 @@ namespace Game.Tests.Social
         {
             OtherPlayer merlin = Other("Merlin");
             Play();
-            UIManager.Instance.ShowProfile(merlin.Id);
-            EngineHost.RunFor(1);
+            Profile(merlin.Id);
 
             Press("Block");
 

@@ -1,4 +1,5 @@
 using Common.Operations.RequestAndResponse;
+using Game.Tests.Network;
 using UnityEngine;
 using Xunit;
 
@@ -15,8 +16,7 @@ namespace Game.Tests.Social
         {
             OtherPlayer merlin = Other("Merlin");
             Play();
-            UIManager.Instance.ShowProfile(merlin.Id);
-            EngineHost.RunFor(1);
+            Profile(merlin.Id);
             Press("Message");
             PersonalMessagesUI chat = Find<PersonalMessagesUI>();
             Assert.True(chat.messageSenderBlock.activeSelf);

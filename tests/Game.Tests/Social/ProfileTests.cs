@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Reflection;
 using Epic.DataCommon.Types;
+using Game.Tests.Network;
 using UnityEngine;
 using Xunit;
 
@@ -16,14 +17,12 @@ namespace Game.Tests.Social
         public void ProfileShowsThePlayersStatsAndIsAskedForAgainAfterTwentyMinutes()
         {
             OtherPlayer merlin = Other("Merlin");
-            Account(merlin.Id).Ratings[(int)RatingType.MobKillers] = 31;
-            Account(merlin.Id).Ratings[(int)RatingType.BossKillers] = 4;
-            Account(merlin.Id).Reputation = 120;
+            Accounts[merlin.Id].Ratings[(int)RatingType.MobKillers] = 31;
+            Accounts[merlin.Id].Ratings[(int)RatingType.BossKillers] = 4;
+            Accounts[merlin.Id].Reputation = 120;
             Play();
 
-            UIManager.Instance.ShowProfile(merlin.Id);
-            EngineHost.RunFor(1);
-            UIProfile profile = Find<UIProfile>();
+            UIProfile profile = Profile(merlin.Id);
             Assert.Equal("31", profile.mobLabel.text);
             Assert.Equal("4", profile.bossLabel.text);
             Assert.Equal("120", profile.gloryLabel.text);
@@ -32,8 +31,7 @@ namespace Game.Tests.Social
             Assert.False(profile.myButtonsBlock.activeSelf);
             ScreenController.Close();
 
-            UIManager.Instance.ShowProfile(merlin.Id);
-            EngineHost.RunFor(1);
+            Profile(merlin.Id);
             Assert.Equal(1, Sent(CustomOperationCode.HeroProfile));
             Assert.Equal("31", Find<UIProfile>().mobLabel.text);
             ScreenController.Close();
@@ -42,17 +40,16 @@ namespace Game.Tests.Social
             var cache = (Dictionary<long, KeyValuePair<int, HeroProfileResponse>>)typeof(UIProfile)
                 .GetField("cachedHerosData", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
             cache[merlin.Id] = new KeyValuePair<int, HeroProfileResponse>(cache[merlin.Id].Key - 20 * 60 - 1, cache[merlin.Id].Value);
-            UIManager.Instance.ShowProfile(merlin.Id);
-            EngineHost.RunFor(1);
+            Profile(merlin.Id);
             Assert.Equal(2, Sent(CustomOperationCode.HeroProfile));
         }
 
         [Fact]
         public void RatingShowsAPageOfTheBestPlayersInIt()
         {
-            Account(Other("Merlin").Id).Ratings[(int)RatingType.MobKillers] = 31;
-            Account(Other("Morgan").Id).Ratings[(int)RatingType.MobKillers] = 56;
-            Account(AccountState.Id).Ratings[(int)RatingType.MobKillers] = 12;
+            Accounts[Other("Merlin").Id].Ratings[(int)RatingType.MobKillers] = 31;
+            Accounts[Other("Morgan").Id].Ratings[(int)RatingType.MobKillers] = 56;
+            Accounts[AccountState.Id].Ratings[(int)RatingType.MobKillers] = 12;
             Play();
 
             UIProfile own = OwnProfile();

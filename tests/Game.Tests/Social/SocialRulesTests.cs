@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Epic.Data.Common.QuestModel;
 using Epic.DataCommon.Helpers;
 using Epic.DataCommon.Types;
+using Game.Tests.Network;
 using UnityEngine;
 using Xunit;
 
@@ -54,7 +55,7 @@ namespace Game.Tests.Social
         {
             for (int i = 1; i <= 25; i++)
             {
-                Account(Other("Knight" + i).Id).Ratings[(int)RatingType.GoldMiners] = 1000 - i;
+                Accounts[Other("Knight" + i).Id].Ratings[(int)RatingType.GoldMiners] = 1000 - i;
             }
             Play();
             ScreenController.LoadScreen(NPC.ScreenNames.RatingList, RatingType.GoldMiners);
@@ -75,7 +76,7 @@ namespace Game.Tests.Social
         public void MessageToAPlayerWhoBlocksTheSenderIsRefusedWithANotice()
         {
             OtherPlayer merlin = Other("Merlin");
-            Account(merlin.Id).Relations[AccountState.Id] = (byte)RelationType.Block;
+            Accounts[merlin.Id].Relations[AccountState.Id] = (byte)RelationType.Block;
             Play();
             UIManager.Instance.ShowPrivateMessageWindow(merlin.Id, "Merlin");
             EngineHost.RunFor(1);

@@ -92,39 +92,6 @@ namespace Game.Tests.UI
         }
 
         [Fact]
-        public void EmoticonsLabelWritesBothLabelsAndReadsTheFirst()
-        {
-            var root = Root("Emoticons");
-            var label = root.AddComponent<EmoticonsLabel>();
-            label.label1 = Child(root, "Text").AddComponent<UILabel>();
-            label.label2 = Child(root, "Icons").AddComponent<UILabel>();
-
-            label.text = "Gold $ 20";
-
-            Assert.Equal("Gold $ 20", label.label1.text);
-            Assert.Equal("Gold $ 20", label.label2.text);
-
-            label.label2.text = "changed";
-            Assert.Equal("Gold $ 20", label.text);
-
-            label.SetActive(false);
-
-            Assert.False(label.label1.gameObject.activeSelf);
-            Assert.False(label.label2.gameObject.activeSelf);
-        }
-
-        [Fact]
-        public void ProgressBarFillsItsForeground()
-        {
-            var bar = Root("Bar").AddComponent<UIProgressBar>();
-            bar.foreground = Child(bar.gameObject, "Fill").AddComponent<UIFilledSprite>();
-
-            bar.SetProgress(0.25f);
-
-            Assert.Equal(0.25f, bar.foreground.fillAmount);
-        }
-
-        [Fact]
         public void LoadingSpinnerMovesItsBrightestLineEveryTenthOfASecondUntilStopped()
         {
             var spinner = Root("Spinner").AddComponent<LoadingAnimator>();

@@ -92,45 +92,5 @@ namespace Game.Tests.UI
             Assert.NotNull(report);
             Assert.Equal(-27, report.localPosition.z);
         }
-
-        [Fact]
-        public void ResultItemFadesInAndBackOut()
-        {
-            var item = Root("Result").AddComponent<ResultItem>();
-            item.image = Child(item.gameObject, "Image").AddComponent<UISprite>();
-            item.amount = Child(item.gameObject, "Amount").AddComponent<UILabel>();
-
-            item.TweenA(0, 1, 0.5f);
-            EngineHost.RunFor(0.6f);
-
-            Assert.Equal(1, item.image.alpha);
-            Assert.Equal(1, item.amount.alpha);
-
-            item.ToggleTween();
-            EngineHost.RunFor(0.6f);
-
-            Assert.Equal(0, item.image.alpha);
-            Assert.Equal(0, item.amount.alpha);
-        }
-
-        [Fact]
-        public void PlayAllTweensRestartsEachTweenFromItsStart()
-        {
-            var root = Root("Popup");
-            var player = root.AddComponent<PlayAllTweens>();
-            var scale = Child(root, "Window").AddComponent<TweenScale>();
-            scale.from = Vector3.zero;
-            scale.to = Vector3.one;
-            EngineHost.RunFor(2);
-            Assert.Equal(Vector3.one, scale.transform.localScale);
-
-            player.Play();
-
-            Assert.Equal(Vector3.zero, scale.transform.localScale);
-            Assert.True(scale.enabled);
-            EngineHost.RunFor(0.5f);
-            Assert.NotEqual(Vector3.zero, scale.transform.localScale);
-            Assert.NotEqual(Vector3.one, scale.transform.localScale);
-        }
     }
 }

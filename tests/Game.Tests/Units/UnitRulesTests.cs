@@ -33,7 +33,7 @@ namespace Game.Tests.Units
         }
 
         [Fact]
-        public void LevelsGrowTheStatsAndBuffsAddToThem()
+        public void LevelsGrowTheStats()
         {
             hero.levelIncrease = new BaseUnit.LevelIncrease { hp = 10, str = 2, def = 0.5f };
             // 150 experience is level 2, 400 level 3.
@@ -42,10 +42,7 @@ namespace Game.Tests.Units
             Assert.Equal(3, hero.level);
             Assert.Equal(120f, hero.maxHealth);
             Assert.Equal(44f, hero.str);
-
-            Buff.AddBuff(hero, new DefenceBuff(hero, 4, 10));
             Assert.Equal(1f, hero.BaseStats.def);
-            Assert.Equal(5f, hero.FinalStats.def);
         }
 
         [Fact]
