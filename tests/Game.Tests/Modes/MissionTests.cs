@@ -86,5 +86,16 @@ namespace Game.Tests.Modes
             result.SendMessage("DeclineRevive");
             Assert.True(RunUntil(() => Sent(CustomOperationCode.FinishLevel) == 1, 20));
         }
+
+        [Fact]
+        public void TheMagicBoxsCrystalThatTheHeroPicksUpIsCountedOnTheServer()
+        {
+            Object.Instantiate(Resources.Load("Diamond"), Hero.Position, Quaternion.identity);
+            EngineHost.RunFrames(2);
+
+            Assert.Equal(1, Sent(CustomOperationCode.MagicBox));
+            Assert.True(RunUntil(() => Accounts[AccountState.Id].MagicBoxCount == 1));
+            Assert.Equal(1, AccountState.MagicBoxPickedUpCrystals);
+        }
     }
 }

@@ -4,7 +4,7 @@ using Xunit;
 namespace Game.Tests.Modes
 {
     /// <summary>
-    /// P13: the dark tower, floor after floor, and its finish with the floors' score.
+    /// P13: the dark tower, floor after floor, and its finish with the floors' score; a fallen party revived.
     /// </summary>
     public class TowerTests : ModesTest
     {
@@ -15,8 +15,8 @@ namespace Game.Tests.Modes
             BaseUnit.all.FindAll(unit => unit is BaseEnemy).ForEach(bat => bat.ApplyDamage(1e6f, Vector3.zero, 0, null));
         }
 
-        [Fact]
-        public void TheTowerIsEnteredForGoldItsFloorsAreClearedOneByOneAndItsFinishSendsTheFloorReached()
+        /// <summary>From the home town into the tower's first floor.</summary>
+        private void Enter()
         {
             Play();
             SceneLoader.LoadScene(SpecialLocations.SCENE_TOWER);
@@ -29,6 +29,12 @@ namespace Game.Tests.Modes
             Click(AlertButton("General:General.OK"));
             Assert.True(RunUntil(() => Sent(CustomOperationCode.EnterTheTower) == 1 && Hero.instance != null, 10));
             Assert.Equal(1, InfinityTowerGameManager.currentFloor);
+        }
+
+        [Fact]
+        public void TheTowerIsEnteredForGoldItsFloorsAreClearedOneByOneAndItsFinishSendsTheFloorReached()
+        {
+            Enter();
 
             ClearFloor(2);
             UIInfinityTowerFloorCleared cleared = null;
@@ -50,6 +56,26 @@ namespace Game.Tests.Modes
             Assert.Equal(2, InfinityTowerGameManager.maxFloor);
             Assert.Equal(score, InfinityTowerGameManager.score);
             Assert.True(RunUntil(() => Sent(CustomOperationCode.FinishTowerLevel) == 1, 20));
+        }
+
+        [Fact]
+        public void AFallenPartyIsRevivedThroughTheServerWithThirtySecondsOfTheFloorBack()
+        {
+            Enter();
+            // The floor's clock runs once its enemies come.
+            Assert.True(RunUntil(() => BaseUnit.all.Exists(unit => unit is BaseEnemy), 10));
+            new System.Collections.Generic.List<BaseCharacter>(Hero.Characters).ForEach(character => character.unit.ApplyDamage(1e6f, Vector3.zero, 0, null));
+            UIFightResult result = null;
+            Assert.True(RunUntil(() => (result = Find<UIFightResult>()) != null && result.reviveBlock.activeSelf, 20));
+
+            InfinityTowerGameManager.timePassed = 50;
+            result.SendMessage("ReviveParty");
+            EngineHost.RunFor(1);
+
+            Assert.False(Hero.Unit.IsDead);
+            Assert.Equal(1, Sent(CustomOperationCode.Revive));
+            // Fifty seconds of the floor passed, thirty given back, and a second since.
+            Assert.InRange(InfinityTowerGameManager.timePassed, 20.9f, 21.1f);
         }
     }
 }
