@@ -161,7 +161,6 @@ namespace UnityEngine
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<Invocation> invokes = new List<Invocation>();
         internal static string loadedLevelName = "";
-        internal static int loadedLevel = -1;
         internal static string pendingLoad;
         internal static AsyncOperation pendingAsync;
         internal static int buildingAsset;
@@ -921,7 +920,6 @@ namespace UnityEngine
                 }
             }
             loadedLevelName = name;
-            loadedLevel = index;
             Build(scenes[name], false, true);
             SendToAll("OnLevelWasLoaded", index);
         }
