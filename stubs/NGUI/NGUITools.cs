@@ -67,8 +67,8 @@ public static class NGUITools
         return text == null ? null : colorCode.Replace(text, "");
     }
 
-    /// <summary>The active children, in order or sorted by name (for UIGrid and UITable).</summary>
-    internal static List<Transform> ActiveChildren(Transform parent, bool sorted)
+    /// <summary>The active children, in order (for UIGrid and UITable).</summary>
+    internal static List<Transform> ActiveChildren(Transform parent)
     {
         List<Transform> children = new List<Transform>();
         foreach (Transform child in parent)
@@ -77,10 +77,6 @@ public static class NGUITools
             {
                 children.Add(child);
             }
-        }
-        if (sorted)
-        {
-            children.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
         }
         return children;
     }

@@ -1,7 +1,7 @@
 // Stand-in for NGUI 2.x (the Tasharen UI kit): the tweens. A tween runs on the frame loop in real time
 // (a paused game, timeScale 0, still animates its UI), from its start (factor 0) to its end (factor 1)
 // or back, once, looping or ping-ponging; a tween played once switches itself off at its end and tells
-// onFinished and eventReceiver's callWhenFinished.
+// onFinished.
 using UnityEngine;
 
 /// <summary>A behaviour that counts real time between its updates, whatever Time.timeScale is.</summary>
@@ -43,8 +43,6 @@ public class UITweener : IgnoreTimeScale
 
     public Style style = Style.Once;
     public float duration = 1;
-    public GameObject eventReceiver;
-    public string callWhenFinished = "";
     public OnFinished onFinished;
 
     float factor;
@@ -101,10 +99,6 @@ public class UITweener : IgnoreTimeScale
             if (onFinished != null)
             {
                 onFinished(this);
-            }
-            if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished))
-            {
-                eventReceiver.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
             }
             return;
         }
