@@ -38,6 +38,7 @@ public class iTween : MonoBehaviour
     float duration;
     bool running;
     List<Vector3> points;
+    float pathLength;
     Vector3 from;
     Vector3 to;
     Renderer[] faded;
@@ -150,11 +151,12 @@ public class iTween : MonoBehaviour
                     bool world = args["space"] is Space && (Space)args["space"] == Space.World;
                     points.Add(from + (world ? amount : t.TransformDirection(amount)));
                 }
-                distance = 0;
+                pathLength = 0;
                 for (int i = 1; i < points.Count; i++)
                 {
-                    distance += Vector3.Distance(points[i - 1], points[i]);
+                    pathLength += Vector3.Distance(points[i - 1], points[i]);
                 }
+                distance = pathLength;
                 break;
             case Kind.RotateTo:
                 from = t.eulerAngles;
@@ -283,12 +285,7 @@ public class iTween : MonoBehaviour
     /// <summary>The point at a share of the way along the path.</summary>
     Vector3 PointAlong(float t)
     {
-        float total = 0;
-        for (int i = 1; i < points.Count; i++)
-        {
-            total += Vector3.Distance(points[i - 1], points[i]);
-        }
-        float left = total * t;
+        float left = pathLength * t;
         for (int i = 1; i < points.Count; i++)
         {
             float length = Vector3.Distance(points[i - 1], points[i]);
