@@ -120,12 +120,7 @@ namespace GameServer
 
         public static Dictionary<byte, object> ItemRecord(long id, int typeId, byte slot, int levelOrCount)
         {
-            Dictionary<byte, object> record = new Dictionary<byte, object>();
-            record[(byte)PX.ItemId] = id;
-            record[(byte)PX.ItemType] = typeId;
-            record[(byte)PX.Slot] = slot;
-            record[(byte)PX.Level] = levelOrCount;
-            return record;
+            return new ItemResponseData { Id = id, TypeId = typeId, Slot = slot, Level = levelOrCount }.Serialize();
         }
 
         /// <summary>The record of the item with that id, common or a hero's, and the list that holds it; null when the account has none.</summary>
