@@ -41,13 +41,7 @@ public static partial class Scenes
             loadingScreen.loadingObjects = Child(loadingScreen.gameObject, "Objects");
             loadingScreen.logoController = Logo(loadingScreen.loadingObjects);
             loadingScreen.hintLabel = Child(loadingScreen.loadingObjects, "Hint").AddComponent<UILabel>();
-            LoadingAnimator spinner = Child(loadingScreen.loadingObjects, "LoadingAnimation").AddComponent<LoadingAnimator>();
-            spinner.lines = new UISprite[8];
-            for (int i = 0; i < spinner.lines.Length; i++)
-            {
-                spinner.lines[i] = Child(spinner.gameObject, "Line" + i).AddComponent<UISprite>();
-            }
-            loadingScreen.loadingAnimation = spinner;
+            loadingScreen.loadingAnimation = Spinner(loadingScreen.loadingObjects);
             loadingScreen.loadingObjects.SetActive(false);
             LoadingBannerScreen bannerScreen = Child(loader, "LoadingBannerScreen").AddComponent<LoadingBannerScreen>();
             bannerScreen.loadingObjects = Child(bannerScreen.gameObject, "Objects");
