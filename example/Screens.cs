@@ -550,9 +550,10 @@ public static partial class Scenes
         return Tab(tab, screen.gameObject);
     }
 
-    static EquipmentSlot EquipmentSlot(UIInventory inventory, SlotType type, EquippedSlotType slot)
+    /// <summary>An equipment slot of the inventory or of a profile, named after the slot.</summary>
+    static EquipmentSlot EquipmentSlot(Component parent, SlotType type, EquippedSlotType slot)
     {
-        EquipmentSlot equipment = Child(inventory.gameObject, "Equipped" + slot).AddComponent<EquipmentSlot>();
+        EquipmentSlot equipment = Child(parent.gameObject, "Equipped" + slot).AddComponent<EquipmentSlot>();
         equipment.type = type;
         equipment.equipmentSlot = slot;
         return equipment;

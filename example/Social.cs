@@ -130,8 +130,8 @@ public static partial class Scenes
             profile.rankLabel = Label(root, "Rank");
             profile.slots = new[]
             {
-                ProfileSlot(root, SlotType.Weapon, EquippedSlotType.Weapon),
-                ProfileSlot(root, SlotType.Armor, EquippedSlotType.Armor)
+                EquipmentSlot(profile, SlotType.Weapon, EquippedSlotType.Weapon),
+                EquipmentSlot(profile, SlotType.Armor, EquippedSlotType.Armor)
             };
             profile.buttonsBlock = Child(root, "Buttons");
             profile.addFriendlabel = Button(profile.buttonsBlock, "AddFriend", root, "AddFriendClicked").GetComponentInChildren<UILabel>();
@@ -286,13 +286,5 @@ public static partial class Scenes
             row.replyButton = row.gameObject.AddComponent<ReplyButton>();
             row.replyButton.messageUI = mailbox;
         });
-    }
-
-    static EquipmentSlot ProfileSlot(GameObject root, SlotType type, EquippedSlotType slot)
-    {
-        EquipmentSlot equipment = Child(root, "Equipped" + slot).AddComponent<EquipmentSlot>();
-        equipment.type = type;
-        equipment.equipmentSlot = slot;
-        return equipment;
     }
 }
