@@ -585,11 +585,8 @@ public static partial class Scenes
         hero.AddComponent<PhotonView>().observed = hero.AddComponent<NetworkHero>();
         hero.AddComponent<NavMeshAgent>();
         hero.AddComponent<EnemiesCollector>().targetEnemyTypes = new[] { UnitType.Enemy };
-        BaseUnitAnimationRunner runner = hero.AddComponent<BaseUnitAnimationRunner>();
+        GameObject model = Model(hero).transform.Find("Model").gameObject;
         hero.AddComponent<SoundEffects>();
-        GameObject model = Child(hero, "Model");
-        model.AddComponent<Animation>();
-        model.AddComponent<AnimationDelegate>().animationRunner = runner;
         Clips(model, HeroClips(type));
         T unit = hero.AddComponent<T>();
         unit.armor = model;
