@@ -86,14 +86,7 @@ public static class Program
         {
             return false;
         }
-        if (tap[1] == "OnClick" && EngineHost.tapHandler != null)
-        {
-            EngineHost.tapHandler(target);
-        }
-        else
-        {
-            target.SendMessage(tap[1]);
-        }
+        EngineHost.Tap(target, tap[1]);
         return true;
     }
 

@@ -21,7 +21,7 @@
 //       pending LoadLevel.
 //   EngineHost.Tap("LoadScene.OnClick")     sends OnClick to the GameObject of the first active LoadScene
 //       component, as a button sends its message (through tapHandler when a UI kit set one); false when
-//       there is none.
+//       there is none. EngineHost.Tap(gameObject, "OnClick") does the same for a given object.
 //   EngineHost.Touch(gameObject)            the player touches a world object: the mouse button is down the next
 //       frame and up the one after, and a ray cast then hits the object (if its layer is in the mask).
 //   EngineHost.Pause(bool), EngineHost.Quit()   OnApplicationPause, OnApplicationQuit (hasQuit is then true).
@@ -98,18 +98,24 @@ namespace UnityEngine
             {
                 if (go.activeInHierarchy && go.components.Exists(c => c.GetType().Name == componentName || c.GetType().FullName == componentName))
                 {
-                    if (target.Substring(dot + 1) == "OnClick" && tapHandler != null)
-                    {
-                        tapHandler(go);
-                    }
-                    else
-                    {
-                        go.SendMessage(target.Substring(dot + 1));
-                    }
+                    Tap(go, target.Substring(dot + 1));
                     return true;
                 }
             }
             return false;
+        }
+
+        /// <summary>Sends the method to the object, as a button sends its message: OnClick through tapHandler when a UI kit set one.</summary>
+        public static void Tap(GameObject go, string method)
+        {
+            if (method == "OnClick" && tapHandler != null)
+            {
+                tapHandler(go);
+            }
+            else
+            {
+                go.SendMessage(method);
+            }
         }
 
         public static void Pause(bool paused)
