@@ -82,6 +82,16 @@ namespace Game.Tests
             ((IDictionary)typeof(MessageService).GetField("contacts", Hidden).GetValue(MessageService.Instance)).Clear();
         }
 
+        private static int scenes;
+
+        /// <summary>Loads a new scene (the last one's objects go) built by the action, awake on return.</summary>
+        protected static void Load(Action build)
+        {
+            string name = "TestScene" + (++scenes);
+            EngineHost.AddScene(name, build);
+            EngineHost.Start(name);
+        }
+
         private static void Set(Type type, string field, object value)
         {
             type.GetField(field, Hidden).SetValue(null, value);

@@ -15,14 +15,11 @@ namespace Game.Tests.Screens
     /// </summary>
     public abstract class HomeTest : MainMenuTest
     {
-        private static int scenes;
-
         protected HomeTest()
         {
             LogInAsGuest();
             ChooseName("Hero");
-            string name = "ScreensHome" + (++scenes);
-            EngineHost.AddScene(name, () =>
+            Load(() =>
             {
                 Scenes.Alerts(new GameObject("Loader"));
                 Scenes.GameUI();
@@ -30,7 +27,6 @@ namespace Game.Tests.Screens
                 camera.tag = "MainCamera";
                 camera.AddComponent<Camera>();
             });
-            EngineHost.Start(name);
             // The leader and his party, as a game scene makes them (BaseGameManager.Init).
             global::Hero.SetHero(Unit(AccountState.CurrentHero), AccountState.CurrentHero);
             for (int i = 0; i < AccountState.CurrentHero.Party.Count; i++)

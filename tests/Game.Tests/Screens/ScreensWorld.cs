@@ -9,18 +9,14 @@ namespace Game.Tests.Screens
     /// </summary>
     public abstract class ScreensWorld : GameTest
     {
-        private static int scenes;
-
         /// <summary>Loads a new scene, the item database and what the action builds, awake on return.</summary>
-        protected static void Load(Action build)
+        protected static new void Load(Action build)
         {
-            string name = "ScreensTest" + (++scenes);
-            EngineHost.AddScene(name, () =>
+            GameTest.Load(() =>
             {
                 new GameObject("Database").AddComponent<InvDatabase>().items = Scenes.Items();
                 build();
             });
-            EngineHost.Start(name);
         }
     }
 }

@@ -13,16 +13,6 @@ namespace Game.Tests.Units
         public static readonly UnitType[] Heroes = { UnitType.Hero };
         public static readonly UnitType[] Enemies = { UnitType.Enemy };
 
-        private static int scenes;
-
-        /// <summary>Loads a new scene (the last one's objects go) built by the action, awake on return.</summary>
-        public static void Load(Action build)
-        {
-            string name = "UnitsTest" + (++scenes);
-            EngineHost.AddScene(name, build);
-            EngineHost.Start(name);
-        }
-
         public static T Unit<T>(string name, Vector3 position, UnitType[] targets) where T : BaseUnit
         {
             GameObject go = new GameObject(name);
