@@ -43,7 +43,7 @@ namespace Game.Tests.Modes
             Assert.True(AccountState.isDungeon);
             Assert.True(RunUntil(() => BaseUnit.all.FindAll(unit => unit is BaseEnemy).Count == 2));
             EngineHost.RunFrames(2);
-            BaseUnit.all.FindAll(unit => unit is BaseEnemy).ForEach(bat => bat.ApplyDamage(1e6f, Vector3.zero, 0, null));
+            BaseUnit.all.FindAll(unit => unit is BaseEnemy).ForEach(Kill);
             Assert.True(RunUntil(() => BaseGameManager.current.isMisionEnded));
             EngineHost.Touch(GameObject.Find("FinishTeleport(Clone)"));
 

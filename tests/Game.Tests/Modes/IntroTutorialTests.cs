@@ -10,11 +10,6 @@ namespace Game.Tests.Modes
     /// </summary>
     public class IntroTutorialTests : ModesTest
     {
-        private static void Kill(BaseUnit unit)
-        {
-            unit.ApplyDamage(1e6f, Vector3.zero, 0, null);
-        }
-
         [Fact]
         public void TheIntroFightTellsItsStoryAStepAtATimeAndEndsInTheMainMenu()
         {

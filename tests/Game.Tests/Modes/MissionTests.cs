@@ -27,11 +27,6 @@ namespace Game.Tests.Modes
             return BaseUnit.all.FindAll(unit => unit is BaseEnemy).ConvertAll(unit => (BaseEnemy)unit);
         }
 
-        private static void Kill(BaseUnit unit)
-        {
-            unit.ApplyDamage(1e6f, Vector3.zero, 0, null);
-        }
-
         private static UIFightResult Result()
         {
             UIFightResult result = null;

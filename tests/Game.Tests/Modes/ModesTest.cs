@@ -16,6 +16,12 @@ namespace Game.Tests.Modes
             ChooseName("Arthur");
         }
 
+        /// <summary>A blow that no unit survives.</summary>
+        protected static void Kill(BaseUnit unit)
+        {
+            unit.ApplyDamage(1e6f, Vector3.zero, 0, null);
+        }
+
         protected static void Play()
         {
             Tap("ChooseHeroMenu.OnPlayClick");

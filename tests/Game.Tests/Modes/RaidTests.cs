@@ -46,7 +46,7 @@ namespace Game.Tests.Modes
             Assert.True(RunUntil(() => (bosses = BaseUnit.all.FindAll(unit => unit is MovingNetworkBoss).ConvertAll(unit => (BaseEnemy)unit)).Count == 2));
             Assert.True(RunUntil(() => Rpcs().Contains("NetworkStartRun"), 10));
 
-            bosses.ForEach(boss => boss.ApplyDamage(1e6f, Vector3.zero, 0, null));
+            bosses.ForEach(Kill);
             Assert.True(RunUntil(() => BaseGameManager.current.isMisionEnded));
             Assert.Contains("NetworkPushEvent", Rpcs());
 
@@ -78,7 +78,7 @@ namespace Game.Tests.Modes
             dragon.SendMessage("OnAnimationEvent", "AwakeFinished");
             EngineHost.RunFrame();
             Assert.False(dragon.InState("awake"));
-            dragon.ApplyDamage(1e6f, Vector3.zero, 0, null);
+            Kill(dragon);
             Assert.True(RunUntil(() => BaseGameManager.current.isMisionEnded));
             EngineHost.Touch(GameObject.Find("FinishTeleport(Clone)"));
             Assert.True(RunUntil(() => Sent(CustomOperationCode.FinishRaid) == 1, 20));

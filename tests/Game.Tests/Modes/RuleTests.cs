@@ -24,11 +24,6 @@ namespace Game.Tests.Modes
             return BaseUnit.all.FindAll(unit => unit is BaseEnemy && !unit.IsDead).ConvertAll(unit => (BaseEnemy)unit);
         }
 
-        private static void Kill(BaseUnit unit)
-        {
-            unit.ApplyDamage(1e6f, Vector3.zero, 0, null);
-        }
-
         private static bool Near(BaseUnit unit, string point)
         {
             return Vector3.Distance(unit.transform.position, GameObject.Find(point).transform.position) < 1;

@@ -12,7 +12,7 @@ namespace Game.Tests.Modes
         {
             Assert.True(RunUntil(() => BaseUnit.all.FindAll(unit => unit is BaseEnemy).Count == bats, 10));
             EngineHost.RunFrames(2);
-            BaseUnit.all.FindAll(unit => unit is BaseEnemy).ForEach(bat => bat.ApplyDamage(1e6f, Vector3.zero, 0, null));
+            BaseUnit.all.FindAll(unit => unit is BaseEnemy).ForEach(Kill);
         }
 
         /// <summary>From the home town into the tower's first floor.</summary>
@@ -64,7 +64,7 @@ namespace Game.Tests.Modes
             Enter();
             // The floor's clock runs once its enemies come.
             Assert.True(RunUntil(() => BaseUnit.all.Exists(unit => unit is BaseEnemy), 10));
-            new System.Collections.Generic.List<BaseCharacter>(Hero.Characters).ForEach(character => character.unit.ApplyDamage(1e6f, Vector3.zero, 0, null));
+            new System.Collections.Generic.List<BaseCharacter>(Hero.Characters).ForEach(character => Kill(character.unit));
             UIFightResult result = null;
             Assert.True(RunUntil(() => (result = Find<UIFightResult>()) != null && result.reviveBlock.activeSelf, 20));
 

@@ -34,7 +34,7 @@ namespace Game.Tests.Units
             // A buddy falls away from the party.
             Buddy buddy = Hero.party[0];
             buddy.transform.position += new Vector3(4, 0, 4);
-            buddy.unit.ApplyDamage(1e6f, Vector3.zero, 0, null);
+            Kill(buddy.unit);
             EngineHost.RunFrame();
             Assert.True(buddy.unit.IsDead);
             Vector3 home = buddy.HomePosition;

@@ -50,7 +50,7 @@ namespace Game.Tests.Units
             EngineHost.RunFrame();
             Assert.Equal(hp - damage, Hero.Unit.hp, 3);
 
-            BaseUnit.all.FindAll(unit => unit is BaseEnemy).ForEach(enemy => enemy.ApplyDamage(1e6f, Vector3.zero, 0, null));
+            BaseUnit.all.FindAll(unit => unit is BaseEnemy).ForEach(Kill);
             EngineHost.RunFrames(2);
             Assert.False(box.enabled);
             Assert.False(effect.enableEmission);
