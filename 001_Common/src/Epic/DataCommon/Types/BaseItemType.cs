@@ -65,7 +65,6 @@ namespace Epic.DataCommon.Types
 		SuperSpeedFunScroll = 63,
 		// Gems.
 		GemTutorial = 100,
-		Green_Gem = 101,
 		GemSword01 = 102,
 		GemSword02 = 103,
 		GemSword03 = 104,
