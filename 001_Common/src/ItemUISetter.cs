@@ -8,7 +8,7 @@ public class ItemUISetter : MonoBehaviour
 	public const string SPRITE_CRYSTAL = "crystals";
 	public const string SPRITE_TEETH = "dr_tooth";
 	public const string SPRITE_EXP = "xp";
-	public const string SPRITE_SCORE = "score";
+	private const string SPRITE_SCORE = "score";
 	public const string SPRITE_REPUTATION = "glory";
 
 
