@@ -60,7 +60,8 @@ public class BaseUnitAnimationRunner : MonoBehaviour
     public void Play(string name)
     {
         InterruptDelaingPlay();
-        foreach (BaseAnimationEffect effect in GetComponentsInChildren<BaseAnimationEffect>())
+        BaseAnimationEffect[] effects = GetComponentsInChildren<BaseAnimationEffect>();
+        foreach (BaseAnimationEffect effect in effects)
         {
             effect.StopAnimation(currentAnimationName ?? string.Empty);
         }
@@ -72,7 +73,7 @@ public class BaseUnitAnimationRunner : MonoBehaviour
             subAnimationController.PlayAnimation(name);
         }
 
-        foreach (BaseAnimationEffect effect in GetComponentsInChildren<BaseAnimationEffect>())
+        foreach (BaseAnimationEffect effect in effects)
         {
             effect.StartAnimation(name);
         }
