@@ -1,4 +1,5 @@
 namespace Obravel.ClientServerAPI.Utils.Parser.DataTypes {
+    using System;
     using System.IO;
 
     /// <summary>
@@ -12,23 +13,26 @@ namespace Obravel.ClientServerAPI.Utils.Parser.DataTypes {
         public static readonly BaseDataType SByte = new BaseDataType<sbyte>("SByte", r => r.ReadSByte(), (w, v) => w.Write(v), () => (sbyte)0);
         public static readonly BaseDataType String = new BaseDataType<string>("String", r => r.ReadString(), (w, v) => w.Write(v ?? string.Empty), () => string.Empty);
         public static readonly BaseDataType Boolean = new BaseDataType<bool>("Boolean", r => r.ReadBoolean(), (w, v) => w.Write(v), () => false);
-        public static readonly BaseDataType IntArray = new BaseDataType<int[]>("IntArray", ReadIntArray, WriteIntArray, () => new int[0]);
+        public static readonly BaseDataType IntArray = ArrayOf<int>("IntArray", r => r.ReadInt32(), (w, v) => w.Write(v));
         public static readonly BaseDataType ByteArray = new BaseDataType<byte[]>("ByteArray", ReadByteArray, WriteByteArray, () => new byte[0]);
 
-        private static int[] ReadIntArray(BinaryReader reader) {
-            var result = new int[reader.ReadInt32()];
-            for (var i = 0; i < result.Length; i++) {
-                result[i] = reader.ReadInt32();
-            }
-            return result;
-        }
-
-        private static void WriteIntArray(BinaryWriter writer, int[] values) {
-            values = values ?? new int[0];
-            writer.Write(values.Length);
-            foreach (var value in values) {
-                writer.Write(value);
-            }
+        /// <summary>
+        /// The column type of arrays whose elements are read and written by the given functions.
+        /// </summary>
+        public static BaseDataType ArrayOf<T>(string type, Func<BinaryReader, T> read, Action<BinaryWriter, T> write) {
+            return new BaseDataType<T[]>(type, reader => {
+                var result = new T[reader.ReadInt32()];
+                for (var i = 0; i < result.Length; i++) {
+                    result[i] = read(reader);
+                }
+                return result;
+            }, (writer, values) => {
+                values = values ?? new T[0];
+                writer.Write(values.Length);
+                foreach (var value in values) {
+                    write(writer, value);
+                }
+            }, () => new T[0]);
         }
 
         private static byte[] ReadByteArray(BinaryReader reader) {
