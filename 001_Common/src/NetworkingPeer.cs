@@ -72,14 +72,9 @@ public partial class NetworkingPeer
     public void OpUpdateInventory(Inventory inventory, HeroType heroType)
     {
         List<PhotonHashtable> items = new List<PhotonHashtable>();
-        foreach (Dictionary<byte, object> item in ItemResponseData.SerializeMany(inventory.Equiped))
+        foreach (IDictionary item in ItemResponseData.SerializeMany(inventory.Equiped))
         {
-            PhotonHashtable table = new PhotonHashtable();
-            foreach (KeyValuePair<byte, object> field in item)
-            {
-                table[field.Key] = field.Value;
-            }
-            items.Add(table);
+            items.Add(PhotonTable(item));
         }
         Send(OperationCode.UpdateInventory, new UpdateInventoryRequest(items.ToArray(), (byte)heroType));
     }
@@ -117,16 +112,7 @@ public partial class NetworkingPeer
 
     public void OpUpdateBaseItems(Hashtable[] items)
     {
-        PhotonHashtable[] tables = Array.ConvertAll(items, item =>
-        {
-            PhotonHashtable table = new PhotonHashtable();
-            foreach (DictionaryEntry field in item)
-            {
-                table[field.Key] = field.Value;
-            }
-            return table;
-        });
-        Send(OperationCode.UpdateBaseItems, new UpdateBaseItemsRequest(tables));
+        Send(OperationCode.UpdateBaseItems, new UpdateBaseItemsRequest(Array.ConvertAll(items, item => PhotonTable(item))));
     }
 
     public void OpQuestList()
@@ -324,6 +310,19 @@ public partial class NetworkingPeer
         {
             CustomNetwork.requestId = operationCode;
         }
+    }
+
+    /// <summary>
+    /// The fields of an item as the request's Photon table.
+    /// </summary>
+    private static PhotonHashtable PhotonTable(IDictionary fields)
+    {
+        PhotonHashtable table = new PhotonHashtable();
+        foreach (DictionaryEntry field in fields)
+        {
+            table[field.Key] = field.Value;
+        }
+        return table;
     }
 
     /// <summary>
