@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Epic.DataCommon.Types;
 using UnityEngine;
 
 /// <summary>
@@ -39,10 +40,7 @@ public class NetworkHero : Photon.MonoBehaviour
     [RPC]
     private void BuffItemUsed(int baseItemID)
     {
-        ItemResponseData item = new ItemResponseData();
-        item.TypeId = baseItemID;
-        item.Level = 1;
-        ScrollMagic.ItemActionOnUnit(new InvGameItem(item), GetComponent<BaseUnit>());
+        ScrollMagic.ItemActionOnUnit(new InvGameItem(baseItemID, 1), GetComponent<BaseUnit>());
     }
 
     /// <summary>
@@ -55,11 +53,9 @@ public class NetworkHero : Photon.MonoBehaviour
         List<InvGameItem> items = new List<InvGameItem>();
         for (int i = 0; i + 2 < equipment.Length; i += 3)
         {
-            ItemResponseData item = new ItemResponseData();
-            item.Slot = (byte)equipment[i];
-            item.TypeId = equipment[i + 1];
-            item.Level = equipment[i + 2];
-            items.Add(new InvGameItem(item));
+            InvGameItem item = new InvGameItem(equipment[i + 1], equipment[i + 2]);
+            item.slot = (EquippedSlotType)equipment[i];
+            items.Add(item);
         }
         Inventory.UpdateEquipment(new Inventory(false, items), GetComponent<BaseUnit>());
     }
