@@ -426,9 +426,8 @@ namespace GameServer
                 case CustomOperationCode.ConnectAuth:
                     ConnectRequest connect = Read<ConnectRequest>(p);
                     AuthData authData = new AuthData(connect.AuthParams);
-                    string login = (byte)authData.Kind + "|" + authData.LoginId;
-                    Account holderOfLogin;
-                    if (accountsByLogin.TryGetValue(login, out holderOfLogin) && holderOfLogin != account && !connect.Force)
+                    Account holderOfLogin = AccountOf(authData);
+                    if (holderOfLogin != null && holderOfLogin != account && !connect.Force)
                     {
                         Fail(response, ErrorCode.ConnectFailedInUse, "The sign-in belongs to another account.");
                         break;
@@ -437,7 +436,6 @@ namespace GameServer
                     {
                         holderOfLogin.Logins.Remove((byte)authData.Kind);
                     }
-                    accountsByLogin[login] = account;
                     account.Logins[(byte)authData.Kind] = authData.LoginId;
                     if (!account.SocialBonusReceived)
                     {
@@ -456,7 +454,6 @@ namespace GameServer
                         Fail(response, ErrorCode.DisConnectFailed, "The sign-in is not joined, or is the only one.");
                         break;
                     }
-                    accountsByLogin.Remove(kind + "|" + account.Logins[kind]);
                     account.Logins.Remove(kind);
                     response.Parameters[ParameterCode.SocialConnects] = account.SocialRecords();
                     break;

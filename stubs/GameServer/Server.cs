@@ -49,7 +49,6 @@ namespace GameServer
         }
 
         readonly Dictionary<PhotonPeer, Session> sessions = new Dictionary<PhotonPeer, Session>();
-        readonly Dictionary<string, Account> accountsByLogin = new Dictionary<string, Account>();
         readonly Dictionary<long, Account> accounts = new Dictionary<long, Account>();
         readonly Dictionary<string, ServerRoom> rooms = new Dictionary<string, ServerRoom>();
         string address;
@@ -203,13 +202,11 @@ namespace GameServer
                 response.DebugMessage = "No sign-in in the authentication.";
                 return;
             }
-            string login = (byte)authData.Kind + "|" + authData.LoginId;
-            Account account;
+            Account account = AccountOf(authData);
             UserAuthStateType state = UserAuthStateType.Normal;
-            if (!accountsByLogin.TryGetValue(login, out account))
+            if (account == null)
             {
                 account = NewAccount(authData);
-                accountsByLogin[login] = account;
                 state = UserAuthStateType.NewUser;
             }
             else if (account.DeviceId != authData.DeviceId)
@@ -223,6 +220,13 @@ namespace GameServer
             reply.Secret = session.Secret;
             reply.AuthState = (byte)state;
             Put(response, reply);
+        }
+
+        /// <summary>The account that the sign-in is joined to (Account.Logins), or null.</summary>
+        Account AccountOf(AuthData authData)
+        {
+            string loginId;
+            return new List<Account>(accounts.Values).Find(account => account.Logins.TryGetValue((byte)authData.Kind, out loginId) && loginId == authData.LoginId);
         }
 
         /// <summary>
