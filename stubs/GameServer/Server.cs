@@ -75,7 +75,7 @@ namespace GameServer
 
         public void OnDisconnect(PhotonPeer client)
         {
-            LeaveRoom(client, sessions[client]);
+            LeaveRoom(sessions[client]);
             sessions.Remove(client);
         }
 
@@ -124,7 +124,7 @@ namespace GameServer
                     {
                         return true;
                     }
-                    LeaveRoom(client, session);
+                    LeaveRoom(session);
                     return true;
                 case OperationCode.SetProperties:
                     if (!InRoom(session, response))
@@ -396,7 +396,7 @@ namespace GameServer
         }
 
         /// <summary>The room forgets the player, and itself when it is empty.</summary>
-        void LeaveRoom(PhotonPeer client, Session session)
+        void LeaveRoom(Session session)
         {
             ServerRoom room = session.Room;
             if (room == null)
