@@ -9,7 +9,7 @@ namespace Epic.DataCommon.Helpers
 		public static readonly IList<HeroType> DefaultTypes = new List<HeroType>
 			{
 				HeroType.Mage,
-				HeroType.AxeMan,
+				HeroType.SwordsMan,
 				HeroType.AxeMan
 			};
 
