@@ -2,9 +2,13 @@
 // code that the client sends (OperationCode in ActorProperties.cs, and CustomOperationCode of the typed
 // operations). Each reads the request with the game's shared request class and builds its reply with the
 // shared response class, plus the keys that the client's older readers take instead (noted where they are).
-// What the server would decide by game rules (loot, prices, quests, events, the data tables of a storage
-// sync) it does not make up: those lists are empty and nothing is charged. It pays a quest's reward by the
-// game's own quest rules, and runs the game events that it is given, their rewards by the game's event rules.
+// What the server would decide from tables of its own (loot, quests, events, the data tables of a storage
+// sync) it does not make up: those lists are empty. It pays a quest's reward by the game's own quest rules,
+// and runs the game events that it is given, their rewards by the game's event rules. It charges and pays by
+// the game's shared rules over the item database of the running game (InvDatabase): a hero's unlock
+// (HeroHelper), a bought item or what a chest holds (ItemHelper, GearChestHelper, CraftHelper), a sold item
+// (ItemHelper), a craft (CraftHelper), a skill (AbilityHelper), and a pack paid in funds instead of the store
+// (ResourcesHelper); a purchase in the store it does not verify.
 using System;
 using System.Collections.Generic;
 using Common.Operations.RequestAndResponse;
@@ -24,7 +28,7 @@ namespace GameServer
         const byte CommonItemsKey = 199;
         /// <summary>The key of the one item that a purchase gives (WingsSlot reads it).</summary>
         const byte BoughtItemKey = 198;
-        /// <summary>The key that ChooseLevelUI and EventDetails read their lists from.</summary>
+        /// <summary>The key that ChooseLevelUI, EventDetails and StarterPackPopup read their lists from.</summary>
         const byte ListKey = 195;
         /// <summary>The keys that AccountProgress reads the client data and its stored version from.</summary>
         const byte ClientDataKey = 128;
@@ -106,26 +110,18 @@ namespace GameServer
                     {
                         price = new Funds(0, 0, 0);
                     }
-                    if (price.Gold > account.Gold || price.Crystal > account.Crystal || price.Teeth > account.Teeth)
+                    if (!Charge(account, price))
                     {
                         Fail(response, (short)CustomErrorCode.UnlockHeroFailed, "Not enough funds to unlock " + heroType + ".");
                         break;
                     }
-                    account.Gold -= price.Gold;
-                    account.Crystal -= price.Crystal;
-                    account.Teeth -= price.Teeth;
-                    AccountHero unlocked = NewHero(heroType);
-                    unlocked.Party = account.Heroes.GetRange(0, Math.Min(2, account.Heroes.Count)).ConvertAll(hero => hero.Id).ToArray();
-                    account.Heroes.Add(unlocked);
+                    Unlock(account, heroType);
                     Put(response, new UnlockHeroResponse(account.HeroRecords(), account.Items));
                     PutHeroes(response, account);
                     PutFunds(response, account);
                     break;
                 case CustomOperationCode.BuyItem:
-                    item = Account.ItemRecord(++lastId, Read<BuyItemRequest>(p).TypeId, 0, 1);
-                    account.Items.Add(item);
-                    Put(response, new BuyItemResponse(new List<Dictionary<byte, object>> { item }));
-                    response.Parameters[BoughtItemKey] = item;
+                    BuyItem(account, Read<BuyItemRequest>(p).TypeId, response);
                     break;
                 case CustomOperationCode.SellItem:
                     long soldId = Read<SellItemRequest>(p).ItemId;
@@ -135,22 +131,16 @@ namespace GameServer
                         Fail(response, (short)CustomErrorCode.SellItemFailed, "No item " + soldId + ".");
                         break;
                     }
+                    // The price that the client shows (InvGameItem.SellPrice).
+                    Pay(account, GameItem(item).SellPrice);
                     owner.Remove(item);
                     SellItemResponse sold = new SellItemResponse();
                     sold.ItemId = soldId;
                     Put(response, sold);
+                    PutFunds(response, account);
                     break;
                 case CustomOperationCode.ExtendItem:
-                    ExtendItemRequest extend = Read<ExtendItemRequest>(p);
-                    Dictionary<byte, object> gem;
-                    List<Dictionary<byte, object>> gemOwner = account.FindItem(extend.ExtendItemId, out gem);
-                    if (account.FindItem(extend.ItemId, out item) == null || gemOwner == null)
-                    {
-                        Fail(response, (short)CustomErrorCode.ExtendItemFailed, "No item " + extend.ItemId + " or gem " + extend.ExtendItemId + ".");
-                        break;
-                    }
-                    gemOwner.Remove(gem);
-                    item[(byte)PX.Level] = (int)item[(byte)PX.Level] + 1;
+                    ExtendItem(account, Read<ExtendItemRequest>(p), response);
                     break;
                 case CustomOperationCode.UpdateInventory:
                     UpdateInventoryRequest inventory = Read<UpdateInventoryRequest>(p);
@@ -160,7 +150,22 @@ namespace GameServer
                         Fail(response, (short)CustomErrorCode.UpdateInventoryFailed, "No hero " + (HeroType)inventory.HeroType + ".");
                         break;
                     }
-                    holder.Inventory = new List<Dictionary<byte, object>>(Array.ConvertAll(inventory.Inventory, Record));
+                    // The client sends only what the hero wears: what he wore before goes back to the common items, and
+                    // each of the account's items that he wears now comes to him from where it was, in its new slot.
+                    holder.Inventory.ForEach(taken => taken[(byte)PX.Slot] = (byte)EquippedSlotType.None);
+                    account.Items.AddRange(holder.Inventory);
+                    holder.Inventory.Clear();
+                    foreach (ExitGames.Client.Photon.Hashtable table in inventory.Inventory)
+                    {
+                        Dictionary<byte, object> sent = Record(table);
+                        List<Dictionary<byte, object>> wornOwner = account.FindItem(Convert.ToInt64(sent[(byte)PX.ItemId]), out item);
+                        if (wornOwner != null)
+                        {
+                            wornOwner.Remove(item);
+                            item[(byte)PX.Slot] = sent[(byte)PX.Slot];
+                            holder.Inventory.Add(item);
+                        }
+                    }
                     break;
                 case CustomOperationCode.UseItem:
                     long usedId = Read<UseItemRequest>(p).ItemId;
@@ -253,18 +258,26 @@ namespace GameServer
                     Put(response, new TalkNpcResponse(new List<Dictionary<byte, object>>()));
                     break;
                 case CustomOperationCode.BuyResources:
-                    Read<BuyResourcesRequest>(p);
-                    Fail(response, ErrorCode.BuyResourcesFailed, "No purchase is verified here.");
+                    BuyResources(account, Read<BuyResourcesRequest>(p), response);
                     break;
                 case CustomOperationCode.UpgradeSkill:
                     int skill = Read<UpgradeSkillRequest>(p).SkillNumber;
                     AccountHero leader = account.Leader;
-                    if (skill >= AbilityHelper.SkillCount || (leader.Skills >> skill * 8 & 0xFF) >= AbilityHelper.MaxAbilityLevel)
+                    AbilityType ability = (AbilityType)skill;
+                    byte abilityLevel = (byte)(leader.Skills >> skill * 8 & 0xFF);
+                    int leaderLevel = ExpHelper.Calc(leader.Exp).level;
+                    // A locked ability opens from its hero level on (GetAbilityTypeForUnlockByLevel), an open one rises
+                    // from the level that GetAllowedCharacterLevel names; either costs AbilityHelper.GetFunds.
+                    bool levelReached = abilityLevel == AbilityHelper.LockAbilityValue ? AbilityHelper.GetAbilityTypeForUnlockByLevel(leaderLevel) >= ability
+                        : leaderLevel >= AbilityHelper.GetAllowedCharacterLevel(ability, abilityLevel);
+                    if (skill >= AbilityHelper.SkillCount || abilityLevel >= AbilityHelper.MaxAbilityLevel || !levelReached
+                        || !Charge(account, AbilityHelper.GetFunds(abilityLevel, ability)))
                     {
-                        Fail(response, (short)CustomErrorCode.UpgradeSkillFailed, "Skill " + skill + " can't be raised.");
+                        Fail(response, (short)CustomErrorCode.UpgradeSkillFailed, "Skill " + skill + " can't be raised at level " + leaderLevel + ", or not enough funds.");
                         break;
                     }
                     leader.Skills += 1L << skill * 8;
+                    PutFunds(response, account);
                     break;
                 case CustomOperationCode.SendMessage:
                     SendMessage(session, Read<SendMessageRequest>(p), response);
@@ -558,6 +571,27 @@ namespace GameServer
             response.Parameters[(byte)CustomParameterCode.Reputation] = account.Reputation;
         }
 
+        /// <summary>Takes the price off the account's funds; false, with nothing taken, when it cannot pay.</summary>
+        static bool Charge(Account account, Funds price)
+        {
+            if (price.Gold > account.Gold || price.Crystal > account.Crystal || price.Teeth > account.Teeth)
+            {
+                return false;
+            }
+            account.Gold -= price.Gold;
+            account.Crystal -= price.Crystal;
+            account.Teeth -= price.Teeth;
+            return true;
+        }
+
+        /// <summary>Adds the funds to the account's.</summary>
+        static void Pay(Account account, Funds funds)
+        {
+            account.Gold += funds.Gold;
+            account.Crystal += funds.Crystal;
+            account.Teeth += funds.Teeth;
+        }
+
         /// <summary>A finished fight answers 0 for a win and 1 for a loss, which the client takes as accepted too.</summary>
         static void Finish(OperationResponse response, Account account, bool won, bool fundsChanged)
         {
@@ -584,6 +618,170 @@ namespace GameServer
                 record[Convert.ToByte(entry.Key)] = entry.Value;
             }
             return record;
+        }
+
+        /// <summary>The item of a record, with its base item, prices and craft from the game's item database (InvDatabase).</summary>
+        static InvGameItem GameItem(Dictionary<byte, object> record)
+        {
+            return new InvGameItem(ItemResponseData.Deserialize(record));
+        }
+
+        /// <summary>An item given to the account, as its record: potions to its counts, as the client keeps them too
+        /// (AccountState.AddGeneratedItems), anything else to its common items.</summary>
+        Dictionary<byte, object> Give(Account account, int typeId, int levelOrCount)
+        {
+            Dictionary<byte, object> given = Account.ItemRecord(++lastId, typeId, 0, levelOrCount);
+            if (typeId == (int)BaseItemType.LifePotion)
+            {
+                account.HealthPotions += levelOrCount;
+            }
+            else if (typeId == (int)BaseItemType.ManaPotion)
+            {
+                account.ManaPotions += levelOrCount;
+            }
+            else
+            {
+                account.Items.Add(given);
+            }
+            return given;
+        }
+
+        /// <summary>Unlocks a hero, with the account's first two heroes in his party.</summary>
+        void Unlock(Account account, HeroType type)
+        {
+            AccountHero unlocked = NewHero(type);
+            unlocked.Party = account.Heroes.GetRange(0, Math.Min(2, account.Heroes.Count)).ConvertAll(hero => hero.Id).ToArray();
+            account.Heroes.Add(unlocked);
+        }
+
+        /// <summary>
+        /// A purchase in a shop, at the price that the shop shows and checks (InvBaseItem.BuyPrice over the item
+        /// database's price): the item at its own default level or count (a weapon or armour at the default craft cap,
+        /// ItemHelper; a stack of potions that many of its potion, which the client shows as the stack again,
+        /// Inventory.ShowItemBoughtAlert), or what a chest holds (ChestItem).
+        /// </summary>
+        void BuyItem(Account account, int typeId, OperationResponse response)
+        {
+            InvBaseItem bought = InvDatabase.Instance != null ? InvDatabase.Instance.GetItem(typeId) : null;
+            InvGameItem content = bought == null ? null
+                : bought.slot == SlotType.GemChest || bought.slot == SlotType.GearChest ? ChestItem(bought, bought.type != HeroType.Any ? bought.type : account.Leader.Type)
+                : InvBaseItem.IsPotion(typeId) ? new InvGameItem(typeId == (int)BaseItemType.ManaPotion || typeId >= (int)BaseItemType.ManaPotionX5
+                    ? (int)BaseItemType.ManaPotion : (int)BaseItemType.LifePotion, bought.defaultItemOrCount)
+                : new InvGameItem(typeId, Array.IndexOf(CraftHelper.CraftableSlots, bought.slot) >= 0 ? ItemHelper.DefaultItemCraftLevelOrCount(true) : bought.defaultItemOrCount);
+            if (content == null || !Charge(account, bought.BuyPrice))
+            {
+                Fail(response, (short)CustomErrorCode.BuyItemFailed, "No item " + typeId + " for sale, or not enough funds.");
+                return;
+            }
+            Dictionary<byte, object> given = Give(account, content.baseItemID, content.ItemLevelOrCount);
+            Put(response, new BuyItemResponse(new List<Dictionary<byte, object>> { given }));
+            response.Parameters[BoughtItemKey] = given;
+            PutFunds(response, account);
+        }
+
+        /// <summary>
+        /// What a chest holds by the game's chest rules, drawn from the item database for the hero (the chest's, else
+        /// the leader's, as the shops offer); null when it holds nothing that the chest can give. A gem chest gives one of
+        /// the hero's gems, drawn by their chances in a chest (CraftHelper.GemParams: a crystal chest's, bought with
+        /// crystals, or a regular one's). A gear chest gives a weapon or armour at a craft cap drawn from the chest's
+        /// (GearChestHelper): the legendary chest one of legendary quality, the others one that is not; the gold chest
+        /// one worth at least MinItemSellPriceForGoldChest, but as often as GoldChestLikeCrystalChestProbability it gives
+        /// as the crystal chest does.
+        /// </summary>
+        static InvGameItem ChestItem(InvBaseItem chest, HeroType hero)
+        {
+            List<InvBaseItem> items = InvDatabase.Instance.items;
+            if (chest.slot == SlotType.GemChest)
+            {
+                bool crystal = chest.BuyPrice.Crystal > 0;
+                Func<InvBaseItem, float> chance = item =>
+                {
+                    CraftHelper.GemParams gem = CraftHelper.GetGemParams((BaseItemType)item.id16);
+                    return gem == null || gem.Type != hero ? 0 : crystal ? gem.ChestChanceCrystal : gem.ChestChanceRegular;
+                };
+                double roll = 0;
+                items.ForEach(item => roll += chance(item));
+                roll *= Util.RandomRange();
+                foreach (InvBaseItem item in items)
+                {
+                    roll -= chance(item);
+                    if (roll < 0)
+                    {
+                        return new InvGameItem(item.id16, item.defaultItemOrCount);
+                    }
+                }
+                return null;
+            }
+            bool legendary = chest.id16 == (int)BaseItemType.GearChestLegendary;
+            bool gold = chest.id16 == (int)BaseItemType.GearChestRegular && Util.RandomRange() >= GearChestHelper.GoldChestLikeCrystalChestProbability;
+            int[] caps = legendary ? GearChestHelper.MaxCraftLevelsForLegendaryChest
+                : gold ? GearChestHelper.MaxCraftLevelsForGoldChest : GearChestHelper.MaxCraftLevelsForCrystalChest;
+            int level;
+            CraftHelper.CraftParamsToItemLevel(0, 0, caps[Util.RandomRange(0, caps.Length)], out level);
+            List<InvBaseItem> gear = items.FindAll(item => Array.IndexOf(CraftHelper.CraftableSlots, item.slot) >= 0 && (item.type == hero || item.type == HeroType.Any)
+                && (item.quality == QualityType.Legendary) == legendary && (!gold || new InvGameItem(item.id16, level).SellPrice.Gold >= GearChestHelper.MinItemSellPriceForGoldChest));
+            return gear.Count > 0 ? new InvGameItem(gear[Util.RandomRange(0, gear.Count)].id16, level) : null;
+        }
+
+        /// <summary>
+        /// A craft by the game's rules (CraftHelper): the gem must fit the item (CanCraft) and the account pay the price
+        /// (GetFunds, which the client shows as InvGameItem.GetUpgradePrice). The gem is spent and the price paid whether
+        /// or not the roll (CraftLevel) raises the item; a failed roll answers 1, a craft that failed, as the client's
+        /// Inventory.OnCraftItemHandler takes it.
+        /// </summary>
+        static void ExtendItem(Account account, ExtendItemRequest extend, OperationResponse response)
+        {
+            Dictionary<byte, object> item, gem;
+            List<Dictionary<byte, object>> gemOwner = account.FindItem(extend.ExtendItemId, out gem);
+            if (account.FindItem(extend.ItemId, out item) == null || gemOwner == null)
+            {
+                Fail(response, (short)CustomErrorCode.ExtendItemFailed, "No item " + extend.ItemId + " or gem " + extend.ExtendItemId + ".");
+                return;
+            }
+            InvGameItem crafted = GameItem(item);
+            BaseItemType gemType = (BaseItemType)GameItem(gem).baseItemID;
+            if (!crafted.Craftable || CraftHelper.GetGemParams(gemType) == null || !CraftHelper.CanCraft(crafted.ItemLevelOrCount, gemType, crafted.baseItem.type)
+                || !Charge(account, CraftHelper.GetFunds(gemType, crafted.baseItem.BuyPrice)))
+            {
+                Fail(response, (short)CustomErrorCode.ExtendItemFailed, "The gem does not fit the item, or not enough funds.");
+                return;
+            }
+            gemOwner.Remove(gem);
+            int level = crafted.ItemLevelOrCount;
+            response.ReturnCode = (short)(CraftHelper.CraftLevel(gemType, ref level) ? 0 : 1);
+            item[(byte)PX.Level] = level;
+            PutFunds(response, account);
+        }
+
+        /// <summary>
+        /// A pack bought without the store, for the price in funds that its promotion names (ResourcesHelper): it pays
+        /// the pack's funds, gives its items, and the mage's pack unlocks the mage (StarterPackPopup). A purchase that
+        /// the store took is not verified here, so it is refused, as is a pack that has no price in funds.
+        /// </summary>
+        void BuyResources(Account account, BuyResourcesRequest purchase, OperationResponse response)
+        {
+            ResourcesShopItemType pack = (ResourcesShopItemType)purchase.ResourcePackage;
+            PromotionData promotion = pack.GetPromotion();
+            if (!string.IsNullOrEmpty(purchase.BillingData) || promotion == null || !promotion.PriceInFunds.NotEmpty || !Charge(account, promotion.PriceInFunds))
+            {
+                Fail(response, ErrorCode.BuyResourcesFailed, "No store purchase is verified here; this pack has no price in funds, or the account cannot pay it.");
+                return;
+            }
+            Pay(account, promotion.Funds);
+            // The funds go in the list as their items (negative ids), which the client shows.
+            List<Dictionary<byte, object>> items = new List<Dictionary<byte, object>>();
+            foreach (KeyValuePair<BaseItemType, int> packed in promotion.ItemIds)
+            {
+                items.Add(packed.Key < 0 ? Account.ItemRecord(++lastId, (int)packed.Key, 0, packed.Value) : Give(account, (int)packed.Key, packed.Value));
+            }
+            if (pack == ResourcesShopItemType.MagePackage && !account.Heroes.Exists(hero => hero.Type == HeroType.Mage))
+            {
+                Unlock(account, HeroType.Mage);
+            }
+            Put(response, new BuyResourcesResponse(items, null, null));
+            response.Parameters[ListKey] = items;
+            PutHeroes(response, account);
+            PutFunds(response, account);
         }
 
         static void CountKills(Account account, Dictionary<short, object> mobsKill)

@@ -10,24 +10,36 @@ namespace Game.Tests.Screens
     public class AbilityAndTavernTests : HomeTest
     {
         [Fact]
-        public void AbilityIsUnlockedThenUpgradedOnTheServer()
+        public void AbilityIsRefusedBelowItsLevelThenUnlockedAndUpgradedForItsPrice()
         {
-            AccountState.Funds = new Funds(100000, 1000, 0);
+            SetFunds(100000, 1000, 0);
             Special escape = global::Hero.Unit.AbilityWithType(AbilityType.Escape);
             Assert.Equal(0, escape.level);
             ScreenController.LoadScreen(NPC.ScreenNames.AbilityDetails, escape);
             EngineHost.RunFor(1);
             AbilityDetailsScreen screen = Find<AbilityDetailsScreen>();
 
+            // The escape opens at level 5.
+            Click(screen, "OnUnlock");
+            Click(AlertButton("General.OK"));
+            Assert.Equal(Language.Get("Errors:UpgradeSkill.Error.Title"), Find<AlertView>().header.text);
+            Assert.Equal(0, escape.level);
+            Assert.Equal(new Funds(100000, 1000, 0), AccountState.Funds);
+            AlertManager.HideAlert();
+            EngineHost.RunFor(1);
+
+            SetLeaderLevel(9);
             Click(screen, "OnUnlock");
             Click(AlertButton("General.OK"));
             Assert.Equal(1, escape.level);
             Assert.True(screen.upgradeBlock.activeSelf);
+            Assert.Equal(new Funds(100000, 975, 0), AccountState.Funds);
 
             Click(screen, "OnUpgrade");
             Click(AlertButton("General.OK"));
             Assert.Equal(2, escape.level);
-            Assert.Equal(2, Sent(CustomOperationCode.UpgradeSkill));
+            Assert.Equal(3, Sent(CustomOperationCode.UpgradeSkill));
+            Assert.Equal(new Funds(98000, 975, 0), AccountState.Funds);
         }
 
         [Fact]

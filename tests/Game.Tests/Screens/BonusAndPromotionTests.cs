@@ -32,6 +32,21 @@ namespace Game.Tests.Screens
         }
 
         [Fact]
+        public void StarterPackIsPaidInCrystalsWithoutTheStoreAndUnlocksTheMage()
+        {
+            SetFunds(2500, 105, 0);
+            Assert.True(AccountState.HeroIsLocked(HeroType.Mage));
+            PopUpController.OpenPopUp(Popups.StarterPack);
+            EngineHost.RunFor(1);
+
+            Click(Find<StarterPackPopup>(), "OnBuy");
+
+            Assert.Equal(1, Sent(CustomOperationCode.BuyResources));
+            Assert.False(AccountState.HeroIsLocked(HeroType.Mage));
+            Assert.Equal(new Funds(3500, 55, 0), AccountState.Funds);
+        }
+
+        [Fact]
         public void FreeGiftIsClaimedThroughTheServerAndItsItemsAdded()
         {
             Quest<GiftQuestModel>(77, QuestType.FreeGift, "Gift", "A gift", new[] { (int)BaseItemType.LifePotion }, new[] { 3 });

@@ -59,6 +59,22 @@ namespace Game.Tests.Screens
             return quest;
         }
 
+        /// <summary>The player's funds, as the server keeps them and as the client has them.</summary>
+        protected void SetFunds(int gold, int crystals, int teeth)
+        {
+            GameServer.Account account = Accounts[AccountState.Id];
+            account.Gold = gold;
+            account.Crystal = crystals;
+            account.Teeth = teeth;
+            AccountState.Funds = new Funds(gold, crystals, teeth);
+        }
+
+        /// <summary>The leader's level, as the server keeps it and as the client has it.</summary>
+        protected void SetLeaderLevel(int level)
+        {
+            Accounts[AccountState.Id].Leader.Exp = AccountState.CurrentHero.Exp = Epic.DataCommon.Helpers.ExpHelper.GetExp(level);
+        }
+
         protected static List<InvGameItem> Owned(int id16)
         {
             return AccountState.CurrentHero.HeroInventory.Items.FindAll(item => item.baseItemID == id16);

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Epic.DataCommon.Types;
 using UnityEngine;
@@ -16,6 +17,7 @@ namespace Game.Tests.Screens
         [Fact]
         public void EquippedItemIsSyncedWhenTheNextHeroIsShown()
         {
+            InvGameItem worn = AccountState.CurrentHero.HeroInventory.GetEquipedItem(EquippedSlotType.Armor);
             InvGameItem armour = Buy((int)BaseItemType.LeatherT1);
             ScreenController.LoadScreen(NPC.ScreenNames.Inventory, SlotType.Armor);
             EngineHost.RunFor(1);
@@ -33,6 +35,14 @@ namespace Game.Tests.Screens
             Assert.Equal(1, Sent(CustomOperationCode.UpdateInventory));
             Assert.False(AlertManager.IsLoadingAlertShown());
             Assert.Equal(HeroType.SwordsMan, UIInventory.Instance.currentHeroType);
+
+            // The server holds every item once: the bought armour worn, the armour taken off among the common items.
+            GameServer.Account account = Accounts[AccountState.Id];
+            List<Dictionary<byte, object>> axeMans = account.Heroes.Find(hero => hero.Type == HeroType.AxeMan).Inventory;
+            List<long> ids = account.Heroes.SelectMany(hero => hero.Inventory).Concat(account.Items).Select(item => (long)item[(byte)PX.ItemId]).ToList();
+            Assert.Equal(ids.Count, ids.Distinct().Count());
+            Assert.Contains(axeMans, item => (long)item[(byte)PX.ItemId] == armour.uid);
+            Assert.Contains(account.Items, item => (long)item[(byte)PX.ItemId] == worn.uid);
         }
 
         /// <summary>The kinds of item that the inventory's list shows.</summary>
@@ -66,6 +76,8 @@ namespace Game.Tests.Screens
             int sold = 0;
             DelegateNotificationCenter.DefaultCenter.AddObserver(notification => sold++, "SoldItem");
 
+            Funds funds = new Funds(AccountState.Funds);
+
             Click(Slot(ring).transform.Find("Sell").GetComponent<SellButton>());
             Click(AlertButton("General.OK"));
 
@@ -73,6 +85,7 @@ namespace Game.Tests.Screens
             Assert.Equal(1, sold);
             Assert.Empty(Owned(11));
             Assert.DoesNotContain(UIInventory.Instance.items, item => item.uid == ring.uid);
+            Assert.Equal(funds + ring.SellPrice, AccountState.Funds);
         }
 
         [Fact]

@@ -22,16 +22,20 @@ namespace Game.Tests.Screens
             ResourcesShopItem pack = Find<ResourcesShopItem>();
             Assert.Equal("€50 + 5", pack.description.text);
 
+            Funds funds = new Funds(AccountState.Funds);
             Click(pack, "ButtonClicked");
             Assert.Equal(0, Sent(CustomOperationCode.BuyResources));
             Assert.Null(PurchasesTool.UnfinishedPurchase);
 
+            // The server verifies no store purchase: it refuses it, and credits nothing.
             IAP.testPurchasesSucceed = true;
             Click(pack, "ButtonClicked");
 
             Assert.Equal(1, Sent(CustomOperationCode.BuyResources));
             Assert.Null(PurchasesTool.UnfinishedPurchase);
             Assert.True(AlertManager.IsVisible());
+            Assert.Equal(funds, AccountState.Funds);
+            Assert.Equal(funds.Crystal, Accounts[AccountState.Id].Crystal);
         }
     }
 }

@@ -1,11 +1,12 @@
 using System.Linq;
+using Epic.DataCommon.Helpers;
 using Epic.DataCommon.Types;
 using UnityEngine;
 using Xunit;
 
 namespace Game.Tests.Screens
 {
-    /// <summary>P16: buying in the shops (the weapons', whose Shop the alchemist's and the fun scrolls' share; the crystals') and the chests (the gem shop's, gear, legendary), through the server and back to the shop; and a refusal.</summary>
+    /// <summary>P16: buying in the shops (the weapons', whose Shop the alchemist's and the fun scrolls' share; the crystals') and the chests (the gem shop's, gear, legendary), through the server and back to the shop, at the shown prices; and a refusal.</summary>
     public class ShopTests : HomeTest
     {
         private static ShopSlot Slot(int id16)
@@ -13,12 +14,17 @@ namespace Game.Tests.Screens
             return FindAll<ShopSlot>().First(slot => slot.SlotItem != null && slot.SlotItem.baseItemID == id16);
         }
 
+        private static Funds Price(int id16)
+        {
+            return InvDatabase.Instance.GetItem(id16).BuyPrice;
+        }
+
         [Theory]
         [InlineData(NPC.ScreenNames.WeaponShop, 2, 11)]
         [InlineData(NPC.ScreenNames.CrystalShop, 0, (int)BaseItemType.ReviveBuddies)]
         public void BoughtItemReachesTheInventoryAndTheShopCountsIt(NPC.ScreenNames shop, int tab, int id16)
         {
-            AccountState.Funds = new Funds(5000, 100, 0);
+            SetFunds(5000, 100, 0);
             ScreenController.LoadScreen(shop, tab, 0);
             EngineHost.RunFor(1);
             ShopSlot slot = Slot(id16);
@@ -31,6 +37,27 @@ namespace Game.Tests.Screens
             Assert.True(Owned(id16)[0].uid > 0);
             Assert.NotNull(Find<UIItemsAlert>());
             Assert.True(slot.ownedLabel.gameObject.activeSelf);
+            Assert.Equal(new Funds(5000, 100, 0) - Price(id16), AccountState.Funds);
+        }
+
+        [Fact]
+        public void StackOfPotionsGivesThatManyPotionsAndAWeaponComesAtItsCraftCap()
+        {
+            SetFunds(5000, 0, 0);
+            int potions = AccountState.HealthPotions;
+            ScreenController.LoadScreen(NPC.ScreenNames.AlchemyShop, 0, 0);
+            EngineHost.RunFor(1);
+
+            Click(Slot((int)BaseItemType.LifePotionX5));
+            Click(AlertButton("Screens:Alert.Buy"));
+
+            Assert.Equal(potions + 5, (int)AccountState.HealthPotions);
+            Assert.Empty(Owned((int)BaseItemType.LifePotionX5));
+            Assert.Equal(new Funds(5000, 0, 0) - Price((int)BaseItemType.LifePotionX5), AccountState.Funds);
+
+            InvGameItem axe = Buy(8);
+            Assert.Equal(CraftHelper.DefaultMaxCraftLevel, axe.CraftMaxLevel);
+            Assert.Equal(new Funds(5000, 0, 0) - Price((int)BaseItemType.LifePotionX5) - Price(8), AccountState.Funds);
         }
 
         [Fact]
@@ -49,9 +76,9 @@ namespace Game.Tests.Screens
         }
 
         [Fact]
-        public void GemChestBreaksOpenThenShowsWhatItHeld()
+        public void GemChestBreaksOpenThenShowsTheLeadersGemThatItHeld()
         {
-            AccountState.Funds = new Funds(5000, 0, 0);
+            SetFunds(5000, 0, 0);
             ScreenController.LoadScreen(NPC.ScreenNames.GemShop);
             EngineHost.RunFor(1);
 
@@ -61,25 +88,49 @@ namespace Game.Tests.Screens
 
             EngineHost.RunFor(6);
             Assert.NotNull(Find<UIItemsAlert>());
-            Assert.Single(Owned((int)BaseItemType.GemChestRegular));
+            Assert.Empty(Owned((int)BaseItemType.GemChestRegular));
+            // The axeman leads; his is the only gem of the database that a regular chest holds.
+            Assert.Single(Owned((int)BaseItemType.GemAxe01));
+            Assert.Equal(new Funds(4000, 0, 0), AccountState.Funds);
         }
 
         [Fact]
-        public void GearAndLegendaryChestsAreBoughtForTheirCurrency()
+        public void GearChestsGiveTheLeadersGearOfTheirQualityForTheirCurrency()
         {
-            AccountState.Funds = new Funds(0, 100, 20);
+            SetFunds(0, 100, 20);
             ScreenController.LoadScreen(NPC.ScreenNames.WeaponShop, 3, 0);
             EngineHost.RunFor(1);
             Find<GearChestSlot>().SendMessage("OnBuyClick");
             Click(AlertButton("Screens:Alert.Buy"));
-            Assert.Single(Owned((int)BaseItemType.GearChestCrystal));
+            EngineHost.RunFor(6);
 
+            InvGameItem gear = AccountState.CurrentHero.HeroInventory.Items.Single(item => !item.Equiped && item.Craftable);
+            Assert.Equal(HeroType.AxeMan, gear.baseItem.type);
+            Assert.Contains(gear.CraftMaxLevel, GearChestHelper.MaxCraftLevelsForCrystalChest);
+            Assert.Empty(Owned((int)BaseItemType.GearChestCrystal));
+            Assert.Equal(new Funds(0, 70, 20), AccountState.Funds);
+            AlertManager.HideAlert();
             ScreenController.Close();
+
+            // The example's database holds no legendary gear, so the legendary chest holds nothing; with some, it gives it.
             ScreenController.LoadScreen(NPC.ScreenNames.LegendaryChestShop);
             EngineHost.RunFor(1);
             Find<LegendaryChestSlot>().SendMessage("OnBuyClick");
             Click(AlertButton("Screens:Alert.Buy"));
-            Assert.Single(Owned((int)BaseItemType.GearChestLegendary));
+            Assert.Equal("Fail", Find<AlertView>().header.text);
+            Assert.Equal(new Funds(0, 70, 20), AccountState.Funds);
+            AlertManager.HideAlert();
+            EngineHost.RunFor(1);
+
+            InvDatabase.Instance.items.Add(new InvBaseItem { id16 = 400, name = "Dragon Plate", slot = SlotType.Armor, type = HeroType.AxeMan, quality = QualityType.Legendary });
+            Find<LegendaryChestSlot>().SendMessage("OnBuyClick");
+            Click(AlertButton("Screens:Alert.Buy"));
+            EngineHost.RunFor(6);
+
+            Assert.Single(Owned(400));
+            Assert.Contains(Owned(400)[0].CraftMaxLevel, GearChestHelper.MaxCraftLevelsForLegendaryChest);
+            Assert.Empty(Owned((int)BaseItemType.GearChestLegendary));
+            Assert.Equal(new Funds(0, 70, 10), AccountState.Funds);
         }
     }
 }
