@@ -69,7 +69,6 @@ namespace GameServer
         public readonly int[] Ratings = new int[10];
         public byte[] ClientData = new byte[0];
         public int ClientDataHash;
-        public int ClientDataVersion;
         public byte[] ClientLog;
         /// <summary>The bonus for joining a social sign-in to the account, given once.</summary>
         public bool SocialBonusReceived;

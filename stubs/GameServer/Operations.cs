@@ -26,7 +26,7 @@ namespace GameServer
         const byte BoughtItemKey = 198;
         /// <summary>The key that ChooseLevelUI and EventDetails read their lists from.</summary>
         const byte ListKey = 195;
-        /// <summary>The keys that AccountProgress reads the client data and its stored version from.</summary>
+        /// <summary>The keys that AccountProgress reads the client data and its stored version (the hash it sent) from.</summary>
         const byte ClientDataKey = 128;
         const byte ClientDataVersionKey = 117;
         /// <summary>A personal message's event: the author's name and id, the text, and the time in ticks (ChatMessage).</summary>
@@ -171,6 +171,14 @@ namespace GameServer
                     break;
                 case CustomOperationCode.FinishLevel:
                     FinishLevelRequest level = Read<FinishLevelRequest>(p);
+                    // The fight's revives are paid now, each at ReviveHelper's price; a finish whose revives can't be
+                    // paid counts as not won: its reply is 1, NotEnoughResources, which the client accepts too.
+                    Funds revives = new Funds(0, 0, 0);
+                    for (int revive = 0; revive < level.ReviveCount; revive++)
+                    {
+                        revives += ReviveHelper.GetFunds(revive);
+                    }
+                    bool won = Charge(account, revives) && level.IsCompleted;
                     account.Gold += level.Gold;
                     account.Crystal += level.Crystal;
                     account.Ratings[(int)RatingType.GoldMiners] += level.Gold;
@@ -178,22 +186,27 @@ namespace GameServer
                     CountKills(account, level.MobsKill);
                     Array.ForEach(level.UsedItemIds, used => RemoveItem(account, used));
                     account.FinishLevelCode = level.FinishLevelCode;
-                    if (level.IsCompleted)
+                    if (won)
                     {
                         account.LevelProgress = Math.Max(account.LevelProgress, level.LevelId);
+                        AddExp(account, FinishLevelHelper.GetExp(level.LevelId, ExpHelper.Calc(account.Leader.Exp).level));
                     }
                     Put(response, new FinishLevelResponse(null, 0, level.FinishLevelCode));
-                    Finish(response, account, level.IsCompleted, true);
+                    Finish(response, account, won, true);
                     break;
                 case CustomOperationCode.FinishRaid:
                     FinishRaidRequest raid = Read<FinishRaidRequest>(p);
                     CountKills(account, raid.MobsKill);
                     if (raid.IsCompleted)
                     {
-                        account.Ratings[(int)((RaidType)raid.RaidType == RaidType.Dragon ? RatingType.DragonKillers : RatingType.NazgulKillers)]++;
+                        RaidType raidType = (RaidType)raid.RaidType;
+                        account.Ratings[(int)(raidType == RaidType.Dragon ? RatingType.DragonKillers : RatingType.NazgulKillers)]++;
+                        Pay(account, FinishRaidHelper.GetFunds(raidType, raid.RaidBossLevel));
+                        account.Reputation += FinishRaidHelper.GetReputation(raidType, raid.RaidBossLevel);
+                        AddExp(account, FinishRaidHelper.GetExperience(raidType, raid.RaidBossLevel));
                     }
                     Put(response, new FinishRaidResponse(null, 0, raid.FinishLevelCode));
-                    Finish(response, account, raid.IsCompleted, false);
+                    Finish(response, account, raid.IsCompleted, true);
                     break;
                 case CustomOperationCode.FinishTheDungeon:
                     FinishTheDungeonRequest dungeon = Read<FinishTheDungeonRequest>(p);
@@ -214,14 +227,25 @@ namespace GameServer
                     FinishTowerLevelHelper.ParseTowerInfo(account.TowerInfo, out floor, out score);
                     if (tower.IsCompleted && tower.TowerLevel > floor)
                     {
+                        // The run's floors, from the one above the highest cleared before, pay with the run's bonus; the
+                        // run's score is kept, as the client keeps it.
+                        Funds towerReward;
+                        FinishTowerLevelHelper.GetReward((short)(floor + 1), tower.TowerLevel, out towerReward, out score, true);
+                        Pay(account, towerReward);
                         account.TowerInfo = score * 1000 + tower.TowerLevel;
                         account.Ratings[(int)RatingType.Tower] = tower.TowerLevel;
                     }
                     Put(response, new FinishTowerLevelResponse(account.TowerInfo, 0));
-                    Finish(response, account, tower.IsCompleted, false);
+                    Finish(response, account, tower.IsCompleted, true);
                     break;
                 case CustomOperationCode.Revive:
-                    Read<ReviveRequest>(p);
+                    byte reviveNumber = Read<ReviveRequest>(p).ReviveNumber;
+                    if (!Charge(account, ReviveHelper.GetFunds(reviveNumber)))
+                    {
+                        Fail(response, (short)CustomErrorCode.ReviveFailed, "Not enough funds for revive " + reviveNumber + ".");
+                        break;
+                    }
+                    PutFunds(response, account);
                     break;
                 case CustomOperationCode.UpdateBaseItems:
                     Read<UpdateBaseItemsRequest>(p);
@@ -338,7 +362,7 @@ namespace GameServer
                     break;
                 case CustomOperationCode.Cheat:
                     CheatRequest cheat = Read<CheatRequest>(p);
-                    account.Leader.Exp += cheat.Experience;
+                    account.Leader.Exp += Math.Max(cheat.Experience, 0);
                     account.LevelProgress = Math.Max(account.LevelProgress, cheat.LevelProgress);
                     break;
                 case CustomOperationCode.CastleLevelInfo:
@@ -360,25 +384,35 @@ namespace GameServer
                     break;
                 case CustomOperationCode.HeroesForParty:
                     Read<HeroesForPartyRequest>(p);
-                    List<Account> top = Rated((byte)RatingType.Reputations).FindAll(other => other != account);
                     Put(response, new HeroesForPartyResponse(Friends(account).ConvertAll(other => other.HeroRecord(other.Leader)),
-                        top.GetRange(0, Math.Min(10, top.Count)).ConvertAll(other => other.HeroRecord(other.Leader))));
+                        TopPlayers(account).ConvertAll(other => other.HeroRecord(other.Leader))));
                     break;
                 case CustomOperationCode.BuyHeroForParty:
+                    // The client sends the hero in the leader's party slot, then the one hired for it: one of the
+                    // account's own, or the leader of one of the accounts that HeroesForParty offers.
                     BuyHeroForPartyRequest hire = Read<BuyHeroForPartyRequest>(p);
-                    if (!account.Heroes.Exists(hero => hero.Id == hire.HeroId) || hire.Gold > account.Gold || hire.Crystal > account.Crystal)
+                    int slot = Array.IndexOf(account.Leader.Party, hire.HeroId);
+                    List<Account> offered = Friends(account);
+                    offered.AddRange(TopPlayers(account));
+                    if (slot < 0 || !account.Heroes.Exists(hero => hero.Id == hire.NewHeroId) && !offered.Exists(other => other.HeroId == hire.NewHeroId)
+                        || !Charge(account, hire.Funds))
                     {
-                        Fail(response, (short)CustomErrorCode.BuyHeroForPartyFailed, "No hero " + hire.HeroId + ", or not enough funds.");
+                        Fail(response, (short)CustomErrorCode.BuyHeroForPartyFailed, "No hero " + hire.HeroId + " in the party or " + hire.NewHeroId + " to hire, or not enough funds.");
                         break;
                     }
-                    account.Gold -= hire.Gold;
-                    account.Crystal -= hire.Crystal;
+                    account.Leader.Party[slot] = hire.NewHeroId;
                     PutFunds(response, account);
                     break;
                 case CustomOperationCode.MagicBox:
-                    Read<MagicBoxRequest>(p);
+                    // A box gives MagicBoxHelper's count of crystals for its type, while the account has boxes left.
+                    BaseItemType boxType = (BaseItemType)Read<MagicBoxRequest>(p).TypeId;
+                    if (!MagicBoxHelper.IsAvailableByCount(account.MagicBoxCount))
+                    {
+                        Fail(response, (short)CustomErrorCode.MagicBoxFailed, "No magic box left.");
+                        break;
+                    }
                     account.MagicBoxCount++;
-                    account.Crystal++;
+                    Pay(account, new Funds(0, MagicBoxHelper.GetCount(boxType, (LevelProgressType)account.LevelProgress)));
                     PutFunds(response, account);
                     break;
                 case CustomOperationCode.GameEventList:
@@ -437,14 +471,8 @@ namespace GameServer
                         holderOfLogin.Logins.Remove((byte)authData.Kind);
                     }
                     account.Logins[(byte)authData.Kind] = authData.LoginId;
-                    if (!account.SocialBonusReceived)
-                    {
-                        Funds bonus = SocialHelper.SocialConnectFunds();
-                        account.Gold += bonus.Gold;
-                        account.Crystal += bonus.Crystal;
-                        account.SocialBonusReceived = true;
-                        PutFunds(response, account);
-                    }
+                    GiveSocialBonus(account);
+                    PutFunds(response, account);
                     response.Parameters[ParameterCode.SocialConnects] = account.SocialRecords();
                     break;
                 case CustomOperationCode.DisConnectAuth:
@@ -459,14 +487,22 @@ namespace GameServer
                     break;
                 case CustomOperationCode.EnterTheTower:
                     Read<EnterTheTowerRequest>(p);
+                    short highestFloor;
+                    int towerScore;
+                    FinishTowerLevelHelper.ParseTowerInfo(account.TowerInfo, out highestFloor, out towerScore);
+                    if (!Charge(account, FinishTowerLevelHelper.GetEnterFunds(highestFloor)))
+                    {
+                        Fail(response, (short)CustomErrorCode.EnterTheTowerFailed, "Not enough funds to enter the tower.");
+                        break;
+                    }
+                    PutFunds(response, account);
                     break;
                 case CustomOperationCode.UpdateClientData:
                     ClientDataRequest clientData = Read<ClientDataRequest>(p);
                     account.ClientData = clientData.ClientData;
                     account.ClientDataHash = clientData.Hash;
-                    account.ClientDataVersion++;
                     Put(response, new ClientDataResponse(null, account.ClientDataHash));
-                    response.Parameters[ClientDataVersionKey] = account.ClientDataVersion;
+                    response.Parameters[ClientDataVersionKey] = account.ClientDataHash;
                     break;
                 case CustomOperationCode.GetClientData:
                     Put(response, new ClientDataResponse(account.ClientData, account.ClientDataHash));
@@ -543,9 +579,24 @@ namespace GameServer
             }
         }
 
-        static void PutHeroes(OperationResponse response, Account account)
+        /// <summary>
+        /// The account's heroes, with the other accounts' heroes hired into its parties (the client finds a party's
+        /// heroes among the heroes it was sent), and the common items.
+        /// </summary>
+        void PutHeroes(OperationResponse response, Account account)
         {
-            response.Parameters[HeroesKey] = account.HeroRecords();
+            List<Dictionary<byte, object>> heroes = account.HeroRecords();
+            foreach (Account other in accounts.Values)
+            {
+                foreach (AccountHero hired in other.Heroes)
+                {
+                    if (other != account && account.Heroes.Exists(hero => Array.IndexOf(hero.Party, hired.Id) >= 0))
+                    {
+                        heroes.Add(other.HeroRecord(hired));
+                    }
+                }
+            }
+            response.Parameters[HeroesKey] = heroes;
             response.Parameters[CommonItemsKey] = account.Items;
         }
 
@@ -556,6 +607,27 @@ namespace GameServer
             response.Parameters[(byte)CustomParameterCode.Crystal] = account.Crystal;
             response.Parameters[(byte)CustomParameterCode.Teeth] = account.Teeth;
             response.Parameters[(byte)CustomParameterCode.Reputation] = account.Reputation;
+        }
+
+        /// <summary>Takes the price off the account's funds; false, with nothing taken, when it cannot pay.</summary>
+        static bool Charge(Account account, Funds price)
+        {
+            if (price.Gold > account.Gold || price.Crystal > account.Crystal || price.Teeth > account.Teeth)
+            {
+                return false;
+            }
+            account.Gold -= price.Gold;
+            account.Crystal -= price.Crystal;
+            account.Teeth -= price.Teeth;
+            return true;
+        }
+
+        /// <summary>Adds the funds to the account's.</summary>
+        static void Pay(Account account, Funds funds)
+        {
+            account.Gold += funds.Gold;
+            account.Crystal += funds.Crystal;
+            account.Teeth += funds.Teeth;
         }
 
         /// <summary>A finished fight answers 0 for a win and 1 for a loss, which the client takes as accepted too.</summary>
@@ -591,6 +663,21 @@ namespace GameServer
             foreach (object count in mobsKill.Values)
             {
                 account.Ratings[(int)RatingType.MobKillers] += Convert.ToInt32(count);
+            }
+        }
+
+        /// <summary>
+        /// A fight's experience, as the client adds it (AccountState.UpdateExp): the leader's, up to level 35's, and
+        /// the share of it (HeroHelper.ExpForParty) of each of the account's heroes in the leader's party.
+        /// </summary>
+        static void AddExp(Account account, int exp)
+        {
+            AccountHero leader = account.Leader;
+            exp = Math.Min(exp, ExpHelper.GetExp(35) - leader.Exp);
+            leader.Exp += exp;
+            foreach (AccountHero member in account.Heroes.FindAll(hero => Array.IndexOf(leader.Party, hero.Id) >= 0))
+            {
+                member.Exp += HeroHelper.ExpForParty(exp);
             }
         }
 
@@ -700,6 +787,16 @@ namespace GameServer
             PutFunds(response, account);
         }
 
+        /// <summary>The bonus for a social sign-in that makes the account or is joined to it (SocialHelper), given once.</summary>
+        static void GiveSocialBonus(Account account)
+        {
+            if (!account.SocialBonusReceived)
+            {
+                Pay(account, SocialHelper.SocialConnectFunds());
+                account.SocialBonusReceived = true;
+            }
+        }
+
         /// <summary>Hands the message to the receiver's sessions, unless the receiver blocks the sender.</summary>
         void SendMessage(Session session, SendMessageRequest message, OperationResponse response)
         {
@@ -729,6 +826,13 @@ namespace GameServer
                     other.Key.Deliver(received);
                 }
             }
+        }
+
+        /// <summary>The ten other accounts highest in reputation, whose leaders the tavern offers.</summary>
+        List<Account> TopPlayers(Account account)
+        {
+            List<Account> top = Rated((byte)RatingType.Reputations).FindAll(other => other != account);
+            return top.GetRange(0, Math.Min(10, top.Count));
         }
 
         bool IsOnline(Account account)

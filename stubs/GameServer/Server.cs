@@ -230,9 +230,10 @@ namespace GameServer
         }
 
         /// <summary>
-        /// A new account has the game's starting funds and potions and has finished no level; it holds the three heroes
-        /// that a player chooses the leader from, each with the other two in its party and wearing its starting
-        /// weapon and armour (ItemHelper), and the starting items that no hero wears.
+        /// A new account has the game's starting funds and potions (made from a social sign-in, with the bonus for one)
+        /// and has finished no level; it holds the three heroes that a player chooses the leader from, each with the
+        /// other two in its party and wearing its starting weapon and armour (ItemHelper), and the starting items that
+        /// no hero wears.
         /// </summary>
         Account NewAccount(AuthData authData)
         {
@@ -245,6 +246,10 @@ namespace GameServer
             account.LevelProgress = GameParams.DefaultLevelProgress;
             account.Reputation = GameParams.DefaultReputation;
             account.Logins[(byte)authData.Kind] = authData.LoginId;
+            if (authData.Kind != LoginInfoKind.Guest)
+            {
+                GiveSocialBonus(account);
+            }
             foreach (HeroType type in new[] { HeroType.AxeMan, HeroType.SwordsMan, HeroType.Archer })
             {
                 account.Heroes.Add(NewHero(type));

@@ -52,6 +52,14 @@ namespace Game.Tests.Modes
             result.FinishLevel();
             Assert.True(RunUntil(() => Application.loadedLevelName == "HomeScene", 20));
             Assert.Equal(0, AccountState.FinishedLevel);
+
+            // The server's heroes have the experience that the client's have: the leader the mission's, his party
+            // its share.
+            GameServer.Account account = Accounts[AccountState.Id];
+            Assert.Equal(AccountState.CurrentHero.Exp, account.Leader.Exp);
+            Assert.True(account.Leader.Exp > 0);
+            HeroView buddy = AccountState.CurrentHero.Party[0];
+            Assert.Equal(buddy.Exp, account.Heroes.Find(hero => hero.Id == buddy.Id).Exp);
         }
 
         [Fact]
@@ -80,10 +88,14 @@ namespace Game.Tests.Modes
             result = Result();
             result.SendMessage("DeclineRevive");
             Assert.True(RunUntil(() => Sent(CustomOperationCode.FinishLevel) == 1, 20));
+
+            // The finish pays the revive on the server, and its reply brings the crystals left.
+            Assert.True(RunUntil(() => AccountState.Funds.Crystal == 0));
+            Assert.Equal(0, Accounts[AccountState.Id].Crystal);
         }
 
         [Fact]
-        public void TheMagicBoxsCrystalThatTheHeroPicksUpIsCountedOnTheServer()
+        public void TheMagicBoxsCrystalsThatTheHeroPicksUpAreCountedOnTheServerUpToItsLimit()
         {
             Object.Instantiate(Resources.Load("Diamond"), Hero.Position, Quaternion.identity);
             EngineHost.RunFrames(2);
@@ -91,6 +103,18 @@ namespace Game.Tests.Modes
             Assert.Equal(1, Sent(CustomOperationCode.MagicBox));
             Assert.True(RunUntil(() => Accounts[AccountState.Id].MagicBoxCount == 1));
             Assert.Equal(1, AccountState.MagicBoxPickedUpCrystals);
+            Assert.Equal(6, AccountState.Funds.Crystal);
+
+            // Three boxes give their crystal each; a fourth gives none.
+            for (int box = 2; box <= 4; box++)
+            {
+                Object.Instantiate(Resources.Load("Diamond"), Hero.Position, Quaternion.identity);
+                Assert.True(RunUntil(() => Sent(CustomOperationCode.MagicBox) == box));
+                EngineHost.RunFrames(2);
+            }
+            Assert.Equal(3, Accounts[AccountState.Id].MagicBoxCount);
+            Assert.Equal(8, Accounts[AccountState.Id].Crystal);
+            Assert.Equal(8, AccountState.Funds.Crystal);
         }
     }
 }

@@ -8,7 +8,8 @@ namespace Game.Tests.Modes
 {
     /// <summary>
     /// P12: the raids, from the castle's gates: the dark knights' bosses brought over the network, their moves
-    /// told to the other players; the dragon asleep in its lair until the party stands in it; each raid's finish.
+    /// told to the other players; the dragon asleep in its lair until the party stands in it; each raid's finish
+    /// and reward.
     /// </summary>
     public class RaidTests : ModesTest
     {
@@ -52,6 +53,12 @@ namespace Game.Tests.Modes
 
             EngineHost.Touch(GameObject.Find("FinishTeleport(Clone)"));
             Assert.True(RunUntil(() => Sent(CustomOperationCode.FinishRaid) == 1, 20));
+
+            // The level 3 nazguls' reward: 30 gold, a tooth, a point of reputation, and 500 experience to the leader.
+            Assert.True(RunUntil(() => AccountState.Funds.Gold == 2530));
+            Assert.Equal(1, AccountState.Funds.Teeth);
+            Assert.Equal(1, AccountState.ReputationAmount);
+            Assert.Equal(500, Accounts[AccountState.Id].Leader.Exp);
         }
 
         [Fact]

@@ -4,7 +4,8 @@ using Xunit;
 namespace Game.Tests.Modes
 {
     /// <summary>
-    /// P13: the dark tower, floor after floor, and its finish with the floors' score; a fallen party revived.
+    /// P13: the dark tower, entered for its price, floor after floor, and its finish with the floors' score and
+    /// reward; a fallen party revived for crystals.
     /// </summary>
     public class TowerTests : ModesTest
     {
@@ -29,6 +30,8 @@ namespace Game.Tests.Modes
             Click(AlertButton("General:General.OK"));
             Assert.True(RunUntil(() => Sent(CustomOperationCode.EnterTheTower) == 1 && Hero.instance != null, 10));
             Assert.Equal(1, InfinityTowerGameManager.currentFloor);
+            // The entry costs a new player 50 gold.
+            Assert.Equal(2450, AccountState.Funds.Gold);
         }
 
         [Fact]
@@ -56,6 +59,10 @@ namespace Game.Tests.Modes
             Assert.Equal(2, InfinityTowerGameManager.maxFloor);
             Assert.Equal(score, InfinityTowerGameManager.score);
             Assert.True(RunUntil(() => Sent(CustomOperationCode.FinishTowerLevel) == 1, 20));
+
+            // The two floors pay 55 and 60 gold, a fifth more for the run of two; the server keeps the run's score.
+            Assert.True(RunUntil(() => AccountState.Funds.Gold == 2588));
+            Assert.Equal(score * 1000 + 2, Accounts[AccountState.Id].TowerInfo);
         }
 
         [Fact]
@@ -74,6 +81,8 @@ namespace Game.Tests.Modes
 
             Assert.False(Hero.Unit.IsDead);
             Assert.Equal(1, Sent(CustomOperationCode.Revive));
+            Assert.Equal(0, AccountState.Funds.Crystal);
+            Assert.Equal(0, Accounts[AccountState.Id].Crystal);
             // Fifty seconds of the floor passed, thirty given back, and a second since.
             Assert.InRange(InfinityTowerGameManager.timePassed, 20.9f, 21.1f);
         }

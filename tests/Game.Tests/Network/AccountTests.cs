@@ -27,6 +27,11 @@ namespace Game.Tests.Network
             AccountState.Progress.HomeTutorial = true;
             AccountState.Progress.SynchronizeWithServer();
             EngineHost.RunFor(1);
+            // The server keeps the version that was sent, so unchanged progress is not sent again (as a town entry
+            // syncs it).
+            AccountState.Progress.SynchronizeWithServer();
+            EngineHost.RunFor(1);
+            Assert.Equal(1, Sent(CustomOperationCode.UpdateClientData));
             LocalData.Instance.FromBinaryData(new byte[0]);
             Assert.False(AccountState.Progress.HomeTutorial);
 

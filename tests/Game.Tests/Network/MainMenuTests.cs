@@ -26,13 +26,18 @@ namespace Game.Tests.Network
 
             LogInAsGuest();
 
+            // The tower's six floors paid their reward and left their score.
+            Funds towerReward;
+            int towerScore;
+            FinishTowerLevelHelper.GetReward(1, 6, out towerReward, out towerScore, true);
             Assert.Equal("Arthur", AccountState.PartyName);
-            Assert.Equal(new Funds(2500, 5), AccountState.Funds);
+            Assert.Equal(new Funds(2500, 5) + towerReward, AccountState.Funds);
             Assert.Equal(4, AccountState.FinishedLevel);
             Assert.Equal(3, AccountState.GetMyHeroes().Count);
             Assert.Equal(HeroType.AxeMan, AccountState.CurrentHero.Type);
             Assert.Equal(1000, AccountState.CurrentHero.Exp);
             Assert.Equal(6, InfinityTowerGameManager.maxFloor);
+            Assert.Equal(towerScore, InfinityTowerGameManager.score);
             Assert.Equal(2, LevelDungeonGameManager.Progress[DungeonLevelHelper.DungeonTypes.IndexOf(DungeonType.Desert)].LevelNumber);
             Assert.Empty(PromotionManager.oneTimePromoBought);
             Assert.Empty(AccountState.serverQuests);
@@ -105,6 +110,17 @@ namespace Game.Tests.Network
             Tap("SocialConnectSection.OnFacebookClick");
             Assert.False(CredentialsManager.Instance.IsConnected(LoginInfoKind.Facebook));
             Assert.Equal("Connect", menu.socialConnectSection.facebookButtonLabel.text);
+        }
+
+        [Fact]
+        public void FirstFacebookLogInMakesAnAccountWithTheWelcomeBonus()
+        {
+            Tap("LoginSection.OnLoginFacebookClick");
+            Assert.True(RunUntil(() => Find<AlertView>() != null));
+
+            Assert.Equal(GameParams.DefaultCrystal + SocialHelper.ConnectBonusCrystals, AccountState.Funds.Crystal);
+            Assert.True(CredentialsManager.Instance.SocialBonusReceived);
+            Assert.Equal(Language.Get("MainMenu.Connect.Bonus.Title"), Find<AlertView>().header.text);
         }
 
         [Fact]

@@ -30,26 +30,51 @@ namespace Game.Tests.Screens
             Assert.Equal(2, Sent(CustomOperationCode.UpgradeSkill));
         }
 
-        [Fact]
-        public void AnotherPlayersHeroIsHiredForTheParty()
+        /// <summary>The tavern's hero of that tab that the filter picks, hired for the party's first place.</summary>
+        private static HeroView Hire(System.Func<PartyScreen, UICheckbox> tab, System.Func<HeroListItem, bool> filter)
         {
-            new OtherPlayer("Merlin");
-            AccountState.Funds = new Funds(100000, 100, 0);
-            ScreenController.LoadScreen(NPC.ScreenNames.Tavern);
-            EngineHost.RunFor(1);
-
             Click(Find<OpenTavernButton>());
             PartyScreen party = Find<PartyScreen>();
-            Click(party.topPlayaCheckbox);
-            HeroListItem hired = FindAll<HeroListItem>().First(item => item.hero.AccountId != AccountState.Id);
+            Click(tab(party));
+            HeroListItem hired = FindAll<HeroListItem>().First(filter);
             Click(hired);
             Click(party, "Hire");
             Click(AlertButton("General.OK"));
+            return hired.hero;
+        }
 
+        /// <summary>The user info again, as a new log-in asks for it.</summary>
+        private static void LogInAgain()
+        {
+            CustomNetwork.RequestUserInfo(LanguageCode.English, AccountState.DeviceToken, "", DevicePlatformType.None);
+            EngineHost.RunFor(1);
+        }
+
+        [Fact]
+        public void AnotherPlayersHeroIsHiredForThePartyThenTheOwnHeroPutBackBothLastingANewLogIn()
+        {
+            new OtherPlayer("Merlin");
+            ScreenController.LoadScreen(NPC.ScreenNames.Tavern);
+            EngineHost.RunFor(1);
+            HeroView own = AccountState.CurrentHero.Party[0];
+
+            HeroView hired = Hire(party => party.topPlayaCheckbox, item => item.hero.AccountId != AccountState.Id);
             Assert.Equal(1, Sent(CustomOperationCode.BuyHeroForParty));
-            Assert.Equal(hired.hero.Id, AccountState.CurrentHero.Party[0].Id);
-            Assert.Equal(hired.hero.Id, global::Hero.party[0].heroView.Id);
-            Assert.True(AccountState.Funds.Gold < 100000);
+            Assert.Equal(hired.Id, AccountState.CurrentHero.Party[0].Id);
+            Assert.Equal(hired.Id, global::Hero.party[0].heroView.Id);
+            Assert.True(AccountState.Funds.Gold < 2500);
+            LogInAgain();
+            Assert.Equal(hired.Id, AccountState.CurrentHero.Party[0].Id);
+            Assert.NotEqual(AccountState.Id, AccountState.CurrentHero.Party[0].AccountId);
+
+            // One's own hero comes back for free.
+            int gold = AccountState.Funds.Gold;
+            Hire(party => party.myHeroesCheckbox, item => item.hero.Id == own.Id);
+            Assert.Equal(2, Sent(CustomOperationCode.BuyHeroForParty));
+            Assert.Equal(own.Id, global::Hero.party[0].heroView.Id);
+            Assert.Equal(gold, AccountState.Funds.Gold);
+            LogInAgain();
+            Assert.Equal(own.Id, AccountState.CurrentHero.Party[0].Id);
         }
     }
 }

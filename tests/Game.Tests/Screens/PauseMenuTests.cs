@@ -59,7 +59,7 @@ namespace Game.Tests.Screens
         }
 
         [Fact]
-        public void CheatAddsALevelToTheLeaderOnTheServer()
+        public void CheatsAddALevelToTheLeaderThenOpenTheMapLeavingHisExperienceOnTheServer()
         {
             int level = AccountState.CurrentHero.Level;
 
@@ -68,6 +68,13 @@ namespace Game.Tests.Screens
 
             Assert.Equal(1, Sent(CustomOperationCode.Cheat));
             Assert.Equal(level + 1, AccountState.CurrentHero.Level);
+
+            // Opening the map sends no experience (-1), which the server takes as none.
+            UIManager.TheMainUI.OpenAllMap();
+            Click(AlertButton("Yes"));
+            Assert.Equal(2, Sent(CustomOperationCode.Cheat));
+            Assert.Equal(29, Accounts[AccountState.Id].LevelProgress);
+            Assert.Equal(AccountState.CurrentHero.Exp, Accounts[AccountState.Id].Leader.Exp);
         }
 
         [Fact]
