@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Text.RegularExpressions;
+using UnityEngine;
 
 /// <summary>
 /// What players may not write: the banned words, starred out of chat messages and refused in names,
@@ -42,7 +42,7 @@ public static class Autobanning
 
     private static List<string> ReadList(string name)
     {
-        string path = Path.Combine(AppContext.BaseDirectory, "Resources", "Autobanning", name + ".txt");
-        return new List<string>(File.ReadAllLines(path)).FindAll(entry => entry.Trim().Length > 0);
+        TextAsset list = (TextAsset)Resources.Load("Autobanning/" + name, typeof(TextAsset));
+        return new List<string>(list.text.Split(new[] { "\r\n", "\n" }, StringSplitOptions.None)).FindAll(entry => entry.Trim().Length > 0);
     }
 }

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using Epic.DataCommon;
 using Epic.DataCommon.Types;
+using UnityEngine;
 
 /// <summary>
 /// The game's texts in the player's language. Each language's table ships with the game as
@@ -19,8 +19,7 @@ public static class Language
     private static LanguageCode currentLanguage;
 
     /// <summary>
-    /// Told when the texts are loaded or the language changes, so that what shows texts can read
-    /// them again.
+    /// Told when the texts are loaded, so that what shows texts can read them again.
     /// </summary>
     public static event Action onLanguageChange;
 
@@ -33,21 +32,6 @@ public static class Language
     {
         Load();
         return currentLanguage;
-    }
-
-    /// <summary>
-    /// Shows the game in another language from now on, on this device, and tells the server, which
-    /// writes to the player in it.
-    /// </summary>
-    public static void SwitchLanguage(LanguageCode languageCode)
-    {
-        Keys.SetInt(LanguageKey, (int)languageCode);
-        texts = null;
-        Load();
-        if (PhotonNetwork.connected)
-        {
-            CustomNetwork.RequestChangeLanguage(languageCode);
-        }
     }
 
     public static bool Has(string key)
@@ -86,13 +70,10 @@ public static class Language
         }
         currentLanguage = (LanguageCode)Keys.GetInt(LanguageKey, (int)GameParams.DefaultLanguage);
         texts = new Dictionary<string, string>();
-        string table = Path.Combine(AppContext.BaseDirectory, "Resources", "Languages", currentLanguage + ".txt");
-        if (!File.Exists(table))
-        {
-            table = Path.Combine(AppContext.BaseDirectory, "Resources", "Languages", GameParams.DefaultLanguage + ".txt");
-        }
+        TextAsset table = Resources.Load("Languages/" + currentLanguage, typeof(TextAsset)) as TextAsset
+            ?? (TextAsset)Resources.Load("Languages/" + GameParams.DefaultLanguage, typeof(TextAsset));
         string sheet = string.Empty;
-        foreach (string line in File.ReadAllLines(table))
+        foreach (string line in table.text.Split(new[] { "\r\n", "\n" }, StringSplitOptions.None))
         {
             if (line.StartsWith("[") && line.EndsWith("]"))
             {

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Security.Cryptography;
 using System.Text;
+using UnityEngine;
 
 /// <summary>
 /// Encrypts the log's lines with the public key of the log encryption settings
@@ -48,8 +49,8 @@ public static class RSAEncryptor
     /// </summary>
     internal static RSA LoadKey(string field)
     {
-        string settings = Path.Combine(AppContext.BaseDirectory, "Resources", "LogEncryption.asset");
-        foreach (string line in File.ReadAllLines(settings))
+        TextAsset settings = (TextAsset)Resources.Load("LogEncryption", typeof(TextAsset));
+        foreach (string line in settings.text.Split(new[] { "\r\n", "\n" }, StringSplitOptions.None))
         {
             if (line.StartsWith(field + ":"))
             {
@@ -58,6 +59,6 @@ public static class RSAEncryptor
                 return key;
             }
         }
-        throw new InvalidOperationException("No " + field + " in " + settings + ".");
+        throw new InvalidOperationException("No " + field + " in " + settings.name + ".");
     }
 }

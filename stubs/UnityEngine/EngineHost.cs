@@ -12,7 +12,8 @@
 //   EngineHost.AddResource("HUDText", () => { GameObject prefab = new GameObject("HUDText"); ...; return prefab; });
 //       The Resources table: Resources.Load(path) builds the entry once, on first use. Objects made there
 //       are assets (prefabs): outside the scene, never woken; Instantiate copies them into the scene.
-//       A path with no entry loads null, as in Unity.
+//       A path with no entry loads the text file of that name in the Resources folder shipped beside the
+//       build as a TextAsset, or else null, as in Unity.
 //   EngineHost.Start("FetchOBB")            loads the first scene at once.
 //   EngineHost.RunFrame(), RunFrames(n), RunFor(seconds)
 //       one frame is frameTime seconds of game time: Start, FixedUpdate, Update, Invoke, coroutines,
@@ -939,7 +940,16 @@ namespace UnityEngine
                 Build(() => asset = make(), true, true);
                 resources[path] = asset;
             }
-            return asset;
+            return asset ?? (path == null ? null : TextFile(path));
+        }
+
+        /// <summary>The file of that path (any extension) in the Resources folder shipped beside the build, as a TextAsset.</summary>
+        static TextAsset TextFile(string path)
+        {
+            string folder = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources", System.IO.Path.GetDirectoryName(path));
+            string[] files = System.IO.Directory.Exists(folder)
+                ? System.IO.Directory.GetFiles(folder, System.IO.Path.GetFileName(path) + ".*") : new string[0];
+            return files.Length == 0 ? null : new TextAsset { name = System.IO.Path.GetFileName(path), text = System.IO.File.ReadAllText(files[0]) };
         }
 
         #endregion

@@ -58,6 +58,12 @@ namespace UnityEngine
         public float length = 1;
     }
 
+    /// <summary>A text file of the Resources folder, as Resources.Load gives it.</summary>
+    public class TextAsset : Object
+    {
+        public string text { get; internal set; }
+    }
+
     public class Shader : Object
     {
         /// <summary>Any shader name is found: the shader is a named blank.</summary>

@@ -288,7 +288,7 @@ namespace UnityEngine
             return Scene.LoadResource(path);
         }
 
-        /// <summary>The host's entry for the path when it is of that type; otherwise null.</summary>
+        /// <summary>The asset of the path (the host's entry or a text file) when it is of that type; otherwise null.</summary>
         public static Object Load(string path, Type systemTypeInstance)
         {
             Object asset = Scene.LoadResource(path);

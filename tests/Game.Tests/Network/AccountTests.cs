@@ -76,33 +76,6 @@ namespace Game.Tests.Network
         }
 
         [Fact]
-        public void LanguageChangeTellsTheListenersAndTheServer()
-        {
-            int told = 0;
-            Action listener = () => told++;
-            OperationResponse reply = null;
-            OperationHandler handler = response => reply = response;
-            Language.onLanguageChange += listener;
-            CustomNetwork.onChangeLanguageHandler += handler;
-            try
-            {
-                Language.SwitchLanguage(LanguageCode.JA);
-                Assert.True(RunUntil(() => reply != null));
-
-                Assert.Equal(LanguageCode.JA, Language.CurrentLanguage());
-                Assert.Equal(1, told);
-                Assert.Equal(0, reply.ReturnCode);
-                Assert.Equal("OK", Language.Get("General.OK"));
-            }
-            finally
-            {
-                Language.onLanguageChange -= listener;
-                CustomNetwork.onChangeLanguageHandler -= handler;
-                Language.SwitchLanguage(LanguageCode.English);
-            }
-        }
-
-        [Fact]
         public void VideoAdIsSkippedAndTheVideoRewardsTransactionReachesTheServerAndComesBack()
         {
             new GameObject("Ads").AddComponent<UnityAdsInitializer>();

@@ -12,7 +12,7 @@ namespace Epic.DataCommon.Types
 		WhiteMage = 8,
 		Druid = 9,
 		/// <summary>
-		/// Any takes 4, so the hero values run 0 to 3, then 5 to 7.
+		/// Any takes 4, so the hero values run 0 to 3, then 5 to 9.
 		/// </summary>
 		Any = 4
 	}
