@@ -1,5 +1,6 @@
 using System.Runtime;
 using UnityEngine;
+using Obravel.ClientServerAPI.Utils;
 
 public class Log
 {
@@ -14,9 +15,14 @@ public class Log
 	
 	#region Public methods
 	
+	/// <summary>
+	/// Also hands the protocol library a logger that writes here, at the same levels.
+	/// </summary>
 	public static void Setup( bool aShouldLog )
 	{
 		shouldLog = aShouldLog;
+		Obravel.ClientServerAPI.Utils.Log.Logger = new LibraryLog();
+		Obravel.ClientServerAPI.Utils.Log.Level = aShouldLog ? LogLevel.Info | LogLevel.Warn | LogLevel.Error : LogLevel.Error;
 	}
 	
 	// Log a message
@@ -96,4 +102,15 @@ public class Log
 	}
 	
 	#endregion
+
+	/// <summary>
+	/// The protocol library's lines, written here (its debug lines as info).
+	/// </summary>
+	class LibraryLog : ILog
+	{
+		public void LogDebug(string message) { i(message); }
+		public void Log(string message) { i(message); }
+		public void LogWarning(string message) { w(message); }
+		public void LogError(string message) { e(message); }
+	}
 }

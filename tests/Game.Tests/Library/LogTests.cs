@@ -1,4 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
+using Common.Operations.CustomOperations;
+using Obravel.ClientServerAPI.Operations.CustomOperations;
 using Obravel.ClientServerAPI.Utils;
 using Xunit;
 
@@ -25,6 +29,29 @@ namespace Game.Tests.Library
             Log.i("dropped");
             Assert.Equal("Log: Logger not set", Assert.Throws<Exception>(() => Log.w("lost")).Message);
             Log.Logger = log;
+        }
+
+        [Fact]
+        public void TheGamesLogSetUpTakesInTheLibrarysLinesAtItsOwnLevels()
+        {
+            TextWriter console = Console.Out;
+            StringWriter output = new StringWriter();
+            Console.SetOut(output);
+            try
+            {
+                global::Log.Setup(true);
+                new Operations().BuyItemOp.OnOperationResponse(new CustomOperationResponse(218, 5, new Dictionary<byte, object>()));
+                Log.d("dropped");
+                global::Log.Setup(false);
+                Log.i("dropped");
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+
+            Assert.Contains("Error: OnOperationResponse code: 218 errorCode: 5", output.ToString());
+            Assert.DoesNotContain("dropped", output.ToString());
         }
     }
 }
