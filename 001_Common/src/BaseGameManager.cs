@@ -814,14 +814,31 @@ public class BaseGameManager : MonoBehaviour
 
     #region Hero try finish arena
 
+    /// <summary>
+    /// A potion fills the party's health (the "Heal" notification shows it); it leaves the count at
+    /// once, which the HUD shows, and goes to the server, or to the finish in a single player mission.
+    /// </summary>
     protected virtual void OnRestoreHealth(NotificationCenter.Notification notification)
     {
         hpPotionUsed++;
+        foreach (BaseCharacter character in Hero.Characters)
+        {
+            character.HealPercent(1f);
+        }
+        AccountState.HealthPotions--;
+        CustomNetwork.RequestUseItem((long)ItemType.HealthPotion);
+        DelegateNotificationCenter.DefaultCenter.PostNotification(this, "Heal");
     }
 
     protected virtual void OnRestoreMana(NotificationCenter.Notification notification)
     {
         mnPotionUsed++;
+        foreach (BaseCharacter character in Hero.Characters)
+        {
+            character.RestoreManaPercent(1f);
+        }
+        AccountState.ManaPotions--;
+        CustomNetwork.RequestUseItem((long)ItemType.ManaPotion);
     }
 
     protected virtual void RegisterKilledMob(MobType mobType)

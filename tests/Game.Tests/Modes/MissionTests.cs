@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using Common.Operations.RequestAndResponse;
+using Obravel.ClientServerAPI.Operations;
 using UnityEngine;
 using Xunit;
 
@@ -52,6 +54,31 @@ namespace Game.Tests.Modes
             result.FinishLevel();
             Assert.True(RunUntil(() => Application.loadedLevelName == "HomeScene", 20));
             Assert.Equal(0, AccountState.FinishedLevel);
+        }
+
+        [Fact]
+        public void PotionsFillTheHeroLeaveTheHudsCountsAndGoWithTheFinish()
+        {
+            Hero.Unit.hp = 10;
+            Hero.Unit.mana = 0;
+            UIManager.TheMainUI.heathButtonCooldown.SendMessage("OnClick");
+            UIManager.TheMainUI.manaButtonCooldown.SendMessage("OnClick");
+            Assert.Equal(Hero.Unit.BaseStats.hp, Hero.Unit.hp);
+            Assert.Equal(Hero.Unit.BaseStats.mp, Hero.Unit.mana);
+            EngineHost.RunFrame();
+            // The new player's one health potion and five mana potions, one of each used.
+            Assert.Equal("0", UIManager.TheMainUI.healthPotionsCount.text);
+            Assert.Equal("4", UIManager.TheMainUI.manaPotionsCount.text);
+
+            Enemies().ForEach(Kill);
+            Assert.True(RunUntil(() => manager.isMisionEnded));
+            EngineHost.Touch(GameObject.Find("FinishTeleport(Clone)"));
+            Result();
+            Assert.True(RunUntil(() => Sent(CustomOperationCode.FinishLevel) == 1, 20));
+            FinishLevelRequest finish = new FinishLevelRequest();
+            ServerOperationMapper.SetObjectFromDictionary(
+                recording.requests.Find(request => request.OperationCode == (byte)CustomOperationCode.FinishLevel).Parameters, finish);
+            Assert.Equal(new long[] { (long)ItemType.HealthPotion, (long)ItemType.ManaPotion }, finish.UsedItemIds);
         }
 
         [Fact]
