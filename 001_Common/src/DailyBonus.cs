@@ -125,6 +125,8 @@ public class DailyBonus : MonoBehaviour
     }
 
     icons[dayId].SetCheckedAnimated();
+    // The claimed quest leaves the client's list, as the quest screen drops a completed one.
+    AccountState.serverQuests.Remove(AccountState.dailyBonusQuest);
     AccountState.isDailyBonusAvailable = false;
     UIManager.TheMainUI.UpdatePromotionButton();
     // Statistics report the day as one-based, so day index 0 is sent as day 1.

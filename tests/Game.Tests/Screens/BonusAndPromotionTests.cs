@@ -51,9 +51,10 @@ namespace Game.Tests.Screens
         }
 
         [Fact]
-        public void DailyBonusIsClaimedThroughTheServer()
+        public void DailyBonusIsClaimedThroughTheServerAndNotOfferedAgain()
         {
             AccountState.dailyBonusQuest = Quest<DailyBonusQuestModel>(78, QuestType.DailyBonus, (byte)2, 0);
+            AccountState.dailyBonusQuest.MarkCompleted();
             AccountState.isDailyBonusAvailable = true;
             PopUpController.OpenPopUp(Popups.DailyBonus);
             EngineHost.RunFor(1);
@@ -63,6 +64,10 @@ namespace Game.Tests.Screens
             Assert.Equal(1, Sent(CustomOperationCode.CompleteQuest));
             Assert.False(AccountState.isDailyBonusAvailable);
             Assert.True(Find<DailyBonus>().icons[2].checkMarkSprite.gameObject.activeSelf);
+
+            // The claimed quest has left the list: the next mission's finish does not offer it again.
+            CustomNetwork.PreProcessFinish(new ExitGames.Client.Photon.OperationResponse());
+            Assert.False(AccountState.isDailyBonusAvailable);
         }
     }
 }
