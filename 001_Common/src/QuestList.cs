@@ -21,8 +21,10 @@ public class QuestList : MonoBehaviour
         {
             Destroy(row.gameObject);
         }
-        // The quest the map follows first, then by status (BaseQuest's order).
+        // The quest the map follows first, then by status (BaseQuest's order); a quest that no NPC
+        // gives (the daily bonus) is not listed, as NPCSignController skips it.
         List<BaseQuest> quests = new List<BaseQuest>(AccountState.Quests);
+        quests.RemoveAll(quest => quest.Npc == NpcType.None);
         quests.Sort();
         foreach (BaseQuest quest in quests)
         {

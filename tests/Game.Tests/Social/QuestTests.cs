@@ -36,12 +36,15 @@ namespace Game.Tests.Social
         public void QuestFromTheServerIsListedAndAcceptedAndTheMapFollowsIt()
         {
             Quest<NpcTalkQuestModel>(40, QuestType.OnceNpcTalk, NpcType.Mage, 0, (byte)NpcType.WeaponTrader);
+            // The day's bonus, which no NPC gives, is not a row of the list.
+            Quest<DailyBonusQuestModel>(39, QuestType.DailyBonus, NpcType.None, 0, (byte)0, 0);
             EngineHost.Touch(GameObject.Find("Mage"));
             Assert.True(RunUntil(() => ScreenController.CurrentScreen == NPC.ScreenNames.Quests));
             ScreenController.Close();
             QuestScreen screen = OpenQuests(40);
 
             Assert.Contains(Listed(40).Name + "\n" + Listed(40).Objective, Texts(screen.list));
+            Assert.DoesNotContain(FindAll<QuestListItem>(), item => item.quest.Id == 39);
             Assert.Equal(Listed(40).Name, screen.nameLabel.text);
             Assert.True(screen.acceptButton.activeSelf);
 
