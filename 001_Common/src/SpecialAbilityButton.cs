@@ -1,8 +1,10 @@
+using Epic.DataCommon.Helpers;
+using Epic.DataCommon.Types;
 using UnityEngine;
 
 /// <summary>
 /// A HUD button of one of the hero's special abilities: a click casts it; an ability not learned
-/// yet shows its lock, and a click offers to unlock it.
+/// yet shows its lock, and a click offers to unlock it once the hero's level allows.
 /// </summary>
 public class SpecialAbilityButton : MonoBehaviour
 {
@@ -35,7 +37,13 @@ public class SpecialAbilityButton : MonoBehaviour
         }
         if (special.level < 1)
         {
-            UIManager.TheMainUI.ShowAbilityUnlockMenu(special, true);
+            // Offered from the hero level that unlocks it, as the ability screens read it: the
+            // escape at 5, the others at 20.
+            int unlockLevel = special.type == AbilityType.Escape ? AbilityHelper.UNLOCK_SPECIAL_1_LEVEL : AbilityHelper.UNLOCK_SPECIAL_2_LEVEL;
+            if (AccountState.CurrentHeroLevel >= unlockLevel)
+            {
+                UIManager.TheMainUI.ShowAbilityUnlockMenu(special, true);
+            }
             return;
         }
         if (Hero.Unit.mana >= special.ManaCost)

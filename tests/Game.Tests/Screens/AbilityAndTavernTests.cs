@@ -31,6 +31,20 @@ namespace Game.Tests.Screens
         }
 
         [Fact]
+        public void TheHudOffersALockedAbilityFromTheHeroLevelThatUnlocksIt()
+        {
+            SpecialAbilityButton buff = UIManager.TheMainUI.GetSpecialButton(
+                global::Hero.Unit.AbilityWithType(AbilityType.Buff).name).GetComponent<SpecialAbilityButton>();
+
+            Click(buff);
+            Assert.Null(Find<AbilityUnlockView>());
+
+            AccountState.CurrentHero.Exp = Epic.DataCommon.Helpers.ExpHelper.GetExp(20);
+            Click(buff);
+            Assert.NotNull(Find<AbilityUnlockView>());
+        }
+
+        [Fact]
         public void AnotherPlayersHeroIsHiredForTheParty()
         {
             new OtherPlayer("Merlin");
