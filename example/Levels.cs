@@ -202,7 +202,14 @@ public static partial class Scenes
             () => Level<LevelDungeonGameManager>(Details("DungeonSwamp", LevelProgressType.DungeonSwamp, Enemy(MobType.Bat, 15))));
 
         // The intro fight: its boss and the effects of its story.
-        EngineHost.AddResource("TutorialBoss", () => EnemyPrefab<TutorialBoss>("TutorialBoss"));
+        EngineHost.AddResource("TutorialBoss", () =>
+        {
+            // Far stronger than the new party, which falls to it.
+            TutorialBoss boss = EnemyPrefab<TutorialBoss>("TutorialBoss").GetComponent<TutorialBoss>();
+            boss.maxHealth = 2000;
+            boss.str = 50;
+            return boss.gameObject;
+        });
         EngineHost.AddResource("TeleportEffect", () => Root<ParticleSystem>("TeleportEffect").gameObject);
         EngineHost.AddResource("DeathBlood", () => Root<ParticleSystem>("DeathBlood").gameObject);
         EngineHost.AddScene("Tutorial", TutorialScene);
@@ -299,6 +306,9 @@ public static partial class Scenes
         PlayMakerFSM fsm = story.AddComponent<PlayMakerFSM>();
         fsm.enabled = false;
         tutorial.playMakerFSM = fsm;
+        // The boss, once it has come, for the boss fight to let go of (UnitStart).
+        HutongGames.PlayMaker.FsmObject boss = fsm.FsmVariables.GetFsmObject("bossUnit");
+        tutorial.enemySpawnerBoss.onEnemySpawned += enemy => boss.Value = enemy;
         HutongGames.PlayMaker.FsmOwnerDefault script = new HutongGames.PlayMaker.FsmOwnerDefault();
         HutongGames.PlayMaker.FsmOwnerDefault heroArea = new HutongGames.PlayMaker.FsmOwnerDefault();
         heroArea.gameObject = new HutongGames.PlayMaker.FsmGameObject { Value = swordsmanArea };
@@ -321,7 +331,7 @@ public static partial class Scenes
             Step("Boss1", Say(script, "boss.part1")),
             Step("Boss2", Say(script, "boss.part2")),
             Step("Boss3", Say(script, "boss.part3")),
-            Step("BossFight", Call(script, "MakePartyAttackBoss"),
+            Step("BossFight", Call(script, "MakePartyAttackBoss"), new HutongGames.PlayMaker.Actions.UnitStart { unit = boss },
                 new HutongGames.PlayMaker.Actions.PropertyTest { gameObject = script, propertyName = "PartyDead" }),
             Step("Death", Call(script, "PlayDeathAnimation"), Call(script, "SaveTutorialProgress"),
                 new HutongGames.PlayMaker.Actions.Wait { time = 1.5f }),

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The boss of the intro fight: on arrival it walks to its destination and waits there until the
-/// tutorial script lets it fight.
+/// story's boss fight lets it go (UnitStart).
 /// </summary>
 public class TutorialBoss : BaseEnemy
 {

@@ -19,8 +19,8 @@ namespace Game.Tests.Modes
             Assert.Equal(HeroType.AxeMan, Hero.Unit.GetHeroType());
             Assert.Equal(1, (int)AccountState.HealthPotions);
 
-            // The player reads each phrase and taps on; walks to the swordsman; fights the bats at his side; the
-            // party then falls to the boss.
+            // The player reads each phrase and taps on; walks to the swordsman and heals him with the one potion;
+            // fights the bats at his side; then, at the boss, taps no more: the boss, let go, strikes the party down.
             List<string> states = new List<string>();
             int partySize = 0;
             for (int i = 0; i < 600 && Application.loadedLevelName == "Tutorial"; i++)
@@ -35,19 +35,25 @@ namespace Game.Tests.Modes
                     case "ToSwordsman":
                         Hero.Unit.ForcePosition(GameObject.Find("SwordsmanArea").transform.position);
                         break;
+                    case "SwordsmanHealed":
+                        if (AccountState.HealthPotions == 1)
+                        {
+                            UIManager.TheMainUI.heathButtonCooldown.SendMessage("OnClick");
+                            Assert.Equal(Hero.Unit.BaseStats.hp, Hero.Unit.hp);
+                            Assert.Equal(0, (int)AccountState.HealthPotions);
+                        }
+                        break;
                     // The bats may fall to the party's blows before the machine waits for them.
                     case "Buddy1Fight":
                     case "Archer":
                         partySize = new List<BaseCharacter>(Hero.Characters).Count;
                         BaseUnit.all.FindAll(unit => unit is BatEnemy && !unit.IsDead).ForEach(Kill);
                         break;
-                    case "BossFight":
-                        Assert.Equal(HeroType.Archer, Hero.Unit.GetHeroType());
-                        Assert.Equal(3, new List<BaseCharacter>(Hero.Characters).Count);
-                        new List<BaseCharacter>(Hero.Characters).ForEach(character => Kill(character.unit));
-                        break;
                 }
-                EngineHost.Touch(fsm.gameObject);
+                if (!states.Contains("BossFight"))
+                {
+                    EngineHost.Touch(fsm.gameObject);
+                }
                 EngineHost.RunFor(0.5f);
             }
 
