@@ -42,6 +42,20 @@ namespace Game.Tests.Screens
             Assert.Equal(new Funds(98000, 975, 0), AccountState.Funds);
         }
 
+        [Fact]
+        public void TheHudOffersALockedAbilityFromTheHeroLevelThatUnlocksIt()
+        {
+            SpecialAbilityButton buff = UIManager.TheMainUI.GetSpecialButton(
+                global::Hero.Unit.AbilityWithType(AbilityType.Buff).name).GetComponent<SpecialAbilityButton>();
+
+            Click(buff);
+            Assert.Null(Find<AbilityUnlockView>());
+
+            AccountState.CurrentHero.Exp = Epic.DataCommon.Helpers.ExpHelper.GetExp(20);
+            Click(buff);
+            Assert.NotNull(Find<AbilityUnlockView>());
+        }
+
         /// <summary>The tavern's hero of that tab that the filter picks, hired for the party's first place.</summary>
         private static HeroView Hire(System.Func<PartyScreen, UICheckbox> tab, System.Func<HeroListItem, bool> filter)
         {
