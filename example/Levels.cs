@@ -81,14 +81,17 @@ public static partial class Scenes
             bag.isSilverBag = true;
             return bag.gameObject;
         });
-        EngineHost.AddResource("hpCrystal", () => Loot<CrystalController>("hpCrystal").gameObject);
-        EngineHost.AddResource("mpCrystal", () =>
-        {
-            CrystalController crystal = Loot<CrystalController>("mpCrystal");
-            crystal.type = Lootable.Mana;
-            return crystal.gameObject;
-        });
+        EngineHost.AddResource("hpCrystal", () => Crystal("hpCrystal", Lootable.Health));
+        EngineHost.AddResource("mpCrystal", () => Crystal("mpCrystal", Lootable.Mana));
+        // The magic box's crystal, and its coffer, an NPC whose action breaks it open.
         EngineHost.AddResource("Diamond", () => Loot<DiamondController>("Diamond").gameObject);
+        EngineHost.AddResource("CrystalCoffer", () =>
+        {
+            CrystalCoffer coffer = Npc<CrystalCoffer>("CrystalCoffer", NpcType.None, NPC.ScreenNames.None, Vector3.zero);
+            Clips(coffer.transform.Find("Model").gameObject, "break");
+            coffer.diamondPrefab = (GameObject)Resources.Load("Diamond");
+            return coffer.gameObject;
+        });
         EngineHost.AddResource("FightResult", () =>
         {
             UIFightResult result = Root<UIFightResult>("FightResult");
@@ -117,9 +120,9 @@ public static partial class Scenes
             Npc("Griffon", NpcType.Griffon, NPC.ScreenNames.Wings, new Vector3(-4, 0, 2));
             Npc("CastleScrollTrader", NpcType.CastleScrollTrader, NPC.ScreenNames.FunScrollShop, new Vector3(4, 0, 2));
             Npc("LegendaryVendor", NpcType.LegendaryVendor, NPC.ScreenNames.LegendaryChestShop, new Vector3(4, 0, -2));
-            // The raids' gates (their keepers let a party with the raid's scroll through).
-            new GameObject("DragonGate").AddComponent<LoadScene>().sceneName = SpecialLocations.SCENE_DRAGON;
-            new GameObject("NazgulGate").AddComponent<LoadScene>().sceneName = SpecialLocations.SCENE_NAZGUL;
+            // The raids' gates: their keepers let a hero with the raid's scroll through.
+            Gate("DragonGate", SpecialLocations.SCENE_DRAGON, BaseItemType.AntiDragonScroll, new Vector3(-6, 0, 10));
+            Gate("NazgulGate", SpecialLocations.SCENE_NAZGUL, BaseItemType.AntiDarkKnightScroll, new Vector3(6, 0, 10));
         });
 
         // The HUD's blocks of a raid's rage timer and of the tower's floor timer.
@@ -208,7 +211,7 @@ public static partial class Scenes
         EngineHost.AddScene("Tutorial", TutorialScene);
 
         // The home town: the teleport out to the map, the mage with the quests, the weapon and scroll traders, the
-        // weaponsmith; the home and craft tutorials.
+        // weaponsmith, the innkeeper, the skill trainer, the magic box; the home and craft tutorials.
         EngineHost.AddScene("HomeScene", () =>
         {
             HomeGameManager manager = GameScene<HomeGameManager>();
@@ -239,16 +242,25 @@ public static partial class Scenes
             // The weaponsmith crafts (his screen's button leads to it); the first time, his tutorial shows how.
             NPC smith = Npc("WeaponSmith", NpcType.WeaponUpgrade, NPC.ScreenNames.CraftSelectMenu, new Vector3(-4, 0, 8));
             smith.useNPCScreen = true;
+            // The skill trainer talks first; his screen's button leads to the leader's abilities.
+            NPC trainer = Npc("SkillTrainer", NpcType.SkillUpgrade, NPC.ScreenNames.AbilityUnlock, new Vector3(8, 0, 6));
+            trainer.useNPCScreen = true;
             CraftTutorialScript craftTutorial = Child(manager.gameObject, "CraftTutorial").AddComponent<CraftTutorialScript>();
             craftTutorial.gui = craftTutorial.gameObject.AddComponent<CraftTutorialGUI>();
             craftTutorial.weaponSmith = smith;
+            // The magic box: every two hours a coffer stands at one of its places; the hero breaks it open and picks up
+            // the crystal that it throws before it.
+            BonusCrystalController bonusCrystal = Child(manager.gameObject, "BonusCrystal").AddComponent<BonusCrystalController>();
+            bonusCrystal.crystalCofferPrafab = (GameObject)Resources.Load("CrystalCoffer");
+            bonusCrystal.cofferPositions = new List<Transform> { CofferPlace("Well", -8, 1), CofferPlace("Cart", 8, -1) };
             manager.npcList = new[]
             {
                 mage,
                 Npc("WeaponTrader", NpcType.WeaponTrader, NPC.ScreenNames.WeaponShop, new Vector3(-4, 0, 4)),
                 Npc("ScrollTrader", NpcType.ScrollTrader, NPC.ScreenNames.AlchemyShop, new Vector3(4, 0, 4)),
                 smith,
-                Npc("Innkeeper", NpcType.Tavern, NPC.ScreenNames.Tavern, new Vector3(4, 0, 8))
+                Npc("Innkeeper", NpcType.Tavern, NPC.ScreenNames.Tavern, new Vector3(4, 0, 8)),
+                trainer
             };
         });
     }
@@ -356,9 +368,38 @@ public static partial class Scenes
         return new HutongGames.PlayMaker.Actions.ShowDialog { dialogLibrary = library, libraryKey = key };
     }
 
-    static HutongGames.PlayMaker.FsmStateAction Call(HutongGames.PlayMaker.FsmOwnerDefault target, string method)
+    static HutongGames.PlayMaker.FsmStateAction Call(HutongGames.PlayMaker.FsmOwnerDefault target, string method, object parameter = null)
     {
-        return new HutongGames.PlayMaker.Actions.SendMessage { gameObject = target, functionName = method };
+        return new HutongGames.PlayMaker.Actions.SendMessage { gameObject = target, functionName = method, parameter = parameter };
+    }
+
+    /// <summary>
+    /// A raid's gate, on the ground (layer 8), where a touch sends the hero: walking in, he is checked for the raid's
+    /// scroll among his equipped ones. Without it, he is led to the gate's keeper, who offers it (BuyOneItemPopup);
+    /// with it, the keeper wishes him luck (a tap goes on) and the gate loads the raid's arena. RaidEntrances and the
+    /// gate's PlayMaker machine do it between them.
+    /// </summary>
+    static void Gate(string name, string sceneName, BaseItemType scroll, Vector3 position)
+    {
+        GameObject gate = Place(name, position.x, position.y, position.z);
+        gate.layer = 8;
+        BoxCollider trigger = gate.AddComponent<BoxCollider>();
+        trigger.isTrigger = true;
+        trigger.size = new Vector3(3, 2, 3);
+        gate.AddComponent<LoadScene>().sceneName = sceneName;
+        gate.AddComponent<SoundEffects>();
+        gate.AddComponent<RaidEntrances>();
+        GameObject keeper = Child(gate, name.Replace("Gate", "Keeper"));
+        keeper.transform.localPosition = new Vector3(0, 0, -3);
+        Child(keeper, "Dialog").AddComponent<DialogBlock>();
+        HutongGames.PlayMaker.Fsm fsm = gate.AddComponent<PlayMakerFSM>().Fsm;
+        HutongGames.PlayMaker.FsmOwnerDefault self = new HutongGames.PlayMaker.FsmOwnerDefault();
+        fsm.AddState("Idle").AddTransition("OnTriggerEnter", "CheckScroll");
+        fsm.AddState("CheckScroll", Call(self, "CheckScroll", (int)scroll))
+            .AddTransition("HaveScroll", "GoodLuck").AddTransition("NoScroll", "ToKeeper");
+        fsm.AddState("ToKeeper", Call(self, "ForceToGateMaster", keeper)).AddTransition("DialogFinished", "Idle");
+        fsm.AddState("GoodLuck", Call(self, "GoodLuckDialog", keeper)).AddTransition("DialogFinished", "Enter");
+        fsm.AddState("Enter", Call(self, "OnClick"));
     }
 
     /// <summary>A marked place of a scene.</summary>
@@ -639,11 +680,16 @@ public static partial class Scenes
     /// <summary>A town's person, on the layer that the hero's touch takes for one (17); a trader serves at once.</summary>
     static NPC Npc(string name, NpcType type, NPC.ScreenNames screen, Vector3 position)
     {
+        return Npc<NPC>(name, type, screen, position);
+    }
+
+    static T Npc<T>(string name, NpcType type, NPC.ScreenNames screen, Vector3 position) where T : NPC
+    {
         GameObject go = new GameObject(name);
         go.layer = 17;
         go.AddComponent<CapsuleCollider>();
         BaseUnitAnimationRunner runner = Model(go);
-        NPC npc = go.AddComponent<NPC>();
+        T npc = go.AddComponent<T>();
         npc.animationRunner = runner;
         npc.signPanelPrefab = (GameObject)Resources.Load("NPCSign");
         npc.transform.position = position;
@@ -653,18 +699,42 @@ public static partial class Scenes
         return npc;
     }
 
-    /// <summary>A thing to pick up: its trigger, which the hero walks into, and the clip it is thrown with.</summary>
+    /// <summary>
+    /// A thing to pick up, lying on the ground (layer 8), where a touch sends the hero: its trigger, which he walks
+    /// into, its mesh with the clip it is thrown with, and the sounds of its pick-up.
+    /// </summary>
     static T Loot<T>(string name) where T : BaseLootItem
     {
         GameObject loot = new GameObject(name);
+        loot.layer = 8;
         BoxCollider trigger = loot.AddComponent<BoxCollider>();
         trigger.isTrigger = true;
         Animation thrown = Child(loot, "Mesh").AddComponent<Animation>();
         thrown.clip = new AnimationClip();
+        thrown.gameObject.AddComponent<Renderer>();
+        loot.AddComponent<SoundEffects>();
         T item = loot.AddComponent<T>();
         item.anim = thrown;
         item.triggerCollider = trigger;
         return item;
+    }
+
+    /// <summary>A place of the magic box's coffer, with the place of its crystal before it, toward the town's middle.</summary>
+    static Transform CofferPlace(string name, float x, float towardMiddle)
+    {
+        GameObject place = Place(name, x, 0, 0);
+        Child(place, "DiamondPosition").transform.localPosition = new Vector3(towardMiddle, 0, 0);
+        return place.transform;
+    }
+
+    /// <summary>A crystal of health or mana, with the particles of its glow.</summary>
+    static GameObject Crystal(string name, Lootable type)
+    {
+        CrystalController crystal = Loot<CrystalController>(name);
+        crystal.type = type;
+        crystal.effects = Child(crystal.gameObject, "Effects");
+        crystal.effects.AddComponent<ParticleSystem>();
+        return crystal.gameObject;
     }
 
     static GameObject Mark(string name)

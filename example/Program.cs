@@ -2,8 +2,9 @@
 // scene table (Scenes.cs), loads the first scene, runs frames, and delivers each "Component.Method" line
 // read from standard input as a tap on that component's object ("Object/Component.Method" on the object of that
 // name that holds it, "Object[2]/Component.Method" on the second of them; "type text" types into the input field; "touch
-// Object" touches that object in the world). What the game logs goes to the console, and after each step what
-// came up or went down on the screen and in the world.
+// Object" touches that object in the world; "pause" and "resume" send the game to the background and back, as the
+// player's device does). What the game logs goes to the console, and after each step what came up or went down on
+// the screen and in the world.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -53,10 +54,17 @@ public static class Program
     /// <summary>
     /// "Component.Method" goes to the first active object that holds the component, "Object/Component.Method" to
     /// the active object of that name that holds it ("Object[2]/..." to the second of them), as the engine delivers a button's message;
-    /// "type text" types the text into the first active input field; "touch Object" touches the active object of that name in the world.
+    /// "type text" types the text into the first active input field; "touch Object" touches the active object of that name in the world;
+    /// "pause" and "resume", the application's pause and its end (OnApplicationPause to the behaviours).
     /// </summary>
     static bool Deliver(string line)
     {
+        if (line == "pause" || line == "resume")
+        {
+            paused = line == "pause";
+            EngineHost.Pause(paused);
+            return true;
+        }
         if (line.StartsWith("touch "))
         {
             GameObject touched = GameObject.Find(line.Substring("touch ".Length));
@@ -113,17 +121,23 @@ public static class Program
         return null;
     }
 
+    /// <summary>The game is in the background: the device runs none of its frames.</summary>
+    static bool paused;
+
     /// <summary>The objects made from prefabs that were up after the last step (by name, one entry each).</summary>
     static List<string> shown = new List<string>();
 
     /// <summary>
-    /// Runs the game for a step, then tells the scene, what came up and went down of the objects made from
-    /// prefabs (screens, popups, alerts, units, loot; not their own parts), an alert's texts, and the alerts' and
-    /// popups' buttons (tapped by name: "000/DelegateButton.OnClick").
+    /// Runs the game for a step (unless it is paused), then tells the scene, what came up and went down of the
+    /// objects made from prefabs (screens, popups, alerts, units, loot; not their own parts), an alert's texts, and
+    /// the alerts' and popups' buttons (tapped by name: "000/DelegateButton.OnClick").
     /// </summary>
     static void Step()
     {
-        EngineHost.RunFor(SecondsPerStep);
+        if (!paused)
+        {
+            EngineHost.RunFor(SecondsPerStep);
+        }
         Console.WriteLine("> scene " + Application.loadedLevelName + ", " + Time.time.ToString("0.0") + " s");
         List<string> now = new List<string>();
         foreach (Transform t in UnityEngine.Object.FindObjectsOfType(typeof(Transform)))

@@ -111,6 +111,14 @@ public static partial class Scenes
         {
             CraftSelectScreen screen = Root<CraftSelectScreen>("CraftSelectMenu");
             screen.itemPrefab = Root<CraftItem>("CraftItem").gameObject;
+            // Its tabs, the weapons' first.
+            foreach (CraftSelectScreen.ItemType type in new[] { CraftSelectScreen.ItemType.Weapon, CraftSelectScreen.ItemType.Armor })
+            {
+                CraftFilterButton tab = Child(screen.gameObject, "Tab" + type).AddComponent<CraftFilterButton>();
+                tab.screen = screen;
+                tab.type = type;
+                Tab(tab.gameObject, screen.gameObject).startsChecked = type == CraftSelectScreen.ItemType.Weapon;
+            }
             return screen.gameObject;
         });
         EngineHost.AddResource("CraftDetails", () =>
@@ -144,8 +152,26 @@ public static partial class Scenes
             shop.prefab = Root<WingsSlot>("WingsSlot").gameObject;
             return screen.gameObject;
         });
-        EngineHost.AddResource("AbilityDetailsScreen", () => Root<AbilityDetailsScreen>("AbilityDetailsScreen").gameObject);
-        EngineHost.AddResource("AbilityListScreen", () => Root<UIScreen>("AbilityListScreen").gameObject);
+        // The skill trainer's list of the leader's abilities, a button for each, named after its kind; an ability's
+        // details, with the buttons of its unlock and of its upgrade.
+        EngineHost.AddResource("AbilityListScreen", () =>
+        {
+            AbilityListScreen screen = Root<AbilityListScreen>("AbilityListScreen");
+            foreach (AbilityType type in new[] { AbilityType.Directional, AbilityType.Escape, AbilityType.Buff })
+            {
+                Button(screen.gameObject, type.ToString(), screen.gameObject, "ShowAbility");
+            }
+            return screen.gameObject;
+        });
+        EngineHost.AddResource("AbilityDetailsScreen", () =>
+        {
+            AbilityDetailsScreen screen = Root<AbilityDetailsScreen>("AbilityDetailsScreen");
+            screen.unlockBlock = Child(screen.gameObject, "UnlockBlock");
+            Button(screen.unlockBlock, "Unlock", screen.gameObject, "OnUnlock");
+            screen.upgradeBlock = Child(screen.gameObject, "UpgradeBlock");
+            screen.upgradeButton = Button(screen.upgradeBlock, "Upgrade", screen.gameObject, "OnUpgrade");
+            return screen.gameObject;
+        });
         EngineHost.AddResource("ChestItemsList", () => Root<UIScreen>("ChestItemsList").gameObject);
         EngineHost.AddResource("NPCScreen", () =>
         {
@@ -254,7 +280,13 @@ public static partial class Scenes
             popup.invItemPrefab = Root<GemListItem>("GemListItem").gameObject;
             return popup.gameObject;
         });
-        EngineHost.AddResource("BuyOneItemPopup", () => Root<BuyOneItemPopup>("BuyOneItemPopup").gameObject);
+        // One item offered: its slot, whose buy the forward button passes on, and the close.
+        EngineHost.AddResource("BuyOneItemPopup", () =>
+        {
+            BuyOneItemPopup popup = Root<BuyOneItemPopup>("BuyOneItemPopup");
+            Button(popup.gameObject, "Close", popup.gameObject, "ClosePopup");
+            return popup.gameObject;
+        });
         // The offer after a lost mission: on to the promotions, or closed.
         EngineHost.AddResource("SmartShoppingAdv", () =>
         {
@@ -349,6 +381,11 @@ public static partial class Scenes
         TipsList tips = Child(camera, "TutorialScroll").AddComponent<TipsList>();
         tips.scroll = tips.gameObject.AddComponent<TutorialScroll>();
         tips.scroll.tipsDelegate = tips;
+        GameObject closeTip = Child(tips.gameObject, "Close");
+        closeTip.AddComponent<BoxCollider>();
+        closeTip.AddComponent<ExitButton>().scroll = tips.scroll;
+        // Hidden until a tip comes.
+        tips.gameObject.SetActive(false);
         ui.tutorialTips = tips;
         ui.hudRootPrefab = (GameObject)Resources.Load("UI/HUDRoot");
 
@@ -391,6 +428,8 @@ public static partial class Scenes
             Item(BaseItemType.DamageX10, "Scroll of Damage", SlotType.Scroll, HeroType.Any, 1, 200, 0, 1, InvStat.Identifier.Damage, 10),
             Item(BaseItemType.ReviveBuddies, "Scroll of Revival", SlotType.Scroll, HeroType.Any, 1, 0, 5, 1, InvStat.Identifier.Other, 0, QualityType.Crystal),
             Item(575, "Adventure Scroll", SlotType.Scroll, HeroType.Any, 1, 0, 10, 1, InvStat.Identifier.Other, 0, QualityType.Crystal),
+            Item(BaseItemType.AntiDragonScroll, "Dragonsbane Scroll", SlotType.Scroll, HeroType.Any, 1, 300, 0, 1, InvStat.Identifier.Other, 0),
+            Item(BaseItemType.AntiDarkKnightScroll, "Knightsbane Scroll", SlotType.Scroll, HeroType.Any, 1, 300, 0, 1, InvStat.Identifier.Other, 0),
             Item(BaseItemType.FireworkFunScroll, "Scroll of Fireworks", SlotType.Scroll, HeroType.Any, 1, 100, 0, 1, InvStat.Identifier.Other, 0),
             Item(BaseItemType.GemTutorial, "Apprentice's Gem", SlotType.Gem, HeroType.Any, 1, 0, 0, 1, InvStat.Identifier.Other, 0),
             Item(BaseItemType.GemSword01, "Swordsman's Gem", SlotType.Gem, HeroType.SwordsMan, 1, 300, 0, 1, InvStat.Identifier.Other, 0),

@@ -80,33 +80,9 @@ public static partial class Scenes
             return root;
         });
 
-        // The friends: a row for each (its name, whether online, its social name for a Facebook friend, and
-        // its profile, remove and message buttons), the block shown when there is none, the Facebook button.
-        EngineHost.AddResource("FriendsList", () =>
-        {
-            FriendsListUI friends = Root<FriendsListUI>("FriendsList");
-            friends.grid = Child(friends.gameObject, "Grid").AddComponent<UIGrid>();
-            friends.noFriendsBlock = Child(friends.gameObject, "NoFriends");
-            friends.fbLabel = Label(friends.gameObject, "FBDescription");
-            friends.fbButtonLabel = Button(friends.gameObject, "FBButton", friends.gameObject, "FBButtonCLicked").GetComponentInChildren<UILabel>();
-            Button(friends.gameObject, "Close", friends.gameObject, "CloseClick");
-            FriendItem row = Root<FriendItem>("FriendItem");
-            row.titleLabel = Label(row.gameObject, "Title");
-            row.textLabel = Label(row.gameObject, "Text");
-            row.socialBlock = Child(row.gameObject, "Social");
-            row.socialName = Label(row.socialBlock, "Name");
-            row.socialIcon = Child(row.socialBlock, "Icon").AddComponent<UISprite>();
-            row.avatarIcon = Child(row.gameObject, "Avatar").AddComponent<WebTexture>();
-            Button(row.gameObject, "Profile", row.gameObject, "ProfileButtonClick");
-            Button(row.gameObject, "Remove", row.gameObject, "RemoveButtonClick");
-            Button(row.gameObject, "Message", row.gameObject, "MessageButtonClick");
-            friends.friendItemPrefab = row.gameObject;
-            return friends.gameObject;
-        });
-
         // A player's profile: the hero's doll and stats, the progress stats, the equipment, and the
         // buttons for another player (friend, block, message) or for one's own (inventory, rating, events,
-        // friends).
+        // friends: the button shows the friends' list, which the profile holds hidden).
         EngineHost.AddResource("ProfileRoot", () =>
         {
             UIProfile profile = Root<UIProfile>("ProfileRoot");
@@ -141,10 +117,14 @@ public static partial class Scenes
             Button(profile.myButtonsBlock, "Inventory", root, "ShowInventory");
             Button(profile.myButtonsBlock, "Rating", root, "ShowRating");
             Button(profile.myButtonsBlock, "Events", root, "ShowEvents");
-            Button(profile.myButtonsBlock, "FriendsList", root, "FriendsButtonClicked");
+            GameObject friends = FriendsList(root);
+            friends.SetActive(false);
+            GameObject friendsButton = Child(profile.myButtonsBlock, "FriendsList");
+            friendsButton.AddComponent<BoxCollider>();
+            friendsButton.AddComponent<UIButtonActivate>().target = friends;
+            Label(friendsButton, "Label");
             Button(root, "Close", root, "CloseButtonClick");
             profile.personalMessagesPrefab = (GameObject)Resources.Load("PersonalMessages");
-            profile.friendsListPrefab = (GameObject)Resources.Load("FriendsList");
             return root;
         });
 
@@ -235,6 +215,32 @@ public static partial class Scenes
         MessageButton messages = Child(hud.gameObject, "Messages").AddComponent<MessageButton>();
         messages.gameObject.AddComponent<BoxCollider>();
         messages.counterLabel = Label(messages.gameObject, "Counter");
+    }
+
+    /// <summary>
+    /// The friends' list: a row for each (its name, whether online, its social name for a Facebook friend, and
+    /// its profile, remove and message buttons), the block shown when there is none, the Facebook button.
+    /// </summary>
+    static GameObject FriendsList(GameObject parent)
+    {
+        FriendsListUI friends = Child(parent, "Friends").AddComponent<FriendsListUI>();
+        friends.grid = Child(friends.gameObject, "Grid").AddComponent<UIGrid>();
+        friends.noFriendsBlock = Child(friends.gameObject, "NoFriends");
+        friends.fbLabel = Label(friends.gameObject, "FBDescription");
+        friends.fbButtonLabel = Button(friends.gameObject, "FBButton", friends.gameObject, "FBButtonCLicked").GetComponentInChildren<UILabel>();
+        Button(friends.gameObject, "Close", friends.gameObject, "CloseClick");
+        FriendItem row = Root<FriendItem>("FriendItem");
+        row.titleLabel = Label(row.gameObject, "Title");
+        row.textLabel = Label(row.gameObject, "Text");
+        row.socialBlock = Child(row.gameObject, "Social");
+        row.socialName = Label(row.socialBlock, "Name");
+        row.socialIcon = Child(row.socialBlock, "Icon").AddComponent<UISprite>();
+        row.avatarIcon = Child(row.gameObject, "Avatar").AddComponent<WebTexture>();
+        Button(row.gameObject, "Profile", row.gameObject, "ProfileButtonClick");
+        Button(row.gameObject, "Remove", row.gameObject, "RemoveButtonClick");
+        Button(row.gameObject, "Message", row.gameObject, "MessageButtonClick");
+        friends.friendItemPrefab = row.gameObject;
+        return friends.gameObject;
     }
 
     static UILabel Label(GameObject parent, string name)

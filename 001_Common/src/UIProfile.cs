@@ -10,7 +10,6 @@ using Epic.DataCommon.Helpers;
 public class UIProfile : UIScreen
 {
   public GameObject personalMessagesPrefab;
-  public GameObject friendsListPrefab;
   public GameObject root3d;
   public Camera inventoryCam;
   private BaseUnit unit;
@@ -280,11 +279,6 @@ public class UIProfile : UIScreen
     NGUITools.SetLayer(messagesObj, LayerMask.NameToLayer("Alert"));
     messagesObj.GetComponent<PersonalMessagesUI>().ChatWith(heroView.AccountId, heroView.AccountName, MessagesParentScreen.Profile);
     messagesObj.transform.localPosition = new Vector3(0f, 0f, 10f);
-  }
-
-  void FriendsButtonClicked()
-  {
-    UIManager.AddUIObjectScaled(friendsListPrefab, UIManager.Instance.gameObject);
   }
 
   void CloseButtonClick()

@@ -52,6 +52,20 @@ public class UIButtonMessage : MonoBehaviour
     }
 }
 
+/// <summary>On a click, activates its target (a panel kept inactive until then).</summary>
+public class UIButtonActivate : MonoBehaviour
+{
+    public GameObject target;
+
+    void OnClick()
+    {
+        if (target != null)
+        {
+            target.SetActive(true);
+        }
+    }
+}
+
 /// <summary>
 /// A checkbox: a click turns it over. Each change is sent as functionName (OnActivate) with the new
 /// state to eventReceiver (or its own object). Checkboxes below one radioButtonRoot are tabs: checking

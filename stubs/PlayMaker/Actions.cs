@@ -1,6 +1,6 @@
 // Stand-in for PlayMaker (HutongGames.PlayMaker.Actions): the few of PlayMaker's own actions that the host's
 // machines use. SendMessage calls a method of the object's components (as PlayMaker's SendMessage does, private
-// ones too); Wait finishes after its time; PropertyTest finishes once a bool property of one of the object's
+// ones too), with the parameter of its function call if it has one; Wait finishes after its time; PropertyTest finishes once a bool property of one of the object's
 // components holds (PlayMaker reads it with GetProperty and tests it with BoolTest, every frame).
 using UnityEngine;
 
@@ -10,10 +10,11 @@ namespace HutongGames.PlayMaker.Actions
     {
         public FsmOwnerDefault gameObject;
         public FsmString functionName;
+        public object parameter;
 
         public override void OnEnter()
         {
-            Fsm.GetOwnerDefaultTarget(gameObject).SendMessage(functionName.Value);
+            Fsm.GetOwnerDefaultTarget(gameObject).SendMessage(functionName.Value, parameter);
             Finish();
         }
     }

@@ -8,7 +8,7 @@ namespace Game.Tests.Modes
     /// <summary>
     /// P30: the home town's tutorial, which a new player meets on coming home: a potion and a scroll bought at
     /// the alchemist's, the scroll equipped in the inventory, then the way to the teleport; and the weaponsmith's,
-    /// the first time the player talks to him after it, with the tutorial gem to spend.
+    /// the first time the player talks to him after it, with the tutorial gem to spend; a tip in the tutorial scroll.
     /// </summary>
     public class HomeTutorialTests : ModesTest
     {
@@ -70,6 +70,20 @@ namespace Game.Tests.Modes
         }
 
         [Fact]
+        public void ATipShowsTheHiddenTutorialScrollUntilItsCloseButtonHidesItAgain()
+        {
+            Play();
+            TipsList tips = UIManager.Instance.tutorialTips;
+            Assert.False(tips.gameObject.activeInHierarchy);
+
+            UIManager.ShowTutorial("Tutorial:Fury.Title", "Tutorial:Fury.Text", null);
+            Assert.True(tips.gameObject.activeInHierarchy);
+            Click(tips.GetComponentInChildren<ExitButton>());
+            Assert.False(tips.gameObject.activeInHierarchy);
+            Assert.False(tips.IsShown);
+        }
+
+        [Fact]
         public void TheWeaponsmithsTutorialLeadsThroughCraftingTheArmourWithTheTutorialGem()
         {
             // The home tutorial is behind the player.
@@ -93,8 +107,7 @@ namespace Game.Tests.Modes
 
             // The armours' tab lists the equipped armour alone; its craft screen, then the gem list with the
             // tutorial gem alone.
-            Find<CraftSelectScreen>().SetItemsType(CraftSelectScreen.ItemType.Armor);
-            EngineHost.RunFrame();
+            Click(GameObject.Find("TabArmor").GetComponent<UICheckbox>());
             Assert.True(gui.craftFirstItemArea.activeSelf);
             CraftItem[] items = Object.FindObjectsOfType(typeof(CraftItem)).Cast<CraftItem>().ToArray();
             Assert.Single(items);

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using Common.Operations.RequestAndResponse;
+using Obravel.ClientServerAPI.Operations;
 using UnityEngine;
 using Xunit;
 
@@ -80,6 +82,31 @@ namespace Game.Tests.Modes
             result = Result();
             result.SendMessage("DeclineRevive");
             Assert.True(RunUntil(() => Sent(CustomOperationCode.FinishLevel) == 1, 20));
+        }
+
+        [Fact]
+        public void LootThatTheHeroWalksIntoIsPickedUpItsGoldSentWithTheFinish()
+        {
+            // A bat's coins and health crystal, thrown at the hurt hero's feet as a fallen enemy throws its loot.
+            LootGenerator.LoadPrefabs();
+            Hero.Unit.hp = 10;
+            Vector3 bat = Enemies()[0].transform.position;
+            LootGenerator.ThrowItem(LootGenerator.coinsPrefab, bat, Hero.Position);
+            LootGenerator.ThrowItem(LootGenerator.hpCrystalPrefab, bat, Hero.Position);
+            EngineHost.RunFor(2);
+
+            Assert.Equal(5, (int)manager.lootedGold);
+            Assert.True(Hero.Unit.hp > 10);
+            Assert.Null(Find<CrystalController>());
+
+            Enemies().ForEach(Kill);
+            Assert.True(RunUntil(() => manager.isMisionEnded));
+            EngineHost.Touch(GameObject.Find("FinishTeleport(Clone)"));
+            Assert.True(RunUntil(() => Sent(CustomOperationCode.FinishLevel) == 1, 20));
+            FinishLevelRequest finish = new FinishLevelRequest();
+            ServerOperationMapper.SetObjectFromDictionary(
+                recording.requests.Find(request => request.OperationCode == (byte)CustomOperationCode.FinishLevel).Parameters, finish);
+            Assert.Equal(5, finish.Gold);
         }
 
         [Fact]

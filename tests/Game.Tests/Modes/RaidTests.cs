@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Epic.DataCommon.Types;
 using ExitGames.Client.Photon;
 using UnityEngine;
 using Xunit;
@@ -7,8 +8,9 @@ using Xunit;
 namespace Game.Tests.Modes
 {
     /// <summary>
-    /// P12: the raids, from the castle's gates: the dark knights' bosses brought over the network, their moves
-    /// told to the other players; the dragon asleep in its lair until the party stands in it; each raid's finish.
+    /// P12: the raids, from the castle's gates, which let a hero with the raid's scroll through: the dark knights'
+    /// bosses brought over the network, their moves told to the other players; the dragon asleep in its lair until
+    /// the party stands in it; each raid's finish.
     /// </summary>
     public class RaidTests : ModesTest
     {
@@ -28,6 +30,37 @@ namespace Game.Tests.Modes
                 }
             }
             return names;
+        }
+
+        [Fact]
+        public void AGateOffersItsScrollToAHeroWithoutItAndLetsAHeroWithItThrough()
+        {
+            Play();
+            SceneLoader.LoadScene(SpecialLocations.SCENE_CASTLE);
+            Assert.True(RunUntil(() => Application.loadedLevelName == "Castle" && Hero.instance != null, 20));
+
+            // Without the dark knights' scroll the hero is led to the gate's keeper, who offers it.
+            EngineHost.Touch(GameObject.Find("NazgulGate"));
+            BuyOneItemPopup offer = null;
+            Assert.True(RunUntil(() => (offer = Find<BuyOneItemPopup>()) != null));
+            Assert.Equal((int)BaseItemType.AntiDarkKnightScroll, offer.Slot.SlotItem.baseItemID);
+            Assert.Equal("Castle", Application.loadedLevelName);
+
+            // Bought, it shows in the inventory's scrolls, where the hero puts it on.
+            Click(offer.GetComponentInChildren<ButtonForward>());
+            Click(AlertButton("Screens:Alert.Buy"));
+            Assert.Equal(NPC.ScreenNames.Inventory, ScreenController.CurrentScreen);
+            Click(Array.Find(FindAll<UIInventorySlot>(), slot => slot.SlotItem != null && slot.SlotItem.baseItemID == (int)BaseItemType.AntiDarkKnightScroll));
+            Assert.NotEmpty(AccountState.CurrentHero.HeroInventory.GetEquipedItems(SlotType.Scroll));
+            ScreenController.Close();
+
+            // With it, the keeper wishes him luck, and a tap on leads into the raid.
+            EngineHost.Touch(GameObject.Find("NazgulGate"));
+            GameObject luck = GameObject.Find("NazgulKeeper").GetComponentInChildren<DialogBlock>().dialogPanel.gameObject;
+            Assert.True(RunUntil(() => luck.activeSelf));
+            EngineHost.RunFor(1);
+            EngineHost.Touch(GameObject.Find("NazgulKeeper"));
+            Assert.True(RunUntil(() => Application.loadedLevelName == "BrokenCastle", 20));
         }
 
         [Fact]
