@@ -74,20 +74,20 @@ namespace Game.Tests.Engine
 
             Assert.Equal(new[]
             {
-                "DailyMissionQuestModel | DailyMission | Available | Gold:1225; Experience:2400;  | Quests:DailyMission.objective",
-                "NextMissionQuestModel | NextMission | Accepted | Crystal:2; Gold:1100; Reputation:55;  | Quests:0.objective",
-                "NextLevelQuestModel | NextLevel | Accepted | Gold:1600; Teeth:50; Sword:1;  | Quests:NextLevel.objective",
+                "DailyMissionQuestModel | DailyMission | Available | Gold:1225; Experience:2400;  | Win Desert IV today.",
+                "NextMissionQuestModel | NextMission | Accepted | Crystal:2; Gold:1100; Reputation:55;  | Win Desert IV.",
+                "NextLevelQuestModel | NextLevel | Accepted | Gold:1600; Teeth:50; Sword:1;  | Raise the Archer's level to 31.",
                 "DailyBonusQuestModel | DailyBonus | Accepted | Crystal:7;  | None.",
-                "NpcKillMobQuestModel | OnceMonsterKill | Available | Gold:132; Experience:352;  | Quests:KillMob.objective",
-                "NpcMissionQuestModel | OnceMission | Available | Gold:850; Experience:1620;  | Quests:NpcMission.objective",
-                "NpcTalkQuestModel | OnceNpcTalk | Available | Gold:250;  | Speak to the NPC:NPC.5.Name (Locations:Location.InvalidProgress.Name).",
-                "DailyRaidQuestModel | DailyRaid | Available | HealthPotion:2;  | Quests:DailyRaid.objective.1",
+                "NpcKillMobQuestModel | OnceMonsterKill | Available | Gold:132; Experience:352;  | Defeat the monsters.",
+                "NpcMissionQuestModel | OnceMission | Available | Gold:850; Experience:1620;  | Win Swamp III.",
+                "NpcTalkQuestModel | OnceNpcTalk | Available | Gold:250;  | Speak to the Armourer (Town).",
+                "DailyRaidQuestModel | DailyRaid | Available | HealthPotion:2;  | Defeat the dragon in its lair.",
                 "DailyScrollQuestModel | DailyScroll | Completed | Item:33;  | -",
                 "TavernHireQuestModel | DailyTavernBonus | Accepted | Gold:600;  | None.",
                 "OfflineQuestModel | OffLineBonus | Accepted | Gold:500; Crystal:1; HealthPotion:1; ManaPotion:1; Item:182; Item:28;  | None.",
                 "GameEventQuestModel | GameEvent | Completed | Crystal:2; Reputation:5;  | Quests:7.Objective",
                 "GiftQuestModel | FreeGift | Completed | Gold:300; Item:1;  | None.",
-                "DailyTowerQuestModel | DailyTower | Available | Gold:500; Reputation:7;  | Quests:DailyTower.objective",
+                "DailyTowerQuestModel | DailyTower | Available | Gold:500; Reputation:7;  | Climb the dark tower.",
                 "DailyBonusQuestModel | DailyBonus | Accepted | Gold:100;  | None.",
             }, made);
         }

@@ -1,4 +1,7 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Text.RegularExpressions;
 using Epic.DataCommon.Types;
 using UnityEngine;
 using Xunit;
@@ -16,6 +19,49 @@ namespace Game.Tests.Screens
         private static List<DelegateButton> Buttons()
         {
             return new List<DelegateButton>(Find<AlertView>().GetComponentsInChildren<DelegateButton>());
+        }
+
+        /// <summary>
+        /// Each key that the built code names to the texts (a lookup, with its sheet if given; an alert's
+        /// ".Title" and ".Message"; an OK/Cancel alert's two keys) has its text in the table, so none shows as itself.
+        /// </summary>
+        [Fact]
+        public void EveryKeyThatTheCodeNamesHasAText()
+        {
+            string root = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "Game.csproj")))
+            {
+                root = Path.GetDirectoryName(root);
+            }
+            string project = File.ReadAllText(Path.Combine(root, "Game.csproj"));
+            var lookup = new Regex(@"Language\.(Get|GetFormatted|GetFormattedFromSheet)\(\s*""([^""]+)""\s*(?:,\s*""([^""]*)"")?\s*[,)]");
+            var alert = new Regex(@"ShowAlertLang\(\s*""([^""]+)""|ShowAlertOkCancelLang\(\s*""([^""]+)"",\s*""([^""]+)""");
+            var missing = new List<string>();
+            foreach (string part in new[] { "001_Common", "002_part", "003_part", "004_ObravelClientServerAPI" })
+            {
+                foreach (string file in Directory.GetFiles(Path.Combine(root, part, "src"), "*.cs", SearchOption.AllDirectories))
+                {
+                    if (project.Contains("Compile Remove=\"" + Path.GetRelativePath(root, file) + "\""))
+                    {
+                        continue;
+                    }
+                    var keys = new List<string>();
+                    string source = File.ReadAllText(file);
+                    foreach (Match match in lookup.Matches(source))
+                    {
+                        bool sheet = match.Groups[3].Success && match.Groups[1].Value != "GetFormatted";
+                        keys.Add(sheet ? match.Groups[3].Value + ":" + match.Groups[2].Value : match.Groups[2].Value);
+                    }
+                    foreach (Match match in alert.Matches(source))
+                    {
+                        keys.AddRange(match.Groups[1].Success
+                            ? new[] { match.Groups[1].Value + ".Title", match.Groups[1].Value + ".Message" }
+                            : new[] { match.Groups[2].Value, match.Groups[3].Value });
+                    }
+                    missing.AddRange(keys.FindAll(key => !Language.Has(key)).ConvertAll(key => Path.GetFileName(file) + ": " + key));
+                }
+            }
+            Assert.Empty(missing);
         }
 
         [Fact]
