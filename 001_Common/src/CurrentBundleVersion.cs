@@ -6,6 +6,6 @@
 public static class CurrentBundleVersion
 {
     public const string version = "1.0";
-    public const string identifier = "com.ralratia.elements";
+    public const string identifier = "com.example.game";
     public static readonly string settingsSufix = null;
 }

@@ -8,7 +8,7 @@ using ExitGames.Client.Photon;
 /// </summary>
 public static class PurchasesTool
 {
-    public const string ProductIdPrefix = "com.ralratia.elements.";
+    public const string ProductIdPrefix = CurrentBundleVersion.identifier + ".";
 
     public class Purchase
     {

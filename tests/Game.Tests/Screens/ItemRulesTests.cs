@@ -75,10 +75,10 @@ namespace Game.Tests.Screens
         [Fact]
         public void StoreIdsNameTheirPacksAndPromotions()
         {
-            Assert.Equal(ResourcesShopItemType.StackOfCrystals, ResourcesHelper.GetTypeFromId("com.ralratia.elements.stackofcrystal", true));
-            Assert.Equal(ResourcesShopItemType.ZeppelinOfGold, ResourcesHelper.GetTypeFromId(DevicePlatformType.Android, "com.ralratia.elements.zeppelinofgold", true));
+            Assert.Equal(ResourcesShopItemType.StackOfCrystals, ResourcesHelper.GetTypeFromId(PurchasesTool.ProductIdPrefix + "stackofcrystal", true));
+            Assert.Equal(ResourcesShopItemType.ZeppelinOfGold, ResourcesHelper.GetTypeFromId(DevicePlatformType.Android, PurchasesTool.ProductIdPrefix + "zeppelinofgold", true));
             Assert.Equal(ResourcesShopItemType.GoldRush, ResourcesHelper.GetTypeFromId("goldrush", false));
-            Assert.Equal(ResourcesShopItemType.Invalid, ResourcesHelper.GetTypeFromId("com.ralratia.elements.nothing", true));
+            Assert.Equal(ResourcesShopItemType.Invalid, ResourcesHelper.GetTypeFromId(PurchasesTool.ProductIdPrefix + "nothing", true));
             Assert.True(ResourcesShopItemType.ZeppelinOfCrystals.IsCrystalPack());
             Assert.False(ResourcesShopItemType.StackOfGold.IsCrystalPack());
             Assert.True(ResourcesShopItemType.StackOfGold.IsGoldPack());

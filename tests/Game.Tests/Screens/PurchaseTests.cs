@@ -15,7 +15,7 @@ namespace Game.Tests.Screens
             // What the store lists (the billing stand-in lists nothing).
             ResourcesShopLoader.SetProductList(new List<IAPProduct>
             {
-                new IAPProduct { productId = "com.ralratia.elements.bagofcrystal", price = "4.99", currencyCode = "USD" }
+                new IAPProduct { productId = PurchasesTool.ProductIdPrefix + "bagofcrystal", price = "4.99", currencyCode = "USD" }
             });
             ScreenController.LoadScreen(NPC.ScreenNames.ResourceShop);
             EngineHost.RunFor(1);

@@ -59,9 +59,9 @@ namespace Epic.DataCommon.Helpers
 
         /// <summary>
         /// The pack or promotion that a store product id names (the type's name in lower case, a
-        /// crystal pack's in the singular, "stackofcrystal"), after the "com.ralratia.elements."
-        /// prefix when withPrefix is set; Invalid for an unknown id. The ids are the same on every
-        /// platform here.
+        /// crystal pack's in the singular, "stackofcrystal"), after the store's prefix
+        /// (PurchasesTool.ProductIdPrefix) when withPrefix is set; Invalid for an unknown id. The ids
+        /// are the same on every platform here.
         /// </summary>
         public static ResourcesShopItemType GetTypeFromId(DevicePlatformType platform, string productId, bool withPrefix)
         {
