@@ -350,6 +350,8 @@ public class UIFightResult : MonoBehaviour
 
         Log.i("On finished level: " + response.ToStringFull());
         BaseGameManager.current.connectionRequired = false;
+        // The reply's funds have the revives paid.
+        BaseGameManager.current.paidForRevive = new Funds(0, 0, 0);
 
         if (response.ReturnCode == ReturnCode.Ok)
         {

@@ -653,8 +653,21 @@ namespace GameServer
             }
         }
 
+        /// <summary>An item used or spent: a potion (the client sends a used one by ItemType's id) off its count, anything
+        /// else from the items.</summary>
         static bool RemoveItem(Account account, long itemId)
         {
+            if (itemId == (long)ItemType.HealthPotion || itemId == (long)ItemType.ManaPotion)
+            {
+                bool health = itemId == (long)ItemType.HealthPotion;
+                if ((health ? account.HealthPotions : account.ManaPotions) == 0)
+                {
+                    return false;
+                }
+                account.HealthPotions -= health ? 1 : 0;
+                account.ManaPotions -= health ? 0 : 1;
+                return true;
+            }
             Dictionary<byte, object> item;
             List<Dictionary<byte, object>> owner = account.FindItem(itemId, out item);
             return owner != null && owner.Remove(item);

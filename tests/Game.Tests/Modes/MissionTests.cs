@@ -87,6 +87,9 @@ namespace Game.Tests.Modes
             ServerOperationMapper.SetObjectFromDictionary(
                 recording.requests.Find(request => request.OperationCode == (byte)CustomOperationCode.FinishLevel).Parameters, finish);
             Assert.Equal(new long[] { (long)ItemType.HealthPotion, (long)ItemType.ManaPotion }, finish.UsedItemIds);
+            // The server takes them off its counts, which the next log-in brings back.
+            Assert.True(RunUntil(() => Accounts[AccountState.Id].HealthPotions == 0));
+            Assert.Equal(4, Accounts[AccountState.Id].ManaPotions);
         }
 
         [Fact]
@@ -119,6 +122,7 @@ namespace Game.Tests.Modes
             // The finish pays the revive on the server, and its reply brings the crystals left.
             Assert.True(RunUntil(() => AccountState.Funds.Crystal == 0));
             Assert.Equal(0, Accounts[AccountState.Id].Crystal);
+            Assert.Equal(AccountState.Funds, manager.GetLocalFunds());
         }
 
         [Fact]

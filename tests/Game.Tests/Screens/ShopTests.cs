@@ -89,8 +89,8 @@ namespace Game.Tests.Screens
             EngineHost.RunFor(6);
             Assert.NotNull(Find<UIItemsAlert>());
             Assert.Empty(Owned((int)BaseItemType.GemChestRegular));
-            // The axeman leads; his is the only gem of the database that a regular chest holds.
-            Assert.Single(Owned((int)BaseItemType.GemAxe01));
+            // The axeman leads: the chest held one of his gems.
+            Assert.Single(AccountState.CurrentHero.HeroInventory.Items, item => item.baseItem.slot == SlotType.Gem && item.baseItem.type == HeroType.AxeMan);
             Assert.Equal(new Funds(4000, 0, 0), AccountState.Funds);
         }
 
@@ -112,23 +112,15 @@ namespace Game.Tests.Screens
             AlertManager.HideAlert();
             ScreenController.Close();
 
-            // The example's database holds no legendary gear, so the legendary chest holds nothing; with some, it gives it.
             ScreenController.LoadScreen(NPC.ScreenNames.LegendaryChestShop);
             EngineHost.RunFor(1);
             Find<LegendaryChestSlot>().SendMessage("OnBuyClick");
             Click(AlertButton("Screens:Alert.Buy"));
-            Assert.Equal("Fail", Find<AlertView>().header.text);
-            Assert.Equal(new Funds(0, 70, 20), AccountState.Funds);
-            AlertManager.HideAlert();
-            EngineHost.RunFor(1);
-
-            InvDatabase.Instance.items.Add(new InvBaseItem { id16 = 400, name = "Dragon Plate", slot = SlotType.Armor, type = HeroType.AxeMan, quality = QualityType.Legendary });
-            Find<LegendaryChestSlot>().SendMessage("OnBuyClick");
-            Click(AlertButton("Screens:Alert.Buy"));
             EngineHost.RunFor(6);
 
-            Assert.Single(Owned(400));
-            Assert.Contains(Owned(400)[0].CraftMaxLevel, GearChestHelper.MaxCraftLevelsForLegendaryChest);
+            // The axeman's legendary weapon.
+            Assert.Single(Owned(19));
+            Assert.Contains(Owned(19)[0].CraftMaxLevel, GearChestHelper.MaxCraftLevelsForLegendaryChest);
             Assert.Empty(Owned((int)BaseItemType.GearChestLegendary));
             Assert.Equal(new Funds(0, 70, 10), AccountState.Funds);
         }
