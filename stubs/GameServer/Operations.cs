@@ -197,7 +197,7 @@ namespace GameServer
                         AddExp(account, FinishLevelHelper.GetExp(level.LevelId, ExpHelper.Calc(account.Leader.Exp).level));
                     }
                     Put(response, new FinishLevelResponse(null, 0, level.FinishLevelCode));
-                    Finish(response, account, won, true);
+                    Finish(response, account, won);
                     break;
                 case CustomOperationCode.FinishRaid:
                     FinishRaidRequest raid = Read<FinishRaidRequest>(p);
@@ -211,7 +211,7 @@ namespace GameServer
                         AddExp(account, FinishRaidHelper.GetExperience(raidType, raid.RaidBossLevel));
                     }
                     Put(response, new FinishRaidResponse(null, 0, raid.FinishLevelCode));
-                    Finish(response, account, raid.IsCompleted, true);
+                    Finish(response, account, raid.IsCompleted);
                     break;
                 case CustomOperationCode.FinishTheDungeon:
                     FinishTheDungeonRequest dungeon = Read<FinishTheDungeonRequest>(p);
@@ -223,7 +223,7 @@ namespace GameServer
                         SetDungeon(account, (DungeonType)dungeon.DungeonType, 1);
                     }
                     Put(response, new FinishTheDungeonResponse(null, 0, account.DungeonInfo));
-                    Finish(response, account, dungeon.IsCompleted, true);
+                    Finish(response, account, dungeon.IsCompleted);
                     break;
                 case CustomOperationCode.FinishTowerLevel:
                     FinishTowerLevelRequest tower = Read<FinishTowerLevelRequest>(p);
@@ -241,7 +241,7 @@ namespace GameServer
                         account.Ratings[(int)RatingType.Tower] = tower.TowerLevel;
                     }
                     Put(response, new FinishTowerLevelResponse(account.TowerInfo, 0));
-                    Finish(response, account, tower.IsCompleted, true);
+                    Finish(response, account, tower.IsCompleted);
                     break;
                 case CustomOperationCode.Revive:
                     byte reviveNumber = Read<ReviveRequest>(p).ReviveNumber;
@@ -464,9 +464,7 @@ namespace GameServer
                     Epic.DataCommon.Helpers.GameEventHelpers.HelperLibrary.GetInstance(rewardedEvent.Type).Reward(
                         (int)standing[(byte)PX.GameEvent0Position], (int)standing[(byte)PX.GameEvent0Value], out eventFunds, out reputation);
                     rewardedEvent.Rewarded.Add(account.Id);
-                    account.Gold += eventFunds.Gold;
-                    account.Crystal += eventFunds.Crystal;
-                    account.Teeth += eventFunds.Teeth;
+                    Pay(account, eventFunds);
                     account.Reputation += reputation;
                     PutFunds(response, account);
                     break;
@@ -643,14 +641,11 @@ namespace GameServer
             account.Teeth += funds.Teeth;
         }
 
-        /// <summary>A finished fight answers 0 for a win and 1 for a loss, which the client takes as accepted too.</summary>
-        static void Finish(OperationResponse response, Account account, bool won, bool fundsChanged)
+        /// <summary>A finished fight answers 0 for a win and 1 for a loss, which the client takes as accepted too, with the funds.</summary>
+        static void Finish(OperationResponse response, Account account, bool won)
         {
             response.ReturnCode = (short)(won ? 0 : 1);
-            if (fundsChanged)
-            {
-                PutFunds(response, account);
-            }
+            PutFunds(response, account);
         }
 
         /// <summary>An item used or spent: a potion (the client sends a used one by ItemType's id) off its count, anything
