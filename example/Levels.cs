@@ -42,7 +42,13 @@ public static partial class Scenes
             MissionDetailsController details = Root<MissionDetailsController>("MissionDetails");
             details.enemiesPanel = Child(details.gameObject, "Enemies");
             details.enemiesPanel.AddComponent<UIGrid>();
-            details.enemyPrefab = Root<MissionEnemyController>("Enemy").gameObject;
+            // An enemy's avatar from the enemies' atlas, which holds a blank picture for each enemy type that the
+            // missions bring.
+            MissionEnemyController enemy = Root<MissionEnemyController>("Enemy");
+            enemy.avatar = Child(enemy.gameObject, "Avatar").AddComponent<UISprite>();
+            enemy.avatar.atlas = Root<UIAtlas>("EnemyAtlas");
+            enemy.avatar.atlas.spriteList.Add(new UIAtlas.Sprite { name = MobType.Bat.ToString() });
+            details.enemyPrefab = enemy.gameObject;
             details.strButton = Child(details.gameObject, "Start").AddComponent<UIButton>();
             Child(details.strButton.gameObject, "Background").AddComponent<UISprite>();
             details.dungeonBlock = Child(details.gameObject, "Dungeon");
