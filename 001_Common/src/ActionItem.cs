@@ -20,6 +20,7 @@ public class ActionItem : MonoBehaviour
 		titleLabel.text = pack.Title;
 		if (pack.isGift)
 		{
+			newLabel.gameObject.SetActive(true);
 			newLabel.text = Language.Get("Screens:Gift.Gift");
 			timeLabel.gameObject.SetActive(false);
 			recomIcon.SetActive(false);
@@ -47,6 +48,7 @@ public class ActionItem : MonoBehaviour
 				timeLeftMinutes /= 60;
 				letter = Language.Get("Screens:Promotions.Actions.Hour");
 			}
+			timeLabel.gameObject.SetActive(true);
 			timeLabel.text = Language.GetFormatted("Screens:Promotions.Actions.TimeLeft", timeLeftMinutes.ToString() + " " + letter);
 		}
 	}
