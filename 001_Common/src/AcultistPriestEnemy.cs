@@ -73,7 +73,7 @@ public class AcultistPriestEnemy : BaseEnemy
             float maxHp = this.healTarget.BaseStats.hp;
             // Heal per frame is regen times max hp times frame time. For example, with regen 0.1,
             // max hp 500 and 0.02 s, that is 1 hp per frame, capped at max hp.
-            this.healTarget.hp = Mathf.Min(maxHp, curHp + CurrentSpecial["regen"] * maxHp * Time.deltaTime);
+            this.healTarget.hp = Mathf.Max(curHp, Mathf.Min(maxHp, curHp + CurrentSpecial["regen"] * maxHp * Time.deltaTime));
         }
     }
 
