@@ -21,7 +21,7 @@ public class AxeManEscapeAbilityEffect : MonoBehaviour, IEffect {
         }
 
         // One full turn spread over the 6.1s lifetime.
-        iTween.RotateBy(gameObject, new Vector3(0,360,0), (2 * duration) + 0.1f);
+        iTween.RotateBy(gameObject, new Vector3(0,1,0), (2 * duration) + 0.1f);
         Destroy(gameObject, (2 * duration) + 0.1f);
     }
 
