@@ -60,7 +60,9 @@ public class BaseEnemy : BaseUnit {
         }
 
         if (AccountState.isInfinityTower && _decayEffect == null) {
-            _decayEffect = ((GameObject)Resources.Load("MobDeathParts")).GetComponent<ParticleSystem>();
+            GameObject decayObject = (GameObject)Instantiate(Resources.Load("MobDeathParts"), transform.position, transform.rotation);
+            decayObject.transform.parent = transform;
+            _decayEffect = decayObject.GetComponent<ParticleSystem>();
         }
 
         stateMachine.GetStateByName("death").AddEntryActions(
