@@ -432,6 +432,7 @@ public class ChooseHeroMenu : MonoBehaviour
 
 		case ConnectionState.Logout:
 			AlertManager.ShowLoadingAlert(new OnLoadingTimeoutDelegate(OnDisconnectTimeout));
+			connectionState = ConnectionState.Disconnecting;
 			connectSession.Logout(new ConnectSession.ServerDisconnectDelegate(OnDisconnectFromServer));
 			break;
 		
@@ -697,7 +698,10 @@ public class ChooseHeroMenu : MonoBehaviour
 	
 	void OnUserInfoHandler(OperationResponse response)
 	{
-		UpdateHeroData();
+		if (AccountState.CurrentHero != null)
+		{
+			UpdateHeroData();
+		}
 		
 		// Hero views refresh on every user info response, but the connection only advances while
 		// RequestingUserInfo.
@@ -833,7 +837,7 @@ public class ChooseHeroMenu : MonoBehaviour
 
     void OnFBFriendsUpdated(OperationResponse response)
     {
-        Log.w("OnFBFriendsUpdated return {0}, {1}.", connectionState, response.ReturnCode);
+        Log.w("OnFBFriendsUpdated return {0}, {1}.", connectionState, response == null ? "null" : response.ReturnCode.ToString());
         if (connectionState != ConnectionState.UpdatingFacebookFriends)
         {
             return;
