@@ -180,8 +180,10 @@ namespace Common.Helpers
             if (level >= maxLevel)
                 return false;
 
-            // gem is used without a null check, so passing an item that is not a gem throws.
+            // An item that is not a registered gem cannot be used for crafting.
             var gem = GetGemParams(gemBaseItemType);
+            if (gem == null)
+                return false;
             if (gem.Type != HeroType.Any && gem.Type != heroType)
                 return false;
             return true;
