@@ -37,11 +37,13 @@ namespace Common.Helpers
         }
 
         /// <summary>
-        /// Convert.ChangeType cannot target enum types. An enum T therefore throws here even for
-        /// numeric text.
+        /// Convert.ChangeType cannot target enum types, so an enum T is converted through its
+        /// underlying numeric type.
         /// </summary>
         public static T To<T>(object obj)
         {
+            if (typeof(T).IsEnum)
+                return (T)Enum.ToObject(typeof(T), Convert.ChangeType(obj, Enum.GetUnderlyingType(typeof(T)), CultureInfo.InvariantCulture));
             return (T)Convert.ChangeType(obj, typeof(T));
         }
     }
