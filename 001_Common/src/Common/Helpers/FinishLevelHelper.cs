@@ -96,7 +96,7 @@ namespace Common.Helpers
             foreach (var mobType in location.Mobs)
             {
                 // GetLocationMobs can return null, so a value here may be null, and CheckMobs
-                // would then throw when it reads that entry.
+                // then treats that entry as not found.
                 result.Add(mobType, GetLocationMobs(new LevelProgressMobType(levelProgress, mobType)));
             }
             return result;
@@ -119,7 +119,7 @@ namespace Common.Helpers
 
                 // mobs: MobType -> (count, minLevel, maxLevel)
                 LocationsMobsGRSI mobGSI;
-                if (mobs.TryGetValue(mobLevelPair.MobType, out mobGSI))
+                if (mobs.TryGetValue(mobLevelPair.MobType, out mobGSI) && mobGSI != null)
                 {
                     // An out of range level drops the whole entry rather than limiting it.
                     if (mobLevelPair.Level < mobGSI.MinLevel || mobLevelPair.Level > mobGSI.MaxLevel)
