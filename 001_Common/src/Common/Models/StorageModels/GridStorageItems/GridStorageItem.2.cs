@@ -26,13 +26,13 @@ namespace Common.Models.StorageModels.GridStorageItems
 
             // Built once on first read and cached. Rows added to storage later are not seen until
             // a new instance is made.
-            _values = new Dictionary<T, TR>(Count);
+            var values = new Dictionary<T, TR>(Count);
 
             foreach (var innerKey in InnerKeys)
             {
                try
                {
-                  _values.Add(innerKey, Get(innerKey));
+                  values.Add(innerKey, Get(innerKey));
                }
                catch (Exception e)
                {
@@ -43,7 +43,7 @@ namespace Common.Models.StorageModels.GridStorageItems
                }
             }
 
-            return _values;
+            return _values = values;
          }
          // Assignments are discarded on purpose. The getter stays the only source of rows.
          set
