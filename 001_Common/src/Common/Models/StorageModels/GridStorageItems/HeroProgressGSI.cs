@@ -59,11 +59,11 @@ namespace Common.Models.StorageModels.GridStorageItems
       {
          get
          {
-            // If MaxHeroLevel is 255, i wraps from 255 to 0 and the loop never ends. If it is 0,
+            // i is an int so that a MaxHeroLevel of 255 still ends the loop. If it is 0,
             // no rows are produced.
-            for (byte i = MinHeroLevel; i <= MaxHeroLevel; i++)
+            for (int i = MinHeroLevel; i <= MaxHeroLevel; i++)
             {
-               yield return i;
+               yield return (byte)i;
             }
          }
       }
