@@ -66,7 +66,7 @@ public class CrystalShop : Shop
                         // are always listed.
                         if (item.baseItem.minHeroLevel > (int)AccountState.CurrentHeroLevel && !isDragonScroll)
                         {
-                            if ((SlotType)type != SlotType.All)
+                            if ((SlotType)type != SlotType.All && nextItems != null)
                             {
                                 nextItems.Add(item);
                             }
