@@ -98,6 +98,7 @@ public class EffectsManager : MonoBehaviour
             if (effectLooped.isAutoplay && effectLooped.isPlayAllowed)
             {
                 StartCoroutine("PlaySFXLooped", effectLooped);
+                runningLoopedSounds.Add(effectLooped.name);
             }
         }
 
