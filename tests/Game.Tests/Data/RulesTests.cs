@@ -195,8 +195,8 @@ namespace Game.Tests.Data
         {
             string message = GameEventHelper.SerializeMessage(7, 1, GameEventType.Mob, 3600, 12, "Arthur");
             Assert.Equal(new[] { "7", "1", "2", "3600", "12", "Arthur" }, AbstractSerializeHelper.DeSerializeMessage(message));
-            // An empty field is lost on reading: the ones after it move up.
-            Assert.Equal(new[] { "5", "News", "1000" }, AbstractSerializeHelper.DeSerializeMessage(GameNewHelper.SerializeMessage(5, "News", "", 1000)));
+            // An empty field keeps its place on reading.
+            Assert.Equal(new[] { "5", "News", "", "1000" }, AbstractSerializeHelper.DeSerializeMessage(GameNewHelper.SerializeMessage(5, "News", "", 1000)));
 
             var kills = new Dictionary<MobType, int> { { MobType.Wolf, 12 }, { MobType.Bat, 3 } };
             string text = DictionaryVsString.DictionaryToString(kills);

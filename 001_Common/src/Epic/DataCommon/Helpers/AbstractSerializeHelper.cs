@@ -17,9 +17,8 @@ namespace Epic.DataCommon.Helpers
 
         public static string[] DeSerializeMessage(string message)
         {
-            // Empty fields are dropped, so an empty string sent in the middle shifts every later
-            // index.
-            string[] objects = message.Split(new[] { Separator }, StringSplitOptions.RemoveEmptyEntries);
+            // Empty fields are kept, so every field stays at the index it was serialized at.
+            string[] objects = message.Split(new[] { Separator }, StringSplitOptions.None);
             return objects;
         }
     }
