@@ -168,6 +168,10 @@ namespace Epic.DataCommon.Helpers
 
             var gemParams = GetGemParams(gemBaseItemType);
             // Tutorial gems fit any hero; every other gem only fits its own hero type.
+            if (gemParams == null)
+            {
+                return false;
+            }
             if (gemParams.Type != HeroType.Any && gemParams.Type != heroType)
             {
                 return false;
