@@ -65,7 +65,7 @@ namespace Common.Helpers
             // Price in crystals for the minutes left until timeStart. For 60 minutes: 6 / (1 + 55
             // * 0.0016) ≈ 5.5, which truncates to 5. The result is never below 1, even when the
             // time has passed.
-            var minutes = (timeStart - Util.Now) / 60f;
+            var minutes = Math.Max((timeStart - Util.Now) / 60f, 0f);
             var count = Math.Max((int)(minutes * 0.1f / (1 + (minutes - 5) * 0.0016f)) , 1);
             return new Funds(0, count);
         }

@@ -63,7 +63,7 @@ namespace Epic.DataCommon.Helpers
 
         public static Funds GetRestartPrice(int timeStart)
         {
-            var minuts = (timeStart - Util.Now)/60f;
+            var minuts = Math.Max((timeStart - Util.Now)/60f, 0f);
             // 60 minutes remaining gives 6 / 1.088, which is 5 crystals; never less than 1, even
             // when time is past.
             int crystalPrice = Math.Max((int) (minuts*0.1f/(1 + (minuts - 5)*0.0016f)), 1);
