@@ -35,14 +35,14 @@ namespace Epic.DataCommon.Helpers.GameEventHelpers
         }
 
         /// <summary>
-        /// Needs more than two items to read anything. Exactly six items also fill the current
-        /// user; three to five items read only the leader. Parse throws on malformed numbers or
+        /// Needs at least two items to read anything. Exactly six items also fill the current
+        /// user; two to five items read only the leader. Parse throws on malformed numbers or
         /// booleans.
         /// </summary>
         public GameEventInfoData(string data)
         {
             string[] messageItems = DeSerializeMessage(data);
-            if (messageItems.Length > 2)
+            if (messageItems.Length >= 2)
             {
                 LeaderUserName = messageItems[0];
                 LeaderEventValue = Int32.Parse(messageItems[1]);
