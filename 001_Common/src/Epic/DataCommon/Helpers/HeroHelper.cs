@@ -25,7 +25,7 @@ namespace Epic.DataCommon.Helpers
 
 		public static bool GetDefaultActive(HeroType heroType)
 		{
-			return heroType == HeroType.AxeMan;
+			return heroType == DefaultActive;
 		}
 
 		public static bool HeroIsLocked(Epic.DataCommon.Types.HeroType heroType)
