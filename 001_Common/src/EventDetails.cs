@@ -139,6 +139,7 @@ public class EventDetails : UIScreen
     private void GetReward()
     {
         AlertManager.ShowLoadingAlert(null);
+        CustomNetwork.onGameEventRewardHandler -= OnRewardResponse;
         CustomNetwork.onGameEventRewardHandler += OnRewardResponse;
         CustomNetwork.RequestGameEventReward(currentUserEventData.GameEventId);
     }
