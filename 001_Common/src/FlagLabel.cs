@@ -30,7 +30,8 @@ public class FlagLabel : MonoBehaviour
             Vector3 localPos = signObject.transform.localPosition;
             // Remember the sign's x before centring it, so a later call with a real hero can move
             // it back.
-            previourSignX = localPos.x;
+            if (localPos.x != 0f)
+                previourSignX = localPos.x;
             localPos.x = 0f;
             signObject.transform.localPosition = localPos;
         }
