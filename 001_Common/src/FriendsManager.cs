@@ -217,8 +217,11 @@ public class FriendsManager
 
         Logger.WriteInfo(LevelType.SOCIAL, LogOperation.REQUEST, "User {0} change relation for user {1} to relation {2}.", AccountState.Id, userId, newRelation.ToString());
 
-        // A message goes to the user on every relation change, including removal.
-        CustomNetwork.SendMessage(userId, Language.Get("Social:Messages.AddToFriendMessage"));
+        // A message goes to the user on every relation change except removal.
+        if (newRelation != RelationType.Removed)
+        {
+            CustomNetwork.SendMessage(userId, Language.Get("Social:Messages.AddToFriendMessage"));
+        }
         CustomNetwork.ChangeRelation(userId, newRelation);
 
         AlertManager.ShowLoadingAlert(null);

@@ -77,6 +77,9 @@ namespace Game.Tests.Social
             EngineHost.RunFor(1);
 
             Assert.False(Accounts[AccountState.Id].Relations.ContainsKey(merlin.Id));
+            // The removed friend gets no "added you" message.
+            merlin.peer.Service();
+            Assert.Empty(merlin.events);
             Assert.Empty(FriendNames());
             Assert.True(friends.noFriendsBlock.activeSelf);
         }
