@@ -64,7 +64,7 @@ public class GemList : UIScreen
         {
             foreach (GemFilterButton button in filterButtons)
             {
-                button.SetChecked(button.type != AccountState.CurrentHero.Type.GetElement());
+                button.SetChecked(button.type == AccountState.CurrentHero.Type.GetElement());
             }
         }
     }

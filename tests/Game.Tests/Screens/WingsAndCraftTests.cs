@@ -64,6 +64,17 @@ namespace Game.Tests.Screens
         }
 
         [Fact]
+        public void GemListOpenedToViewShowsTheLeadersElement()
+        {
+            ScreenController.LoadScreen(NPC.ScreenNames.GemList);
+            EngineHost.RunFor(1);
+
+            Element element = AccountState.CurrentHero.Type.GetElement();
+            Assert.All(FindAll<GemFilterButton>(), tab => Assert.Equal(tab.type == element, tab.checkbox.isChecked));
+            Assert.NotEmpty(FindAll<GemListItem>());
+        }
+
+        [Fact]
         public void CraftIsPaidWhetherTheGemTakesOrNotAndAnotherHerosGemIsRefused()
         {
             InvGameItem axe = AccountState.CurrentHero.HeroInventory.GetEquipedItem(EquippedSlotType.Weapon);
