@@ -945,6 +945,10 @@ public class Hero : BaseCharacter
                 HideIcon();
             }
         }
+        else
+        {
+            return;
+        }
         // The movement marker appears on release while moving in hold mode, or on every press in
         // tap mode. It is delayed 0.18 seconds so a double tap can cancel it.
         bool findSingleTap = (Input.GetMouseButtonUp(0) && InState("click")) || (Input.GetMouseButtonDown(0) && !enableHoldUpdate);

@@ -33,7 +33,8 @@ namespace Game.Tests.Modes
                 switch (state)
                 {
                     case "ToSwordsman":
-                        Hero.Unit.ForcePosition(GameObject.Find("SwordsmanArea").transform.position);
+                        EngineHost.Touch(GameObject.Find("SwordsmanArea"));
+                        EngineHost.RunFor(0.5f);
                         break;
                     case "SwordsmanHealed":
                         if (AccountState.HealthPotions == 1)
