@@ -497,6 +497,7 @@ public class Inventory
         // Moves the item from the common list into the equipped list and invalidates the bonus
         // cache.
         AccountState.CommonItems.RemoveAll((commonItem) => commonItem.uid == item.uid);
+        items.RemoveAll((obj) => obj.uid == item.uid);
         items.Add(item);
         item.slot = slot;
         _bonusCache = null;
