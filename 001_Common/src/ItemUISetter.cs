@@ -16,8 +16,8 @@ public class ItemUISetter : MonoBehaviour
 	private const string LANG_KEY_CRYSTAL = "Crystal";
 	private const string LANG_KEY_TEETH = "Teeth";
 	private const string LANG_KEY_EXP = "XP";
-	private const string LANG_KEY_SCORE = "Glory";
-	private const string LANG_KEY_REPUTATION = "Score";
+	private const string LANG_KEY_SCORE = "Score";
+	private const string LANG_KEY_REPUTATION = "Glory";
 
 
 	/// <summary>
