@@ -54,8 +54,8 @@ public class LevelUpEffectManager : MonoBehaviour
 	{
 		if (waitForScreenClosing)
 		{
-			// Started with no argument for isAddExpForParty.
-			StartCoroutine("ShowExp");
+			// Started with false for isAddExpForParty.
+			StartCoroutine("ShowExp", false);
 			waitForScreenClosing = false;
 		}
 	}
@@ -66,8 +66,11 @@ public class LevelUpEffectManager : MonoBehaviour
 		yield return new WaitForSeconds(0.01f);
 		inCoroutine = false;
 		
+		List<int> amounts = new List<int> (expAmounts);
+		expAmounts.Clear ();
+
 		int totalExp = 0;
-		foreach (var exp in expAmounts)
+		foreach (var exp in amounts)
 		{
 			totalExp += exp;
 		}
@@ -106,14 +109,11 @@ public class LevelUpEffectManager : MonoBehaviour
 		else 
 		{
 			// Steps through the enumerable so each amount shows 0.5 s apart.
-			foreach (object step in HeroAddExp(Hero.Unit, expAmounts))
+			foreach (object step in HeroAddExp(Hero.Unit, amounts))
 			{
 				yield return step;
 			}
 		}
-
-		// Cleared only after display; amounts added meanwhile are cleared without being shown.
-		expAmounts.Clear ();
         
 		if (UIManager.TheMainUI.heroLevel != null)
 		{
@@ -214,7 +214,7 @@ public class LevelUpEffectManager : MonoBehaviour
 		{
 			PopUpController.OpenPopUp(Popups.ActivePromotions);
 		}
-        else if (unlockedSpecialIndex != -1)
+        else if (unlockedSpecialIndex != -1 && unit == Hero.Unit)
 		{
 			UIManager.TheMainUI.RefreshSpecialsLocks();
 			UIManager.TheMainUI.ShowAbilityUnlockMenu(unit.specials[unlockedSpecialIndex]);
