@@ -355,6 +355,7 @@ public class MainUI : MonoBehaviour {
         {
             AlertManager.ShowAlert("Error", "One does not simply cheat");
             Logger.WriteInfo(LevelType.MONEY, LogOperation.RESPONSE, "Cheat progress failed {0}.", response.ReturnCode);
+            return;
         }
 
         // These flags mark the tutorials as finished and level 29 as completed. They are then
