@@ -85,13 +85,15 @@ public class MapController : MonoBehaviour
 		// The saved map level lags the finished level only after a new win, so the open animation
 		// plays once; 29 is the mission count used across this class.
 		if (GetLastOpenLevel() <= GetFinishedLevel() && GetFinishedLevel() < 29)
+		{
 			StartCoroutine(OpenNextLevel());
+			// The arrow flag is still found here, but the camera stays with OpenNextLevel's move.
+			flagShown = null;
+			FindFlagShown(flags);
+			FindFlagShown(signs);
+		}
 		else
 			ShowFlagArrow();
-
-		// Runs on both branches; the camera move from OpenNextLevel and this one are both
-		// iTween.MoveTo calls on the same camera.
-		ShowFlagArrow();
 
 		InputManager.onEscapeButtonDelegate += OnEscapeActions;
 		QuestRouter.changeQuestCallBack += ChangeRouteQuest;
