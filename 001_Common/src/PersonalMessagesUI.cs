@@ -117,6 +117,7 @@ public class PersonalMessagesUI : Photon.MonoBehaviour
         // The category map is emptied with the rows, so UpdateLabels skips categories no longer on
         // screen.
         categories.Clear();
+        items.Clear();
         AnimationHelper.ClearChildren(itemsBlock.transform);
     }
 
@@ -153,6 +154,7 @@ public class PersonalMessagesUI : Photon.MonoBehaviour
         AddCategory(GameMessageType.Events, 2);
 
         openedType = GameMessageType.None;
+        openedScreenType = ScreenType.Categories;
         contentScrollView.ResetPosition();
     }
 
@@ -171,6 +173,7 @@ public class PersonalMessagesUI : Photon.MonoBehaviour
         // needs a matching key.
         messagesTitle.text = Language.Get("Social:Messages." + type);
         openedType = type;
+        openedScreenType = ScreenType.Messages;
         ClearItems();
 
         List<BaseMessage> messages = MessageService.Instance.GetLastMessages(type);
@@ -366,12 +369,12 @@ public class PersonalMessagesUI : Photon.MonoBehaviour
             return;
 
         MessageItem localItem;
-        // A contact with no row gets one at the bottom, but only while a message list is open.
-        if (!items.TryGetValue(message.ContactId, out localItem) && openedType != GameMessageType.None)
+        // A contact with no row gets one at the bottom, but only while its category's list is open.
+        if (!items.TryGetValue(message.ContactId, out localItem) && openedType == message.type)
         {
             AddItem(message, items.Values.Count);
         }
-        if (openedType != GameMessageType.None)
+        if (openedType == message.type)
         {
             items[message.ContactId].Set(message, this);
         }
@@ -410,6 +413,7 @@ public class PersonalMessagesUI : Photon.MonoBehaviour
     public void ShowDetails(BaseMessage message)
     {
         ShowDetailsBlock(true);
+        openedScreenType = ScreenType.Details;
         if (message.type == GameMessageType.Events)
         {
             detailsText.text = ((EventMessage)message).Text;
@@ -435,6 +439,7 @@ public class PersonalMessagesUI : Photon.MonoBehaviour
     public void HideDetails()
     {
         ShowDetailsBlock(false);
+        openedScreenType = ScreenType.Messages;
     }
 
     void ShowDetailsBlock(bool show)
