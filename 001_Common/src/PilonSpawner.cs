@@ -1,10 +1,14 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 #pragma warning disable
 public class PilonSpawner : PointSpawner
 {
+    private readonly HashSet<GameObject> deadPylons = new HashSet<GameObject>();
+
     public override void SpawnAllEnemies()
     {
+        deadPylons.Clear();
         base.SpawnAllEnemies();
         // The global spawner flag is turned off once all pylons have been spawned.
         EnemySpawner.isWorking = false;
@@ -32,9 +36,12 @@ public class PilonSpawner : PointSpawner
                 }
                 
             }
-            // One is counted per death notification. Pylons revive and die again, so one pylon can
-            // count more than once.
-            dead++;
+            // One is counted per pylon. Pylons revive and die again, but one pylon is counted only
+            // once.
+            if (deadPylons.Add(notification.sender.gameObject))
+            {
+                dead++;
+            }
         }
 
         // The all-died callback fires on every death once the count reaches ShouldSpawn, not only
