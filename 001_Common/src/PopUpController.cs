@@ -61,7 +61,11 @@ public class PopUpController : MonoBehaviour
         {
             UICamera uiCam = UICamera.FindCameraForLayer(LayerMask.NameToLayer(layerName));
             if (uiCam == null)
+            {
+                TimeScaleManager.Pause(false);
+                Input.multiTouchEnabled = true;
                 return null;
+            }
             cam = UICamera.FindCameraForLayer(LayerMask.NameToLayer(layerName)).gameObject;
         }
 
@@ -77,6 +81,7 @@ public class PopUpController : MonoBehaviour
         if (instance != null && instance.darkShroud != null)
         {
             instance.darkShroud.SetActive(true);
+            background = null;
         }
         else
         {
@@ -87,7 +92,7 @@ public class PopUpController : MonoBehaviour
                 background.transform.localPosition += new Vector3(0f, 0f, -39f);
         }
 
-        if (fade)
+        if (fade && background != null)
         {
             background.GetComponent<UITexture>().alpha = 0.1f;
             TweenAlpha tw = TweenAlpha.Begin(background, 0.5f, 1f);
@@ -142,7 +147,10 @@ public class PopUpController : MonoBehaviour
         currPopUp = Popups.None;
 
         Destroy(popUp);
-        Destroy(background.gameObject);
+        if (background != null)
+            Destroy(background.gameObject);
+        else
+            SetBackgroundActive(false);
 
         InputManager.PopupAllowEscape = true;
     }
@@ -155,7 +163,7 @@ public class PopUpController : MonoBehaviour
         if (currPopUp != Popups.None)
         {
             popUp.SetActive(false);
-            background.gameObject.SetActive(false);
+            SetBackgroundActive(false);
         }
         AlertManager.HideHUDText();
     }
@@ -165,7 +173,7 @@ public class PopUpController : MonoBehaviour
         if (currPopUp != Popups.None)
         {
             popUp.SetActive(true);
-            background.gameObject.SetActive(true);
+            SetBackgroundActive(true);
             AlertManager.HideHUDText();
         }
     }
@@ -186,4 +194,12 @@ public class PopUpController : MonoBehaviour
     }
 
     private static UITweener.OnFinished od;
+
+    private static void SetBackgroundActive(bool active)
+    {
+        if (background != null)
+            background.gameObject.SetActive(active);
+        else if (instance != null && instance.darkShroud != null)
+            instance.darkShroud.SetActive(active);
+    }
 }
