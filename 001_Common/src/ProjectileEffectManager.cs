@@ -16,6 +16,12 @@ public class ProjectileEffectManager : MonoBehaviour {
 		DelegateNotificationCenter.DefaultCenter.AddObserver(OnArcherThirdAttack, "OnArcherThirdAttack");
 	}
 	
+	void OnDestroy ()
+	{
+		DelegateNotificationCenter.DefaultCenter.RemoveObserver("OnNovaDamageEffect", OnNovaDamageEffect);
+		DelegateNotificationCenter.DefaultCenter.RemoveObserver("OnArcherThirdAttack", OnArcherThirdAttack);
+	}
+	
 	public void OnArcherThirdAttack (NotificationCenter.Notification notification)
 	{
 		Vector3 destPos = (Vector3)notification.data["destPosition"];
