@@ -187,9 +187,15 @@ public class PromotionManager
         }
 
         PromotionState newPromotion;
+        bool excludedOld = !oldPromotionState.Type.IsMustPromotion() && dailyPromoOff.Add(oldPromotionState.Type);
         do
         {
             newPromotion = GetRandomDailyPromotion(existedPackType);
+            if (excludedOld)
+            {
+                dailyPromoOff.Remove(oldPromotionState.Type);
+                excludedOld = false;
+            }
             if (newPromotion == null)
             {
                 return null;
