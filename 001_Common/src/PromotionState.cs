@@ -51,7 +51,7 @@ public class PromotionState
 
     public bool CanRegenerate
     {
-        get { return Promotion.RegenerationInterval < 0; }
+        get { return Promotion.RegenerationInterval > 0; }
     }
 
     public void Regenerate()

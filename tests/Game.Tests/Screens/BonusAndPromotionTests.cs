@@ -28,7 +28,8 @@ namespace Game.Tests.Screens
             offered = PromotionManager.GetAllPacks().Select(pack => (ResourcesShopItemType)(byte)pack.id).ToList();
             Assert.DoesNotContain(ResourcesShopItemType.MagePackage, offered);
             Assert.DoesNotContain(gold, offered);
-            Assert.Contains(offered, type => type.IsGoldPromoPack());
+            // The bought pack's replacement comes after its 24-hour regeneration interval.
+            Assert.DoesNotContain(offered, type => type.IsGoldPromoPack());
         }
 
         [Fact]
