@@ -102,7 +102,7 @@ public class Shop : SlotContainer
                     if (item.baseItem.minHeroLevel > (int)AccountState.CurrentHeroLevel && !isDragonScroll )
                     {
                         // The All tab never shows locked items.
-                        if ((SlotType)type != SlotType.All)
+                        if ((SlotType)type != SlotType.All && nextItems != null)
                         {
                             nextItems.Add(item);
                         }
