@@ -85,7 +85,7 @@ public class TavernHeroAttributes : MonoBehaviour
 
             // This is the average of the four stat ratios to the current hero, so equal stats give
             // 1.0.
-            float tierMod = ((baseStats.def / avgStats.def + baseStats.str / avgStats.str + baseStats.hp / avgStats.hp + baseStats.mp / avgStats.mp) / 4.0f);
+            float tierMod = ((StatRatio(baseStats.def, avgStats.def) + StatRatio(baseStats.str, avgStats.str) + StatRatio(baseStats.hp, avgStats.hp) + StatRatio(baseStats.mp, avgStats.mp)) / 4.0f);
 
             // The rate rises with the stat sum. For example, sum 1200 falls under 1350, giving
             // rate 0.3. With tierMod 1, that is 360 gold.
@@ -120,6 +120,14 @@ public class TavernHeroAttributes : MonoBehaviour
             currencySprite.MakePixelPerfect();
             costTxt.text = gold.ToString();
         }
+    }
+
+    /// <summary>
+    /// Ratio of a stat to the current hero's; a zero stat on the current hero counts as equal.
+    /// </summary>
+    private static float StatRatio(float stat, float avg)
+    {
+        return avg != 0 ? stat / avg : 1.0f;
     }
 
     #endregion
