@@ -470,17 +470,19 @@ public class UIFightResult : MonoBehaviour
     {
         var manager = BaseGameManager.current;
 
+        addedItems = new List<ResultItem>();
+
         finalPanel.ResetPosition();
         // Uses the final grid, not the defeat grid: items lost on defeat are shown in the result
         // layout once revive is declined.
         for (int i = 0; i < manager.lootedSilverBags; i++)
         {
-            AddFinalItem(SILVER_BAG_SPRITE_NAME);
+            addedItems.Add(AddFinalItem(SILVER_BAG_SPRITE_NAME));
         }
 
         for (int i = 0; i < manager.lootedBags; i++)
         {
-            AddFinalItem(BAG_SPRITE_NAME);
+            addedItems.Add(AddFinalItem(BAG_SPRITE_NAME));
         }
 
         // Bags go in first, in the same silver-then-normal order as AddFinalItems, so server items
@@ -640,6 +642,8 @@ public class UIFightResult : MonoBehaviour
         if (needSendShareBonus)
         {
             needSendShareBonus = false;
+            CustomNetwork.onGetShareBonusHandler -= OnGetShareBonus;
+            CustomNetwork.onGetShareBonusHandler += OnGetShareBonus;
             CustomNetwork.RequestGetShareVictoryBonus();
         }
 
