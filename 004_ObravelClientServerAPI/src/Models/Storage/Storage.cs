@@ -52,12 +52,12 @@ namespace Obravel.ClientServerAPI.Models.Storage {
         }
 
         /// <summary>
-        /// Writes through to persistence only; any instance already cached for this key stays as it
-        /// was.
+        /// Writes through to persistence and drops any instance already cached for this key.
         /// </summary>
         public static void Set(StorageKey key, byte[] bytes)
         {
             Persistence.SaveKey(key, Version, bytes);
+            InstanceCache.TryRemove(key);
         }
 
         public static void Set(IDictionary<long, object> updated)
