@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests.Network
 {
-    /// <summary>Issue 6: the client's own connection driver against the game-server stand-in.</summary>
+    /// <summary>The client's own connection driver against the game-server stand-in.</summary>
     public class ConnectionTests : NetworkTest
     {
         private class Listener : IConnectionListener
