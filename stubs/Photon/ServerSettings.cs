@@ -1,6 +1,6 @@
 // Stand-in for PUN (Photon Unity Networking): ServerSettings, the settings asset that
 // PhotonNetwork.ConnectUsingSettingsNamed loads by name, with the game's ServerAddressOption (the region
-// that picks the name's suffix). The named settings ship with the main code in 001_Common/Resources, one
+// that picks the name's suffix). The named settings ship with the main code in Resources, one
 // "Field: value" line each, and are copied beside the build; they point at this machine.
 using System;
 using System.IO;

@@ -37,29 +37,26 @@ namespace Game.Tests.Screens
             var lookup = new Regex(@"Language\.(Get|GetFormatted|GetFormattedFromSheet)\(\s*""([^""]+)""\s*(?:,\s*""([^""]*)"")?\s*[,)]");
             var alert = new Regex(@"ShowAlertLang\(\s*""([^""]+)""|ShowAlertOkCancelLang\(\s*""([^""]+)"",\s*""([^""]+)""");
             var missing = new List<string>();
-            foreach (string part in new[] { "001_Common", "002_part", "003_part", "004_ObravelClientServerAPI" })
+            foreach (string file in Directory.GetFiles(Path.Combine(root, "src"), "*.cs", SearchOption.AllDirectories))
             {
-                foreach (string file in Directory.GetFiles(Path.Combine(root, part, "src"), "*.cs", SearchOption.AllDirectories))
+                if (project.Contains("Compile Remove=\"" + Path.GetRelativePath(root, file) + "\""))
                 {
-                    if (project.Contains("Compile Remove=\"" + Path.GetRelativePath(root, file) + "\""))
-                    {
-                        continue;
-                    }
-                    var keys = new List<string>();
-                    string source = File.ReadAllText(file);
-                    foreach (Match match in lookup.Matches(source))
-                    {
-                        bool sheet = match.Groups[3].Success && match.Groups[1].Value != "GetFormatted";
-                        keys.Add(sheet ? match.Groups[3].Value + ":" + match.Groups[2].Value : match.Groups[2].Value);
-                    }
-                    foreach (Match match in alert.Matches(source))
-                    {
-                        keys.AddRange(match.Groups[1].Success
-                            ? new[] { match.Groups[1].Value + ".Title", match.Groups[1].Value + ".Message" }
-                            : new[] { match.Groups[2].Value, match.Groups[3].Value });
-                    }
-                    missing.AddRange(keys.FindAll(key => !Language.Has(key)).ConvertAll(key => Path.GetFileName(file) + ": " + key));
+                    continue;
                 }
+                var keys = new List<string>();
+                string source = File.ReadAllText(file);
+                foreach (Match match in lookup.Matches(source))
+                {
+                    bool sheet = match.Groups[3].Success && match.Groups[1].Value != "GetFormatted";
+                    keys.Add(sheet ? match.Groups[3].Value + ":" + match.Groups[2].Value : match.Groups[2].Value);
+                }
+                foreach (Match match in alert.Matches(source))
+                {
+                    keys.AddRange(match.Groups[1].Success
+                        ? new[] { match.Groups[1].Value + ".Title", match.Groups[1].Value + ".Message" }
+                        : new[] { match.Groups[2].Value, match.Groups[3].Value });
+                }
+                missing.AddRange(keys.FindAll(key => !Language.Has(key)).ConvertAll(key => Path.GetFileName(file) + ": " + key));
             }
             Assert.Empty(missing);
         }
