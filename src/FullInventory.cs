@@ -42,7 +42,7 @@ public class FullInventory : FullPopup
 	public override void LoadItems()
 	{
 		List<InvGameItem> itemsToShow = new List<InvGameItem>(AccountState.CurrentHero.HeroInventory.Items);
-		itemsToShow.RemoveAll(Inventory.IsPocketItem);
+		itemsToShow.RemoveAll(Inventory.IsKeptOutOfPockets);
 		itemsToShow.Sort();
 
 		int itemNumber = 0;

@@ -39,10 +39,10 @@ public class Inventory
     }
 
     /// <summary>
-    /// Equipped items, gems, gem chests and wings are pocket items, so they are left out of
-    /// PocketItemsCount.
+    /// Equipped items, gems, gem chests and wings are kept out of the pockets, so PocketItemsCount
+    /// leaves them out.
     /// </summary>
-    public static bool IsPocketItem(InvGameItem obj)
+    public static bool IsKeptOutOfPockets(InvGameItem obj)
     {
         return obj.Equiped || obj.baseItem.slot == SlotType.Gem || obj.baseItem.slot == SlotType.GemChest || obj.baseItem.slot == SlotType.Wings;
     }
@@ -65,7 +65,7 @@ public class Inventory
 
             foreach (var invGameItem in AccountState.CurrentHero.HeroInventory.Items)
             {
-                if (IsPocketItem(invGameItem))
+                if (IsKeptOutOfPockets(invGameItem))
                     continue;
 
                 count++;
