@@ -31,10 +31,10 @@ public class ChestSlot : MonoBehaviour
 
         // More than 50 pocket items blocks the purchase. The popup shows the limit and the excess,
         // for example 53 items gives an excess of 3.
-        if (useCharacters && Inventory.PocketItemsCount > 50)
+        if (useCharacters && Inventory.PocketItemsCount > Inventory.maxInvItems)
         {
             FullInventory window = PopUpController.OpenPopUp(Popups.InventoryFull, false, "Alert", false).GetComponent<FullInventory>();
-            window.itemsConunLabel.text = Language.GetFormattedFromSheet("Inventory.Full.SellItems", "Screens", 50, Inventory.PocketItemsCount - 50);
+            window.itemsConunLabel.text = Language.GetFormattedFromSheet("Inventory.Full.SellItems", "Screens", Inventory.maxInvItems, Inventory.PocketItemsCount - Inventory.maxInvItems);
         }
         else if (AlertManager.CheckPrice(item.baseItem.BuyPrice))
         {

@@ -14,11 +14,11 @@ public class FullGems : FullPopup
 	protected override void SoldItem(NotificationCenter.Notification notification)
 	{
 		// The popup stays open while more than 50 gems are held, e.g. 57 gems shows 50 and 7.
-		if (Inventory.GemsCount > 50)
+		if (Inventory.GemsCount > Inventory.maxGems)
 		{
 			ClearItems();
 			LoadItems();
-			itemsConunLabel.text = Language.GetFormattedFromSheet("Gems.Full.Sell", "Screens", 50, Inventory.GemsCount - 50);
+			itemsConunLabel.text = Language.GetFormattedFromSheet("Gems.Full.Sell", "Screens", Inventory.maxGems, Inventory.GemsCount - Inventory.maxGems);
 		}
 		else
 		{

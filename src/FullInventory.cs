@@ -20,11 +20,11 @@ public class FullInventory : FullPopup
 	protected override void SoldItem(NotificationCenter.Notification notification)
 	{
 		// As for gems: the popup stays open while pockets hold more than 50 items.
-		if (Inventory.PocketItemsCount > 50)
+		if (Inventory.PocketItemsCount > Inventory.maxInvItems)
 		{
 			ClearItems();
 			LoadItems();
-			itemsConunLabel.text = Language.GetFormattedFromSheet("Inventory.Full.SellItems", "Screens", 50, Inventory.PocketItemsCount - 50);
+			itemsConunLabel.text = Language.GetFormattedFromSheet("Inventory.Full.SellItems", "Screens", Inventory.maxInvItems, Inventory.PocketItemsCount - Inventory.maxInvItems);
 		}
 		else
 		{

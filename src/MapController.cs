@@ -83,8 +83,8 @@ public class MapController : MonoBehaviour
 			SwampEffect3.SetActive(false);
 
 		// The saved map level lags the finished level only after a new win, so the open animation
-		// plays once; 29 is the mission count used across this class.
-		if (GetLastOpenLevel() <= GetFinishedLevel() && GetFinishedLevel() < 29)
+		// plays once.
+		if (GetLastOpenLevel() <= GetFinishedLevel() && GetFinishedLevel() < AccountState.TotalMissionCount)
 		{
 			StartCoroutine(OpenNextLevel());
 			// The arrow flag is still found here, but the camera stays with OpenNextLevel's move.
@@ -220,7 +220,7 @@ public class MapController : MonoBehaviour
 		int levelProgress = GetLastOpenLevel();
 		Log.i("Last opened level = " + levelProgress 
 						+ "  Last finished level = " + GetFinishedLevel()
-						+ "  Total mission count = " + 29);
+						+ "  Total mission count = " + AccountState.TotalMissionCount);
 
 		// A negative saved level picks mask 0 only for its size; its pixels are then replaced by
 		// solid red.

@@ -90,25 +90,25 @@ public class ShopSlot : UIItemSlot
 		bool flag = item.baseItem.slot != SlotType.Gem && item.baseItem.slot != SlotType.GemChest;
 		// Gem chests are refused once more than 50 gems are held; the popup tells how many to
 		// sell, e.g. 57 gems gives 7.
-		if (item.baseItem.slot == SlotType.GemChest && Inventory.GemsCount > 50)
+		if (item.baseItem.slot == SlotType.GemChest && Inventory.GemsCount > Inventory.maxGems)
 		{
 			FullGems component = (PopUpController.OpenPopUp(Popups.GemsFull, false, "Alert") as GameObject).GetComponent<FullGems>();
 			component.itemsConunLabel.text = Language.GetFormattedFromSheet("Gems.Full.Sell", "Screens", new object[]
 			{
-				50, 
-				Inventory.GemsCount - 50
+				Inventory.maxGems, 
+				Inventory.GemsCount - Inventory.maxGems
 			});
 			return null;
 		}
 		// Pocket items over 50 block the purchase; closing the popup refreshes the active shop's
 		// slots so counts shown after selling are current.
-		if (flag && item.baseItem.slot != SlotType.Elixir && Inventory.PocketItemsCount > 50)
+		if (flag && item.baseItem.slot != SlotType.Elixir && Inventory.PocketItemsCount > Inventory.maxInvItems)
 		{
 			FullInventory component2 = (PopUpController.OpenPopUp(Popups.InventoryFull, false, "Alert") as GameObject).GetComponent<FullInventory>();
 			component2.itemsConunLabel.text = Language.GetFormattedFromSheet("Inventory.Full.SellItems", "Screens", new object[]
 			{
-				50, 
-				Inventory.PocketItemsCount - 50
+				Inventory.maxInvItems, 
+				Inventory.PocketItemsCount - Inventory.maxInvItems
 			});
 			if (Shop.activeShop != null)
 			{

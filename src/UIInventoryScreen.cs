@@ -32,13 +32,13 @@ public class UIInventoryScreen : UIScreen {
             StartCoroutine(DoFilter(slot));
         }
 
-        if (Inventory.PocketItemsCount > 50)
+        if (Inventory.PocketItemsCount > Inventory.maxInvItems)
         {
             FullInventory inventory = PopUpController.OpenPopUp(Popups.InventoryFull, false, "Alert", false)
                 .GetComponent<FullInventory>();
 
             // Example: 57 items shows a limit of 50 and 7 to sell.
-            inventory.itemsConunLabel.text = Language.GetFormattedFromSheet("Inventory.Full.SellItems", "Screens", 50, Inventory.PocketItemsCount - 50);         
+            inventory.itemsConunLabel.text = Language.GetFormattedFromSheet("Inventory.Full.SellItems", "Screens", Inventory.maxInvItems, Inventory.PocketItemsCount - Inventory.maxInvItems);         
         }
     }
 
