@@ -112,11 +112,11 @@ public class BaseCharacter : MonoBehaviour
     protected void AddEvasion()
     {
         defaultUnitSpeed = unit.navMeshAgent.speed;
-        FiniteStateMachineList.State stateByName = stateMachine.GetStateByName("idle");
+        FiniteStateMachineList.State idle = stateMachine.GetStateByName("idle");
         FiniteStateMachineList.State state = FiniteStateMachineList.State.WithName("evasion", "OnEvasionStop", "OnGotHit", "OnSpecial", "OnDeath", "OnForcePosition").AddEntryActions(new FiniteStateMachineList.StateAction[] { new FiniteStateMachineList.DelegateAction(delegate
         {
-            string text = ((unit.wings == null) ? unit.animationRunner.evasionAnimationName : "evasion_fly");
-            float num = baseEvasionDistance;
+            string animationName = ((unit.wings == null) ? unit.animationRunner.evasionAnimationName : "evasion_fly");
+            float distance = baseEvasionDistance;
             // Only the first FlyDistance stat on equipped wings lengthens the roll; with no wings
             // the roll stays at the base distance.
             InvGameItem equipedItem = heroView.HeroInventory.GetEquipedItem(EquippedSlotType.Wings);
@@ -126,38 +126,38 @@ public class BaseCharacter : MonoBehaviour
                 {
                     if (stat.id == InvStat.Identifier.FlyDistance)
                     {
-                        num += stat.amount;
+                        distance += stat.amount;
                         break;
                     }
                 }
             }
             BaseUnitAnimationRunner animationRunner = unit.animationRunner;
-            if (animationRunner.HasAnimation(text) && (Hero.Is(unit) || unit.noobMode))
+            if (animationRunner.HasAnimation(animationName) && (Hero.Is(unit) || unit.noobMode))
             {
-                float num2 = animationRunner.AnimationDuration(text);
+                float clipLength = animationRunner.AnimationDuration(animationName);
                 // Roll time is distance over boosted speed; e.g. 3 units at agent speed 4 plus 2 *
                 // default 4 gives 3 / 12 = 0.25 seconds.
-                float num3 = num / (unit.navMeshAgent.speed + unit.defaultUnitSpeed * 2f);
+                float rollTime = distance / (unit.navMeshAgent.speed + unit.defaultUnitSpeed * 2f);
                 // Scaling playback by clip length over roll time makes the animation end when the
                 // roll does; a 0.5 second clip plays at speed 2 for a 0.25 second roll.
-                animationRunner.animation[text].speed = num2 / num3;
+                animationRunner.animation[animationName].speed = clipLength / rollTime;
                 // The speed buff lasts exactly the roll time, so the hero moves fast only while
                 // the roll animation plays.
-                Buff.AddBuff(unit, new SpeedBuff(unit, num3, 2f, new StatsBonus(0f, 0f, 0f, unit.BaseStats.def, unit.BaseStats.con)));
-                unit.PlayAnimation(text);
+                Buff.AddBuff(unit, new SpeedBuff(unit, rollTime, 2f, new StatsBonus(0f, 0f, 0f, unit.BaseStats.def, unit.BaseStats.con)));
+                unit.PlayAnimation(animationName);
                 if (unit.wings == null)
                 {
                     unit.HideWeapon();
                 }
                 // Heroes leave evasion through this timer, not on arrival; the exit action cancels
                 // it, so an early exit by hit, death or special never fires a stale stop.
-                Invoke("EvasionRollFinished", num3);
+                Invoke("EvasionRollFinished", rollTime);
             }
             else
             {
                 unit.PlayRunAnimationAction().Perform();
             }
-            Vector3 destination = (Vector3)stateMachine["evasionDirection"] * num + transform.position;
+            Vector3 destination = (Vector3)stateMachine["evasionDirection"] * distance + transform.position;
             unit.SetDestinationCorrected(destination);
         }) }).AddCurrentActions(new FiniteStateMachineList.StateAction[] { new FiniteStateMachineList.DelegateAction(delegate
         {
@@ -174,7 +174,7 @@ public class BaseCharacter : MonoBehaviour
             stateMachine.ClearEvent("OnClick");
         }) });
         Transition transition = TransitionEvent.ToState(state, "toEvasion").OnEvents("OnEvasion");
-        Transition transition2 = TransitionEvent.ToState(stateByName, "toIdle").OnEvents("OnEvasionStop");
+        Transition transition2 = TransitionEvent.ToState(idle, "toIdle").OnEvents("OnEvasionStop");
         stateMachine.AddStates(state).AddEventTransitions(transition, transition2);
     }
 

@@ -87,13 +87,13 @@ public class ShopSlot : UIItemSlot
 		}
 		// True for anything that is neither a gem nor a gem chest; only such items, elixirs aside,
 		// count against the 50-item pocket limit below.
-		bool flag = item.baseItem.slot != SlotType.Gem && item.baseItem.slot != SlotType.GemChest;
+		bool countsInPockets = item.baseItem.slot != SlotType.Gem && item.baseItem.slot != SlotType.GemChest;
 		// Gem chests are refused once more than 50 gems are held; the popup tells how many to
 		// sell, e.g. 57 gems gives 7.
 		if (item.baseItem.slot == SlotType.GemChest && Inventory.GemsCount > Inventory.maxGems)
 		{
-			FullGems component = (PopUpController.OpenPopUp(Popups.GemsFull, false, "Alert") as GameObject).GetComponent<FullGems>();
-			component.itemsConunLabel.text = Language.GetFormattedFromSheet("Gems.Full.Sell", "Screens", new object[]
+			FullGems fullGems = (PopUpController.OpenPopUp(Popups.GemsFull, false, "Alert") as GameObject).GetComponent<FullGems>();
+			fullGems.itemsConunLabel.text = Language.GetFormattedFromSheet("Gems.Full.Sell", "Screens", new object[]
 			{
 				Inventory.maxGems, 
 				Inventory.GemsCount - Inventory.maxGems
@@ -102,17 +102,17 @@ public class ShopSlot : UIItemSlot
 		}
 		// Pocket items over 50 block the purchase; closing the popup refreshes the active shop's
 		// slots so counts shown after selling are current.
-		if (flag && item.baseItem.slot != SlotType.Elixir && Inventory.PocketItemsCount > Inventory.maxInvItems)
+		if (countsInPockets && item.baseItem.slot != SlotType.Elixir && Inventory.PocketItemsCount > Inventory.maxInvItems)
 		{
-			FullInventory component2 = (PopUpController.OpenPopUp(Popups.InventoryFull, false, "Alert") as GameObject).GetComponent<FullInventory>();
-			component2.itemsConunLabel.text = Language.GetFormattedFromSheet("Inventory.Full.SellItems", "Screens", new object[]
+			FullInventory fullInventory = (PopUpController.OpenPopUp(Popups.InventoryFull, false, "Alert") as GameObject).GetComponent<FullInventory>();
+			fullInventory.itemsConunLabel.text = Language.GetFormattedFromSheet("Inventory.Full.SellItems", "Screens", new object[]
 			{
 				Inventory.maxInvItems, 
 				Inventory.PocketItemsCount - Inventory.maxInvItems
 			});
 			if (Shop.activeShop != null)
 			{
-				component2.onClose = new System.Action(Shop.activeShop.UpdateSlots);
+				fullInventory.onClose = new System.Action(Shop.activeShop.UpdateSlots);
 			}
 			return null;
 		}
@@ -158,16 +158,16 @@ public class ShopSlot : UIItemSlot
 		{
 			heroElementLabel.gameObject.SetActive(true);
 			Element element = ObservedItem.baseItem.type.GetElement();
-			Color[] array = element.ElementGradientColors();
-			heroElementLabel.color01 = array[0];
-			heroElementLabel.color = array[1];
+			Color[] colors = element.ElementGradientColors();
+			heroElementLabel.color01 = colors[0];
+			heroElementLabel.color = colors[1];
 			heroElementLabel.text = Language.GetFormatted("Screens:Shop.ItemElementFormat", new object[]
 			{
 				element.Name()
 			});
 			Vector3 localPosition = heroElementLabel.transform.localPosition;
-			Vector2 vector = nameLbl.relativeSize * nameLbl.font.size;
-			localPosition.x = nameLbl.transform.localPosition.x + vector.x + 10f;
+			Vector2 nameSize = nameLbl.relativeSize * nameLbl.font.size;
+			localPosition.x = nameLbl.transform.localPosition.x + nameSize.x + 10f;
 			heroElementLabel.transform.localPosition = localPosition;
 		}
 		else
@@ -177,38 +177,38 @@ public class ShopSlot : UIItemSlot
 		price.text = BuyPrice.ToPriceStr();
 		// True when the hero is below the item's minimum level; it disables buying, swaps the
 		// button label and makes the click play the error sound.
-		bool flag = ObservedItem.baseItem.minHeroLevel > AccountState.CurrentHeroLevel;
+		bool levelLocked = ObservedItem.baseItem.minHeroLevel > AccountState.CurrentHeroLevel;
 		if (requiredLevelLabel != null)
 		{
 			requiredLevelLabel.text = string.Format(Language.Get("Screens:ItemShop.List.Item.RequiredLevel"), ObservedItem.baseItem.minHeroLevel);
-			requiredLevelLabel.gameObject.SetActive(flag);
-			lblBackgroundSprite.gameObject.SetActive(flag);
+			requiredLevelLabel.gameObject.SetActive(levelLocked);
+			lblBackgroundSprite.gameObject.SetActive(levelLocked);
 		}
-		buyButton.isEnabled = !flag;
-		buyLabelActive.gameObject.SetActive(!flag);
-		buyLabelInactive.gameObject.SetActive(flag);
-		OnClickSound component = base.GetComponent<OnClickSound>();
-		if (component != null)
+		buyButton.isEnabled = !levelLocked;
+		buyLabelActive.gameObject.SetActive(!levelLocked);
+		buyLabelInactive.gameObject.SetActive(levelLocked);
+		OnClickSound clickSound = base.GetComponent<OnClickSound>();
+		if (clickSound != null)
 		{
-			component.sound = ((!flag) ? OnClickSound.SoundType.Click : OnClickSound.SoundType.Blocked);
+			clickSound.sound = ((!levelLocked) ? OnClickSound.SoundType.Click : OnClickSound.SoundType.Blocked);
 		}
-		int num = 0;
+		int ownedCount = 0;
 		foreach (InvGameItem current in AccountState.CurrentHero.HeroInventory.Items)
 		{
 			if (current.baseItemID == ObservedItem.baseItemID)
 			{
-				num++;
+				ownedCount++;
 			}
 		}
 		// The owned count is hidden while the item is still level-locked, even if copies are held.
-		bool flag2 = num > 0 && !flag;
-		ownedBckg.gameObject.SetActive(flag2);
-		ownedLabel.gameObject.SetActive(flag2);
-		if (flag2)
+		bool showOwned = ownedCount > 0 && !levelLocked;
+		ownedBckg.gameObject.SetActive(showOwned);
+		ownedLabel.gameObject.SetActive(showOwned);
+		if (showOwned)
 		{
 			ownedLabel.text = Language.GetFormatted("Screens:Item.Owned", new object[]
 			{
-				num
+				ownedCount
 			});
 		}
 	}
@@ -218,8 +218,7 @@ public class ShopSlot : UIItemSlot
 		InvBaseItem baseItem = ObservedItem.baseItem;
 		// Craft level is shown only for items usable by the current hero type (or any type) at its
 		// current level.
-		bool flag = (baseItem.type == AccountState.CurrentHero.Type || baseItem.type == HeroType.Any) && baseItem.minHeroLevel <= AccountState.CurrentHeroLevel;
-		return flag;
+		return (baseItem.type == AccountState.CurrentHero.Type || baseItem.type == HeroType.Any) && baseItem.minHeroLevel <= AccountState.CurrentHeroLevel;
 	}
 
 	protected void Confirm()
