@@ -475,15 +475,8 @@ public class UIFightResult : MonoBehaviour
         finalPanel.ResetPosition();
         // Uses the final grid, not the defeat grid: items lost on defeat are shown in the result
         // layout once revive is declined.
-        for (int i = 0; i < manager.lootedSilverBags; i++)
-        {
-            addedItems.Add(AddFinalItem(SILVER_BAG_SPRITE_NAME));
-        }
-
-        for (int i = 0; i < manager.lootedBags; i++)
-        {
-            addedItems.Add(AddFinalItem(BAG_SPRITE_NAME));
-        }
+        AddItems(SILVER_BAG_SPRITE_NAME, (int)manager.lootedSilverBags);
+        AddItems(BAG_SPRITE_NAME, (int)manager.lootedBags);
 
         // Bags go in first, in the same silver-then-normal order as AddFinalItems, so server items
         // line up with them by index.
