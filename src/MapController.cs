@@ -88,9 +88,7 @@ public class MapController : MonoBehaviour
 		{
 			StartCoroutine(OpenNextLevel());
 			// The arrow flag is still found here, but the camera stays with OpenNextLevel's move.
-			flagShown = null;
-			FindFlagShown(flags);
-			FindFlagShown(signs);
+			FindArrowFlag();
 		}
 		else
 			ShowFlagArrow();
@@ -129,10 +127,15 @@ public class MapController : MonoBehaviour
 
 	void ShowFlagArrow()
 	{
+		FindArrowFlag();
+		MoveCameraToFlag(flagShown);
+	}
+
+	void FindArrowFlag()
+	{
 		flagShown = null;
 		FindFlagShown(flags);
 		FindFlagShown(signs);
-		MoveCameraToFlag(flagShown);
 	}
 
 	/// <summary>
