@@ -70,11 +70,12 @@ public class Connection : MonoBehaviour
         }
         set
         {
-            // нужно переподключится к комнате
-            if (value == true && instance.isConnectionRequired == false)
-                ConnectToRoom();
-            
+            bool wasRequired = instance.isConnectionRequired;
             instance.isConnectionRequired = value;
+
+            // нужно переподключится к комнате
+            if (value == true && wasRequired == false)
+                ConnectToRoom();
         }
     }
 
@@ -96,6 +97,8 @@ public class Connection : MonoBehaviour
         // StayOnMaster is set before leaving, so the following OnConnectedToMaster does not join a
         // room again.
         state = State.StayOnMaster;
+        // If another leave arrives before OnLeftRoom, its callback replaces the stored one.
+        this.onLeaveRoom = onLeaveRoom;
 
         if (!PhotonNetwork.connected || PhotonNetwork.room == null)
         {
@@ -105,9 +108,6 @@ public class Connection : MonoBehaviour
         }
 
         Log.i("[CON] LeaveRoom. Leaving {0}, scene {1}.", PhotonNetwork.room.name, Application.loadedLevelName);
-        // The callback is stored only when a leave is really sent. If another leave arrives before
-        // OnLeftRoom, it replaces the stored one.
-        this.onLeaveRoom = onLeaveRoom;
         PhotonNetwork.LeaveRoom();
     }
 

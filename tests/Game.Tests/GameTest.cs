@@ -63,6 +63,7 @@ namespace Game.Tests
             CredentialsManager.Instance.ResetState();
             Epic.DataCommon.Storage.persistence = new StoragePersistence();
             Set(typeof(Connection), "instance", null);
+            Set(typeof(Connection), "isUserInfoReceived", false);
             Set(typeof(ChooseHeroMenu), "initialConnectTried", false);
             ChooseHeroMenu.userAuthStateType = Epic.DataCommon.Types.UserAuthStateType.Normal;
             Set(typeof(FriendsManager), "lastSyncTime", 0);

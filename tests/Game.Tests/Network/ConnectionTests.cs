@@ -36,5 +36,22 @@ namespace Game.Tests.Network
             Assert.Equal(PeerState.Joined, PhotonNetwork.connectionStateDetailed);
             Assert.Equal(AccountState.Id, AccountState.CurrentHero.AccountId);
         }
+
+        [Fact]
+        public void LeavingOutsideARoomStillAnswersAndRequiringTheConnectionAgainJoinsARoom()
+        {
+            new GameObject("Connection").AddComponent<Connection>();
+            Assert.True(RunUntil(() => PhotonNetwork.room != null));
+            int left = 0;
+            Connection.LeaveRooom(() => left++);
+            Assert.True(RunUntil(() => left == 1));
+
+            Connection.LeaveRooom(() => left += 10);
+            Assert.Equal(11, left);
+
+            Connection.IsConnectionRequired = false;
+            Connection.IsConnectionRequired = true;
+            Assert.True(RunUntil(() => PhotonNetwork.room != null));
+        }
     }
 }
