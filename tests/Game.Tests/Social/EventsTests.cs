@@ -18,8 +18,8 @@ namespace Game.Tests.Social
             {
                 Id = 7, Type = GameEventType.Mob, Created = Util.Now - 3600, Finished = ended ? Util.Now - 60 : Util.Now + 3600
             });
-            Accounts[Other("Merlin").Id].Ratings[(int)RatingType.MobKillers] = 31;
-            Accounts[AccountState.Id].Ratings[(int)RatingType.MobKillers] = 12;
+            Accounts[Other("Merlin").Id].Ratings[(int)RatingType.MobKillers] = 3100;
+            Accounts[AccountState.Id].Ratings[(int)RatingType.MobKillers] = 2500;
             Play();
         }
 
@@ -69,9 +69,10 @@ namespace Game.Tests.Social
 
             Press("Reward");
 
-            // The second place's prize of a monster hunt: 2 dragon teeth and 15 reputation.
-            Assert.Equal(2, AccountState.Funds.Teeth);
-            Assert.Equal(reputation + 15, AccountState.ReputationAmount);
+            // The second place's prize of a monster hunt for 2500 kills: a dragon tooth for each 225 and
+            // 0.013 reputation a kill, 11 teeth and 32 reputation.
+            Assert.Equal(11, AccountState.Funds.Teeth);
+            Assert.Equal(reputation + 32, AccountState.ReputationAmount);
             Assert.NotNull(Find<UIItemsAlert>());
             Assert.False(details.rewardButton.activeSelf);
             Assert.True(EventsListController.IsRewardReceived(7));

@@ -33,8 +33,8 @@ namespace Epic.DataCommon.Helpers.GameEventHelpers
         {
             var d = GetRewardData(place);
             funds = new Funds(0, 0, 0);
-            funds.Set(d.Type, d.MinResources);
-            reputation = d.MinReputation;
+            funds.Set(d.Type, Math.Max(d.MinResources, (Int32)(value * d.MultResources)));
+            reputation = Math.Max(d.MinReputation, (Int32)(value * d.MultReputation));
         }
 
         /// <summary>
