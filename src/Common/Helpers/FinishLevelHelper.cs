@@ -104,18 +104,22 @@ namespace Common.Helpers
 
         /// <summary>
         /// Changes mobsKill in place: it removes entries with an unknown type or a level out of
-        /// range, and lowers counts to the configured limit. Returns true if anything was changed.
+        /// range, and lowers counts so that a type's kills at all its levels stay within the
+        /// configured limit. Returns true if anything was changed.
         /// Keys are copied to an array first so the dictionary can be changed during the loop.
         /// </summary>
         public static bool CheckMobs(Dictionary<MobTypeLevel, ushort> mobsKill, LevelProgressType levelProgress)
         {
             var mobs     = GetMobs(levelProgress);
             bool error  = false;
+            var typeKills = new Dictionary<MobType, int>();
 
             foreach (var mobLevelPair in mobsKill.Keys.ToArray())
             {
                 // mobsKill: (MobType, Level) -> Count
                 ushort clientMobCount    = mobsKill[mobLevelPair];
+                int countedBefore;
+                typeKills.TryGetValue(mobLevelPair.MobType, out countedBefore);
 
                 // mobs: MobType -> (count, minLevel, maxLevel)
                 LocationsMobsGRSI mobGSI;
@@ -128,11 +132,15 @@ namespace Common.Helpers
                         error = true;
                         mobsKill.Remove(mobLevelPair);
                     }
-                    else if (clientMobCount > mobGSI.Count)
+                    else
                     {
-                        Log.e("Mob count check is failed: type={0}, level={1}, count was {2} set count={3}, levelProgress={4}", mobLevelPair.MobType, mobLevelPair.Level, clientMobCount, mobGSI.Count, levelProgress);
-                        mobsKill[mobLevelPair] = mobGSI.Count;
-                        error = true;
+                        if (countedBefore + clientMobCount > mobGSI.Count)
+                        {
+                            Log.e("Mob count check is failed: type={0}, level={1}, count was {2} set count={3}, levelProgress={4}", mobLevelPair.MobType, mobLevelPair.Level, clientMobCount, mobGSI.Count - countedBefore, levelProgress);
+                            mobsKill[mobLevelPair] = (ushort)(mobGSI.Count - countedBefore);
+                            error = true;
+                        }
+                        typeKills[mobLevelPair.MobType] = countedBefore + mobsKill[mobLevelPair];
                     }
                     continue;
                 }

@@ -107,6 +107,10 @@ namespace Game.Tests.Data
             Assert.Equal(3, FinishLevelHelper.GetBagCount(LevelProgressType.Forest1));
             Assert.Equal(500, FinishLevelHelper.GetMaxGold(LevelProgressType.Forest1));
             Assert.False(FinishLevelHelper.CheckMobs(new Dictionary<MobTypeLevel, ushort> { { wolf, 10 } }, LevelProgressType.Forest1));
+            // The limit holds for a type's kills at all its levels together.
+            var split = new Dictionary<MobTypeLevel, ushort> { { new MobTypeLevel(MobType.Wolf, 1), 6 }, { wolf, 6 } };
+            Assert.True(FinishLevelHelper.CheckMobs(split, LevelProgressType.Forest1));
+            Assert.Equal(10, split.Values.Sum(count => count));
         }
 
         [Fact]
