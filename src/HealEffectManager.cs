@@ -59,6 +59,13 @@ public class HealEffectManager : MonoBehaviour
 		_defaultLocalScale = fullScreenEffect.transform.localScale;
 	}
 	
+	void OnDestroy ()
+	{
+		DelegateNotificationCenter.DefaultCenter.RemoveObserver("Heal", Heal);
+		DelegateNotificationCenter.DefaultCenter.RemoveObserver("OnMainHeroDamage", OnMainHeroDamage);
+		DelegateNotificationCenter.DefaultCenter.RemoveObserver("OnCrystalHpTake", OnCrystalHpTake);
+	}
+	
 	public void Heal(NotificationCenter.Notification notification = null)
 	{		
 		GameObject effect = null;
